@@ -1,0 +1,8 @@
+namespace Albelio.Admin.Models.CustomCampaign
+{
+    public enum ReportType : byte
+    {
+        UsersReport,
+        CampaignsReport,
+    }
+}

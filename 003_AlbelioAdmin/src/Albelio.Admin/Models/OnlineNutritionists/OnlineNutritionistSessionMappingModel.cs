@@ -1,0 +1,23 @@
+using Albelio.Web.Framework;
+using Albelio.Web.Framework.Mvc;
+
+namespace Albelio.Admin.Models.OnlineNutritionists
+{
+    public class OnlineNutritionistSessionMappingModel : BaseAlbelioEntityModel
+    {
+        [AlbelioResourceDisplayName("Admin.OnlineNutritionist.Fields.ID")]
+        public override int Id { get; set; }
+
+
+        [AlbelioResourceDisplayName("Admin.OnlineNutritionists.List.Name")]
+        public string Name { get; set; }
+
+
+        [AlbelioResourceDisplayName("Admin.OnlineNutritionists.List.Enabled")]
+        public bool Enabled { get; set; }
+
+        public string SystemName { get; set; }
+
+        public string DisabledTooltip { get; set; }
+    }
+}

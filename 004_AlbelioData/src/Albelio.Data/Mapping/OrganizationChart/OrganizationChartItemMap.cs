@@ -1,0 +1,20 @@
+using Albelio.Core.Domain.OrganizationChart;
+using System.Data.Entity.ModelConfiguration;
+
+namespace Albelio.Data.Mapping.OrganizationChart
+{
+    public class OrganizationChartItemMap : AlbelioEntityTypeConfiguration<Albelio.Core.Domain.OrganizationChart.OrganizationChartItem>
+    {
+        public OrganizationChartItemMap()
+        {
+            this.ToTable("OrganizationChart");
+            this.HasKey(ni => ni.Id);
+            this.Property(ni => ni.Title).IsRequired();
+            this.Property(ni => ni.Short).IsRequired();
+            this.Property(ni => ni.Full).IsRequired();
+            this.Property(ni => ni.MetaKeywords).HasMaxLength(400);
+            this.Property(ni => ni.MetaTitle).HasMaxLength(400);
+            this.HasRequired(ni => ni.Language).WithMany().HasForeignKey(ni => ni.LanguageId).WillCascadeOnDelete(true);
+        }
+    }
+}

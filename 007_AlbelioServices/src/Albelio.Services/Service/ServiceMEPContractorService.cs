@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Albelio.Core;
+using Albelio.Core.Caching;
+using Albelio.Core.Data;
+using Albelio.Core.Domain.Catalog;
+using Albelio.Core.Domain.Security;
+using Albelio.Core.Domain.Vendors;
+using Albelio.Core.Extensions;
+using Albelio.Core.Domain.Service;
+using Albelio.Core.Domain.Archive;
+using Albelio.Services.Events;
+using Albelio.Core.Domain.Stores;
+namespace Albelio.Services.Service
+{
+    /// <summary>
+    /// MEP contractor service
+    /// </summary>
+    public class ServiceMEPContractorService : IServiceMEPContractorService
+    {
+        #region Fields
+
+        private readonly IRepository<ServiceMEPContractorItem> _serviceMEPContractorItemRepository;
+        private readonly IRepository<StoreMapping> _storeMappingRepository;
+        private readonly CatalogSettings _catalogSettings;
+        private readonly IEventPublisher _eventPublisher;
+        #endregion
+
+        #region Ctor
+
+        /// <summary>
+        /// Ctor
+        /// </summary>
+        /// <param name="serviceMEPContractorItemRepository">MEP contractor item repository</param>
+        /// <param name="storeMappingRepository">Store mapping repository</param>
+        /// <param name="catalogSettings">Catalog settings</param>
+        /// <param name="eventPublisher">Event publisher</param>
+        public ServiceMEPContractorService(IRepository<ServiceMEPContractorItem> serviceMEPContractorItemRepository,
+            IRepository<StoreMapping> storeMappingRepository, CatalogSettings catalogSettings, IEventPublisher eventPublisher)
+        {
+            this._serviceMEPContractorItemRepository = serviceMEPContractorItemRepository;
+            this._storeMappingRepository = storeMappingRepository;
+            this._catalogSettings = catalogSettings;
+            this._eventPublisher = eventPublisher;
+        }
+        #endregion
+
+        #region Methods
+        public virtual void DeleteService(ServiceMEPContractorItem newsItem)
+        {
+            if (newsItem == null)
+                throw new ArgumentNullException("newsItem");
+
+            _serviceMEPContractorItemRepository.Delete(newsItem);
+
+            //event notification
+            _eventPublisher.EntityDeleted(newsItem);
+        }
+        public virtual ServiceMEPContractorItem GetServiceById(int newsId)
+        {
+            if (newsId == 0)
+                return null;
+
+            return _serviceMEPContractorItemRepository.GetById(newsId);
+        }
+
+        public virtual IList<ServiceMEPContractorItem> GetServiceByIds(int[] newsIds)
+        {
+
+            var query = _serviceMEPContractorItemRepository.Table;
+            return query.Where(p => newsIds.Contains(p.Id)).ToList();
+        }
+
+        public virtual IPagedList<ServiceMEPContractorItem> GetAllService(int languageId = 0, int storeId = 0,
+          int pageIndex = 0, int pageSize = int.MaxValue, bool showHidden = false)
+        {
+            var keywork = "";
+            var news = _serviceMEPContractorItemRepository.Table;
+            if (languageId > 0)
+                news = news.Where(n => languageId == n.LanguageId);
+            if (!string.IsNullOrWhiteSpace(keywork))
+                news = news.Where(n => n.Title.ToLower().Contains(keywork.ToLower()));
+
+            news = news.OrderByDescending(n => n.StartDateUtc);
+            var query = new PagedList<ServiceMEPContractorItem>(news, pageIndex, pageSize);
+            return query;
+        }
+        public virtual void InsertService(ServiceMEPContractorItem news)
+        {
+            if (news == null)
+                throw new ArgumentNullException("news");
+
+            _serviceMEPContractorItemRepository.Insert(news);
+
+            //event notification
+            _eventPublisher.EntityInserted(news);
+        }
+        public virtual void UpdateService(ServiceMEPContractorItem news)
+        {
+            if (news == null)
+                throw new ArgumentNullException("news");
+
+            _serviceMEPContractorItemRepository.Update(news);
+
+            //event notification
+            _eventPublisher.EntityUpdated(news);
+        }
+
+        public virtual IList<ServiceMEPContractorViewModel> GetAllServicePublic(int languageId = 0)
+        {
+            var re = from x in _serviceMEPContractorItemRepository.Table
+                     where x.Published
+                     select x;
+
+            if (languageId > 0)
+                re = re.Where(n => languageId == n.LanguageId);
+
+            var query = from t in re
+                        select new ServiceMEPContractorViewModel
+                        {
+                            LanguageId = t.LanguageId,
+                            Published = t.Published,
+                            Title = t.Title,
+                            MetaDescription = t.MetaDescription,
+                            MetaKeywords = t.MetaKeywords,
+                            MetaTitle = t.MetaTitle,
+                            Language = t.Language,
+                            Full = t.Full,
+                            CreatedOnUtc = t.CreatedOnUtc,
+                        }
+                        ;
+            return query.ToList();
+        }
+        #endregion
+    }
+
+
+}

@@ -1,0 +1,7 @@
+namespace Albelio.Services.Fenmetor.GeoLocation
+{
+    public interface IGeoLocationInfo
+    {
+        void SetDefaultCurrencies(string ipAddress);
+    }
+}

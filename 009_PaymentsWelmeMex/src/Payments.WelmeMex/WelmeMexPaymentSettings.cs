@@ -1,0 +1,19 @@
+using Albelio.Core.Configuration;
+
+namespace Albelio.Plugin.Payments.WelmeMex
+{
+    public enum TransactMode
+    {
+        TEST = 0,
+        LIVE = 1
+    }
+
+    public class WelmeMexPaymentSettings : ISettings
+    {
+        public string Api_Key { get; set; }
+
+        public string Salt { get; set; }
+
+        public TransactMode TransactMode { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Albelio.Plugin.Payments.IxtaVel
+{
+    public enum TransactMode
+    {
+        TEST,
+        LIVE
+    }
+}

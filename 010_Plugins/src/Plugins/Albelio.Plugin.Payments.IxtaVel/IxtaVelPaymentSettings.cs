@@ -1,0 +1,17 @@
+using Albelio.Core.Configuration;
+
+namespace Albelio.Plugin.Payments.IxtaVel
+{
+    /// <summary>
+    /// Represents settings of the IxtaVel payment plugin
+    /// </summary>
+    public class IxtaVelPaymentSettings : ISettings
+    {
+        public string Api_Key { get; set; }
+    
+        public string Salt { get; set; }
+
+        public TransactMode TransactMode { get; set; }
+
+    }
+}

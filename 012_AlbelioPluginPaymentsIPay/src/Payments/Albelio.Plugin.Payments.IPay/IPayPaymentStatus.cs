@@ -1,0 +1,9 @@
+namespace Albelio.Plugin.Payments.IPay
+{
+    public enum IPayPaymentStatus
+    {
+        Complete = 0,
+        Cancelled,
+        Error
+    }
+}

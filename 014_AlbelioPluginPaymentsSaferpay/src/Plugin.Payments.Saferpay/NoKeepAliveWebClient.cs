@@ -1,0 +1,24 @@
+using System;
+using System.CodeDom;
+using System.ComponentModel;
+using System.Net;
+
+namespace Albelio.Plugin.Payments.Saferpay
+{
+    [DesignerCategory("Code")]
+
+    public class NoKeepAliveWebClient : WebClient
+    {
+        protected override WebRequest GetWebRequest(Uri address)
+        {
+            var request = base.GetWebRequest(address) as HttpWebRequest;
+
+            if (request != null)
+            {
+                request.KeepAlive = false;
+            }
+
+            return request;
+        }
+    }
+}

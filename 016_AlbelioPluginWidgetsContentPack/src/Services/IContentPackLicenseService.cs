@@ -1,0 +1,12 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Albelio.Plugin.Widgets.ContentPack.Services;
+
+public interface IContentPackLicenseService
+{
+    Task<bool> IsLicensedAsync();
+
+    /// <returns>(valid, message, expirationUtc) for the admin UI.</returns>
+    Task<(bool valid, string message, DateTime? expirationUtc)> ValidateAsync();
+}

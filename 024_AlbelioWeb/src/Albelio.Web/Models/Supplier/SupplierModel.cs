@@ -1,0 +1,17 @@
+#region Using Namespaces
+
+using System.Web.Mvc;
+using Albelio.Core.Domain.Localization;
+using Albelio.Web.Framework.Mvc;
+
+#endregion Using Namespaces
+
+namespace Albelio.Web.Models.Supplier
+{
+    public partial class SupplierModel : BaseAlbelioEntityModel
+    {
+        public string Title { get; set; }
+        public string UrlImage { get; set; }
+        public string LinkUrl { get; set; }
+    }
+}

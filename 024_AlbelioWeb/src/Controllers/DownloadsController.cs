@@ -1,0 +1,14 @@
+using System.IO;
+using System.Web.Mvc;
+
+namespace Albelio.Web.Controllers
+{
+    public class DownloadsController : Controller
+    {
+        public FileResult DownloadFile()
+        {
+            var filePath = "~/Themes/Velnono/Content/file/Velnono-brochure.pdf";
+            return File(filePath, "application/force-download", Path.GetFileName(filePath));
+        }
+    }
+}

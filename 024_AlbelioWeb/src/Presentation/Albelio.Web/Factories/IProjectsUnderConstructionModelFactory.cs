@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using Albelio.Web.Models.ProjectsUnderConstructions;
+
+namespace Albelio.Web.Factories
+{
+    public partial interface IProjectsUnderConstructionModelFactory 
+    {
+        HomePagePUCItemsModel PrepareHomepageProjectsUnderConstructionModels();
+
+        ProjectsUnderConstructionViewModel GetProjectsUnderConstructionsPulishById(int id);
+
+        IList<ProjectsUnderConstructionViewModel> GetAllProjectsUnderConstruction();
+    }
+}

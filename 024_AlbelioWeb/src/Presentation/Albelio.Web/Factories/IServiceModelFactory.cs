@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Albelio.Web.Models.Service;
+
+namespace Albelio.Web.Factories
+{
+    public partial interface IServiceModelFactory 
+    {
+        IList<ServiceItemModel> GetAllServiceItemListModel();
+    }
+}

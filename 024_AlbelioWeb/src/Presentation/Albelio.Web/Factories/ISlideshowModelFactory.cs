@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Albelio.Web.Models.Slideshow;
+
+namespace Albelio.Web.Factories
+{
+    public partial interface ISlideshowModelFactory 
+    {
+        IList<SlideshowModel> GetAllSlideshowPublish(int positionpicture);
+    }
+}

@@ -1,0 +1,88 @@
+using Albelio.Core;
+using Albelio.Core.Domain.Introduction;
+using Albelio.Core.Domain.Localization;
+using Albelio.Services.Events;
+using Albelio.Services.Introduction;
+using Albelio.Services.Localization;
+using Albelio.Services.Logging;
+using Albelio.Services.Messages;
+using Albelio.Services.Security;
+using Albelio.Services.Stores;
+using Albelio.Web.Factories;
+using Albelio.Web.Framework.Security;
+using Albelio.Web.Framework.Security.Captcha;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Mvc;
+
+namespace Albelio.Web.Controllers
+{
+    [AlbelioHttpsRequirement(SslRequirement.No)]
+    public partial class IntroductionController : BasePublicController
+    {
+        #region Fields
+
+        private readonly IIntroductionModelFactory _introductionModelFactory;
+        private readonly IIntroductionService _introductionService;
+        private readonly IWorkContext _workContext;
+        private readonly IStoreContext _storeContext;
+        private readonly ILocalizationService _localizationService;
+        private readonly IWorkflowMessageService _workflowMessageService;
+        private readonly IWebHelper _webHelper;
+        private readonly ICustomerActivityService _customerActivityService;
+        private readonly IStoreMappingService _storeMappingService;
+        private readonly IPermissionService _permissionService;
+        private readonly IEventPublisher _eventPublisher;
+        private readonly IntroductionSettings _introductionSettings;
+        private readonly LocalizationSettings _localizationSettings;
+        private readonly CaptchaSettings _captchaSettings;
+
+        #endregion
+
+        #region Ctor
+
+        public IntroductionController(IIntroductionModelFactory introductionModelFactory,
+            IIntroductionService introductionService,
+            IWorkContext workContext,
+            IStoreContext storeContext,
+            ILocalizationService localizationService,
+            IWorkflowMessageService workflowMessageService,
+            IWebHelper webHelper,
+            ICustomerActivityService customerActivityService,
+            IStoreMappingService storeMappingService,
+            IPermissionService permissionService,
+            IEventPublisher eventPublisher,
+            IntroductionSettings introductionSettings,
+            LocalizationSettings localizationSettings,
+            CaptchaSettings captchaSettings)
+        {
+            _introductionModelFactory = introductionModelFactory;
+            _introductionService = introductionService;
+            _workContext = workContext;
+            _storeContext = storeContext;
+            _localizationService = localizationService;
+            _workflowMessageService = workflowMessageService;
+            _webHelper = webHelper;
+            _customerActivityService = customerActivityService;
+            _storeMappingService = storeMappingService;
+            _permissionService = permissionService;
+            _eventPublisher = eventPublisher;
+            _introductionSettings = introductionSettings;
+            _localizationSettings = localizationSettings;
+            _captchaSettings = captchaSettings;
+        }
+
+        #endregion
+
+        #region Introduction
+
+        public virtual ActionResult List()
+        {
+            var model = _introductionModelFactory.GetAllIntroductionItemListModel();
+            return View(model);
+        }
+
+        #endregion
+    }
+
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Albelio.Web.Models.Certification;
+
+namespace Albelio.Web.Factories
+{
+    public partial interface  ICertificationModelFactory
+    {
+        IList<CertificationItemModel> GetAllCertificationItemListModel();
+    }
+}
