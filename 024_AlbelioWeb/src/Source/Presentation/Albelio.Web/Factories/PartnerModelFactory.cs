@@ -6,7 +6,6 @@ using Albelio.Core.Caching;
 using Albelio.Core.Domain.Media;
 using Albelio.Core.Domain.Partner;
 using Albelio.Services.Media;
-using Albelio.Services.Seo;
 using Albelio.Services.Partner;
 using Albelio.Web.Models.Partner;
 

@@ -1,0 +1,76 @@
+using Albelio.Core.Domain.Localization;
+using Albelio.Core.Domain.Seo;
+using System;
+using System.Collections.Generic;
+
+namespace Albelio.Core.Domain.Activities
+{
+    public partial class Activities : BaseEntity, ISlugSupported
+    {
+        private ICollection<ActivitiesPicturesMapping> _activitiesPicturesMapping;
+
+        /// <summary>
+        /// Gets or sets the language identifier
+        /// </summary>
+        public int LanguageId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the title
+        /// </summary>
+        public string Title { get; set; }
+
+        /// <summary>
+        /// Gets or sets the short description
+        /// </summary>
+        public string Short { get; set; }
+
+        /// <summary>
+        /// Gets or sets the full description
+        /// </summary>
+        public string Full { get; set; }
+
+        /// <summary>
+        /// Gets or sets the active
+        /// </summary>
+        public bool IsActive { get; set; }
+
+        /// <summary>
+        /// Gets or sets the date and time of instance creation
+        /// </summary>
+        public DateTime CreateDate { get; set; }
+
+        /// <summary>
+        /// Gets or sets the date and time of instance update
+        /// </summary>
+        public DateTime? UpdateDate { get; set; }
+
+        /// <summary>
+        /// Gets or sets meta keywords
+        /// </summary>
+        public string MetaKeywords { get; set; }
+
+        /// <summary>
+        /// Gets or sets meta description
+        /// </summary>
+        public string MetaDescription { get; set; }
+
+        /// <summary>
+        /// Gets or sets meta title
+        /// </summary>
+        public string MetaTitle { get; set; }
+
+        /// <summary>
+        /// Gets the language
+        /// </summary>
+        public virtual Language Language { get; set; }
+
+        /// <summary>
+        /// Gets or sets the collection of ActivitiesPicturesMapping
+        /// </summary>
+        public virtual ICollection<ActivitiesPicturesMapping> ActivitiesPicturesMapping
+        {
+            get { return _activitiesPicturesMapping ?? (_activitiesPicturesMapping = new List<ActivitiesPicturesMapping>()); }
+            protected set { _activitiesPicturesMapping = value; }
+        }
+    }
+}

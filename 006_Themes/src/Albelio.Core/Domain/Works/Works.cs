@@ -1,0 +1,81 @@
+using Albelio.Core.Domain.Localization;
+using Albelio.Core.Domain.Seo;
+using System;
+using System.Collections.Generic;
+
+namespace Albelio.Core.Domain.Works
+{
+    public partial class Works : BaseEntity, ISlugSupported
+    {
+        private ICollection<WorksPicturesMapping> _worksPicturesMapping;
+
+        /// <summary>
+        /// Gets or sets the language identifier
+        /// </summary>
+        public int LanguageId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the title
+        /// </summary>
+        public string Title { get; set; }
+
+        /// <summary>
+        /// Gets or sets the client
+        /// </summary>
+        public string Client { get; set; }
+
+        /// <summary>
+        /// Gets or sets the full description
+        /// </summary>
+        public string Full { get; set; }
+
+        /// <summary>
+        /// Gets or sets the active
+        /// </summary>
+        public bool IsActive { get; set; }
+
+        /// <summary>
+        /// Gets or sets the date and time of instance creation
+        /// </summary>
+        public DateTime CreateDate { get; set; }
+
+        /// <summary>
+        /// Gets or sets the date and time of instance update
+        /// </summary>
+        public DateTime? UpdateDate { get; set; }
+
+        /// <summary>
+        /// Gets or sets display order
+        /// </summary>
+        public int DisplayOrder { get; set; }
+
+        /// <summary>
+        /// Gets or sets meta keywords
+        /// </summary>
+        public string MetaKeywords { get; set; }
+
+        /// <summary>
+        /// Gets or sets meta description
+        /// </summary>
+        public string MetaDescription { get; set; }
+
+        /// <summary>
+        /// Gets or sets meta title
+        /// </summary>
+        public string MetaTitle { get; set; }
+
+        /// <summary>
+        /// Gets the language
+        /// </summary>
+        public virtual Language Language { get; set; }
+
+        /// <summary>
+        /// Gets or sets the collection of WorksPicturesMapping
+        /// </summary>
+        public virtual ICollection<WorksPicturesMapping> WorksPicturesMapping
+        {
+            get { return _worksPicturesMapping ?? (_worksPicturesMapping = new List<WorksPicturesMapping>()); }
+            protected set { _worksPicturesMapping = value; }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+
+namespace Albelio.Core.Domain.Customers
+{
+    /// <summary>
+    /// Represents a customer
+    /// </summary>
+    public partial class Customer : BaseEntity
+    {
+        private ICollection<CustomerRole> _customerRoles;
+
+        public Guid CustomerGuid { get; set; }
+
+        public string Username { get; set; }
+
+        public string Email { get; set; }
+
+        public bool Active { get; set; }
+
+        public bool Deleted { get; set; }
+
+        public DateTime CreatedOnUtc { get; set; }
+
+        public virtual ICollection<CustomerRole> CustomerRoles
+        {
+            get { return _customerRoles ?? (_customerRoles = new List<CustomerRole>()); }
+            protected set { _customerRoles = value; }
+        }
+    }
+}

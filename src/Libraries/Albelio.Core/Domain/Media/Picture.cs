@@ -1,0 +1,16 @@
+namespace Albelio.Core.Domain.Media
+{
+    /// <summary>
+    /// Represents a picture (its binary kept in the database)
+    /// </summary>
+    public partial class Picture : BaseEntity
+    {
+        public byte[] PictureBinary { get; set; }
+
+        public string MimeType { get; set; }
+
+        public string SeoFilename { get; set; }
+
+        public bool IsNew { get; set; }
+    }
+}

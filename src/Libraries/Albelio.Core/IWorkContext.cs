@@ -1,0 +1,15 @@
+using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Localization;
+
+namespace Albelio.Core
+{
+    /// <summary>
+    /// Work context: who and in which language the current request is for
+    /// </summary>
+    public interface IWorkContext
+    {
+        Customer CurrentCustomer { get; set; }
+
+        Language WorkingLanguage { get; set; }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using Albelio.Core.Data;
+using Albelio.Core.Domain.Customers;
+using Albelio.Services.Events;
+
+namespace Albelio.Services.Customers
+{
+    /// <summary>
+    /// Customer service
+    /// </summary>
+    public partial class CustomerService : ICustomerService
+    {
+        private readonly IRepository<Customer> _customerRepository;
+        private readonly IRepository<CustomerRole> _customerRoleRepository;
+        private readonly IEventPublisher _eventPublisher;
+
+        public CustomerService(IRepository<Customer> customerRepository,
+            IRepository<CustomerRole> customerRoleRepository, IEventPublisher eventPublisher)
+        {
+            this._customerRepository = customerRepository;
+            this._customerRoleRepository = customerRoleRepository;
+            this._eventPublisher = eventPublisher;
+        }
+
+        public virtual Customer GetCustomerByEmail(string email)
+        {
+            if (string.IsNullOrWhiteSpace(email))
+                return null;
+            return _customerRepository.Table.FirstOrDefault(c => !c.Deleted && c.Email == email);
+        }
+
+        public virtual void InsertCustomer(Customer customer)
+        {
+            if (customer == null)
+                throw new ArgumentNullException(nameof(customer));
+            _customerRepository.Insert(customer);
+            _eventPublisher.EntityInserted(customer);
+        }
+
+        public virtual CustomerRole GetCustomerRoleBySystemName(string systemName)
+        {
+            if (string.IsNullOrWhiteSpace(systemName))
+                return null;
+            return _customerRoleRepository.Table.FirstOrDefault(cr => cr.SystemName == systemName);
+        }
+
+        public virtual void InsertCustomerRole(CustomerRole customerRole)
+        {
+            if (customerRole == null)
+                throw new ArgumentNullException(nameof(customerRole));
+            _customerRoleRepository.Insert(customerRole);
+            _eventPublisher.EntityInserted(customerRole);
+        }
+    }
+}

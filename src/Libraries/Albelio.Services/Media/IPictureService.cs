@@ -1,0 +1,21 @@
+using Albelio.Core.Domain.Media;
+
+namespace Albelio.Services.Media
+{
+    /// <summary>
+    /// Picture service
+    /// </summary>
+    public partial interface IPictureService
+    {
+        Picture GetPictureById(int pictureId);
+
+        /// <summary>
+        /// Gets the URL the program serves the picture at ("" for no picture)
+        /// </summary>
+        string GetPictureUrl(Picture picture, int targetSize = 0);
+
+        Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew = true);
+
+        void DeletePicture(Picture picture);
+    }
+}

@@ -1,0 +1,42 @@
+using System.Linq;
+using Albelio.Core;
+using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Localization;
+using Albelio.Services.Authentication;
+using Albelio.Services.Localization;
+
+namespace Albelio.Web.Framework
+{
+    /// <summary>
+    /// Work context of a web request: the signed-in customer and the working language
+    /// </summary>
+    public partial class WebWorkContext : IWorkContext
+    {
+        private readonly IAuthenticationService _authenticationService;
+        private readonly ILanguageService _languageService;
+
+        private Customer _cachedCustomer;
+        private Language _cachedLanguage;
+
+        public WebWorkContext(IAuthenticationService authenticationService, ILanguageService languageService)
+        {
+            this._authenticationService = authenticationService;
+            this._languageService = languageService;
+        }
+
+        public virtual Customer CurrentCustomer
+        {
+            get { return _cachedCustomer ?? (_cachedCustomer = _authenticationService.GetAuthenticatedCustomer()); }
+            set { _cachedCustomer = value; }
+        }
+
+        /// <summary>
+        /// The working language: the first published language
+        /// </summary>
+        public virtual Language WorkingLanguage
+        {
+            get { return _cachedLanguage ?? (_cachedLanguage = _languageService.GetAllLanguages().FirstOrDefault()); }
+            set { _cachedLanguage = value; }
+        }
+    }
+}

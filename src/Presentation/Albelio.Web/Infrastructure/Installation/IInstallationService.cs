@@ -1,0 +1,10 @@
+namespace Albelio.Web.Infrastructure.Installation
+{
+    /// <summary>
+    /// Installs what a fresh installation holds
+    /// </summary>
+    public partial interface IInstallationService
+    {
+        void InstallData();
+    }
+}

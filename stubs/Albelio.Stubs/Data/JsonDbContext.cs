@@ -1,0 +1,58 @@
+// Stand-in for SQL Server behind IDbContext: every table is held in memory and kept as a JSON file
+// (App_Data/Data/<Entity>.json), read on first use and written on SaveChanges. It does what the database
+// and EF do for the program's queries: ids on insert, navigation properties resolved from their foreign
+// keys, many-to-many collections kept as id lists, DbFunctions evaluated in memory.
+using System;
+using System.Collections.Generic;
+using System.Data.Entity;
+using System.IO;
+using System.Linq;
+using Albelio.Core;
+using Albelio.Data;
+
+namespace Albelio.Stubs.Data
+{
+    public class JsonDbContext : IDbContext
+    {
+        private readonly Dictionary<Type, IJsonTable> _tables = new Dictionary<Type, IJsonTable>();
+
+        public JsonDbContext(string folder)
+        {
+            Folder = folder;
+            Directory.CreateDirectory(folder);
+        }
+
+        public string Folder { get; }
+
+        internal object Sync { get; } = new object();
+
+        public IDbSet<TEntity> Set<TEntity>() where TEntity : BaseEntity
+        {
+            return (IDbSet<TEntity>)Table(typeof(TEntity));
+        }
+
+        internal IJsonTable Table(Type entityType)
+        {
+            lock (Sync)
+            {
+                if (!_tables.TryGetValue(entityType, out var table))
+                {
+                    table = (IJsonTable)Activator.CreateInstance(typeof(JsonDbSet<>).MakeGenericType(entityType), this);
+                    _tables[entityType] = table;
+                    table.Load();
+                }
+                return table;
+            }
+        }
+
+        public int SaveChanges()
+        {
+            lock (Sync)
+            {
+                foreach (var table in _tables.Values.ToList())
+                    table.Save();
+                return _tables.Count;
+            }
+        }
+    }
+}

@@ -1,0 +1,177 @@
+// Stand-in for SQL Server: one table of the JSON data context (see JsonDbContext).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data.Entity;
+using System.IO;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+using Albelio.Core;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+
+namespace Albelio.Stubs.Data
+{
+    internal interface IJsonTable
+    {
+        void Load();
+        void Save();
+        BaseEntity FindById(int id);
+        IEnumerable<BaseEntity> Rows { get; }
+    }
+
+    public class JsonDbSet<T> : IDbSet<T>, IJsonTable where T : BaseEntity
+    {
+        private static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings
+        {
+            ContractResolver = new ScalarsOnlyResolver(),
+            Formatting = Formatting.Indented
+        });
+
+        private readonly JsonDbContext _context;
+        private readonly List<T> _rows = new List<T>();
+        private readonly string _file;
+
+        public JsonDbSet(JsonDbContext context)
+        {
+            _context = context;
+            _file = Path.Combine(context.Folder, typeof(T).Name + ".json");
+        }
+
+        public IEnumerable<BaseEntity> Rows => _rows;
+
+        #region Load and save
+
+        public void Load()
+        {
+            if (!File.Exists(_file))
+                return;
+            var rows = JArray.Parse(File.ReadAllText(_file));
+            foreach (JObject row in rows)
+            {
+                var entity = row.ToObject<T>(Serializer);
+                _rows.Add(entity);
+                //many-to-many collections are kept as lists of ids
+                foreach (var nav in Navigations.ManyToMany(typeof(T)))
+                {
+                    var ids = row[nav.Name]?.ToObject<int[]>() ?? new int[0];
+                    var other = _context.Table(Navigations.ElementType(nav));
+                    var collection = (IList)nav.GetValue(entity);
+                    foreach (var id in ids)
+                    {
+                        var item = other.FindById(id);
+                        if (item != null)
+                            collection.Add(item);
+                    }
+                }
+            }
+        }
+
+        public void Save()
+        {
+            var rows = new JArray();
+            foreach (var entity in _rows)
+            {
+                Navigations.FixForeignKeys(entity);
+                var row = JObject.FromObject(entity, Serializer);
+                foreach (var nav in Navigations.ManyToMany(typeof(T)))
+                    row[nav.Name] = new JArray(((IEnumerable)nav.GetValue(entity)).Cast<BaseEntity>().Select(e => e.Id));
+                rows.Add(row);
+            }
+            File.WriteAllText(_file, rows.ToString());
+        }
+
+        public BaseEntity FindById(int id)
+        {
+            return _rows.FirstOrDefault(r => r.Id == id);
+        }
+
+        #endregion
+
+        #region IDbSet
+
+        public T Add(T entity)
+        {
+            lock (_context.Sync)
+            {
+                if (_rows.Contains(entity))
+                    return entity;
+                if (entity.Id == 0)
+                    entity.Id = _rows.Count == 0 ? 1 : _rows.Max(r => r.Id) + 1;
+                _rows.Add(entity);
+                return entity;
+            }
+        }
+
+        public T Attach(T entity) => Add(entity);
+
+        public T Remove(T entity)
+        {
+            lock (_context.Sync)
+                _rows.Remove(entity);
+            return entity;
+        }
+
+        public T Create() => Activator.CreateInstance<T>();
+
+        public TDerivedEntity Create<TDerivedEntity>() where TDerivedEntity : class, T => Activator.CreateInstance<TDerivedEntity>();
+
+        public T Find(params object[] keyValues)
+        {
+            var id = Convert.ToInt32(keyValues[0]);
+            lock (_context.Sync)
+                return _rows.FirstOrDefault(r => r.Id == id);
+        }
+
+        public ObservableCollection<T> Local => new ObservableCollection<T>(_rows);
+
+        #endregion
+
+        #region IQueryable
+
+        /// <summary>
+        /// A query starts from a snapshot of the rows, their navigation properties resolved
+        /// </summary>
+        private IQueryable<T> Snapshot()
+        {
+            lock (_context.Sync)
+            {
+                var rows = _rows.ToList();
+                foreach (var row in rows)
+                    Navigations.Resolve(row, _context);
+                return new JsonQuery<T>(rows.AsQueryable());
+            }
+        }
+
+        public Type ElementType => typeof(T);
+
+        public Expression Expression => Snapshot().Expression;
+
+        public IQueryProvider Provider => JsonQueryProvider.Instance;
+
+        public IEnumerator<T> GetEnumerator() => Snapshot().GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        #endregion
+
+        /// <summary>
+        /// Serializes the scalar properties only: navigation properties are kept by their foreign keys
+        /// </summary>
+        private class ScalarsOnlyResolver : DefaultContractResolver
+        {
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var property = base.CreateProperty(member, memberSerialization);
+                if (Navigations.IsNavigation(property.PropertyType))
+                    property.Ignored = true;
+                else if (member is PropertyInfo info && info.GetSetMethod(true) != null)
+                    property.Writable = true;
+                return property;
+            }
+        }
+    }
+}
