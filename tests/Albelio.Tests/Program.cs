@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using System.Web.Routing;
+using Albelio.Core;
+using Albelio.Core.Infrastructure;
+using Albelio.Stubs.Authentication;
+using Albelio.Web;
+using Albelio.Web.Infrastructure.Installation;
+using Autofac;
+using Autofac.Integration.Mvc;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Albelio.Tests
+{
+    /// <summary>
+    /// The program as Global.asax starts it (engine, container, first-start data) over a fresh data folder
+    /// </summary>
+    public static class Program
+    {
+        private static readonly object Sync = new object();
+
+        public static IEngine Start()
+        {
+            lock (Sync)
+            {
+                if (EngineContext.Current == null)
+                {
+                    CommonHelper.BaseDirectory = Path.Combine(Path.GetTempPath(), "albelio-tests-" + Guid.NewGuid().ToString("N"));
+                    var engine = MvcApplication.StartEngine();
+                    DependencyResolver.SetResolver(new AutofacDependencyResolver(engine.ContainerManager.Container));
+                    SignIn(InstallationService.AdminEmail);
+                }
+                return EngineContext.Current;
+            }
+        }
+
+        /// <summary>
+        /// Begins a request: its lifetime scope is the one the program resolves from; disposing it ends the request
+        /// </summary>
+        public static ILifetimeScope BeginRequest()
+        {
+            Start();
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null));
+            return AutofacDependencyResolver.Current.RequestLifetimeScope;
+        }
+
+        public static void SignIn(string email)
+        {
+            StandInAuthenticationService.SignedInCustomerEmail = email;
+        }
+
+        /// <summary>
+        /// A controller resolved from a request scope, with a request carrying the form fields and files
+        /// </summary>
+        public static T Controller<T>(ILifetimeScope scope, NameValueCollection form = null, params HttpPostedFileBase[] files) where T : Controller
+        {
+            var controller = scope.Resolve<T>();
+            var context = new FakeHttpContext(new FakeRequest(form ?? new NameValueCollection(), files));
+            controller.ControllerContext = new ControllerContext(context, new RouteData(), controller);
+            return controller;
+        }
+
+        public static HttpPostedFileBase File(string name, string contentType, byte[] content) => new FakeFile(name, contentType, content);
+
+        private class FakeHttpContext : HttpContextBase
+        {
+            private readonly HttpRequestBase _request;
+            private readonly System.Collections.IDictionary _items = new Dictionary<object, object>();
+            public FakeHttpContext(HttpRequestBase request) { _request = request; }
+            public override HttpRequestBase Request => _request;
+            public override System.Collections.IDictionary Items => _items;
+        }
+
+        private class FakeRequest : HttpRequestBase
+        {
+            private readonly NameValueCollection _form;
+            private readonly HttpFileCollectionBase _files;
+            public FakeRequest(NameValueCollection form, HttpPostedFileBase[] files) { _form = form; _files = new FakeFiles(files); }
+            public override NameValueCollection Form => _form;
+            public override HttpFileCollectionBase Files => _files;
+            public override string HttpMethod => "POST";
+        }
+
+        private class FakeFiles : HttpFileCollectionBase
+        {
+            private readonly HttpPostedFileBase[] _files;
+            public FakeFiles(HttpPostedFileBase[] files) { _files = files; }
+            public override int Count => _files.Length;
+            public override string[] AllKeys => _files.Select((f, i) => "file" + i).ToArray();
+            public override HttpPostedFileBase this[string name] => _files[int.Parse(name.Substring(4))];
+            public override System.Collections.IEnumerator GetEnumerator() => AllKeys.GetEnumerator();
+        }
+
+        private class FakeFile : HttpPostedFileBase
+        {
+            private readonly string _name, _contentType;
+            private readonly byte[] _content;
+            public FakeFile(string name, string contentType, byte[] content) { _name = name; _contentType = contentType; _content = content; }
+            public override string FileName => _name;
+            public override string ContentType => _contentType;
+            public override int ContentLength => _content.Length;
+            public override Stream InputStream => new MemoryStream(_content);
+        }
+    }
+}
