@@ -1,0 +1,21 @@
+using Albelio.Web.Framework.Models;
+
+namespace Albelio.Plugin.Widgets.Video.Models
+{
+    public record PublicInfoModel : BaseAlbelioModel
+    {
+        public string VideoUrl { get; set; }
+        public string Title { get; set; }
+        public bool FullScreen { get; set; }
+        public int Width { get; set; }
+        public int Height { get; set; }
+        public bool Autoplay { get; set; }
+        public bool Muted { get; set; }
+        public bool Loop { get; set; }
+        public int MarginTop { get; set; }
+        public int MarginRight { get; set; }
+        public int MarginBottom { get; set; }
+        public int MarginLeft { get; set; }
+        public bool IsLicensed { get; set; }
+    }
+}

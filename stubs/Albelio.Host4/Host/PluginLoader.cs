@@ -1,0 +1,46 @@
+// Stand-in for the later platform version: finds the plug-ins built into Plugins/<SystemName>/.
+using System.Reflection;
+using System.Runtime.Loader;
+using Microsoft.AspNetCore.Mvc.ApplicationParts;
+using Albelio.Services.Plugins;
+
+namespace Albelio.Host4;
+
+public static class PluginLoader
+{
+    /// <summary>
+    /// Loads the assemblies of the plug-in folders and returns those that hold a plug-in
+    /// </summary>
+    public static IList<Assembly> Load(string pluginsFolder)
+    {
+        if (!Directory.Exists(pluginsFolder))
+            return new List<Assembly>();
+
+        var loaded = new Dictionary<string, Assembly>(StringComparer.OrdinalIgnoreCase);
+        foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            loaded.TryAdd(assembly.GetName().Name, assembly);
+        foreach (var file in Directory.GetFiles(pluginsFolder, "*.dll", SearchOption.AllDirectories))
+        {
+            var name = Path.GetFileNameWithoutExtension(file);
+            if (!loaded.ContainsKey(name))
+                loaded[name] = AssemblyLoadContext.Default.LoadFromAssemblyPath(Path.GetFullPath(file));
+        }
+        return loaded.Values.Where(a => !a.IsDynamic && Types<IPlugin>(new[] { a }).Any()).Distinct().ToList();
+    }
+
+    public static IEnumerable<Type> Types<T>(IEnumerable<Assembly> assemblies) =>
+        assemblies.SelectMany(a => a.GetTypes()).Where(t => typeof(T).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract);
+
+    public static IEnumerable<T> Instances<T>(IEnumerable<Assembly> assemblies) =>
+        Types<T>(assemblies).Select(t => (T)Activator.CreateInstance(t));
+}
+
+/// <summary>
+/// A plug-in's controllers and view components; its views reference it by path (AdditionalReferencePaths)
+/// </summary>
+public class PluginPart(Assembly assembly) : ApplicationPart, IApplicationPartTypeProvider
+{
+    public override string Name => assembly.GetName().Name;
+
+    public IEnumerable<TypeInfo> Types => assembly.DefinedTypes;
+}

@@ -1,0 +1,28 @@
+// Stand-in for the later platform version: the page that renders a widget zone.
+using Albelio.Services.Cms;
+using Microsoft.AspNetCore.Mvc;
+
+namespace Albelio.Host4.Controllers;
+
+public class WidgetZoneController(IServiceProvider services, InMemoryStore data) : Controller
+{
+    public record WidgetZoneModel(string Zone, object AdditionalData, IList<Type> ViewComponents);
+
+    /// <summary>
+    /// Invokes, for the zone, the view component of each installed widget plug-in that names the zone
+    /// </summary>
+    public async Task<IActionResult> Index(string zone, int? productId)
+    {
+        zone ??= "home_page_top";
+        var components = new List<Type>();
+        foreach (var type in data.InstalledPlugins)
+        {
+            if (services.GetService(type) is not IWidgetPlugin widget)
+                continue;
+            if ((await widget.GetWidgetZonesAsync()).Contains(zone, StringComparer.InvariantCultureIgnoreCase))
+                components.Add(widget.GetWidgetViewComponent(zone));
+        }
+        var product = productId.HasValue ? data.Products.FirstOrDefault(p => p.Id == productId) : null;
+        return View(new WidgetZoneModel(zone, product, components));
+    }
+}
