@@ -6,7 +6,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using Albelio.Services.Security;
-using Albelio.Services.Catalog;
 using Albelio.Services.Seo;
 using Albelio.Core;
 using Albelio.Web.Framework.Controllers;

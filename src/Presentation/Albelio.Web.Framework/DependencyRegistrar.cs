@@ -1,11 +1,13 @@
 using System.Linq;
 using Albelio.Core;
 using Albelio.Core.Caching;
+using Albelio.Core.Configuration;
 using Albelio.Core.Data;
 using Albelio.Core.Infrastructure;
 using Albelio.Core.Infrastructure.DependencyManagement;
 using Albelio.Data;
 using Albelio.Services.Authentication;
+using Albelio.Services.Configuration;
 using Albelio.Services.Events;
 using Albelio.Stubs.Authentication;
 using Albelio.Stubs.Data;
@@ -42,6 +44,11 @@ namespace Albelio.Web.Framework
                 .Where(t => t.GetInterfaces().Any(i => i.Name == "I" + t.Name))
                 .AsImplementedInterfaces()
                 .InstancePerLifetimeScope();
+
+            //settings: loaded from the Setting table
+            foreach (var settingsType in typeFinder.FindClassesOfType<ISettings>())
+                builder.Register(c => c.Resolve<ISettingService>().LoadSetting(settingsType, c.Resolve<IStoreContext>().CurrentStore?.Id ?? 0))
+                    .As(settingsType).InstancePerLifetimeScope();
 
             //event consumers
             foreach (var consumer in typeFinder.FindClassesOfType(typeof(IConsumer<>)))

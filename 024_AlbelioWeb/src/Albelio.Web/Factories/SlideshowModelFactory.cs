@@ -8,8 +8,6 @@ using Albelio.Core.Caching;
 using Albelio.Core.Domain.Slideshow;
 using Albelio.Services.Media;
 using Albelio.Services.Events;
-using Albelio.Web.Models.Media;
-using Albelio.Services.Project;
 using Albelio.Web.Models.Slideshow;
 using Albelio.Services.Slideshow;
 

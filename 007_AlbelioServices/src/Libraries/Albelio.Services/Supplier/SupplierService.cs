@@ -4,7 +4,6 @@ using Albelio.Core.Data;
 using Albelio.Core.Domain.Seo;
 using Albelio.Core.Domain.Stores;
 using Albelio.Core.Domain.Supplier;
-using Albelio.Services.Common;
 using Albelio.Services.Events;
 using System;
 using System.Collections.Generic;

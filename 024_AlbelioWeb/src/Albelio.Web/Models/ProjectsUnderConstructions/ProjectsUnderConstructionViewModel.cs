@@ -3,12 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Web.Mvc;
-using Albelio.Core.Domain.Events;
 using Albelio.Core.Domain.Localization;
 using Albelio.Web.Framework.Mvc;
-using FluentValidation.Attributes;
-using Albelio.Core.Domain.Forums;
-using Albelio.Web.Validators.Event;
 
 #endregion Using Namespaces
 

@@ -1,0 +1,9 @@
+namespace Albelio.Core
+{
+    /// <summary>
+    /// Web helper
+    /// </summary>
+    public partial interface IWebHelper
+    {
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using Albelio.Core.Configuration;
+using Albelio.Core.Data;
+using Albelio.Core.Domain.Configuration;
+
+namespace Albelio.Services.Configuration
+{
+    /// <summary>
+    /// Setting service: a settings class's properties are the settings named "{class}.{property}" (lower case);
+    /// a store's own value comes before the value for all stores (store 0)
+    /// </summary>
+    public partial class SettingService : ISettingService
+    {
+        private readonly IRepository<Setting> _settingRepository;
+
+        public SettingService(IRepository<Setting> settingRepository)
+        {
+            this._settingRepository = settingRepository;
+        }
+
+        public virtual T LoadSetting<T>(int storeId = 0) where T : ISettings, new()
+        {
+            return (T)LoadSetting(typeof(T), storeId);
+        }
+
+        public virtual ISettings LoadSetting(Type type, int storeId = 0)
+        {
+            var settings = Activator.CreateInstance(type);
+            var rows = _settingRepository.Table.ToList();
+            foreach (var prop in type.GetProperties().Where(p => p.CanRead && p.CanWrite))
+            {
+                var key = (type.Name + "." + prop.Name).ToLowerInvariant();
+                var setting = rows.FirstOrDefault(s => s.Name == key && s.StoreId == storeId && storeId > 0)
+                    ?? rows.FirstOrDefault(s => s.Name == key && s.StoreId == 0);
+                var converter = TypeDescriptor.GetConverter(prop.PropertyType);
+                if (setting == null || !converter.CanConvertFrom(typeof(string)))
+                    continue;
+                prop.SetValue(settings, converter.ConvertFromInvariantString(setting.Value));
+            }
+            return (ISettings)settings;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Albelio.Services.Localization
+{
+    /// <summary>
+    /// Localization service
+    /// </summary>
+    public partial interface ILocalizationService
+    {
+        /// <summary>
+        /// Gets a resource string of the working language (its key where there is none)
+        /// </summary>
+        string GetResource(string resourceKey);
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Linq;
+using Albelio.Core;
+using Albelio.Core.Data;
+using Albelio.Core.Domain.Localization;
+
+namespace Albelio.Services.Localization
+{
+    /// <summary>
+    /// Localization service
+    /// </summary>
+    public partial class LocalizationService : ILocalizationService
+    {
+        private readonly IRepository<LocaleStringResource> _lsrRepository;
+        private readonly IWorkContext _workContext;
+
+        public LocalizationService(IRepository<LocaleStringResource> lsrRepository, IWorkContext workContext)
+        {
+            this._lsrRepository = lsrRepository;
+            this._workContext = workContext;
+        }
+
+        public virtual string GetResource(string resourceKey)
+        {
+            var languageId = _workContext.WorkingLanguage?.Id ?? 0;
+            var resource = _lsrRepository.Table.FirstOrDefault(r => r.LanguageId == languageId
+                && r.ResourceName.Equals(resourceKey, StringComparison.InvariantCultureIgnoreCase));
+            return resource?.ResourceValue ?? resourceKey;
+        }
+    }
+}

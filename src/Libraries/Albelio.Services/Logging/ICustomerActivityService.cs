@@ -1,0 +1,9 @@
+namespace Albelio.Services.Logging
+{
+    /// <summary>
+    /// Customer activity service
+    /// </summary>
+    public partial interface ICustomerActivityService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Albelio.Services.Messages
+{
+    /// <summary>
+    /// Workflow message service
+    /// </summary>
+    public partial interface IWorkflowMessageService
+    {
+    }
+}

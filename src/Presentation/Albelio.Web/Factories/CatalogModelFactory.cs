@@ -1,0 +1,9 @@
+namespace Albelio.Web.Factories
+{
+    /// <summary>
+    /// Catalog model factory
+    /// </summary>
+    public partial class CatalogModelFactory : ICatalogModelFactory
+    {
+    }
+}
