@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Web;
 using System.Web.Mvc;
-using Albelio.Core.Domain.Forums;
 using Albelio.Core.Domain.Localization;
-using Albelio.Core.Domain.Messages;
 using Albelio.Core.Domain.Customers;
 using Albelio.Services.Certification;
 using Albelio.Services.Events;

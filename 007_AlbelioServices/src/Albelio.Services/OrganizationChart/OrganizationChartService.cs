@@ -4,7 +4,6 @@ using System.Linq;
 using Albelio.Core;
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Catalog;
-using Albelio.Core.Domain.News;
 using Albelio.Core.Domain.OrganizationChart;
 using Albelio.Core.Domain.Stores;
 using Albelio.Services.Events;

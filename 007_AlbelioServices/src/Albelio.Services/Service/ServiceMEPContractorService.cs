@@ -6,10 +6,7 @@ using Albelio.Core.Caching;
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Catalog;
 using Albelio.Core.Domain.Security;
-using Albelio.Core.Domain.Vendors;
-using Albelio.Core.Extensions;
 using Albelio.Core.Domain.Service;
-using Albelio.Core.Domain.Archive;
 using Albelio.Services.Events;
 using Albelio.Core.Domain.Stores;
 namespace Albelio.Services.Service

@@ -12,7 +12,6 @@ using Albelio.Services.Events;
 using Albelio.Services.Helpers;
 using Albelio.Services.Media;
 using Albelio.Web.Framework.Security.Captcha;
-using Albelio.Web.Models.Media;
 using Albelio.Web.Models.AboutUs;
 using Albelio.Services.AboutUs;
 using Albelio.Core.Domain.AboutUs;

@@ -67,6 +67,7 @@ namespace Albelio.Web.Factories
             {
                 var model = items.Select(x => new RecruitmentItemModel()
                 {
+                    Id = x.Id,
                     Title = x.Title,
                     Full = x.Full,
                     Short = x.Short,

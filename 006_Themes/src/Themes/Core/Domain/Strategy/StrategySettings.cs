@@ -1,0 +1,11 @@
+using Albelio.Core.Configuration;
+
+namespace Albelio.Core.Domain.Strategy
+{
+    /// <summary>
+    /// Strategy settings
+    /// </summary>
+    public class StrategySettings : ISettings
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using Albelio.Web.Framework.Mvc;
+
+namespace Albelio.Web.Models.Recruitment
+{
+    public partial class RecruitmentItemModel : BaseAlbelioEntityModel
+    {
+        public string Title { get; set; }
+
+        public string Short { get; set; }
+
+        public string Full { get; set; }
+
+        public string MetaKeywords { get; set; }
+
+        public string MetaDescription { get; set; }
+
+        public string MetaTitle { get; set; }
+
+        public string SeName { get; set; }
+
+        public DateTime CreatedOn { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Albelio.Core.Domain.Maps;
+
+namespace Albelio.Services.Catalog
+{
+    /// <summary>
+    /// Category service
+    /// </summary>
+    public partial interface ICategoryService
+    {
+        /// <summary>
+        /// Gets the places of the maps page, only the published ones where asked
+        /// </summary>
+        IList<Map> GetMapsByOnly(bool onlyPublished);
+    }
+}
