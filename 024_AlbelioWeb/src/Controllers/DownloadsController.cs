@@ -8,7 +8,7 @@ namespace Albelio.Web.Controllers
         public FileResult DownloadFile()
         {
             var filePath = "~/Themes/Velnono/Content/file/Velnono-brochure.pdf";
-            return File(filePath, "application/force-download", Path.GetFileName(filePath));
+            return File(Server.MapPath(filePath), "application/force-download", Path.GetFileName(filePath));
         }
     }
 }

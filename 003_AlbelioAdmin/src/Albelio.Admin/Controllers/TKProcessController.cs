@@ -16,7 +16,7 @@ namespace Albelio.Admin.Controllers
             try
             {
                 string filePath = @"~/Themes/Velnono/Content/file/" + fileName + "" ?? "";
-                return File(filePath, "application/force-download", System.IO.Path.GetFileName(filePath));
+                return File(Server.MapPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
             }
             catch (Exception)
             {

@@ -19,7 +19,7 @@ namespace Albelio.Admin.Controllers
             try
             {
                 string filePath = @"~/Themes/Velnono/Content/file/" + fileName + "" ?? "";
-                return File(filePath, "application/force-download", System.IO.Path.GetFileName(filePath));
+                return File(Server.MapPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
             }
             catch (Exception)
             {
@@ -31,7 +31,7 @@ namespace Albelio.Admin.Controllers
             try
             {
                 string filePath = @"~/Themes/Velnono/Content/file/" + folder + "/" + fileName + "" ?? "";
-                return File(filePath, "application/force-download", System.IO.Path.GetFileName(filePath));
+                return File(Server.MapPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
             }
             catch (Exception)
             {

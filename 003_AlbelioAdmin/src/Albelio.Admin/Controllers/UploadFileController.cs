@@ -29,7 +29,7 @@ namespace Albelio.Admin.Controllers
         public FileResult Download(string img)
         {
             string filePath = @"~/Themes/Velnono/Content/file/" + img;
-            return File(filePath, "application/force-download", System.IO.Path.GetFileName(filePath));
+            return File(Server.MapPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
         }
         public ActionResult Delete(string img)
         {
