@@ -101,6 +101,7 @@ namespace Albelio.Web.Controllers
                 {
                     listModels.AddRange(
                         model.TimelineItems
+                            .Where(x => x.IsActive).OrderBy(x => x.OrderBy)
                             .Select(x =>
                             {
                                 var itemModel = new TimeLineItemModel

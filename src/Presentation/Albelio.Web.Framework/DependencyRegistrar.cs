@@ -12,6 +12,7 @@ using Albelio.Services.Events;
 using Albelio.Stubs.Authentication;
 using Albelio.Stubs.Data;
 using Autofac;
+using Autofac.Builder;
 using Autofac.Integration.Mvc;
 
 namespace Albelio.Web.Framework
@@ -47,8 +48,9 @@ namespace Albelio.Web.Framework
 
             //settings: loaded from the Setting table
             foreach (var settingsType in typeFinder.FindClassesOfType<ISettings>())
-                builder.Register(c => c.Resolve<ISettingService>().LoadSetting(settingsType, c.Resolve<IStoreContext>().CurrentStore?.Id ?? 0))
-                    .As(settingsType).InstancePerLifetimeScope();
+                builder.RegisterComponent(RegistrationBuilder.ForDelegate(settingsType, (c, p) =>
+                        c.Resolve<ISettingService>().LoadSetting(settingsType, c.Resolve<IStoreContext>().CurrentStore?.Id ?? 0))
+                    .As(settingsType).InstancePerLifetimeScope().CreateRegistration());
 
             //event consumers
             foreach (var consumer in typeFinder.FindClassesOfType(typeof(IConsumer<>)))

@@ -123,7 +123,13 @@ namespace Albelio.Stubs.Data
         {
             var id = Convert.ToInt32(keyValues[0]);
             lock (_context.Sync)
-                return _rows.FirstOrDefault(r => r.Id == id);
+            {
+                //as EF's lazy loading would: the navigation properties of the entity found are resolved
+                var entity = _rows.FirstOrDefault(r => r.Id == id);
+                if (entity != null)
+                    Navigations.Resolve(entity, _context);
+                return entity;
+            }
         }
 
         public ObservableCollection<T> Local => new ObservableCollection<T>(_rows);

@@ -10,9 +10,10 @@ namespace Albelio.Services.Media
         Picture GetPictureById(int pictureId);
 
         /// <summary>
-        /// Gets the URL the program serves the picture at ("" for no picture)
+        /// Gets the URL the program serves the picture at ("" for no picture: no default picture is shipped)
         /// </summary>
-        string GetPictureUrl(Picture picture, int targetSize = 0);
+        string GetPictureUrl(Picture picture, int targetSize = 0, bool showDefaultPicture = true,
+            string storeLocation = null, PictureType defaultPictureType = PictureType.Entity);
 
         Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew = true);
 

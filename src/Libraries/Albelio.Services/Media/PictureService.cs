@@ -51,7 +51,8 @@ namespace Albelio.Services.Media
             return _pictureRepository.GetById(pictureId);
         }
 
-        public virtual string GetPictureUrl(Picture picture, int targetSize = 0)
+        public virtual string GetPictureUrl(Picture picture, int targetSize = 0, bool showDefaultPicture = true,
+            string storeLocation = null, PictureType defaultPictureType = PictureType.Entity)
         {
             if (picture == null || picture.PictureBinary == null || picture.PictureBinary.Length == 0)
                 return "";
