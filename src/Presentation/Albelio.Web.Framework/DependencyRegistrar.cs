@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Albelio.Core;
 using Albelio.Core.Caching;
 using Albelio.Core.Configuration;
@@ -46,15 +47,24 @@ namespace Albelio.Web.Framework
                 .InstancePerLifetimeScope();
 
             //settings: loaded from the Setting table
+            //(each as its own type: a delegate typed ISettings can't be registered as the settings class)
             foreach (var settingsType in typeFinder.FindClassesOfType<ISettings>())
-                builder.Register(c => c.Resolve<ISettingService>().LoadSetting(settingsType, c.Resolve<IStoreContext>().CurrentStore?.Id ?? 0))
-                    .As(settingsType).InstancePerLifetimeScope();
+                RegisterSettingsMethod.MakeGenericMethod(settingsType).Invoke(null, new object[] { builder });
 
             //event consumers
             foreach (var consumer in typeFinder.FindClassesOfType(typeof(IConsumer<>)))
                 builder.RegisterType(consumer)
                     .As(consumer.GetInterfaces().Where(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IConsumer<>)).ToArray())
                     .InstancePerLifetimeScope();
+        }
+
+        private static readonly MethodInfo RegisterSettingsMethod =
+            typeof(DependencyRegistrar).GetMethod(nameof(RegisterSettings), BindingFlags.NonPublic | BindingFlags.Static);
+
+        private static void RegisterSettings<TSettings>(ContainerBuilder builder) where TSettings : ISettings, new()
+        {
+            builder.Register(c => c.Resolve<ISettingService>().LoadSetting<TSettings>(c.Resolve<IStoreContext>().CurrentStore?.Id ?? 0))
+                .InstancePerLifetimeScope();
         }
 
         public int Order => 0;

@@ -14,7 +14,12 @@ namespace Albelio.Services.Media
         /// </summary>
         string GetPictureUrl(Picture picture, int targetSize = 0);
 
-        Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew = true);
+        /// <summary>
+        /// Inserts a picture; with validateBinary the binary must be a picture (else ArgumentException), and one
+        /// larger than MediaSettings.MaximumImageSize is scaled down to it
+        /// </summary>
+        Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename,
+            string altAttribute = null, string titleAttribute = null, bool isNew = true, bool validateBinary = false);
 
         void DeletePicture(Picture picture);
     }

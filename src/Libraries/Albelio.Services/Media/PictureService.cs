@@ -1,6 +1,10 @@
 using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Web;
 using System.Web.Hosting;
 using Albelio.Core;
@@ -20,11 +24,53 @@ namespace Albelio.Services.Media
 
         private readonly IRepository<Picture> _pictureRepository;
         private readonly IEventPublisher _eventPublisher;
+        private readonly MediaSettings _mediaSettings;
 
-        public PictureService(IRepository<Picture> pictureRepository, IEventPublisher eventPublisher)
+        public PictureService(IRepository<Picture> pictureRepository, IEventPublisher eventPublisher, MediaSettings mediaSettings)
         {
             this._pictureRepository = pictureRepository;
             this._eventPublisher = eventPublisher;
+            this._mediaSettings = mediaSettings;
+        }
+
+        /// <summary>
+        /// Checks that the binary is a picture (ArgumentException if not) and scales one larger than
+        /// MediaSettings.MaximumImageSize down to it, kept in its own format
+        /// </summary>
+        protected virtual byte[] ValidatePicture(byte[] pictureBinary, string mimeType)
+        {
+            Image image;
+            try
+            {
+                image = Image.FromStream(new MemoryStream(pictureBinary ?? new byte[0]));
+            }
+            catch (Exception exc) when (exc is ArgumentException || exc is ExternalException || exc is OutOfMemoryException)
+            {
+                throw new ArgumentException("The file is not a picture", nameof(pictureBinary), exc);
+            }
+
+            using (image)
+            {
+                var maxSize = _mediaSettings.MaximumImageSize;
+                if (maxSize <= 0 || (image.Width <= maxSize && image.Height <= maxSize))
+                    return pictureBinary;
+
+                var ratio = (double)maxSize / Math.Max(image.Width, image.Height);
+                var width = Math.Max(1, (int)Math.Round(image.Width * ratio));
+                var height = Math.Max(1, (int)Math.Round(image.Height * ratio));
+                var format = image.RawFormat.Equals(ImageFormat.Jpeg) || image.RawFormat.Equals(ImageFormat.Png) ||
+                    image.RawFormat.Equals(ImageFormat.Gif) || image.RawFormat.Equals(ImageFormat.Bmp) ||
+                    image.RawFormat.Equals(ImageFormat.Tiff) ? image.RawFormat : ImageFormat.Png;
+                using (var resized = new Bitmap(width, height))
+                using (var graphics = Graphics.FromImage(resized))
+                using (var output = new MemoryStream())
+                {
+                    graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                    graphics.DrawImage(image, 0, 0, width, height);
+                    resized.Save(output, format);
+                    return output.ToArray();
+                }
+            }
         }
 
         protected virtual string GetFileExtensionFromMimeType(string mimeType)
@@ -70,13 +116,19 @@ namespace Albelio.Services.Media
             return HostingEnvironment.IsHosted ? VirtualPathUtility.ToAbsolute(path) : path.Substring(1);
         }
 
-        public virtual Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew = true)
+        public virtual Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename,
+            string altAttribute = null, string titleAttribute = null, bool isNew = true, bool validateBinary = false)
         {
+            if (validateBinary)
+                pictureBinary = ValidatePicture(pictureBinary, mimeType);
+
             var picture = new Picture
             {
                 PictureBinary = pictureBinary,
                 MimeType = mimeType,
                 SeoFilename = seoFilename,
+                AltAttribute = altAttribute,
+                TitleAttribute = titleAttribute,
                 IsNew = isNew
             };
             _pictureRepository.Insert(picture);

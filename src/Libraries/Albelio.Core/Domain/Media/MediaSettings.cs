@@ -7,5 +7,9 @@ namespace Albelio.Core.Domain.Media
     /// </summary>
     public class MediaSettings : ISettings
     {
+        /// <summary>
+        /// Gets or sets the largest width or height (pixels) of an uploaded picture that is validated
+        /// </summary>
+        public int MaximumImageSize { get; set; } = 1980;
     }
 }

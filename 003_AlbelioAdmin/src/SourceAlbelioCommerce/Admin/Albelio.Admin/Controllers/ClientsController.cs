@@ -62,7 +62,7 @@ namespace Albelio.Admin.Controllers
         [HttpPost]
         public virtual ActionResult List(DataSourceRequest command, CustomerWorkModel model)
         {
-            var produktskategoriesList = _customerWorkService.GetAllCustomerWork(model.KeyWork, language: model.LanguageId, pageIndex: command.Page - 1, pageSize: command.PageSize);
+            var produktskategoriesList = _customerWorkService.GetAllCustomerWork(model.KeyWork, languageId: model.LanguageId, pageIndex: command.Page - 1, pageSize: command.PageSize);
             var gridModel = new DataSourceResult
             {
                 Data = produktskategoriesList.Select(x =>
