@@ -47,8 +47,9 @@ namespace Albelio.Web.Framework
 
             //settings: loaded from the Setting table
             foreach (var settingsType in typeFinder.FindClassesOfType<ISettings>())
-                builder.Register(c => c.Resolve<ISettingService>().LoadSetting(settingsType, c.Resolve<IStoreContext>().CurrentStore?.Id ?? 0))
-                    .As(settingsType).InstancePerLifetimeScope();
+                builder.RegisterComponent(Autofac.Builder.RegistrationBuilder.CreateRegistration(Autofac.Builder.RegistrationBuilder.ForDelegate(settingsType,
+                        (c, p) => c.Resolve<ISettingService>().LoadSetting(settingsType, c.Resolve<IStoreContext>().CurrentStore?.Id ?? 0))
+                    .InstancePerLifetimeScope()));
 
             //event consumers
             foreach (var consumer in typeFinder.FindClassesOfType(typeof(IConsumer<>)))

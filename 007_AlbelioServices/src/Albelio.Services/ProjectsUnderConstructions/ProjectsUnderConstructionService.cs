@@ -138,7 +138,7 @@ namespace Albelio.Services.ProjectsUnderConstructions
 
         public virtual IList<ProjectsUnderConstruction> GetAllProjectsUnderConstructionByListHome(int languageId = 0)
         {
-            var query = _projectsUnderConstructionRepository.Table;
+            var query = _projectsUnderConstructionRepository.Table.Where(n => n.IsActive);
             if (languageId > 0)
                 query = query.Where(n => languageId == n.LanguageId);
             query = query.OrderByDescending(n => n.DisplayOrder);

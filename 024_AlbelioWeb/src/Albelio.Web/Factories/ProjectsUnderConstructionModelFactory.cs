@@ -121,7 +121,7 @@ namespace Albelio.Web.Factories
                 return null;
 
             var result = _projectsUnderConstructionService.GetProjectsUnderConstructionById(id);
-            if (result != null)
+            if (result != null && result.IsActive)
             {
                 var models = new ProjectsUnderConstructionViewModel()
                 {

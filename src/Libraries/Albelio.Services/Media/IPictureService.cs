@@ -14,7 +14,10 @@ namespace Albelio.Services.Media
         /// </summary>
         string GetPictureUrl(Picture picture, int targetSize = 0);
 
-        Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew = true);
+        /// <summary>
+        /// Inserts a picture; with validateBinary the binary must be an image the program can read
+        /// </summary>
+        Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew = true, bool validateBinary = false);
 
         void DeletePicture(Picture picture);
     }

@@ -70,8 +70,21 @@ namespace Albelio.Services.Media
             return HostingEnvironment.IsHosted ? VirtualPathUtility.ToAbsolute(path) : path.Substring(1);
         }
 
-        public virtual Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew = true)
+        /// <summary>
+        /// Validates a picture binary: an image the program can't read is refused (ArgumentException)
+        /// </summary>
+        protected virtual byte[] ValidatePicture(byte[] pictureBinary, string mimeType)
         {
+            using (var stream = new MemoryStream(pictureBinary))
+            using (System.Drawing.Image.FromStream(stream))
+                return pictureBinary;
+        }
+
+        public virtual Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew = true, bool validateBinary = false)
+        {
+            if (validateBinary)
+                pictureBinary = ValidatePicture(pictureBinary, mimeType);
+
             var picture = new Picture
             {
                 PictureBinary = pictureBinary,

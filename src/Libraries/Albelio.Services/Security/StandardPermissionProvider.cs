@@ -10,12 +10,13 @@ namespace Albelio.Services.Security
     public partial class StandardPermissionProvider
     {
         public static readonly PermissionRecord AccessAdminPanel = new PermissionRecord { Name = "Access admin area", SystemName = "AccessAdminPanel", Category = "Standard" };
+        public static readonly PermissionRecord ManageNews = new PermissionRecord { Name = "Admin area. Manage News", SystemName = "ManageNews", Category = "Content Management" };
 
         public virtual IDictionary<string, PermissionRecord[]> GetDefaultPermissions()
         {
             return new Dictionary<string, PermissionRecord[]>
             {
-                { SystemCustomerRoleNames.Administrators, new[] { AccessAdminPanel } }
+                { SystemCustomerRoleNames.Administrators, new[] { AccessAdminPanel, ManageNews } }
             };
         }
     }
