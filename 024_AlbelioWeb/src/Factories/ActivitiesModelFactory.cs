@@ -70,7 +70,7 @@ namespace Albelio.Web.Factories
             if (id < 1) return null;
 
             var activities = _activitiesService.GetActivitiesById(id);
-            if (activities != null)
+            if (activities != null && activities.IsActive)
             {
                 var activitiesModels = new ActivitiesModel()
                 {

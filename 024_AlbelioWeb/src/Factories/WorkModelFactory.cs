@@ -68,7 +68,7 @@ namespace Albelio.Web.Factories
             if (id < 1) return null;
 
             var works = _worskervice.GetWorkById(id);
-            if (works != null)
+            if (works != null && works.IsActive)
             {
                 var productModels = new WorksModel()
                 {

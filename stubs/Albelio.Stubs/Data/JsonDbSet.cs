@@ -123,7 +123,13 @@ namespace Albelio.Stubs.Data
         {
             var id = Convert.ToInt32(keyValues[0]);
             lock (_context.Sync)
-                return _rows.FirstOrDefault(r => r.Id == id);
+            {
+                //as EF loads navigation properties on access: resolved from the foreign keys
+                var row = _rows.FirstOrDefault(r => r.Id == id);
+                if (row != null)
+                    Navigations.Resolve(row, _context);
+                return row;
+            }
         }
 
         public ObservableCollection<T> Local => new ObservableCollection<T>(_rows);

@@ -14,7 +14,16 @@ namespace Albelio.Services.Media
         /// </summary>
         string GetPictureUrl(Picture picture, int targetSize = 0);
 
+        /// <summary>
+        /// Gets the URL of the picture; with showDefaultPicture, that of the default picture of the type where there is none
+        /// </summary>
+        string GetPictureUrl(Picture picture, int targetSize, bool showDefaultPicture, string storeLocation = null,
+            PictureType defaultPictureType = PictureType.Entity);
+
         Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew = true);
+
+        Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, string altAttribute,
+            string titleAttribute, bool isNew = true);
 
         void DeletePicture(Picture picture);
     }

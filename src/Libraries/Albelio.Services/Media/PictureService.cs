@@ -17,6 +17,7 @@ namespace Albelio.Services.Media
     public partial class PictureService : IPictureService
     {
         private const string ThumbsPath = "~/content/images/thumbs/";
+        private const string DefaultImagesPath = "~/content/images/";
 
         private readonly IRepository<Picture> _pictureRepository;
         private readonly IEventPublisher _eventPublisher;
@@ -70,13 +71,33 @@ namespace Albelio.Services.Media
             return HostingEnvironment.IsHosted ? VirtualPathUtility.ToAbsolute(path) : path.Substring(1);
         }
 
+        public virtual string GetPictureUrl(Picture picture, int targetSize, bool showDefaultPicture, string storeLocation = null,
+            PictureType defaultPictureType = PictureType.Entity)
+        {
+            var url = GetPictureUrl(picture, targetSize);
+            if (string.IsNullOrEmpty(url) && showDefaultPicture)
+            {
+                var path = DefaultImagesPath + "default-image.png";
+                url = HostingEnvironment.IsHosted ? VirtualPathUtility.ToAbsolute(path) : path.Substring(1);
+            }
+            return url;
+        }
+
         public virtual Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew = true)
+        {
+            return InsertPicture(pictureBinary, mimeType, seoFilename, null, null, isNew);
+        }
+
+        public virtual Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, string altAttribute,
+            string titleAttribute, bool isNew = true)
         {
             var picture = new Picture
             {
                 PictureBinary = pictureBinary,
                 MimeType = mimeType,
                 SeoFilename = seoFilename,
+                AltAttribute = altAttribute,
+                TitleAttribute = titleAttribute,
                 IsNew = isNew
             };
             _pictureRepository.Insert(picture);

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using Albelio.Admin.Extensions;
-using Albelio.Admin.Models.Catalog;
 using Albelio.Admin.Models.CustomerWork;
 using Albelio.Admin.Models.Works;
 using Albelio.Core;

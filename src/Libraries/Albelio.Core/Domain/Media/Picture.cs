@@ -11,6 +11,10 @@ namespace Albelio.Core.Domain.Media
 
         public string SeoFilename { get; set; }
 
+        public string AltAttribute { get; set; }
+
+        public string TitleAttribute { get; set; }
+
         public bool IsNew { get; set; }
     }
 }

@@ -1,0 +1,32 @@
+#region Using Namespaces
+
+using System;
+using System.Collections.Generic;
+using Albelio.Web.Framework.Mvc;
+
+#endregion Using Namespaces
+
+namespace Albelio.Web.Models.Works
+{
+    public partial class WorksModel : BaseAlbelioEntityModel
+    {
+        public WorksModel()
+        {
+            Images = new List<PictureModel>();
+        }
+
+        public string Title { get; set; }
+        public string Client { get; set; }
+        public string Full { get; set; }
+        public bool IsActive { get; set; }
+        public DateTime CreateDate { get; set; }
+        public DateTime? UpdateDate { get; set; }
+        public string MetaKeywords { get; set; }
+        public string MetaDescription { get; set; }
+        public string MetaTitle { get; set; }
+        public string LanguageName { get; set; }
+        public string SeName { get; set; }
+        public string ImageUrl { get; set; }
+        public List<PictureModel> Images { get; set; }
+    }
+}
