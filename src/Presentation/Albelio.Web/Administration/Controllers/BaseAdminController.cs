@@ -8,20 +8,5 @@ namespace Albelio.Admin.Controllers
     [AdminAuthorize]
     public abstract partial class BaseAdminController : BaseController
     {
-        /// <summary>
-        /// Keeps the tab selected on an edit page (the form field "selected-tab-name" when no name is given)
-        /// for the page that comes next
-        /// </summary>
-        protected virtual void SaveSelectedTabName(string tabName = "", bool persistForTheNextRequest = true)
-        {
-            if (string.IsNullOrEmpty(tabName))
-                tabName = Request.Form["selected-tab-name"];
-            if (string.IsNullOrEmpty(tabName))
-                return;
-            if (persistForTheNextRequest)
-                TempData["albelio.selected-tab-name"] = tabName;
-            else
-                ViewData["albelio.selected-tab-name"] = tabName;
-        }
     }
 }
