@@ -35,6 +35,9 @@ namespace Albelio.Tests
                     var engine = MvcApplication.StartEngine();
                     DependencyResolver.SetResolver(new AutofacDependencyResolver(engine.ContainerManager.Container));
                     SignIn(InstallationService.AdminEmail);
+                    //outside a web host Mono reads configuration for the path of HttpContext.Current: the memory
+                    //cache reads its own on first use, which is made here, with no stand-in request in place
+                    engine.Resolve<Albelio.Core.Caching.ICacheManager>().IsSet("");
                 }
                 return EngineContext.Current;
             }
@@ -47,7 +50,9 @@ namespace Albelio.Tests
         {
             Start();
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null));
-            return AutofacDependencyResolver.Current.RequestLifetimeScope;
+            var scope = AutofacDependencyResolver.Current.RequestLifetimeScope;
+            scope.CurrentScopeEnding += (sender, args) => HttpContext.Current = null;
+            return scope;
         }
 
         public static void SignIn(string email)

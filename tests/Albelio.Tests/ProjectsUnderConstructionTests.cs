@@ -6,8 +6,6 @@ using System.Web.Mvc;
 using Albelio.Admin.Controllers;
 using Albelio.Admin.Models.ProjectsUnderConstructions;
 using Albelio.Core;
-using Albelio.Core.Caching;
-using Albelio.Core.Infrastructure;
 using Albelio.Web.Controllers;
 using Albelio.Web.Factories;
 using Albelio.Web.Models.ProjectsUnderConstructions;
@@ -16,22 +14,8 @@ using Xunit;
 
 namespace Albelio.Tests
 {
-    public class ProjectsUnderConstructionTests : IDisposable
+    public class ProjectsUnderConstructionTests
     {
-        /// <summary>
-        /// Outside a web host, Mono reads configuration through System.Web for the path of HttpContext.Current and
-        /// fails on the stand-in request that Program.BeginRequest leaves there: the memory cache (which reads its
-        /// configuration when first used) is made without it, and each test ends without it
-        /// </summary>
-        public ProjectsUnderConstructionTests()
-        {
-            Program.Start();
-            HttpContext.Current = null;
-            EngineContext.Current.Resolve<ICacheManager>().IsSet("");
-        }
-
-        public void Dispose() => HttpContext.Current = null;
-
         private static readonly byte[] Red = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAEElEQVR4nGP4z8AARwzEcQCukw/x0F8jngAAAABJRU5ErkJggg==");
         private static readonly byte[] Green = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAD0lEQVR4nGNg+M+AQMRxAJ6jD/Flt2QIAAAAAElFTkSuQmCC");
 
