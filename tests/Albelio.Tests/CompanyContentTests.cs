@@ -92,6 +92,21 @@ namespace Albelio.Tests
         }
 
         [Fact]
+        public void Slides_a_deleted_slide_id_is_not_given_again_also_after_a_restart()
+        {
+            var first = Save<AdminSlideshow>(c => c.SaveSlideshow(), new { Title = "First slide", PositionPicture = 6, LanguageId = 1 });
+            var second = Save<AdminSlideshow>(c => c.SaveSlideshow(), new { Title = "Second slide", PositionPicture = 6, LanguageId = 1 });
+            using (var scope = Program.BeginRequest())
+                Program.Controller<AdminSlideshow>(scope).DeleteSlideshow(new Albelio.Admin.Models.Slideshow.SlideshowModel { Id = second });
+            var third = Save<AdminSlideshow>(c => c.SaveSlideshow(), new { Title = "Third slide", PositionPicture = 6, LanguageId = 1 });
+            Assert.True(third > second && second > first);
+
+            //a restart reads the tables again from App_Data
+            var restarted = new Albelio.Stubs.Data.JsonDbContext(CommonHelper.MapPath("~/App_Data/Data"));
+            Assert.True(restarted.Set<Albelio.Core.Domain.Slideshow.Slideshow>().Add(new Albelio.Core.Domain.Slideshow.Slideshow()).Id > third);
+        }
+
+        [Fact]
         public void Clients_active_customer_work_is_on_the_public_page_the_inactive_one_and_a_non_picture_are_not()
         {
             var shown = Save<AdminClients>(c => c.SaveCustomerWork(), new { Title = "Active Client", LinkUrl = "http://client.test", LanguageId = 1, Published = true, IsActive = true }, Logo());

@@ -34,6 +34,8 @@ namespace Albelio.Stubs.Data
         private readonly JsonDbContext _context;
         private readonly List<T> _rows = new List<T>();
         private readonly string _file;
+        //the highest id ever handed out: as SQL Server's identity, a deleted row's id is not given again
+        private int _lastId;
 
         public JsonDbSet(JsonDbContext context)
         {
@@ -45,8 +47,12 @@ namespace Albelio.Stubs.Data
 
         #region Load and save
 
+        private string IdentityFile => Path.ChangeExtension(_file, ".identity");
+
         public void Load()
         {
+            if (File.Exists(IdentityFile))
+                _lastId = int.Parse(File.ReadAllText(IdentityFile));
             if (!File.Exists(_file))
                 return;
             var rows = JArray.Parse(File.ReadAllText(_file));
@@ -54,6 +60,7 @@ namespace Albelio.Stubs.Data
             {
                 var entity = row.ToObject<T>(Serializer);
                 _rows.Add(entity);
+                _lastId = Math.Max(_lastId, entity.Id);
                 //many-to-many collections are kept as lists of ids
                 foreach (var nav in Navigations.ManyToMany(typeof(T)))
                 {
@@ -82,6 +89,7 @@ namespace Albelio.Stubs.Data
                 rows.Add(row);
             }
             File.WriteAllText(_file, rows.ToString());
+            File.WriteAllText(IdentityFile, _lastId.ToString());
         }
 
         public BaseEntity FindById(int id)
@@ -100,7 +108,8 @@ namespace Albelio.Stubs.Data
                 if (_rows.Contains(entity))
                     return entity;
                 if (entity.Id == 0)
-                    entity.Id = _rows.Count == 0 ? 1 : _rows.Max(r => r.Id) + 1;
+                    entity.Id = ++_lastId;
+                _lastId = Math.Max(_lastId, entity.Id);
                 _rows.Add(entity);
                 return entity;
             }
