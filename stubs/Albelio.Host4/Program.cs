@@ -2,14 +2,18 @@
 // Plugins/<SystemName>/, registers the platform services, runs each plug-in's IAlbelioStartup and
 // IRouteProvider, installs each plug-in on first start, serves plug-in controllers (Razor views compiled
 // at run time) and renders a widget zone at /widget-zone/{zone} (?productId= for product zones).
+using System.ComponentModel;
 using System.Reflection;
 using Albelio.Core;
+using Albelio.Core.Caching;
+using Albelio.Core.ComponentModel;
 using Albelio.Core.Infrastructure;
 using Albelio.Host4;
 using Albelio.Services.Catalog;
 using Albelio.Services.Common;
 using Albelio.Services.Configuration;
 using Albelio.Services.Localization;
+using Albelio.Services.Media;
 using Albelio.Services.Messages;
 using Albelio.Services.Plugins;
 using Albelio.Services.Security;
@@ -47,6 +51,13 @@ services.AddScoped<INotificationService, NotificationService>();
 services.AddScoped<IPermissionService, PermissionService>();
 services.AddScoped<IWebHelper, WebHelper>();
 services.AddSingleton<IAlbelioFileProvider, AlbelioFileProvider>();
+services.AddMemoryCache();
+services.AddScoped<IPluginService, PluginService>();
+services.AddScoped<IAlbelioUrlHelper, AlbelioUrlHelper>();
+services.AddSingleton<IStaticCacheManager, StaticCacheManager>();
+services.AddScoped<IPictureService, PictureService>();
+CommonHelper.DefaultFileProvider = new AlbelioFileProvider(builder.Environment);
+TypeDescriptor.AddAttributes(typeof(List<string>), new TypeConverterAttribute(typeof(GenericListTypeConverter<string>)));
 
 var startups = PluginLoader.Instances<IAlbelioStartup>(plugins).OrderBy(s => s.Order).ToList();
 foreach (var startup in startups)
@@ -55,6 +66,7 @@ foreach (var pluginType in PluginLoader.Types<IPlugin>(plugins))
     services.AddScoped(pluginType);
 
 var app = builder.Build();
+EngineContext.Current = new AlbelioEngine(app.Services);
 Directory.CreateDirectory(app.Environment.WebRootPath ?? Path.Combine(contentRoot, "wwwroot"));
 app.UseStaticFiles();
 foreach (var startup in startups)

@@ -8,7 +8,7 @@ public interface IFlipbookConverter
         Stream pdfStream,
         Guid clientId,
         string baseOutputPath,
-        string templatePath,
+        string templatePath = null,
         FlipbookOptions options = null,
         CancellationToken cancellationToken = default);
 

@@ -4,5 +4,5 @@ public interface IPdfFlipbookLicenseService
 {
     Task<bool> IsLicensedAsync();
 
-    Task<(bool isValid, string reason, DateTime? expirationDate)> ValidateAsync();
+    Task<(bool IsValid, string Message, DateTime? ExpiresUtc)> ValidateAsync();
 }

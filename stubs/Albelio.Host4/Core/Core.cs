@@ -22,6 +22,8 @@ namespace Albelio.Core
         /// The store's URL, ending with "/"
         /// </summary>
         string GetStoreLocation(bool? useSsl = null);
+
+        bool IsCurrentConnectionSecured();
     }
 }
 
@@ -93,5 +95,18 @@ namespace Albelio.Core.Infrastructure
         void CreateDirectory(string path);
 
         string Combine(params string[] paths);
+
+        /// <summary>
+        /// The physical path of a path relative to the content root ("~/Plugins/...")
+        /// </summary>
+        string MapPath(string path);
+
+        bool DirectoryExists(string path);
+
+        void DeleteDirectory(string path);
+
+        string[] GetFiles(string directoryPath, string searchPattern = "", bool topDirectoryOnly = true);
+
+        string ReadAllText(string path, System.Text.Encoding encoding);
     }
 }

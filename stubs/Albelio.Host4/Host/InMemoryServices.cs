@@ -33,6 +33,8 @@ public class InMemoryStore
 
     public List<Setting> Settings { get; } = new();
 
+    public List<Albelio.Core.Domain.Media.Picture> Pictures { get; } = new();
+
     public ConcurrentDictionary<(string KeyGroup, int EntityId, string Key, int StoreId), string> GenericAttributes { get; } = new();
 
     public ConcurrentDictionary<string, string> LocaleResources { get; } = new(StringComparer.OrdinalIgnoreCase)
@@ -235,6 +237,8 @@ public class WebHelper(IHttpContextAccessor httpContextAccessor) : IWebHelper
         var request = httpContextAccessor.HttpContext.Request;
         return $"{request.Scheme}://{request.Host}{request.PathBase}/";
     }
+
+    public bool IsCurrentConnectionSecured() => httpContextAccessor.HttpContext?.Request.IsHttps == true;
 }
 
 public class AlbelioFileProvider(IWebHostEnvironment environment) : IAlbelioFileProvider
@@ -244,4 +248,16 @@ public class AlbelioFileProvider(IWebHostEnvironment environment) : IAlbelioFile
     public void CreateDirectory(string path) => Directory.CreateDirectory(path);
 
     public string Combine(params string[] paths) => Path.Combine(paths);
+
+    public string MapPath(string path) => Path.Combine(environment.ContentRootPath, path.Replace("~/", "").TrimStart('/'));
+
+    public bool DirectoryExists(string path) => Directory.Exists(path);
+
+    public void DeleteDirectory(string path) => Directory.Delete(path, true);
+
+    public string[] GetFiles(string directoryPath, string searchPattern = "", bool topDirectoryOnly = true) =>
+        Directory.GetFiles(directoryPath, string.IsNullOrEmpty(searchPattern) ? "*" : searchPattern,
+            topDirectoryOnly ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories);
+
+    public string ReadAllText(string path, System.Text.Encoding encoding) => File.ReadAllText(path, encoding);
 }

@@ -1,5 +1,6 @@
 // Stand-in for the later platform version: finds the plug-ins built into Plugins/<SystemName>/.
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Runtime.Loader;
 using Microsoft.AspNetCore.Mvc.ApplicationParts;
 using Albelio.Services.Plugins;
@@ -15,17 +16,37 @@ public static class PluginLoader
     {
         if (!Directory.Exists(pluginsFolder))
             return new List<Assembly>();
+        ResolveNativeLibraries(Path.GetFullPath(pluginsFolder));
 
         var loaded = new Dictionary<string, Assembly>(StringComparer.OrdinalIgnoreCase);
         foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
             loaded.TryAdd(assembly.GetName().Name, assembly);
-        foreach (var file in Directory.GetFiles(pluginsFolder, "*.dll", SearchOption.AllDirectories))
+        foreach (var file in Directory.GetDirectories(pluginsFolder).SelectMany(folder => Directory.GetFiles(folder, "*.dll")))
         {
             var name = Path.GetFileNameWithoutExtension(file);
             if (!loaded.ContainsKey(name))
                 loaded[name] = AssemblyLoadContext.Default.LoadFromAssemblyPath(Path.GetFullPath(file));
         }
         return loaded.Values.Where(a => !a.IsDynamic && Types<IPlugin>(new[] { a }).Any()).Distinct().ToList();
+    }
+
+    private static bool _resolvingNativeLibraries;
+
+    /// <summary>
+    /// The native libraries of a plug-in's packages (runtimes/{rid}/native), found through the plug-in's .deps.json
+    /// </summary>
+    private static void ResolveNativeLibraries(string pluginsFolder)
+    {
+        if (_resolvingNativeLibraries)
+            return;
+        _resolvingNativeLibraries = true;
+        AssemblyLoadContext.Default.ResolvingUnmanagedDll += (assembly, name) =>
+        {
+            var folder = Path.GetDirectoryName(assembly.Location) ?? "";
+            var deps = folder.StartsWith(pluginsFolder) ? Directory.GetFiles(folder, "*.deps.json").FirstOrDefault() : null;
+            var path = deps == null ? null : new AssemblyDependencyResolver(deps[..^".deps.json".Length] + ".dll").ResolveUnmanagedDllToPath(name);
+            return path == null ? IntPtr.Zero : NativeLibrary.Load(path);
+        };
     }
 
     public static IEnumerable<Type> Types<T>(IEnumerable<Assembly> assemblies) =>

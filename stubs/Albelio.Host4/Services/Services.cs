@@ -99,6 +99,8 @@ namespace Albelio.Services.Plugins
 {
     public interface IPlugin
     {
+        PluginDescriptor PluginDescriptor { get; set; }
+
         string GetConfigurationPageUrl();
 
         Task InstallAsync();
@@ -108,6 +110,8 @@ namespace Albelio.Services.Plugins
 
     public abstract class BasePlugin : IPlugin
     {
+        public virtual PluginDescriptor PluginDescriptor { get; set; }
+
         public virtual string GetConfigurationPageUrl() => null;
 
         public virtual Task InstallAsync() => Task.CompletedTask;

@@ -4,8 +4,6 @@ using Albelio.Core.Caching;
 using Albelio.Core.Configuration;
 using Albelio.Core.Domain.Cms;
 using Albelio.Core.Domain.Configuration;
-using Albelio.Core.Domain.Localization;
-using Albelio.Core.Http.Extensions;
 using Albelio.Core.Infrastructure;
 using Albelio.Plugin.Widgets.PdfFlipbook.Components;
 using Albelio.Plugin.Widgets.PdfFlipbook.Models;
