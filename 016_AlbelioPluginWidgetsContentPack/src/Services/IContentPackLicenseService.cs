@@ -8,5 +8,5 @@ public interface IContentPackLicenseService
     Task<bool> IsLicensedAsync();
 
     /// <returns>(valid, message, expirationUtc) for the admin UI.</returns>
-    Task<(bool valid, string message, DateTime? expirationUtc)> ValidateAsync();
+    Task<(bool ok, string errors, DateTime? expiresUtc)> ValidateAsync();
 }

@@ -1,0 +1,17 @@
+using Albelio.Web.Framework.Models;
+
+namespace Albelio.Plugin.Widgets.ContentPack.Models;
+
+public record PublicInfoModel : BaseAlbelioModel
+{
+    public string IframeSrc { get; set; }
+    public string Title { get; set; }
+    public bool FullScreen { get; set; }
+    public int Width { get; set; }
+    public int Height { get; set; }
+    public int MarginTop { get; set; }
+    public int MarginRight { get; set; }
+    public int MarginBottom { get; set; }
+    public int MarginLeft { get; set; }
+    public bool IsLicensed { get; set; }
+}

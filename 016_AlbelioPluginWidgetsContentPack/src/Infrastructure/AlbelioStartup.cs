@@ -1,0 +1,36 @@
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Albelio.Core.Infrastructure;
+using Albelio.Plugin.Widgets.ContentPack.Services;
+
+namespace Albelio.Plugin.Widgets.ContentPack.Infrastructure;
+
+/// <summary>
+/// Represents startup class
+/// </summary>
+public class AlbelioStartup : IAlbelioStartup
+{
+    /// <summary>
+    /// Add services for the plugin
+    /// </summary>
+    public void ConfigureServices(IServiceCollection services, IConfiguration configuration)
+    {
+        services.AddScoped<IContentPackLicenseService, ContentPackLicenseService>();
+
+        // Named HTTP client used by the trial license lookup.
+        services.AddHttpClient("ContentPackTrial");
+    }
+
+    /// <summary>
+    /// Configure the using of added middleware
+    /// </summary>
+    public void Configure(IApplicationBuilder application)
+    {
+    }
+
+    /// <summary>
+    /// Gets order of this startup configuration implementation
+    /// </summary>
+    public int Order => 101;
+}
