@@ -13,6 +13,7 @@ using Albelio.Services.Media;
 using Albelio.Services.Messages;
 using Albelio.Services.Security;
 using Albelio.Services.Stores;
+using Albelio.Web.Framework;
 using Albelio.Web.Framework.Controllers;
 using Albelio.Web.Framework.Infrastructure;
 using Albelio.Web.Framework.Mvc.Filters;
