@@ -2,14 +2,12 @@ using Microsoft.AspNetCore.Routing;
 using Albelio.Core;
 using Albelio.Core.Domain.Cms;
 using Albelio.Core.Domain.Stores;
-using Albelio.Data;
 using Albelio.Services.Cms;
 using Albelio.Services.Configuration;
 using Albelio.Services.Localization;
 using Albelio.Services.Plugins;
 using Albelio.Services.Stores;
 using Albelio.Web.Framework.Infrastructure;
-using Albelio.Web.Framework.Menu;
 using Albelio.Web.Framework.Mvc.Routing;
 
 namespace Albelio.Plugin.Widgets.QuickView;

@@ -1,0 +1,33 @@
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Albelio.Core.Infrastructure;
+using Albelio.Plugin.Widgets.QuickView.Services;
+
+namespace Albelio.Plugin.Widgets.QuickView.Infrastructure;
+
+/// <summary>
+/// Represents startup class
+/// </summary>
+public class AlbelioStartup : IAlbelioStartup
+{
+    /// <summary>
+    /// Add services for the plugin
+    /// </summary>
+    public void ConfigureServices(IServiceCollection services, IConfiguration configuration)
+    {
+        services.AddScoped<IQuickViewLicenseService, QuickViewLicenseService>();
+    }
+
+    /// <summary>
+    /// Configure the using of added middleware
+    /// </summary>
+    public void Configure(IApplicationBuilder application)
+    {
+    }
+
+    /// <summary>
+    /// Gets order of this startup configuration implementation
+    /// </summary>
+    public int Order => 101;
+}
