@@ -29,8 +29,15 @@ public class Host : WebApplicationFactory<Program>
     /// <summary>
     /// Posts fields (and a file) to an action, with the anti-forgery token of the page that holds its form
     /// </summary>
+    public static Task<HttpResponseMessage> PostAsync(HttpClient client, string pageUrl, string actionUrl,
+        (string Name, byte[] Bytes)? file, params (string Name, string Value)[] fields) =>
+        PostAsync(client, pageUrl, actionUrl, "videoFile", file, fields);
+
+    /// <summary>
+    /// Posts fields and a file in the named form field
+    /// </summary>
     public static async Task<HttpResponseMessage> PostAsync(HttpClient client, string pageUrl, string actionUrl,
-        (string Name, byte[] Bytes)? file, params (string Name, string Value)[] fields)
+        string fileField, (string Name, byte[] Bytes)? file, params (string Name, string Value)[] fields)
     {
         var page = await client.GetStringAsync(pageUrl);
         var token = Regex.Match(page, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
@@ -38,7 +45,7 @@ public class Host : WebApplicationFactory<Program>
         foreach (var (name, value) in fields)
             content.Add(new StringContent(value), name);
         if (file.HasValue)
-            content.Add(new ByteArrayContent(file.Value.Bytes), "videoFile", file.Value.Name);
+            content.Add(new ByteArrayContent(file.Value.Bytes), fileField, file.Value.Name);
         return await client.PostAsync(actionUrl, content);
     }
 }
