@@ -1,7 +1,7 @@
 // Stand-in for the later platform version: a small host program. It loads the plug-ins built into
 // Plugins/<SystemName>/, registers the platform services, runs each plug-in's IAlbelioStartup and
 // IRouteProvider, installs each plug-in on first start, serves plug-in controllers (Razor views compiled
-// at run time) and renders a widget zone at /widget-zone/{zone} (?productId= for product zones).
+// at run time) and renders a widget zone at /widget-zone/{zone} (?productId= for product zones, ?categoryId= for category zones).
 using System.Reflection;
 using Albelio.Core;
 using Albelio.Core.Infrastructure;
@@ -21,6 +21,7 @@ var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = ar
 
 var plugins = PluginLoader.Load(Path.Combine(contentRoot, "Plugins"));
 builder.Services.AddControllersWithViews()
+    .AddNewtonsoftJson()
     .AddRazorRuntimeCompilation(options =>
     {
         foreach (var assembly in plugins)
@@ -47,6 +48,7 @@ services.AddScoped<INotificationService, NotificationService>();
 services.AddScoped<IPermissionService, PermissionService>();
 services.AddScoped<IWebHelper, WebHelper>();
 services.AddSingleton<IAlbelioFileProvider, AlbelioFileProvider>();
+services.AddCatalogStandIns(plugins);
 
 var startups = PluginLoader.Instances<IAlbelioStartup>(plugins).OrderBy(s => s.Order).ToList();
 foreach (var startup in startups)
@@ -55,6 +57,7 @@ foreach (var pluginType in PluginLoader.Types<IPlugin>(plugins))
     services.AddScoped(pluginType);
 
 var app = builder.Build();
+EngineContext.Current = new AlbelioEngine(app.Services);
 Directory.CreateDirectory(app.Environment.WebRootPath ?? Path.Combine(contentRoot, "wwwroot"));
 app.UseStaticFiles();
 foreach (var startup in startups)

@@ -22,6 +22,8 @@ namespace Albelio.Core
         /// The store's URL, ending with "/"
         /// </summary>
         string GetStoreLocation(bool? useSsl = null);
+
+        bool IsCurrentConnectionSecured();
     }
 }
 
@@ -93,5 +95,12 @@ namespace Albelio.Core.Infrastructure
         void CreateDirectory(string path);
 
         string Combine(params string[] paths);
+
+        /// <summary>
+        /// The path of a file of the application ("~/..." from the content root)
+        /// </summary>
+        string MapPath(string path);
+
+        Task<byte[]> ReadAllBytesAsync(string filePath);
     }
 }

@@ -25,7 +25,7 @@ namespace Albelio.Host4;
 /// The data of the host: stores, products, settings, generic attributes, locale resources and the
 /// permissions of the seeded customers
 /// </summary>
-public class InMemoryStore
+public partial class InMemoryStore
 {
     public List<Store> Stores { get; } = new() { new Store { Id = 1, Name = "Albelio", Url = "http://127.0.0.1:5080/" } };
 
@@ -61,7 +61,7 @@ public class StoreService(InMemoryStore data) : IStoreService, IStoreContext
     public Task<int> GetActiveStoreScopeConfigurationAsync() => Task.FromResult(0);
 }
 
-public class ProductService(InMemoryStore data) : IProductService
+public partial class ProductService(InMemoryStore data) : IProductService
 {
     public Task<Product> GetProductByIdAsync(int productId) => Task.FromResult(data.Products.FirstOrDefault(p => p.Id == productId));
 }
@@ -90,7 +90,7 @@ public class GenericAttributeService(InMemoryStore data) : IGenericAttributeServ
 /// <summary>
 /// Settings as rows named "{settingsclass}.{property}" (lower case) per store; store 0 holds the all-stores values
 /// </summary>
-public class SettingService(InMemoryStore data) : ISettingService
+public partial class SettingService(InMemoryStore data) : ISettingService
 {
     private static string Key<T>(PropertyInfo property) => (typeof(T).Name + "." + property.Name).ToLowerInvariant();
 
@@ -174,7 +174,7 @@ public class SettingService(InMemoryStore data) : ISettingService
     public Task ClearCacheAsync() => Task.CompletedTask;
 }
 
-public class LocalizationService(InMemoryStore data) : ILocalizationService
+public partial class LocalizationService(InMemoryStore data) : ILocalizationService
 {
     public Task<string> GetResourceAsync(string resourceKey) =>
         Task.FromResult(data.LocaleResources.TryGetValue(resourceKey, out var value) ? value : resourceKey);
@@ -235,6 +235,8 @@ public class WebHelper(IHttpContextAccessor httpContextAccessor) : IWebHelper
         var request = httpContextAccessor.HttpContext.Request;
         return $"{request.Scheme}://{request.Host}{request.PathBase}/";
     }
+
+    public bool IsCurrentConnectionSecured() => httpContextAccessor.HttpContext?.Request.IsHttps == true;
 }
 
 public class AlbelioFileProvider(IWebHostEnvironment environment) : IAlbelioFileProvider
@@ -244,4 +246,8 @@ public class AlbelioFileProvider(IWebHostEnvironment environment) : IAlbelioFile
     public void CreateDirectory(string path) => Directory.CreateDirectory(path);
 
     public string Combine(params string[] paths) => Path.Combine(paths);
+
+    public string MapPath(string path) => Path.Combine(environment.ContentRootPath, path.Replace("~/", "").TrimStart('/'));
+
+    public Task<byte[]> ReadAllBytesAsync(string filePath) => File.ReadAllBytesAsync(filePath);
 }

@@ -9,9 +9,10 @@ public class WidgetZoneController(IServiceProvider services, InMemoryStore data)
     public record WidgetZoneModel(string Zone, object AdditionalData, IList<Type> ViewComponents);
 
     /// <summary>
-    /// Invokes, for the zone, the view component of each installed widget plug-in that names the zone
+    /// Invokes, for the zone, the view component of each installed widget plug-in that names the zone (with the product
+    /// or category of the page as additional data)
     /// </summary>
-    public async Task<IActionResult> Index(string zone, int? productId)
+    public async Task<IActionResult> Index(string zone, int? productId, int? categoryId)
     {
         zone ??= "home_page_top";
         var components = new List<Type>();
@@ -23,6 +24,7 @@ public class WidgetZoneController(IServiceProvider services, InMemoryStore data)
                 components.Add(widget.GetWidgetViewComponent(zone));
         }
         var product = productId.HasValue ? data.Products.FirstOrDefault(p => p.Id == productId) : null;
-        return View(new WidgetZoneModel(zone, product, components));
+        var category = categoryId.HasValue ? data.Categories.FirstOrDefault(c => c.Id == categoryId) : null;
+        return View(new WidgetZoneModel(zone, (object)product ?? category, components));
     }
 }

@@ -8,7 +8,7 @@ using Albelio.Core.Domain.Stores;
 
 namespace Albelio.Services.Catalog
 {
-    public interface IProductService
+    public partial interface IProductService
     {
         Task<Product> GetProductByIdAsync(int productId);
     }
@@ -29,7 +29,7 @@ namespace Albelio.Services.Common
 
 namespace Albelio.Services.Configuration
 {
-    public interface ISettingService
+    public partial interface ISettingService
     {
         Task<IList<Setting>> GetAllSettingsAsync();
 
@@ -54,7 +54,7 @@ namespace Albelio.Services.Configuration
 
 namespace Albelio.Services.Localization
 {
-    public interface ILocalizationService
+    public partial interface ILocalizationService
     {
         Task<string> GetResourceAsync(string resourceKey);
 
@@ -104,6 +104,8 @@ namespace Albelio.Services.Plugins
         Task InstallAsync();
 
         Task UninstallAsync();
+
+        PluginDescriptor PluginDescriptor { get; set; }
     }
 
     public abstract class BasePlugin : IPlugin
@@ -113,6 +115,8 @@ namespace Albelio.Services.Plugins
         public virtual Task InstallAsync() => Task.CompletedTask;
 
         public virtual Task UninstallAsync() => Task.CompletedTask;
+
+        public virtual PluginDescriptor PluginDescriptor { get; set; }
     }
 }
 
