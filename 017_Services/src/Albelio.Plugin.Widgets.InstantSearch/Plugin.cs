@@ -11,7 +11,6 @@ using Albelio.Services.Plugins;
 using Albelio.Services.Localization;
 using Albelio.Services.Stores;
 using Albelio.Web.Framework.Infrastructure;
-using Albelio.Web.Framework.Menu;
 using Albelio.Web.Framework.Mvc.Routing;
 
 namespace Albelio.Plugin.Widgets.InstantSearch;

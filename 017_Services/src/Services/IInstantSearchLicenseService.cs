@@ -5,9 +5,9 @@ namespace Albelio.Plugin.Widgets.InstantSearch.Services;
 
 public interface IInstantSearchLicenseService
 {
-    Task<(bool IsValid, string Error, System.DateTime? Expires)> ValidateAsync();
+    Task<(bool ok, string error, System.DateTime? expiresUtc)> ValidateAsync();
 
-    Task<(bool IsValid, string Error, System.DateTime? Expires, string DebugInfo)> ValidateWithDebugAsync();
+    Task<(bool ok, string error, System.DateTime? expiresUtc, string debug)> ValidateWithDebugAsync();
 
     Task<bool> IsLicensedAsync();
 }
