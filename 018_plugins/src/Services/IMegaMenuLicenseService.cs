@@ -13,5 +13,5 @@ public interface IMegaMenuLicenseService
     /// <summary>
     /// Returns the current trial validation status including the trial end date (if any).
     /// </summary>
-    Task<(bool IsValid, string? Message, DateTime? TrialEnd)> ValidateAsync();
+    Task<(bool IsValid, string? Error, DateTime? ExpiresUtc)> ValidateAsync();
 }

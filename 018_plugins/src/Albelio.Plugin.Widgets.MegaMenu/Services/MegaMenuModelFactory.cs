@@ -6,7 +6,6 @@ using Albelio.Core.Domain.Catalog;
 using Albelio.Core.Domain.Localization;
 using Albelio.Core.Domain.Media;
 using Albelio.Core.Domain.Topics;
-using Albelio.Core.Domain.Vendors;
 using Albelio.Plugin.Widgets.MegaMenu.Domain;
 using Albelio.Plugin.Widgets.MegaMenu.Models.Public;
 using Albelio.Services.Catalog;

@@ -6,8 +6,55 @@ namespace Albelio.Plugin.Widgets.MegaMenu.Domain;
 /// <summary>
 /// MegaMenu plugin settings
 /// </summary>
-public class MegaMenuSetting : ISettings
+public class MegaMenuSettings : ISettings
 {
+    /// <summary>
+    /// License code (trial or purchase)
+    /// </summary>
+    public string PurchaseCode { get; set; }
+
+    /// <summary>
+    /// Whether a trial license has been fetched
+    /// </summary>
+    public bool TrialIssued { get; set; }
+
+    /// <summary>
+    /// Widget zone the mega menu is rendered in
+    /// </summary>
+    public string WidgetZone { get; set; } = "header_after";
+
+    /// <summary>
+    /// Columns of a category panel when no per-category override is set
+    /// </summary>
+    public int DefaultColumns { get; set; } = 4;
+
+    public bool ShowProductCount { get; set; }
+
+    public bool ShowManufacturers { get; set; } = true;
+
+    public bool ShowTopics { get; set; } = true;
+
+    public bool ShowFeaturedProducts { get; set; } = true;
+
+    public int FeaturedProductsCount { get; set; } = 4;
+
+    /// <summary>
+    /// Minutes the prepared menu is cached (0 = no cache)
+    /// </summary>
+    public int CacheTimeMinutes { get; set; } = 60;
+
+    public string TopicsSectionTitle { get; set; } = "";
+
+    /// <summary>
+    /// Comma-separated ids of the topics shown (empty = all)
+    /// </summary>
+    public string TopicsSelectedIds { get; set; } = "";
+
+    /// <summary>
+    /// Per-category overrides (JSON list of MegaMenuCategoryOverride)
+    /// </summary>
+    public string CategoryOverridesJson { get; set; } = "";
+
     /// <summary>
     /// Maximum depth levels to show subcategories in mega menu (0 = no subcategories, 1 = only direct children, 2 = two levels, etc.)
     /// </summary>
