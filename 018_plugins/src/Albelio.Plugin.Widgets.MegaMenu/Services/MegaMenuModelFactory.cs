@@ -283,7 +283,7 @@ public class MegaMenuModelFactory : IMegaMenuModelFactory
             item.ProductCount = await _productService.GetNumberOfProductsInCategoryAsync(new[] { category.Id }, storeId);
 
         // Recurse into children up to MaxDepth.
-        if (depth >= s.MaxDepth)
+        if (depth > s.MaxDepth)
             return item;
 
         var children = allCategories
