@@ -37,7 +37,7 @@ namespace Albelio.Plugin.Widgets.CProductPDF
 
         public override string GetConfigurationPageUrl() => _webHelper.GetStoreLocation() + "Admin/WidgetsCProductPDF/Configure";
 
-        public string GetWidgetViewComponentName(string widgetZone) => "WidgetsCProductPDF";
+        public Type GetWidgetViewComponent(string widgetZone) => typeof(Components.WidgetsCProductPDFViewComponent);
 
         public override async Task InstallAsync()
         {

@@ -189,6 +189,9 @@ public class PictureService(InMemoryStore data, IWebHostEnvironment environment,
         lock (data.Pictures)
             data.Pictures.RemoveAll(p => p.Id == picture.Id);
         data.PictureBinaries.TryRemove(picture.Id, out _);
+        var folder = Path.Combine(environment.WebRootPath, "images", "thumbs");
+        foreach (var file in Directory.Exists(folder) ? Directory.GetFiles(folder, $"{picture.Id:0000000}_*") : Array.Empty<string>())
+            File.Delete(file);
         return Task.CompletedTask;
     }
 

@@ -228,10 +228,13 @@ public class PermissionService(InMemoryStore data, IConfiguration configuration)
     }
 }
 
-public class WebHelper(IHttpContextAccessor httpContextAccessor) : IWebHelper
+public class WebHelper(IHttpContextAccessor httpContextAccessor, InMemoryStore data) : IWebHelper
 {
     public string GetStoreLocation(bool? useSsl = null)
     {
+        //outside a request (a plug-in installed at start): the store's URL
+        if (httpContextAccessor.HttpContext == null)
+            return data.Stores.First().Url;
         var request = httpContextAccessor.HttpContext.Request;
         return $"{request.Scheme}://{request.Host}{request.PathBase}/";
     }

@@ -7,8 +7,6 @@ using Albelio.Core;
 using Albelio.Core.Caching;
 using Albelio.Core.Domain.Catalog;
 using Albelio.Core.Domain.Media;
-using Albelio.Core.Domain.Messages;
-using Albelio.Core.Domain.Orders;
 using Albelio.Core.Domain.Stores;
 using Albelio.Plugin.Widgets.CProductPDF.Infrastructure.Cache;
 using Albelio.Plugin.Widgets.CProductPDF.Models;
