@@ -5,9 +5,7 @@ using Microsoft.Extensions.Configuration;
 using System;
 using System.Threading.Tasks;
 using Albelio.Services.Configuration;
-using Albelio.Web.Areas.Admin.Models.Messages;
 using Albelio.Services.Messages;
-using Albelio.Services.Helpers;
 using Albelio.Services.Stores;
 using Albelio.Core;
 using Albelio.Web.Framework.Mvc.Filters;
@@ -23,7 +21,6 @@ using Albelio.Plugin.Widgets.CategoryPDF.Services;
 using Albelio.Core.Domain.Media;
 using Albelio.Web.Models.Catalog;
 using Albelio.Web.Factories;
-using Albelio.Core.Domain.Messages;
 
 namespace Albelio.Plugin.Widgets.CategoryPDF.Controllers
 {
