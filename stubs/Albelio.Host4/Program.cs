@@ -1,7 +1,7 @@
 // Stand-in for the later platform version: a small host program. It loads the plug-ins built into
 // Plugins/<SystemName>/, registers the platform services, runs each plug-in's IAlbelioStartup and
 // IRouteProvider, installs each plug-in on first start, serves plug-in controllers (Razor views compiled
-// at run time) and renders a widget zone at /widget-zone/{zone} (?productId= for product zones).
+// at run time) and renders a widget zone at /widget-zone/{zone} (?productId= for product zones, ?categoryId= for category zones).
 using System.ComponentModel;
 using System.Reflection;
 using Albelio.Core;
@@ -25,6 +25,7 @@ var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = ar
 
 var plugins = PluginLoader.Load(Path.Combine(contentRoot, "Plugins"));
 builder.Services.AddControllersWithViews()
+    .AddNewtonsoftJson()
     .AddRazorRuntimeCompilation(options =>
     {
         foreach (var assembly in plugins)
@@ -51,13 +52,9 @@ services.AddScoped<INotificationService, NotificationService>();
 services.AddScoped<IPermissionService, PermissionService>();
 services.AddScoped<IWebHelper, WebHelper>();
 services.AddSingleton<IAlbelioFileProvider, AlbelioFileProvider>();
-services.AddMemoryCache();
-services.AddScoped<IPluginService, PluginService>();
-services.AddScoped<IAlbelioUrlHelper, AlbelioUrlHelper>();
-services.AddSingleton<IStaticCacheManager, StaticCacheManager>();
-services.AddScoped<IPictureService, PictureService>();
 CommonHelper.DefaultFileProvider = new AlbelioFileProvider(builder.Environment);
 TypeDescriptor.AddAttributes(typeof(List<string>), new TypeConverterAttribute(typeof(GenericListTypeConverter<string>)));
+services.AddCatalogStandIns(plugins);
 
 var startups = PluginLoader.Instances<IAlbelioStartup>(plugins).OrderBy(s => s.Order).ToList();
 foreach (var startup in startups)

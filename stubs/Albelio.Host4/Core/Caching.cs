@@ -33,5 +33,7 @@ namespace Albelio.Core.Caching
         /// The cached value, or the acquired one, kept for the key's cache time
         /// </summary>
         Task<T> GetAsync<T>(CacheKey key, Func<Task<T>> acquire);
+
+        Task RemoveByPrefixAsync(string prefix, params object[] prefixParameters);
     }
 }

@@ -108,5 +108,7 @@ namespace Albelio.Core.Infrastructure
         string[] GetFiles(string directoryPath, string searchPattern = "", bool topDirectoryOnly = true);
 
         string ReadAllText(string path, System.Text.Encoding encoding);
+
+        Task<byte[]> ReadAllBytesAsync(string filePath);
     }
 }

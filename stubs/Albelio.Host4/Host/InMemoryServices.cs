@@ -25,15 +25,13 @@ namespace Albelio.Host4;
 /// The data of the host: stores, products, settings, generic attributes, locale resources and the
 /// permissions of the seeded customers
 /// </summary>
-public class InMemoryStore
+public partial class InMemoryStore
 {
     public List<Store> Stores { get; } = new() { new Store { Id = 1, Name = "Albelio", Url = "http://127.0.0.1:5080/" } };
 
     public List<Product> Products { get; } = new() { new Product { Id = 1, Name = "Sample product" }, new Product { Id = 2, Name = "Second product" } };
 
     public List<Setting> Settings { get; } = new();
-
-    public List<Albelio.Core.Domain.Media.Picture> Pictures { get; } = new();
 
     public ConcurrentDictionary<(string KeyGroup, int EntityId, string Key, int StoreId), string> GenericAttributes { get; } = new();
 
@@ -63,7 +61,7 @@ public class StoreService(InMemoryStore data) : IStoreService, IStoreContext
     public Task<int> GetActiveStoreScopeConfigurationAsync() => Task.FromResult(0);
 }
 
-public class ProductService(InMemoryStore data) : IProductService
+public partial class ProductService(InMemoryStore data) : IProductService
 {
     public Task<Product> GetProductByIdAsync(int productId) => Task.FromResult(data.Products.FirstOrDefault(p => p.Id == productId));
 }
@@ -92,7 +90,7 @@ public class GenericAttributeService(InMemoryStore data) : IGenericAttributeServ
 /// <summary>
 /// Settings as rows named "{settingsclass}.{property}" (lower case) per store; store 0 holds the all-stores values
 /// </summary>
-public class SettingService(InMemoryStore data) : ISettingService
+public partial class SettingService(InMemoryStore data) : ISettingService
 {
     private static string Key<T>(PropertyInfo property) => (typeof(T).Name + "." + property.Name).ToLowerInvariant();
 
@@ -176,7 +174,7 @@ public class SettingService(InMemoryStore data) : ISettingService
     public Task ClearCacheAsync() => Task.CompletedTask;
 }
 
-public class LocalizationService(InMemoryStore data) : ILocalizationService
+public partial class LocalizationService(InMemoryStore data) : ILocalizationService
 {
     public Task<string> GetResourceAsync(string resourceKey) =>
         Task.FromResult(data.LocaleResources.TryGetValue(resourceKey, out var value) ? value : resourceKey);
@@ -230,10 +228,13 @@ public class PermissionService(InMemoryStore data, IConfiguration configuration)
     }
 }
 
-public class WebHelper(IHttpContextAccessor httpContextAccessor) : IWebHelper
+public class WebHelper(IHttpContextAccessor httpContextAccessor, InMemoryStore data) : IWebHelper
 {
     public string GetStoreLocation(bool? useSsl = null)
     {
+        //outside a request (a plug-in installed at start): the store's URL
+        if (httpContextAccessor.HttpContext == null)
+            return data.Stores.First().Url;
         var request = httpContextAccessor.HttpContext.Request;
         return $"{request.Scheme}://{request.Host}{request.PathBase}/";
     }
@@ -260,4 +261,5 @@ public class AlbelioFileProvider(IWebHostEnvironment environment) : IAlbelioFile
             topDirectoryOnly ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories);
 
     public string ReadAllText(string path, System.Text.Encoding encoding) => File.ReadAllText(path, encoding);
+    public Task<byte[]> ReadAllBytesAsync(string filePath) => File.ReadAllBytesAsync(filePath);
 }

@@ -33,7 +33,8 @@ public static class PluginLoader
     private static bool _resolvingNativeLibraries;
 
     /// <summary>
-    /// The native libraries of a plug-in's packages (runtimes/{rid}/native), found through the plug-in's .deps.json
+    /// The native libraries of the plug-ins' packages (runtimes/{rid}/native), found through the plug-ins' .deps.json
+    /// (a package's managed assembly is loaded once, from the first plug-in folder that holds it)
     /// </summary>
     private static void ResolveNativeLibraries(string pluginsFolder)
     {
@@ -42,9 +43,9 @@ public static class PluginLoader
         _resolvingNativeLibraries = true;
         AssemblyLoadContext.Default.ResolvingUnmanagedDll += (assembly, name) =>
         {
-            var folder = Path.GetDirectoryName(assembly.Location) ?? "";
-            var deps = folder.StartsWith(pluginsFolder) ? Directory.GetFiles(folder, "*.deps.json").FirstOrDefault() : null;
-            var path = deps == null ? null : new AssemblyDependencyResolver(deps[..^".deps.json".Length] + ".dll").ResolveUnmanagedDllToPath(name);
+            var path = Directory.GetFiles(pluginsFolder, "*.deps.json", SearchOption.AllDirectories)
+                .Select(deps => new AssemblyDependencyResolver(deps[..^".deps.json".Length] + ".dll").ResolveUnmanagedDllToPath(name))
+                .FirstOrDefault(found => found != null);
             return path == null ? IntPtr.Zero : NativeLibrary.Load(path);
         };
     }

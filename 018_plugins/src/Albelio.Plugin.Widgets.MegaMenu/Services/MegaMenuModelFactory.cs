@@ -6,7 +6,6 @@ using Albelio.Core.Domain.Catalog;
 using Albelio.Core.Domain.Localization;
 using Albelio.Core.Domain.Media;
 using Albelio.Core.Domain.Topics;
-using Albelio.Core.Domain.Vendors;
 using Albelio.Plugin.Widgets.MegaMenu.Domain;
 using Albelio.Plugin.Widgets.MegaMenu.Models.Public;
 using Albelio.Services.Catalog;
@@ -284,7 +283,7 @@ public class MegaMenuModelFactory : IMegaMenuModelFactory
             item.ProductCount = await _productService.GetNumberOfProductsInCategoryAsync(new[] { category.Id }, storeId);
 
         // Recurse into children up to MaxDepth.
-        if (depth >= s.MaxDepth)
+        if (depth > s.MaxDepth)
             return item;
 
         var children = allCategories

@@ -374,9 +374,10 @@ public class FlipbookConverter : IFlipbookConverter
 
         var thumb = new SKBitmap(newWidth, newHeight, false);
         using (var canvas = new SKCanvas(thumb))
-        using (var paint = new SKPaint { FilterQuality = SKFilterQuality.High, IsAntialias = true })
+        using (var paint = new SKPaint { IsAntialias = true })
+        using (var image = SKImage.FromBitmap(source))
         {
-            canvas.DrawBitmap(source, new SKRect(0, 0, newWidth, newHeight), paint);
+            canvas.DrawImage(image, new SKRect(0, 0, newWidth, newHeight), new SKSamplingOptions(SKCubicResampler.Mitchell), paint);
         }
 
         return thumb;
