@@ -47,6 +47,7 @@ services.AddScoped<INotificationService, NotificationService>();
 services.AddScoped<IPermissionService, PermissionService>();
 services.AddScoped<IWebHelper, WebHelper>();
 services.AddSingleton<IAlbelioFileProvider, AlbelioFileProvider>();
+services.AddPlatformServices(plugins);
 
 var startups = PluginLoader.Instances<IAlbelioStartup>(plugins).OrderBy(s => s.Order).ToList();
 foreach (var startup in startups)
@@ -57,6 +58,7 @@ foreach (var pluginType in PluginLoader.Types<IPlugin>(plugins))
 var app = builder.Build();
 Directory.CreateDirectory(app.Environment.WebRootPath ?? Path.Combine(contentRoot, "wwwroot"));
 app.UseStaticFiles();
+app.UseSession();
 foreach (var startup in startups)
     startup.Configure(app);
 app.UseRouting();
@@ -74,6 +76,7 @@ using (var scope = app.Services.CreateScope())
     foreach (var pluginType in PluginLoader.Types<IPlugin>(plugins).Where(data.InstalledPlugins.Add))
         await ((IPlugin)scope.ServiceProvider.GetRequiredService(pluginType)).InstallAsync();
 }
+await app.StartPlatformAsync();
 
 app.Run();
 

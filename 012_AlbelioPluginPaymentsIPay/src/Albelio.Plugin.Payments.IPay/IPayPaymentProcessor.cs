@@ -118,7 +118,7 @@ namespace Albelio.Plugin.Payments.IPay
             var value = iPayHelper.GetSha512HashedValue(concatValue.ToLower());
             dd.Add("HashCheck", value);
 
-            postPayment.Url = "https://pay.ozow.com/";
+            postPayment.Url = _iPaySettings.PaymentUrl;
             postPayment.FormName = "iPay";
             foreach (var k in dd)
             {
@@ -239,7 +239,7 @@ namespace Albelio.Plugin.Payments.IPay
             var client = new HttpClient();
             var request = new HttpRequestMessage
             {
-                RequestUri = new Uri($"https://api.ozow.com/GetTransaction?siteCode={paymentResult.SiteCode}&transactionId={paymentResult.TransactionId}&isTest={_iPaySettings.IsTest}"),
+                RequestUri = new Uri($"{_iPaySettings.ApiUrl}GetTransaction?siteCode={paymentResult.SiteCode}&transactionId={paymentResult.TransactionId}&isTest={_iPaySettings.IsTest}"),
                 Method = HttpMethod.Get
             };
             request.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));

@@ -15,5 +15,9 @@ namespace Albelio.Plugin.Payments.IPay
         public decimal AdditionalFee { get; set; }
 
         public bool AdditionalFeePercentage { get; set; }
+
+        public string PaymentUrl { get; set; } = "https://pay.ozow.com/";
+
+        public string ApiUrl { get; set; } = "https://api.ozow.com/";
     }
 }

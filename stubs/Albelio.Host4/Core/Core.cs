@@ -14,6 +14,8 @@ namespace Albelio.Core
         /// The store whose settings the admin edits: 0 (all stores) while there is one store
         /// </summary>
         Task<int> GetActiveStoreScopeConfigurationAsync();
+
+        int ActiveStoreScopeConfiguration => GetActiveStoreScopeConfigurationAsync().GetAwaiter().GetResult();
     }
 
     public interface IWebHelper
@@ -93,5 +95,18 @@ namespace Albelio.Core.Infrastructure
         void CreateDirectory(string path);
 
         string Combine(params string[] paths);
+
+        /// <summary>
+        /// The physical path of a path relative to the content root ("~/App_Data/...")
+        /// </summary>
+        string MapPath(string path);
+
+        bool DirectoryExists(string path);
+
+        string[] GetFiles(string directoryPath, string searchPattern = "", bool topDirectoryOnly = true);
+
+        void DeleteFile(string filePath);
+
+        Task WriteAllBytesAsync(string filePath, byte[] bytes);
     }
 }

@@ -9,6 +9,8 @@ namespace Albelio.Web.Framework
     public static class AreaNames
     {
         public const string ADMIN = "Admin";
+
+        public const string Admin = ADMIN;
     }
 }
 

@@ -25,11 +25,11 @@ namespace Albelio.Host4;
 /// The data of the host: stores, products, settings, generic attributes, locale resources and the
 /// permissions of the seeded customers
 /// </summary>
-public class InMemoryStore
+public partial class InMemoryStore
 {
     public List<Store> Stores { get; } = new() { new Store { Id = 1, Name = "Albelio", Url = "http://127.0.0.1:5080/" } };
 
-    public List<Product> Products { get; } = new() { new Product { Id = 1, Name = "Sample product" }, new Product { Id = 2, Name = "Second product" } };
+    public List<Product> Products { get; } = new() { new Product { Id = 1, Name = "Sample product", Sku = "SP-1", Price = 120.50m }, new Product { Id = 2, Name = "Second product", Sku = "SP-2", Price = 9.75m } };
 
     public List<Setting> Settings { get; } = new();
 
@@ -42,7 +42,7 @@ public class InMemoryStore
 
     public Dictionary<string, string[]> CustomerPermissions { get; } = new(StringComparer.OrdinalIgnoreCase)
     {
-        ["admin@albelio.local"] = new[] { "AccessAdminPanel", "Configuration.ManageWidgets" },
+        ["admin@albelio.local"] = new[] { "AccessAdminPanel", "Configuration.ManageWidgets", "ManagePaymentMethods" },
         ["customer@albelio.local"] = Array.Empty<string>()
     };
 
@@ -64,6 +64,9 @@ public class StoreService(InMemoryStore data) : IStoreService, IStoreContext
 public class ProductService(InMemoryStore data) : IProductService
 {
     public Task<Product> GetProductByIdAsync(int productId) => Task.FromResult(data.Products.FirstOrDefault(p => p.Id == productId));
+
+    public Task<Product> GetProductBySkuAsync(string sku) =>
+        Task.FromResult(data.Products.FirstOrDefault(p => string.Equals(p.Sku, sku?.Trim(), StringComparison.InvariantCultureIgnoreCase)));
 }
 
 public class GenericAttributeService(InMemoryStore data) : IGenericAttributeService
@@ -244,4 +247,16 @@ public class AlbelioFileProvider(IWebHostEnvironment environment) : IAlbelioFile
     public void CreateDirectory(string path) => Directory.CreateDirectory(path);
 
     public string Combine(params string[] paths) => Path.Combine(paths);
+
+    public string MapPath(string path) => Path.Combine(environment.ContentRootPath, path.Replace("~/", "").TrimStart('/'));
+
+    public bool DirectoryExists(string path) => Directory.Exists(path);
+
+    public string[] GetFiles(string directoryPath, string searchPattern = "", bool topDirectoryOnly = true) =>
+        Directory.GetFiles(directoryPath, string.IsNullOrEmpty(searchPattern) ? "*" : searchPattern,
+            topDirectoryOnly ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories);
+
+    public void DeleteFile(string filePath) => File.Delete(filePath);
+
+    public Task WriteAllBytesAsync(string filePath, byte[] bytes) => File.WriteAllBytesAsync(filePath, bytes);
 }

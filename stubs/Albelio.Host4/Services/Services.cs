@@ -11,6 +11,8 @@ namespace Albelio.Services.Catalog
     public interface IProductService
     {
         Task<Product> GetProductByIdAsync(int productId);
+
+        Task<Product> GetProductBySkuAsync(string sku);
     }
 }
 
@@ -49,6 +51,21 @@ namespace Albelio.Services.Configuration
         Task DeleteSettingAsync<T>() where T : ISettings, new();
 
         Task ClearCacheAsync();
+
+        T LoadSetting<T>(int storeId = 0) where T : ISettings, new() => LoadSettingAsync<T>(storeId).GetAwaiter().GetResult();
+
+        void SaveSetting<T>(T settings, int storeId = 0) where T : ISettings, new() => SaveSettingAsync(settings, storeId).GetAwaiter().GetResult();
+
+        void SaveSettingOverridablePerStore<T, TPropType>(T settings, Expression<Func<T, TPropType>> keySelector,
+            bool overrideForStore, int storeId = 0, bool clearCache = true) where T : ISettings, new() =>
+            SaveSettingOverridablePerStoreAsync(settings, keySelector, overrideForStore, storeId, clearCache).GetAwaiter().GetResult();
+
+        bool SettingExists<T, TPropType>(T settings, Expression<Func<T, TPropType>> keySelector, int storeId = 0)
+            where T : ISettings, new() => SettingExistsAsync(settings, keySelector, storeId).GetAwaiter().GetResult();
+
+        void DeleteSetting<T>() where T : ISettings, new() => DeleteSettingAsync<T>().GetAwaiter().GetResult();
+
+        void ClearCache() => ClearCacheAsync().GetAwaiter().GetResult();
     }
 }
 
@@ -61,6 +78,18 @@ namespace Albelio.Services.Localization
         Task AddOrUpdateLocaleResourceAsync(IDictionary<string, string> resources, int? languageId = null);
 
         Task DeleteLocaleResourcesAsync(string resourceNamePrefix, int? languageId = null);
+
+        string GetResource(string resourceKey) => GetResourceAsync(resourceKey).GetAwaiter().GetResult();
+
+        Task AddOrUpdateLocaleResourceAsync(string resourceName, string resourceValue, string languageCulture = null) =>
+            AddOrUpdateLocaleResourceAsync(new Dictionary<string, string> { [resourceName] = resourceValue });
+
+        void AddOrUpdatePluginLocaleResource(string resourceName, string resourceValue, string languageCulture = null) =>
+            AddOrUpdateLocaleResourceAsync(resourceName, resourceValue, languageCulture).GetAwaiter().GetResult();
+
+        Task DeleteLocaleResourceAsync(string resourceName) => DeleteLocaleResourcesAsync(resourceName);
+
+        void DeletePluginLocaleResource(string resourceName) => DeleteLocaleResourceAsync(resourceName).GetAwaiter().GetResult();
     }
 }
 
@@ -82,6 +111,8 @@ namespace Albelio.Services.Security
         /// Whether the signed-in customer has the permission
         /// </summary>
         Task<bool> AuthorizeAsync(string permissionSystemName);
+
+        bool Authorize(string permissionSystemName) => AuthorizeAsync(permissionSystemName).GetAwaiter().GetResult();
     }
 }
 
@@ -104,15 +135,38 @@ namespace Albelio.Services.Plugins
         Task InstallAsync();
 
         Task UninstallAsync();
+
+        PluginDescriptor PluginDescriptor { get; set; }
     }
 
+    /// <summary>
+    /// A plug-in installs and uninstalls in either form: the asynchronous one runs the synchronous one
+    /// </summary>
     public abstract class BasePlugin : IPlugin
     {
         public virtual string GetConfigurationPageUrl() => null;
 
-        public virtual Task InstallAsync() => Task.CompletedTask;
+        public virtual Task InstallAsync()
+        {
+            Install();
+            return Task.CompletedTask;
+        }
 
-        public virtual Task UninstallAsync() => Task.CompletedTask;
+        public virtual Task UninstallAsync()
+        {
+            Uninstall();
+            return Task.CompletedTask;
+        }
+
+        public virtual void Install()
+        {
+        }
+
+        public virtual void Uninstall()
+        {
+        }
+
+        public PluginDescriptor PluginDescriptor { get; set; }
     }
 }
 

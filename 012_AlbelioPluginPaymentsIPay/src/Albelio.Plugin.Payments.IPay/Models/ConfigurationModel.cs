@@ -3,7 +3,7 @@ using Albelio.Web.Framework.Mvc.ModelBinding;
 
 namespace Albelio.Plugin.Payments.IPay.Models
 {
-    public class ConfigurationModel : BaseAlbelioModel
+    public record ConfigurationModel : BaseAlbelioModel
     {
 
         public int ActiveStoreScopeConfiguration { get; set; }

@@ -30,7 +30,7 @@ public class SwissQrBillLicenseService : ISwissQrBillLicenseService
         return ok;
     }
 
-    public async Task<(bool Valid, string Error)> ValidateAsync()
+    public async Task<(bool ok, string error)> ValidateAsync()
     {
         if (!_settings.Live)
             return (false, "Live=false");

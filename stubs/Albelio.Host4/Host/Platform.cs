@@ -1,0 +1,108 @@
+// Stand-in for the later platform version: registers its checkout, payment, message and plug-in services, the
+// settings classes and event consumers of the plug-ins, and prepares the store at start.
+using System.Reflection;
+using Albelio.Core;
+using Albelio.Core.Configuration;
+using Albelio.Core.Domain.Configuration;
+using Albelio.Core.Domain.Directory;
+using Albelio.Core.Infrastructure;
+using Albelio.Services.Authentication;
+using Albelio.Services.Catalog;
+using Albelio.Services.Common;
+using Albelio.Services.Configuration;
+using Albelio.Services.Customers;
+using Albelio.Services.Directory;
+using Albelio.Services.Events;
+using Albelio.Services.Messages;
+using Albelio.Services.Orders;
+using Albelio.Services.Payments;
+using Albelio.Services.Plugins;
+using Albelio.Services.Seo;
+using Albelio.Services.Tax;
+using Albelio.Web.Factories;
+
+namespace Albelio.Host4;
+
+public static class Platform
+{
+    public static void AddPlatformServices(this IServiceCollection services, IList<Assembly> plugins)
+    {
+        services.AddDistributedMemoryCache();
+        services.AddSession();
+        services.AddScoped<IWorkContext, WorkContext>();
+        services.AddScoped<IAuthenticationService, AuthenticationService>();
+        services.AddScoped<CustomerService>();
+        services.AddScoped<ICustomerService>(s => s.GetRequiredService<CustomerService>());
+        services.AddScoped<ICustomerRegistrationService>(s => s.GetRequiredService<CustomerService>());
+        services.AddScoped<DirectoryService>();
+        services.AddScoped<IAddressService>(s => s.GetRequiredService<DirectoryService>());
+        services.AddScoped<ICurrencyService>(s => s.GetRequiredService<DirectoryService>());
+        services.AddScoped<ICountryService>(s => s.GetRequiredService<DirectoryService>());
+        services.AddScoped<CatalogService>();
+        services.AddScoped<ICategoryService>(s => s.GetRequiredService<CatalogService>());
+        services.AddScoped<IManufacturerService>(s => s.GetRequiredService<CatalogService>());
+        services.AddScoped<IUrlRecordService>(s => s.GetRequiredService<CatalogService>());
+        services.AddScoped<ShoppingCartService>();
+        services.AddScoped<IShoppingCartService>(s => s.GetRequiredService<ShoppingCartService>());
+        services.AddScoped<IOrderTotalCalculationService>(s => s.GetRequiredService<ShoppingCartService>());
+        services.AddScoped<ITaxService>(s => s.GetRequiredService<ShoppingCartService>());
+        services.AddScoped<IShoppingCartModelFactory, ShoppingCartModelFactory>();
+        services.AddScoped<IOrderService, OrderService>();
+        services.AddScoped<IOrderProcessingService, OrderProcessingService>();
+        services.AddScoped<QueuedEmailService>();
+        services.AddScoped<IQueuedEmailService>(s => s.GetRequiredService<QueuedEmailService>());
+        services.AddScoped<IWorkflowMessageService>(s => s.GetRequiredService<QueuedEmailService>());
+        services.AddScoped<IMessageTemplateService>(s => s.GetRequiredService<QueuedEmailService>());
+        services.AddScoped<PluginService>();
+        services.AddScoped<IPluginService>(s => s.GetRequiredService<PluginService>());
+        services.AddScoped<IPluginManager<IPlugin>>(s => s.GetRequiredService<PluginService>());
+        services.AddScoped<IPaymentPluginManager>(s => s.GetRequiredService<PluginService>());
+        services.AddScoped<IPaymentService, PaymentService>();
+        services.AddScoped<Albelio.Services.Logging.ILogger, Logger>();
+        services.AddScoped<IEventPublisher, EventPublisher>();
+
+        //settings classes are services too, loaded for the current store
+        foreach (var type in plugins.Append(typeof(Platform).Assembly).SelectMany(a => a.GetTypes())
+            .Where(t => typeof(ISettings).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract))
+        {
+            services.AddScoped(type, s =>
+            {
+                var storeId = s.GetRequiredService<IStoreContext>().GetCurrentStoreAsync().Result.Id;
+                var load = (Task)typeof(ISettingService).GetMethod(nameof(ISettingService.LoadSettingAsync)).MakeGenericMethod(type)
+                    .Invoke(s.GetRequiredService<ISettingService>(), new object[] { storeId });
+                return load.GetType().GetProperty("Result").GetValue(load);
+            });
+        }
+
+        foreach (var type in PluginLoader.Types<object>(plugins))
+            foreach (var consumer in type.GetInterfaces().Where(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IConsumer<>)))
+                services.AddScoped(consumer, type);
+    }
+
+    /// <summary>
+    /// After the plug-ins are installed: the primary currency, and the setting rows that the configuration
+    /// section "Settings" gives (name = value, for all stores)
+    /// </summary>
+    public static async Task StartPlatformAsync(this WebApplication app)
+    {
+        EngineContext.Current.ServiceProvider = app.Services;
+        using var scope = app.Services.CreateScope();
+        var settingService = scope.ServiceProvider.GetRequiredService<ISettingService>();
+        if (!await settingService.SettingExistsAsync(new CurrencySettings(), s => s.PrimaryStoreCurrencyId))
+            await settingService.SaveSettingAsync(new CurrencySettings { PrimaryStoreCurrencyId = 1 });
+
+        var data = scope.ServiceProvider.GetRequiredService<InMemoryStore>();
+        lock (data.Settings)
+        {
+            foreach (var row in app.Configuration.GetSection("Settings").GetChildren())
+            {
+                var name = row.Key.ToLowerInvariant();
+                var setting = data.Settings.FirstOrDefault(s => s.Name == name && s.StoreId == 0);
+                if (setting == null)
+                    data.Settings.Add(new Setting { Id = data.Settings.Count + 1, Name = name, Value = row.Value, StoreId = 0 });
+                else
+                    setting.Value = row.Value;
+            }
+        }
+    }
+}
