@@ -221,17 +221,20 @@ public static class QRBill
         var title = new XFont("Arial", 11, XFontStyle.Bold);
         var heading = new XFont("Arial", 8, XFontStyle.Bold);
         var text = new XFont("Arial", 10);
+        var receiptHeading = new XFont("Arial", 6, XFontStyle.Bold);
+        var receiptText = new XFont("Arial", 8);
         var pen = new XPen(XColors.Black, 0.5);
         gfx.DrawLine(pen, 0, top, page.Width.Point, top);
         gfx.DrawLine(pen, Mm(62), top, Mm(62), page.Height.Point);
 
         void Section(double x, double y, string head, IEnumerable<string> lines, ref double next)
         {
-            gfx.DrawString(head, heading, XBrushes.Black, x, y);
+            var receipt = x < Mm(62);
+            gfx.DrawString(head, receipt ? receiptHeading : heading, XBrushes.Black, x, y);
             y += Mm(4);
             foreach (var line in lines)
             {
-                gfx.DrawString(line, text, XBrushes.Black, x, y);
+                gfx.DrawString(line, receipt ? receiptText : text, XBrushes.Black, x, y);
                 y += Mm(4);
             }
             next = y + Mm(2);
@@ -251,11 +254,11 @@ public static class QRBill
         if (bill.Debtor != null && !string.IsNullOrWhiteSpace(bill.Debtor.Name))
             Section(Mm(5), y, labels[5], AddressText(bill.Debtor), ref y);
         var amountTop = top + Mm(72);
-        gfx.DrawString(labels[6], heading, XBrushes.Black, Mm(5), amountTop);
-        gfx.DrawString(labels[7], heading, XBrushes.Black, Mm(20), amountTop);
-        gfx.DrawString(bill.Currency, text, XBrushes.Black, Mm(5), amountTop + Mm(5));
-        gfx.DrawString(amount, text, XBrushes.Black, Mm(20), amountTop + Mm(5));
-        gfx.DrawString(labels[8], heading, XBrushes.Black, Mm(38), top + Mm(90));
+        gfx.DrawString(labels[6], receiptHeading, XBrushes.Black, Mm(5), amountTop);
+        gfx.DrawString(labels[7], receiptHeading, XBrushes.Black, Mm(20), amountTop);
+        gfx.DrawString(bill.Currency, receiptText, XBrushes.Black, Mm(5), amountTop + Mm(5));
+        gfx.DrawString(amount, receiptText, XBrushes.Black, Mm(20), amountTop + Mm(5));
+        gfx.DrawString(labels[8], receiptHeading, XBrushes.Black, Mm(38), top + Mm(90));
 
         //payment part: the QR code (46 x 46 mm, Swiss cross in its middle), amount, then the text
         gfx.DrawString(labels[0], title, XBrushes.Black, Mm(67), top + Mm(10));
