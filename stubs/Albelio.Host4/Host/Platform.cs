@@ -80,12 +80,16 @@ public static class Platform
     }
 
     /// <summary>
-    /// After the plug-ins are installed: the primary currency, and the setting rows that the configuration
+    /// After the plug-ins are installed: the migrations (on the first start they build the SQLite file), the primary currency, and the setting rows that the configuration
     /// section "Settings" gives (name = value, for all stores)
     /// </summary>
     public static async Task StartPlatformAsync(this WebApplication app)
     {
         EngineContext.Current.ServiceProvider = app.Services;
+        var dataFolder = Path.Combine(app.Environment.ContentRootPath, "App_Data");
+        Directory.CreateDirectory(dataFolder);
+        Albelio.Data.Migrations.MigrationRunner.MigrateUp(app.Configuration["DataConnectionString"]
+            ?? $"Data Source={Path.Combine(dataFolder, "albelio.sqlite")}");
         using var scope = app.Services.CreateScope();
         var settingService = scope.ServiceProvider.GetRequiredService<ISettingService>();
         if (!await settingService.SettingExistsAsync(new CurrencySettings(), s => s.PrimaryStoreCurrencyId))

@@ -444,3 +444,13 @@ namespace Albelio.Web.Factories
             bool isEditable = true);
     }
 }
+
+namespace Albelio.Data
+{
+    using Albelio.Core;
+
+    public interface IRepository<TEntity> where TEntity : BaseEntity
+    {
+        Task<IList<TEntity>> GetAllAsync(Func<IQueryable<TEntity>, IQueryable<TEntity>> func = null);
+    }
+}
