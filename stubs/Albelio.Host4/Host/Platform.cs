@@ -20,6 +20,11 @@ using Albelio.Services.Plugins;
 using Albelio.Services.Seo;
 using Albelio.Services.Tax;
 using Albelio.Web.Factories;
+using Microsoft.AspNetCore.Mvc.Infrastructure;
+using Microsoft.AspNetCore.Mvc.Razor;
+using Microsoft.AspNetCore.Mvc.Razor.RuntimeCompilation;
+using Microsoft.AspNetCore.Mvc.Routing;
+using Microsoft.Extensions.FileProviders;
 
 namespace Albelio.Host4;
 
@@ -60,6 +65,19 @@ public static class Platform
         services.AddScoped<IPaymentService, PaymentService>();
         services.AddScoped<Albelio.Services.Logging.ILogger, Logger>();
         services.AddScoped<IEventPublisher, EventPublisher>();
+        services.AddScoped<Albelio.Web.Framework.UI.IAlbelioHtmlHelper, Albelio.Web.Framework.UI.AlbelioHtmlHelper>();
+        services.AddSingleton<IActionContextAccessor, ActionContextAccessor>();
+        services.AddScoped(s => s.GetRequiredService<IUrlHelperFactory>().GetUrlHelper(s.GetRequiredService<IActionContextAccessor>().ActionContext));
+
+        //the later-version views of part 024: its web root as the platform's (two of its folders hold one), and the Pacific theme
+        var repository = Path.GetFullPath(Path.Combine(typeof(Platform).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
+            .First(a => a.Key == "ContentRoot").Value, "..", "..", "024_AlbelioWeb", "src"));
+        services.Configure<MvcRazorRuntimeCompilationOptions>(options =>
+        {
+            options.FileProviders.Add(new PhysicalFileProvider(repository));
+            options.FileProviders.Add(new PhysicalFileProvider(Path.Combine(repository, "Presentation", "Albelio.Web")));
+        });
+        services.Configure<RazorViewEngineOptions>(options => options.ViewLocationFormats.Add("/Themes/Pacific/Views/Shared/{0}.cshtml"));
 
         //settings classes are services too, loaded for the current store
         foreach (var type in plugins.Append(typeof(Platform).Assembly).SelectMany(a => a.GetTypes())
