@@ -218,11 +218,13 @@ public static class QRBill
         page.Height = XUnit.FromMillimeter(bill.Format.OutputSize == OutputSize.A4PortraitSheet ? 297 : 105);
         using var gfx = XGraphics.FromPdfPage(page);
         var top = page.Height.Point - Mm(105);
-        var title = new XFont("Arial", 11, XFontStyle.Bold);
-        var heading = new XFont("Arial", 8, XFontStyle.Bold);
-        var text = new XFont("Arial", 10);
-        var receiptHeading = new XFont("Arial", 6, XFontStyle.Bold);
-        var receiptText = new XFont("Arial", 8);
+        //text as plain strings (WinAnsi), so the PDF's text can be read from its content
+        var options = new XPdfFontOptions(PdfFontEncoding.WinAnsi);
+        var title = new XFont("Arial", 11, XFontStyle.Bold, options);
+        var heading = new XFont("Arial", 8, XFontStyle.Bold, options);
+        var text = new XFont("Arial", 10, XFontStyle.Regular, options);
+        var receiptHeading = new XFont("Arial", 6, XFontStyle.Bold, options);
+        var receiptText = new XFont("Arial", 8, XFontStyle.Regular, options);
         var pen = new XPen(XColors.Black, 0.5);
         gfx.DrawLine(pen, 0, top, page.Width.Point, top);
         gfx.DrawLine(pen, Mm(62), top, Mm(62), page.Height.Point);
