@@ -55,6 +55,7 @@ services.AddSingleton<IAlbelioFileProvider, AlbelioFileProvider>();
 CommonHelper.DefaultFileProvider = new AlbelioFileProvider(builder.Environment);
 TypeDescriptor.AddAttributes(typeof(List<string>), new TypeConverterAttribute(typeof(GenericListTypeConverter<string>)));
 services.AddCatalogStandIns(plugins);
+services.AddPlatformServices(plugins);
 
 var startups = PluginLoader.Instances<IAlbelioStartup>(plugins).OrderBy(s => s.Order).ToList();
 foreach (var startup in startups)
@@ -66,6 +67,7 @@ var app = builder.Build();
 EngineContext.Current = new AlbelioEngine(app.Services);
 Directory.CreateDirectory(app.Environment.WebRootPath ?? Path.Combine(contentRoot, "wwwroot"));
 app.UseStaticFiles();
+app.UseSession();
 foreach (var startup in startups)
     startup.Configure(app);
 app.UseRouting();
@@ -83,6 +85,7 @@ using (var scope = app.Services.CreateScope())
     foreach (var pluginType in PluginLoader.Types<IPlugin>(plugins).Where(data.InstalledPlugins.Add))
         await ((IPlugin)scope.ServiceProvider.GetRequiredService(pluginType)).InstallAsync();
 }
+await app.StartPlatformAsync();
 
 app.Run();
 

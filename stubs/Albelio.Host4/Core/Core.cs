@@ -14,6 +14,8 @@ namespace Albelio.Core
         /// The store whose settings the admin edits: 0 (all stores) while there is one store
         /// </summary>
         Task<int> GetActiveStoreScopeConfigurationAsync();
+
+        int ActiveStoreScopeConfiguration => GetActiveStoreScopeConfigurationAsync().GetAwaiter().GetResult();
     }
 
     public interface IWebHelper
@@ -110,5 +112,9 @@ namespace Albelio.Core.Infrastructure
         string ReadAllText(string path, System.Text.Encoding encoding);
 
         Task<byte[]> ReadAllBytesAsync(string filePath);
+
+        void DeleteFile(string filePath);
+
+        Task WriteAllBytesAsync(string filePath, byte[] bytes);
     }
 }

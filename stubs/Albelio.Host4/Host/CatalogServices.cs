@@ -1,4 +1,4 @@
-// Stand-in for the later platform version: its catalogue, media, topic, customer, caching, URL and storefront-model
+// Stand-in for the later platform version: its catalogue, media, topic, caching, URL and storefront-model
 // services over the in-memory store, a few seeded catalogue rows, and the admin picture upload.
 using System.Collections.Concurrent;
 using System.ComponentModel;
@@ -16,11 +16,9 @@ using Albelio.Core.Domain.Media;
 using Albelio.Core.Domain.Topics;
 using Albelio.Services.Catalog;
 using Albelio.Services.Configuration;
-using Albelio.Services.Customers;
 using Albelio.Services.Localization;
 using Albelio.Services.Media;
 using Albelio.Services.Messages;
-using Albelio.Services.Plugins;
 using Albelio.Services.Seo;
 using Albelio.Services.Topics;
 using Albelio.Web.Factories;
@@ -60,7 +58,8 @@ public partial class InMemoryStore
         new ProductCategory { Id = 1, ProductId = 3, CategoryId = 3, IsFeaturedProduct = true },
         new ProductCategory { Id = 2, ProductId = 3, CategoryId = 1, DisplayOrder = 2 },
         new ProductCategory { Id = 3, ProductId = 4, CategoryId = 1, DisplayOrder = 1, IsFeaturedProduct = true },
-        new ProductCategory { Id = 4, ProductId = 5, CategoryId = 2 }
+        new ProductCategory { Id = 4, ProductId = 5, CategoryId = 2 },
+        new ProductCategory { Id = 5, ProductId = 1, CategoryId = 3 }
     };
 
     public List<(int ProductId, string Tag)> ProductTags { get; } = new() { (5, "japan") };
@@ -68,8 +67,11 @@ public partial class InMemoryStore
     public List<Manufacturer> Manufacturers { get; } = new()
     {
         new Manufacturer { Id = 1, Name = "Albelio Roasters", DisplayOrder = 1, Published = true },
-        new Manufacturer { Id = 2, Name = "Kyoto Tea House", DisplayOrder = 2, Published = true }
+        new Manufacturer { Id = 2, Name = "Kyoto Tea House", DisplayOrder = 2, Published = true },
+        new Manufacturer { Id = 3, Name = "Albelio Works" }
     };
+
+    public List<ProductManufacturer> ProductManufacturers { get; } = new() { new ProductManufacturer { Id = 1, ProductId = 1, ManufacturerId = 3 } };
 
     public List<Topic> Topics { get; } = new()
     {
@@ -149,6 +151,12 @@ public class ManufacturerService(InMemoryStore data) : IManufacturerService
             .Where(m => !m.Deleted && (showHidden || m.Published))
             .Where(m => string.IsNullOrEmpty(manufacturerName) || m.Name.Contains(manufacturerName, StringComparison.OrdinalIgnoreCase))
             .OrderBy(m => m.DisplayOrder).Skip(pageIndex * pageSize).Take(pageSize).ToList());
+
+    public Task<IList<ProductManufacturer>> GetProductManufacturersByProductIdAsync(int productId, bool showHidden = false) =>
+        Task.FromResult<IList<ProductManufacturer>>(data.ProductManufacturers.Where(pm => pm.ProductId == productId).ToList());
+
+    public Task<Manufacturer> GetManufacturerByIdAsync(int manufacturerId) =>
+        Task.FromResult(data.Manufacturers.FirstOrDefault(m => m.Id == manufacturerId));
 }
 
 public class TopicService(InMemoryStore data) : ITopicService
@@ -229,31 +237,22 @@ public class PictureService(InMemoryStore data, IWebHostEnvironment environment,
 }
 
 /// <summary>
-/// Search engine names made from the entity's name or title
+/// Search engine names made from the entity's name or title (the host keeps no slugs)
 /// </summary>
 public class UrlRecordService : IUrlRecordService
 {
     public static string Slug(string name) => Regex.Replace((name ?? string.Empty).ToLowerInvariant(), "[^a-z0-9]+", "-").Trim('-');
 
-    public Task<string> GetSeNameAsync<T>(T entity, int? languageId = null) where T : BaseEntity =>
-        Task.FromResult(Slug((entity.GetType().GetProperty("Name") ?? entity.GetType().GetProperty("Title"))?.GetValue(entity) as string));
-}
+    public Task<string> GetActiveSlugAsync(int entityId, string entityName, int languageId) => Task.FromResult<string>(null);
 
-public class CustomerService(InMemoryStore data) : ICustomerService
-{
-    public Task<int[]> GetCustomerRoleIdsAsync(Customer customer, bool showHidden = false) =>
-        Task.FromResult(data.CustomerRoleMappings.Where(m => m.CustomerId == customer.Id).Select(m => m.CustomerRoleId).ToArray());
-}
-
-/// <summary>
-/// The signed-in customer (see PermissionService) and the store's one language
-/// </summary>
-public class WorkContext(InMemoryStore data, IConfiguration configuration) : IWorkContext
-{
-    public Task<Customer> GetCurrentCustomerAsync() =>
-        Task.FromResult(data.Customers.First(c => c.Email.Equals(configuration["SignedInCustomerEmail"] ?? "admin@albelio.local", StringComparison.OrdinalIgnoreCase)));
-
-    public Task<Language> GetWorkingLanguageAsync() => Task.FromResult(data.Languages.First());
+    public async Task<string> GetSeNameAsync<T>(T entity, int? languageId = null, bool returnDefaultValue = true,
+        bool ensureTwoPublishedLanguages = true) where T : BaseEntity
+    {
+        var slug = await GetActiveSlugAsync(entity.Id, typeof(T).Name, languageId ?? 0);
+        if (!string.IsNullOrEmpty(slug) || !returnDefaultValue)
+            return slug;
+        return Slug((entity.GetType().GetProperty("Name") ?? entity.GetType().GetProperty("Title"))?.GetValue(entity) as string);
+    }
 }
 
 public partial class LocalizationService
@@ -318,21 +317,6 @@ public class MemoryCacheManager(IMemoryCache cache) : IStaticCacheManager
             _keys.TryRemove(key, out _);
         }
         return Task.CompletedTask;
-    }
-}
-
-/// <summary>
-/// A plug-in's system name is the name of its folder under Plugins/
-/// </summary>
-public class PluginService(IServiceProvider services) : IPluginService
-{
-    public IPlugin FindPluginByTypeInAssembly(Type typeInAssembly)
-    {
-        var pluginType = PluginLoader.Types<IPlugin>(new[] { typeInAssembly.Assembly }).FirstOrDefault();
-        if (pluginType == null || services.GetService(pluginType) is not IPlugin plugin)
-            return null;
-        plugin.PluginDescriptor = new PluginDescriptor { SystemName = new DirectoryInfo(Path.GetDirectoryName(typeInAssembly.Assembly.Location)).Name };
-        return plugin;
     }
 }
 
@@ -407,7 +391,7 @@ public class NewsletterServices : IEmailSender, IEmailAccountService, ITokenizer
 public static class CatalogStandIns
 {
     /// <summary>
-    /// Registers the catalogue, media, topic, customer, caching, URL and storefront-model services, and each settings
+    /// Registers the catalogue, media, topic, caching, URL and storefront-model services, and each settings
     /// class of the host and its plug-ins, loaded for the current store
     /// </summary>
     public static void AddCatalogStandIns(this IServiceCollection services, IEnumerable<Assembly> plugins)
@@ -420,9 +404,6 @@ public static class CatalogStandIns
         services.AddScoped<IPriceFormatter, PriceFormatter>();
         services.AddScoped<IPictureService, PictureService>();
         services.AddScoped<IUrlRecordService, UrlRecordService>();
-        services.AddScoped<ICustomerService, CustomerService>();
-        services.AddScoped<IWorkContext, WorkContext>();
-        services.AddScoped<IPluginService, PluginService>();
         services.AddScoped<IAlbelioUrlHelper, AlbelioUrlHelper>();
         services.AddScoped<IProductModelFactory, ProductModelFactory>();
         services.AddScoped<ICatalogModelFactory, CatalogModelFactory>();

@@ -1,9 +1,8 @@
-// Stand-in for the later platform version: its catalogue, media, topic, customer and storefront-model types and
+// Stand-in for the later platform version: its catalogue, media, topic and storefront-model types and
 // service interfaces that the plug-ins call (InstantSearch, MegaMenu, CProductPDF, CategoryPDF).
 using System.Linq.Expressions;
 using Albelio.Core;
 using Albelio.Core.Domain.Catalog;
-using Albelio.Core.Domain.Customers;
 using Albelio.Core.Domain.Localization;
 using Albelio.Core.Domain.Media;
 using Albelio.Core.Domain.Topics;
@@ -23,9 +22,11 @@ namespace Albelio.Core.Domain.Catalog
 
         public bool VisibleIndividually { get; set; }
 
-        public bool Published { get; set; }
+        public bool Published { get; set; } = true;
 
         public bool Deleted { get; set; }
+
+        public int ParentGroupedProductId { get; set; }
     }
 
     public partial class Category : BaseEntity
@@ -67,6 +68,13 @@ namespace Albelio.Core.Domain.Catalog
         public bool IsFeaturedProduct { get; set; }
 
         public int DisplayOrder { get; set; }
+    }
+
+    public partial class ProductManufacturer : BaseEntity
+    {
+        public int ProductId { get; set; }
+
+        public int ManufacturerId { get; set; }
     }
 
     public partial class ProductPicture : BaseEntity
@@ -118,27 +126,6 @@ namespace Albelio.Core.Domain.Localization
     }
 }
 
-namespace Albelio.Core.Domain.Customers
-{
-    public partial class Customer : BaseEntity
-    {
-        public string Email { get; set; }
-    }
-}
-
-namespace Albelio.Core
-{
-    /// <summary>
-    /// The customer and language of the request
-    /// </summary>
-    public interface IWorkContext
-    {
-        Task<Customer> GetCurrentCustomerAsync();
-
-        Task<Language> GetWorkingLanguageAsync();
-    }
-}
-
 namespace Albelio.Services.Catalog
 {
     public partial interface IProductService
@@ -171,6 +158,10 @@ namespace Albelio.Services.Catalog
     {
         Task<IList<Manufacturer>> GetAllManufacturersAsync(string manufacturerName = "", int storeId = 0, int pageIndex = 0,
             int pageSize = int.MaxValue, bool showHidden = false);
+
+        Task<IList<ProductManufacturer>> GetProductManufacturersByProductIdAsync(int productId, bool showHidden = false);
+
+        Task<Manufacturer> GetManufacturerByIdAsync(int manufacturerId);
     }
 
     public interface IPriceFormatter
@@ -207,22 +198,6 @@ namespace Albelio.Services.Media
         Task<string> GetDefaultPictureUrlAsync(int targetSize = 0);
 
         Task<IList<Picture>> GetPicturesByProductIdAsync(int productId, int recordsToReturn = 0);
-    }
-}
-
-namespace Albelio.Services.Seo
-{
-    public interface IUrlRecordService
-    {
-        Task<string> GetSeNameAsync<T>(T entity, int? languageId = null) where T : BaseEntity;
-    }
-}
-
-namespace Albelio.Services.Customers
-{
-    public interface ICustomerService
-    {
-        Task<int[]> GetCustomerRoleIdsAsync(Customer customer, bool showHidden = false);
     }
 }
 
