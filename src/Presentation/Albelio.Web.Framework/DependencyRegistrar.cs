@@ -1,14 +1,18 @@
+using System.IO;
 using System.Linq;
+using System.Web;
 using Albelio.Core;
 using Albelio.Core.Caching;
 using Albelio.Core.Configuration;
 using Albelio.Core.Data;
 using Albelio.Core.Infrastructure;
 using Albelio.Core.Infrastructure.DependencyManagement;
+using Albelio.Core.Plugins;
 using Albelio.Data;
 using Albelio.Services.Authentication;
 using Albelio.Services.Configuration;
 using Albelio.Services.Events;
+using Albelio.Services.Logging;
 using Albelio.Stubs.Authentication;
 using Albelio.Stubs.Data;
 using Autofac;
@@ -33,12 +37,23 @@ namespace Albelio.Web.Framework
             builder.Register<IDbContext>(c => new JsonDbContext(CommonHelper.MapPath("~/App_Data/Data"))).SingleInstance();
             builder.RegisterGeneric(typeof(EfRepository<>)).As(typeof(IRepository<>)).InstancePerLifetimeScope();
 
-            builder.RegisterType<MemoryCacheManager>().As<ICacheManager>().SingleInstance();
+            //HTTP context (outside a request, e.g. at the start, one of no request)
+            builder.Register(c => new HttpContextWrapper(HttpContext.Current ??
+                    new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null))))
+                .As<HttpContextBase>().InstancePerLifetimeScope();
+
+            builder.RegisterType<MemoryCacheManager>().As<ICacheManager>().Named<ICacheManager>("albelio_cache_static").SingleInstance();
             builder.RegisterType<WebWorkContext>().As<IWorkContext>().InstancePerLifetimeScope();
             builder.RegisterType<WebStoreContext>().As<IStoreContext>().InstancePerLifetimeScope();
 
             //sign-in: a stand-in (stubs/)
             builder.RegisterType<StandInAuthenticationService>().As<IAuthenticationService>().InstancePerLifetimeScope();
+
+            builder.RegisterType<DefaultLogger>().As<ILogger>().InstancePerLifetimeScope();
+
+            //plug-ins
+            foreach (var plugin in PluginManager.ReferencedPlugins)
+                builder.RegisterType(plugin.PluginType).AsSelf().InstancePerLifetimeScope();
 
             //services, model factories and the route publisher: each class that implements I{its own name}
             builder.RegisterAssemblyTypes(assemblies)

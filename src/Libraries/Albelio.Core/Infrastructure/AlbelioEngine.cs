@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Albelio.Core.Infrastructure.DependencyManagement;
+using Albelio.Core.Plugins;
 using Autofac;
 
 namespace Albelio.Core.Infrastructure
@@ -21,6 +22,9 @@ namespace Albelio.Core.Infrastructure
 
         public virtual void Initialize()
         {
+            //plug-ins (loaded before the start under a web host)
+            PluginManager.Initialize();
+
             var builder = new ContainerBuilder();
             builder.RegisterInstance(this).As<IEngine>().SingleInstance();
             builder.RegisterInstance(_typeFinder).As<ITypeFinder>().SingleInstance();

@@ -1,4 +1,5 @@
 using System;
+using System.Linq.Expressions;
 using Albelio.Core.Configuration;
 
 namespace Albelio.Services.Configuration
@@ -11,5 +12,36 @@ namespace Albelio.Services.Configuration
         T LoadSetting<T>(int storeId = 0) where T : ISettings, new();
 
         ISettings LoadSetting(Type type, int storeId = 0);
+
+        /// <summary>
+        /// Saves every property of a settings class (for a store; 0 = all stores)
+        /// </summary>
+        void SaveSetting<T>(T settings, int storeId = 0) where T : ISettings, new();
+
+        /// <summary>
+        /// Saves one property of a settings class
+        /// </summary>
+        void SaveSetting<T, TPropType>(T settings, Expression<Func<T, TPropType>> keySelector,
+            int storeId = 0, bool clearCache = true) where T : ISettings, new();
+
+        /// <summary>
+        /// Deletes every setting of a settings class (of all stores)
+        /// </summary>
+        void DeleteSetting<T>() where T : ISettings, new();
+
+        /// <summary>
+        /// Deletes the setting of one property for a store
+        /// </summary>
+        void DeleteSetting<T, TPropType>(T settings, Expression<Func<T, TPropType>> keySelector, int storeId = 0) where T : ISettings, new();
+
+        /// <summary>
+        /// Gets a value indicating whether the store has its own setting of a property
+        /// </summary>
+        bool SettingExists<T, TPropType>(T settings, Expression<Func<T, TPropType>> keySelector, int storeId = 0) where T : ISettings, new();
+
+        /// <summary>
+        /// Clears the settings cache (settings are read from the table each time: nothing is cached)
+        /// </summary>
+        void ClearCache();
     }
 }

@@ -1,3 +1,5 @@
+using Albelio.Core.Domain.Localization;
+
 namespace Albelio.Services.Localization
 {
     /// <summary>
@@ -9,5 +11,13 @@ namespace Albelio.Services.Localization
         /// Gets a resource string of the working language (its key where there is none)
         /// </summary>
         string GetResource(string resourceKey);
+
+        LocaleStringResource GetLocaleStringResourceByName(string resourceName, int languageId);
+
+        void InsertLocaleStringResource(LocaleStringResource localeStringResource);
+
+        void UpdateLocaleStringResource(LocaleStringResource localeStringResource);
+
+        void DeleteLocaleStringResource(LocaleStringResource localeStringResource);
     }
 }

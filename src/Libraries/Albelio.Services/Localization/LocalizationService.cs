@@ -27,5 +27,26 @@ namespace Albelio.Services.Localization
                 && r.ResourceName.Equals(resourceKey, StringComparison.InvariantCultureIgnoreCase));
             return resource?.ResourceValue ?? resourceKey;
         }
+
+        public virtual LocaleStringResource GetLocaleStringResourceByName(string resourceName, int languageId)
+        {
+            return _lsrRepository.Table.FirstOrDefault(r => r.LanguageId == languageId
+                && r.ResourceName.Equals(resourceName, StringComparison.InvariantCultureIgnoreCase));
+        }
+
+        public virtual void InsertLocaleStringResource(LocaleStringResource localeStringResource)
+        {
+            _lsrRepository.Insert(localeStringResource);
+        }
+
+        public virtual void UpdateLocaleStringResource(LocaleStringResource localeStringResource)
+        {
+            _lsrRepository.Update(localeStringResource);
+        }
+
+        public virtual void DeleteLocaleStringResource(LocaleStringResource localeStringResource)
+        {
+            _lsrRepository.Delete(localeStringResource);
+        }
     }
 }

@@ -12,6 +12,9 @@ namespace Albelio.Services.Media
         /// <summary>
         /// Gets the URL the program serves the picture at ("" for no picture: no default picture is shipped)
         /// </summary>
+        string GetPictureUrl(int pictureId, int targetSize = 0, bool showDefaultPicture = true,
+            string storeLocation = null, PictureType defaultPictureType = PictureType.Entity);
+
         string GetPictureUrl(Picture picture, int targetSize = 0, bool showDefaultPicture = true,
             string storeLocation = null, PictureType defaultPictureType = PictureType.Entity);
 
@@ -21,6 +24,11 @@ namespace Albelio.Services.Media
         /// </summary>
         Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename,
             string altAttribute = null, string titleAttribute = null, bool isNew = true, bool validateBinary = false);
+
+        /// <summary>
+        /// Inserts a picture (the form without alt and title attributes)
+        /// </summary>
+        Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew, bool validateBinary = true);
 
         void DeletePicture(Picture picture);
     }

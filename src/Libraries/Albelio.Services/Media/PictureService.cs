@@ -97,6 +97,12 @@ namespace Albelio.Services.Media
             return _pictureRepository.GetById(pictureId);
         }
 
+        public virtual string GetPictureUrl(int pictureId, int targetSize = 0, bool showDefaultPicture = true,
+            string storeLocation = null, PictureType defaultPictureType = PictureType.Entity)
+        {
+            return GetPictureUrl(GetPictureById(pictureId), targetSize, showDefaultPicture, storeLocation, defaultPictureType);
+        }
+
         public virtual string GetPictureUrl(Picture picture, int targetSize = 0, bool showDefaultPicture = true,
             string storeLocation = null, PictureType defaultPictureType = PictureType.Entity)
         {
@@ -109,7 +115,7 @@ namespace Albelio.Services.Media
             var thumbFilePath = Path.Combine(CommonHelper.MapPath(ThumbsPath), thumbFileName);
             if (!File.Exists(thumbFilePath))
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(thumbFilePath));
+                System.IO.Directory.CreateDirectory(Path.GetDirectoryName(thumbFilePath));
                 File.WriteAllBytes(thumbFilePath, picture.PictureBinary);
             }
 
@@ -137,14 +143,19 @@ namespace Albelio.Services.Media
             return picture;
         }
 
+        public virtual Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew, bool validateBinary = true)
+        {
+            return InsertPicture(pictureBinary, mimeType, seoFilename, null, null, isNew, validateBinary);
+        }
+
         public virtual void DeletePicture(Picture picture)
         {
             if (picture == null)
                 throw new ArgumentNullException(nameof(picture));
 
             var thumbsFolder = CommonHelper.MapPath(ThumbsPath);
-            if (Directory.Exists(thumbsFolder))
-                foreach (var file in Directory.GetFiles(thumbsFolder, picture.Id.ToString("0000000") + "*.*"))
+            if (System.IO.Directory.Exists(thumbsFolder))
+                foreach (var file in System.IO.Directory.GetFiles(thumbsFolder, picture.Id.ToString("0000000") + "*.*"))
                     File.Delete(file);
 
             _pictureRepository.Delete(picture);

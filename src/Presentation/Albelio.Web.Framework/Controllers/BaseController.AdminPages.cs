@@ -1,4 +1,6 @@
 using System.Web.Mvc;
+using Albelio.Core;
+using Albelio.Services.Stores;
 
 namespace Albelio.Web.Framework.Controllers
 {
@@ -10,6 +12,15 @@ namespace Albelio.Web.Framework.Controllers
         protected virtual ActionResult AccessDeniedView()
         {
             return new HttpUnauthorizedResult();
+        }
+
+        /// <summary>
+        /// Gets the store whose settings an admin page edits: 0, all stores (the program keeps no store scope
+        /// chosen by the administrator)
+        /// </summary>
+        protected virtual int GetActiveStoreScopeConfiguration(IStoreService storeService, IWorkContext workContext)
+        {
+            return 0;
         }
 
         /// <summary>

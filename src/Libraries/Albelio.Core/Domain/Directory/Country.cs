@@ -1,0 +1,12 @@
+namespace Albelio.Core.Domain.Directory
+{
+    /// <summary>
+    /// Represents a country
+    /// </summary>
+    public partial class Country : BaseEntity
+    {
+        public string Name { get; set; }
+
+        public string ThreeLetterIsoCode { get; set; }
+    }
+}

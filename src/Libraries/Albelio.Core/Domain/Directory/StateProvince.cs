@@ -1,0 +1,12 @@
+namespace Albelio.Core.Domain.Directory
+{
+    /// <summary>
+    /// Represents a state/province
+    /// </summary>
+    public partial class StateProvince : BaseEntity
+    {
+        public int CountryId { get; set; }
+
+        public string Name { get; set; }
+    }
+}

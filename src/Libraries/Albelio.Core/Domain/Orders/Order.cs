@@ -1,0 +1,48 @@
+using System;
+using Albelio.Core.Domain.Common;
+using Albelio.Core.Domain.Payments;
+
+namespace Albelio.Core.Domain.Orders
+{
+    /// <summary>
+    /// Represents an order
+    /// </summary>
+    public partial class Order : BaseEntity
+    {
+        public Guid OrderGuid { get; set; }
+
+        public int StoreId { get; set; }
+
+        public int CustomerId { get; set; }
+
+        public int BillingAddressId { get; set; }
+
+        public int OrderStatusId { get; set; }
+
+        public int PaymentStatusId { get; set; }
+
+        public string PaymentMethodSystemName { get; set; }
+
+        public decimal OrderTotal { get; set; }
+
+        public DateTime? PaidDateUtc { get; set; }
+
+        public bool Deleted { get; set; }
+
+        public DateTime CreatedOnUtc { get; set; }
+
+        public virtual Address BillingAddress { get; set; }
+
+        public OrderStatus OrderStatus
+        {
+            get { return (OrderStatus)this.OrderStatusId; }
+            set { this.OrderStatusId = (int)value; }
+        }
+
+        public PaymentStatus PaymentStatus
+        {
+            get { return (PaymentStatus)this.PaymentStatusId; }
+            set { this.PaymentStatusId = (int)value; }
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Reflection;
+using Albelio.Core.Infrastructure;
+
+namespace Albelio.Core.Plugins
+{
+    /// <summary>
+    /// A plug-in as its Description.txt describes it, with the assembly and type that hold it
+    /// </summary>
+    public class PluginDescriptor
+    {
+        public virtual string PluginFileName { get; set; }
+
+        public virtual Type PluginType { get; set; }
+
+        public virtual Assembly ReferencedAssembly { get; internal set; }
+
+        public virtual string Group { get; set; }
+
+        public virtual string FriendlyName { get; set; }
+
+        public virtual string SystemName { get; set; }
+
+        public virtual string Version { get; set; }
+
+        public virtual string Author { get; set; }
+
+        public virtual int DisplayOrder { get; set; }
+
+        public virtual bool Installed { get; set; }
+
+        /// <summary>
+        /// Gets the plug-in's instance, made by the container within the current request
+        /// </summary>
+        public virtual T Instance<T>() where T : class, IPlugin
+        {
+            var instance = EngineContext.Current.Resolve(PluginType) as T;
+            if (instance != null)
+                instance.PluginDescriptor = this;
+            return instance;
+        }
+
+        public IPlugin Instance()
+        {
+            return Instance<IPlugin>();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using Albelio.Core.Data;
+using Albelio.Core.Domain.Directory;
+
+namespace Albelio.Services.Directory
+{
+    /// <summary>
+    /// Currency service
+    /// </summary>
+    public partial class CurrencyService : ICurrencyService
+    {
+        private readonly IRepository<Currency> _currencyRepository;
+
+        public CurrencyService(IRepository<Currency> currencyRepository)
+        {
+            this._currencyRepository = currencyRepository;
+        }
+
+        public virtual Currency GetCurrencyById(int currencyId)
+        {
+            if (currencyId == 0)
+                return null;
+            return _currencyRepository.GetById(currencyId);
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Linq.Expressions;
+using Albelio.Core;
+using Albelio.Core.Domain.Localization;
+using Albelio.Core.Infrastructure;
+using Albelio.Core.Plugins;
+
+namespace Albelio.Services.Localization
+{
+    public static class LocalizationExtensions
+    {
+        /// <summary>
+        /// Gets a localized property of an entity: the program keeps no translations of entity properties,
+        /// so this is the property's own value
+        /// </summary>
+        public static string GetLocalized<T>(this T entity, Expression<Func<T, string>> keySelector) where T : BaseEntity
+        {
+            if (entity == null)
+                throw new ArgumentNullException(nameof(entity));
+            return keySelector.Compile()(entity);
+        }
+
+        /// <summary>
+        /// Adds or updates a plug-in's locale resource in every language
+        /// </summary>
+        public static void AddOrUpdatePluginLocaleResource(this BasePlugin plugin, string resourceName, string resourceValue)
+        {
+            var localizationService = EngineContext.Current.Resolve<ILocalizationService>();
+            foreach (var language in EngineContext.Current.Resolve<ILanguageService>().GetAllLanguages(true))
+            {
+                var lsr = localizationService.GetLocaleStringResourceByName(resourceName, language.Id);
+                if (lsr == null)
+                {
+                    localizationService.InsertLocaleStringResource(new LocaleStringResource
+                    {
+                        LanguageId = language.Id, ResourceName = resourceName, ResourceValue = resourceValue
+                    });
+                }
+                else
+                {
+                    lsr.ResourceValue = resourceValue;
+                    localizationService.UpdateLocaleStringResource(lsr);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Deletes a plug-in's locale resource in every language
+        /// </summary>
+        public static void DeletePluginLocaleResource(this BasePlugin plugin, string resourceName)
+        {
+            var localizationService = EngineContext.Current.Resolve<ILocalizationService>();
+            foreach (var language in EngineContext.Current.Resolve<ILanguageService>().GetAllLanguages(true))
+            {
+                var lsr = localizationService.GetLocaleStringResourceByName(resourceName, language.Id);
+                if (lsr != null)
+                    localizationService.DeleteLocaleStringResource(lsr);
+            }
+        }
+    }
+}
