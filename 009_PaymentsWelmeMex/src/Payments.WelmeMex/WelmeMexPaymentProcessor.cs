@@ -115,7 +115,7 @@ namespace Albelio.Plugin.Payments.WelmeMex
             data["email"] = postProcessPaymentRequest.Order.BillingAddress.Email.ToString();
             data["udf1"] = _httpContext.Request.ServerVariables["REMOTE_ADDR"];
             remotePostHelper.FormName = "WelmeMexForm";
-            remotePostHelper.Url = "https://pay.welmemex.in/v2/paymentrequest";
+            remotePostHelper.Url = _WelmeMexPaymentSettings.PaymentRequestUrl;
 
             remotePostHelper.Add("api_key", data["api_key"]);
             remotePostHelper.Add("mode", data["mode"]);

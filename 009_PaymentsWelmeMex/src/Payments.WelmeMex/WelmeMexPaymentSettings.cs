@@ -15,5 +15,10 @@ namespace Albelio.Plugin.Payments.WelmeMex
         public string Salt { get; set; }
 
         public TransactMode TransactMode { get; set; }
+
+        /// <summary>
+        /// The gateway's payment request address
+        /// </summary>
+        public string PaymentRequestUrl { get; set; } = "https://pay.welmemex.in/v2/paymentrequest";
     }
 }

@@ -7,6 +7,7 @@ using Albelio.Services.Localization;
 using Albelio.Services.Logging;
 using Albelio.Services.Orders;
 using Albelio.Services.Payments;
+using Albelio.Web.Framework;
 using Albelio.Web.Framework.Controllers;
 using System;
 using System.Collections.Generic;

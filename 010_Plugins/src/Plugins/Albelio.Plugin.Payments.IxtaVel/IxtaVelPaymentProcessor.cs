@@ -101,7 +101,7 @@ namespace Albelio.Plugin.Payments.IxtaVel
             data["udf1"] = _httpContext.Request.ServerVariables["REMOTE_ADDR"];
 
             post.FormName = "IxtaVelForm";
-            post.Url = "https://biz.ixtavel.com/v2/paymentrequest";
+            post.Url = _IxtaVelPaymentSettings.PaymentRequestUrl;
             post.Add("api_key", data["api_key"]);
             post.Add("mode", data["mode"]);
             post.Add("return_url", data["return_url"]);

@@ -13,5 +13,10 @@ namespace Albelio.Plugin.Payments.IxtaVel
 
         public TransactMode TransactMode { get; set; }
 
+        /// <summary>
+        /// The gateway's payment request address
+        /// </summary>
+        public string PaymentRequestUrl { get; set; } = "https://biz.ixtavel.com/v2/paymentrequest";
+
     }
 }

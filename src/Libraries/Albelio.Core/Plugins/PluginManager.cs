@@ -67,14 +67,17 @@ namespace Albelio.Core.Plugins
         }
 
         /// <summary>
-        /// Loads an assembly of a plug-in folder, unless one of its name is loaded already (e.g. from bin)
+        /// Loads an assembly of a plug-in folder; one that is loaded already or that the bin folder holds is taken from there
         /// </summary>
         private static Assembly Load(string dll)
         {
-            var name = AssemblyName.GetAssemblyName(dll).Name;
-            var assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == name);
+            var name = AssemblyName.GetAssemblyName(dll);
+            var assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == name.Name);
             if (assembly != null)
                 return assembly;
+            var binFolder = HostingEnvironment.IsHosted ? HostingEnvironment.MapPath("~/bin") : AppDomain.CurrentDomain.BaseDirectory;
+            if (File.Exists(Path.Combine(binFolder, Path.GetFileName(dll))))
+                return Assembly.Load(name);
             assembly = Assembly.LoadFrom(dll);
             if (HostingEnvironment.IsHosted)
                 BuildManager.AddReferencedAssembly(assembly);

@@ -1,4 +1,5 @@
 using Albelio.Core;
+using Albelio.Core.Events;
 
 namespace Albelio.Services.Events
 {

@@ -1,4 +1,4 @@
-namespace Albelio.Services.Events
+namespace Albelio.Core.Events
 {
     /// <summary>
     /// An entity was inserted
