@@ -11,7 +11,8 @@
 #                       relative to the repo root   [src/Presentation/Albelio.Web]
 #   ALBELIO_SKIP_BUILD  1 = do not build
 #   ALBELIO_BUILD_CMD   build command to run instead of the default
-#                       [dotnet build <ALBELIO_WEB_DIR>/Albelio.Web.csproj -c Debug]
+#                       [dotnet build <ALBELIO_WEB_DIR>/Albelio.Web.csproj -c Debug; for the default
+#                       app dir, Albelio.Web.slnf: the web program and the plug-ins of its Plugins/ folder]
 #   ALBELIO_HTTP_HOST / ALBELIO_HTTP_PORT   where nginx listens    [127.0.0.1 / 8080]
 #   ALBELIO_FCGI_PORT   127.0.0.1 port of the FastCGI server       [9000]
 #   ALBELIO_RUN_DIR     dir for the generated nginx.conf, pids, logs, temp files
@@ -72,6 +73,7 @@ if [ "${ALBELIO_SKIP_BUILD:-0}" != 1 ]; then
       [ ${#found[@]} -eq 1 ] || die "no Albelio.Web.csproj (or single *.csproj) in $WEB_DIR"
       csproj="${found[0]}"
     fi
+    if [ "$WEB_DIR" = "$REPO_ROOT/src/Presentation/Albelio.Web" ]; then csproj="$REPO_ROOT/Albelio.Web.slnf"; fi
     log "building: dotnet build $csproj -c Debug"
     dotnet build "$csproj" -c Debug
   fi

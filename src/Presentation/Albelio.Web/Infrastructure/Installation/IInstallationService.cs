@@ -6,5 +6,7 @@ namespace Albelio.Web.Infrastructure.Installation
     public partial interface IInstallationService
     {
         void InstallData();
+
+        void InstallPlugins();
     }
 }

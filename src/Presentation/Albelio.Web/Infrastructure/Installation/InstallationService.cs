@@ -1,9 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Directory;
 using Albelio.Core.Domain.Localization;
+using Albelio.Core.Domain.Payments;
 using Albelio.Core.Domain.Stores;
+using Albelio.Core.Plugins;
+using Albelio.Services.Configuration;
 using Albelio.Services.Customers;
 using Albelio.Services.Localization;
 using Albelio.Services.Security;
@@ -23,14 +28,23 @@ namespace Albelio.Web.Infrastructure.Installation
         private readonly ILanguageService _languageService;
         private readonly ICustomerService _customerService;
         private readonly IPermissionService _permissionService;
+        private readonly IRepository<Currency> _currencyRepository;
+        private readonly ISettingService _settingService;
+        private readonly ILocalizationService _localizationService;
+        private readonly IPluginFinder _pluginFinder;
 
         public InstallationService(IRepository<Store> storeRepository, ILanguageService languageService,
-            ICustomerService customerService, IPermissionService permissionService)
+            ICustomerService customerService, IPermissionService permissionService, IRepository<Currency> currencyRepository,
+            ISettingService settingService, ILocalizationService localizationService, IPluginFinder pluginFinder)
         {
             this._storeRepository = storeRepository;
             this._languageService = languageService;
             this._customerService = customerService;
             this._permissionService = permissionService;
+            this._currencyRepository = currencyRepository;
+            this._settingService = settingService;
+            this._localizationService = localizationService;
+            this._pluginFinder = pluginFinder;
         }
 
         public virtual void InstallData()
@@ -39,9 +53,23 @@ namespace Albelio.Web.Infrastructure.Installation
                 return;
 
             _storeRepository.Insert(new Store { Name = "Albelio", Url = "http://127.0.0.1:8080/", DisplayOrder = 1 });
-            _languageService.InsertLanguage(new Language
+            var language = new Language
             {
                 Name = "English", LanguageCulture = "en-US", UniqueSeoCode = "en", Published = true, DisplayOrder = 1
+            };
+            _languageService.InsertLanguage(language);
+            _localizationService.InsertLocaleStringResource(new LocaleStringResource
+            {
+                LanguageId = language.Id, ResourceName = "Admin.Plugins.Saved", ResourceValue = "The plugin has been updated successfully."
+            });
+
+            //the store's currency and the payment methods of the payment plug-ins
+            var currency = new Currency { Name = "US Dollar", CurrencyCode = "USD" };
+            _currencyRepository.Insert(currency);
+            _settingService.SaveSetting(new CurrencySettings { PrimaryStoreCurrencyId = currency.Id });
+            _settingService.SaveSetting(new PaymentSettings
+            {
+                ActivePaymentMethodSystemNames = new List<string> { "Payments.WelmeMex", "Payments.IxtaVel", "Payments.OmniKassa" }
             });
 
             foreach (var systemName in new[] { SystemCustomerRoleNames.Administrators, SystemCustomerRoleNames.Registered, SystemCustomerRoleNames.Guests })
@@ -51,6 +79,15 @@ namespace Albelio.Web.Infrastructure.Installation
             InstallCustomer(CustomerEmail, SystemCustomerRoleNames.Registered);
 
             _permissionService.InstallPermissions(new StandardPermissionProvider());
+        }
+
+        /// <summary>
+        /// Installs each plug-in that is not installed yet (its settings, locale resources and sample data)
+        /// </summary>
+        public virtual void InstallPlugins()
+        {
+            foreach (var plugin in _pluginFinder.GetPlugins<IPlugin>(false).Where(p => !p.PluginDescriptor.Installed).ToList())
+                plugin.Install();
         }
 
         protected virtual void InstallCustomer(string email, params string[] roleSystemNames)

@@ -1,0 +1,23 @@
+using System.Web.Mvc;
+using System.Web.Routing;
+using Albelio.Web.Framework.Mvc.Routes;
+
+namespace Albelio.Web.Infrastructure
+{
+    /// <summary>
+    /// Named routes of the public store
+    /// </summary>
+    public partial class RouteProvider : IRouteProvider
+    {
+        public void RegisterRoutes(RouteCollection routes)
+        {
+            routes.MapRoute("CheckoutCompleted",
+                "checkout/completed/{orderId}",
+                new { controller = "Checkout", action = "Completed", orderId = UrlParameter.Optional },
+                new { orderId = @"\d+" },
+                new[] { "Albelio.Web.Controllers" });
+        }
+
+        public int Priority => 0;
+    }
+}
