@@ -55,13 +55,17 @@ namespace Albelio.Stubs.Data
         public static IEnumerable<PropertyInfo> ManyToMany(Type type) =>
             Properties(type).Where(p => ElementType(p) != null && BackKey(ElementType(p), type) == null);
 
-        public static void Resolve(BaseEntity entity, JsonDbContext context, bool withChildren = true)
+        public static void Resolve(BaseEntity entity, JsonDbContext context, bool withChildren = true, int depth = 3)
         {
             var type = entity.GetType();
             foreach (var navigation in References(type))
             {
                 var key = Convert.ToInt32(ForeignKey(type, navigation).GetValue(entity) ?? 0);
-                navigation.SetValue(entity, key == 0 ? null : context.Table(navigation.PropertyType).FindById(key));
+                var related = key == 0 ? null : context.Table(navigation.PropertyType).FindById(key);
+                //as lazy loading: the references of the referenced entity too (a few levels deep)
+                if (related != null && depth > 1)
+                    Resolve(related, context, false, depth - 1);
+                navigation.SetValue(entity, related);
             }
             foreach (var navigation in withChildren ? OneToMany(type) : Enumerable.Empty<PropertyInfo>())
             {
