@@ -32,6 +32,7 @@ namespace Albelio.Tests
                 if (EngineContext.Current == null)
                 {
                     CommonHelper.BaseDirectory = Path.Combine(Path.GetTempPath(), "albelio-tests-" + Guid.NewGuid().ToString("N"));
+                    CopyPlugins();
                     var engine = MvcApplication.StartEngine();
                     DependencyResolver.SetResolver(new AutofacDependencyResolver(engine.ContainerManager.Container));
                     SignIn(InstallationService.AdminEmail);
@@ -44,12 +45,32 @@ namespace Albelio.Tests
         }
 
         /// <summary>
+        /// The plug-ins as the build puts them into the web program's Plugins folder
+        /// </summary>
+        private static void CopyPlugins()
+        {
+            var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!System.IO.File.Exists(Path.Combine(root.FullName, "Albelio.sln")))
+                root = root.Parent;
+            var plugins = Path.Combine(root.FullName, "src", "Presentation", "Albelio.Web", "Plugins");
+            foreach (var file in Directory.GetFiles(plugins, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(CommonHelper.MapPath("~/Plugins"), file.Substring(plugins.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                System.IO.File.Copy(file, target);
+            }
+        }
+
+        /// <summary>
         /// Begins a request: its lifetime scope is the one the program resolves from; disposing it ends the request
         /// </summary>
-        public static ILifetimeScope BeginRequest()
+        public static ILifetimeScope BeginRequest(TextWriter output = null)
         {
             Start();
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null));
+            //a request that writes its response to the given output is one of a worker request (which has server variables)
+            HttpContext.Current = output == null
+                ? new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null))
+                : new HttpContext(new System.Web.Hosting.SimpleWorkerRequest("/", "", output));
             var scope = AutofacDependencyResolver.Current.RequestLifetimeScope;
             scope.CurrentScopeEnding += (sender, args) => HttpContext.Current = null;
             return scope;

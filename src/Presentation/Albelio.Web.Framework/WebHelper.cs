@@ -1,4 +1,5 @@
 using System.Web;
+using System.Web.Hosting;
 using Albelio.Core;
 
 namespace Albelio.Web.Framework
@@ -28,10 +29,10 @@ namespace Albelio.Web.Framework
 
         public virtual string GetStoreLocation(bool useSsl)
         {
-            var host = Request?.ServerVariables["HTTP_HOST"];
+            var host = Request?.Url.Authority;
             var location = string.IsNullOrEmpty(host)
                 ? _storeContext.CurrentStore.Url
-                : (useSsl ? "https://" : "http://") + host + Request.ApplicationPath;
+                : (useSsl ? "https://" : "http://") + host + (HostingEnvironment.ApplicationVirtualPath ?? "/");
             return location.EndsWith("/") ? location : location + "/";
         }
 
