@@ -436,7 +436,7 @@ namespace Albelio.Admin.Controllers
                     onlineNutritionist.Customer.Active = true;
                     _customerService.UpdateCustomer(onlineNutritionist.Customer);
                 }
-                if(_storeInformationSettings.SpecialistAvailabilitiesSystem != SpecialistAvailabilitiesSystem.GeneralTimeline)
+                if(_storeInformationSettings.SpecialistAvailabilitiesSystem != SpecialistAvailabilitiesSystem.Telemedica)
                 {
                     onlineNutritionist.AvailabilitiesExternalId = model.AvailabilitiesExternalId;
                 }

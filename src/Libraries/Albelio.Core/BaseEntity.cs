@@ -9,5 +9,14 @@ namespace Albelio.Core
         /// Gets or sets the entity identifier
         /// </summary>
         public int Id { get; set; }
+
+        /// <summary>
+        /// The entity's own type, not the type of a proxy that EF's lazy loading makes of it
+        /// </summary>
+        public System.Type GetUnproxiedEntityType()
+        {
+            var type = GetType();
+            return type.Namespace == "System.Data.Entity.DynamicProxies" ? type.BaseType : type;
+        }
     }
 }

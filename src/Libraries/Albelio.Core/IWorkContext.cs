@@ -11,5 +11,10 @@ namespace Albelio.Core
         Customer CurrentCustomer { get; set; }
 
         Language WorkingLanguage { get; set; }
+
+        /// <summary>
+        /// The customer who impersonates the current one (null when no one is impersonated)
+        /// </summary>
+        Customer OriginalCustomerIfImpersonated { get; }
     }
 }

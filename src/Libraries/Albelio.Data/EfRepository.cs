@@ -51,6 +51,13 @@ namespace Albelio.Data
             _context.SaveChanges();
         }
 
+        public virtual void Update(IEnumerable<T> entities)
+        {
+            if (entities == null)
+                throw new ArgumentNullException(nameof(entities));
+            _context.SaveChanges();
+        }
+
         public virtual void Delete(T entity)
         {
             if (entity == null)

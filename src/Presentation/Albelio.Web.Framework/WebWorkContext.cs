@@ -33,6 +33,11 @@ namespace Albelio.Web.Framework
         /// <summary>
         /// The working language: the first published language
         /// </summary>
+        /// <summary>
+        /// The sign-in stand-in signs in one customer and does not switch to an impersonated one
+        /// </summary>
+        public virtual Customer OriginalCustomerIfImpersonated => null;
+
         public virtual Language WorkingLanguage
         {
             get { return _cachedLanguage ?? (_cachedLanguage = _languageService.GetAllLanguages().FirstOrDefault()); }

@@ -14,7 +14,6 @@ using Albelio.Services.Common;
 using Albelio.Services.Localization;
 using Albelio.Services.Stores;
 using Albelio.Services.Customers;
-using Albelio.Services.Internal;
 using Albelio.Services.Media;
 using Albelio.Services.Security;
 using Albelio.Services.OnlineNutritionists;
@@ -22,17 +21,12 @@ using Albelio.Admin.Models.OnlineNutritionists;
 using Albelio.Services.Helpers;
 using Albelio.Core.Domain;
 using OfficeOpenXml;
-using static Albelio.Admin.SMTP.EmailCcSettingsModel;
-using Albelio.Core.Domain.Payouts;
 using System.Data.Entity;
 using Albelio.Core;
-using Albelio.Services.Messages.InternalNotifications;
 using Albelio.Services.Messages;
 using Albelio.Core.Domain.Messages;
-using Albelio.Services.Payouts;
 using Albelio.Core.Domain.Companies;
 using Albelio.Services.Companies;
-using Albelio.Admin.Models.Companies;
 
 namespace Albelio.Admin.Controllers
 {
@@ -44,7 +38,7 @@ namespace Albelio.Admin.Controllers
 		protected virtual void PrepareOnlineNutritionistModel(OnlineNutritionistDetailsModel model,
 			Albelio.Core.Domain.OnlineNutritionists.OnlineNutritionist nutritionist, bool emptyLanguagesDropdown = false)
 		{
-            model.HasExternalAvailabilities = _storeInformationSettings.SpecialistAvailabilitiesSystem != SpecialistAvailabilitiesSystem.YouCalendar;
+            model.HasExternalAvailabilities = _storeInformationSettings.SpecialistAvailabilitiesSystem != SpecialistAvailabilitiesSystem.Telemedica;
             model.AllowDoctorsToChooseSpokenLanguages = _onlinePractitionerSettings.ChooseSpokenLanguagesEnabled;
 
             if (nutritionist != null)
@@ -201,7 +195,7 @@ namespace Albelio.Admin.Controllers
                     model.SelectedDateForChangingIntervalDuration = model.FirstAvailableDateForChangingIntervalDuration.Value;
                 }
 
-				var languages = (from l in _onlineNutritionistService.GetLocations(active: null, 0, int.MaxValue)
+				var languages = (from l in _onlineNutritionistService.GetLocations(enabled: null, 0, int.MaxValue)
 								 orderby l.Enabled descending, l.Name
 								 select l).ToList();
 
@@ -270,7 +264,7 @@ namespace Albelio.Admin.Controllers
                     model.CompaniesList.Add(new SelectListItem { Text = _localizationService.GetResource("nutritionist.company.dropdown.default"), Value = "0" });
                     model.CompaniesList.AddRange(_companyService.GetAllCompanies().Select(c => new SelectListItem { Text = c.Name, Value = c.Id.ToString() }).ToList());
 
-                    var languages = _onlineNutritionistService.GetLocations(active: null, 0, int.MaxValue);
+                    var languages = _onlineNutritionistService.GetLocations(enabled: null, 0, int.MaxValue);
 
                     model.IsAnyLocationInDb = languages.Any();
 

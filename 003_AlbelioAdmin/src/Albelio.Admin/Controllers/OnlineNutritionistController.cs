@@ -7,13 +7,7 @@ using System.Web.Mvc;
 using System.Globalization;
 
 using Albelio.Admin.Validators;
-using Albelio.Admin.Models.ActivityLog;
 using Albelio.Admin.Models.Customers;
-using Albelio.Admin.Models.Catalog;
-using Albelio.Admin.Models.Companies;
-using Albelio.Admin.Models.Doctors;
-using Albelio.Admin.Models.MedicalAssistants;
-using Albelio.Admin.Models.Messages;
 using Albelio.Admin.Models.OnlineNutritionists;
 using Albelio.Core;
 using Albelio.Core.Caching;
@@ -33,7 +27,6 @@ using Albelio.Core.Domain.OnlineNutritionists;
 using Albelio.Core.Domain.Security;
 
 using Albelio.Core.Domain.Seo;
-using Albelio.Core.Events;
 using Albelio.Services.Common;
 using Albelio.Services.Companies;
 using Albelio.Services.Security;
@@ -45,21 +38,15 @@ using Albelio.Services.Localization;
 using Albelio.Services.Logging;
 using Albelio.Services.Media;
 using Albelio.Services.OnlineNutritionists;
-using Albelio.Services.ExportImport.Help;
 using Albelio.Services.ExportImport;
 using Albelio.Services.MedicalAssistants;
 using Albelio.Services.Messages;
 using Albelio.Services.Seo;
 using Albelio.Services.Configuration;
-using Albelio.Services.Shipping.Date;
-using Albelio.Web.Framework.Extensions;
 using Albelio.Web.Framework.Kendoui;
 using Albelio.Web.Framework.Mvc;
-using Albelio.Core.Domain.Chats;
-using Albelio.Services.Chats;
 using Albelio.Services.Events;
-using Albelio.Services.Messages.Notifications;
-using Albelio.Services.Orders;
+using Albelio.Services.Catalog;
 
 namespace Albelio.Admin.Controllers
 {

@@ -13,5 +13,10 @@ namespace Albelio.Admin.Infrastructure
 
         public static int MaxUploadSizeMB => EngineContext.Current.Resolve<MediaSettings>().MaxFileSize;
         public static int MaxUploadSizeB => MaxUploadSizeMB * 1024 * 1024;
+
+        /// <summary>
+        /// The characters a file title may not hold, separated by spaces
+        /// </summary>
+        public static string FileTitleForbiddenCharacters => "\\ / : * ? \" < > |";
     }
 }

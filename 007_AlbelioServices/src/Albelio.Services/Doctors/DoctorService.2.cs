@@ -13,12 +13,9 @@ using Albelio.Services.Media;
 using Albelio.Services.Localization;
 using Albelio.Services.Messages;
 using Albelio.Core.Domain.Security;
-using static Albelio.Core.Helpers.SettingsHelper;
 using Albelio.Services.Customers;
 using System.Collections;
 using Albelio.Services.OnlineNutritionists;
-using Albelio.Core.Data.Extensions;
-using static Albelio.Services.Orders.TaxService;
 
 namespace Albelio.Services.Doctors
 {

@@ -132,7 +132,7 @@ namespace Albelio.Services.Doctors
             var maxIntervalForDisplayingConsDaysAgo = selectedDate.AddDays(-daysInterval);
             var lastCons = _consultationRepository.Table
                 .Where(x => x.CustomerId == customerId && x.OnlineNutritionistId == doctorId &&
-                            x.ChosenDoctorConsultationType.MedicalServiceTypeId == (int)MedicalServiceType.Doctor &&
+                            x.ChosenDoctorConsultationType.MedicalServiceTypeId == (int)MedicalServiceTypeEnum.Consultation &&
                             x.ConsultationStatus == (int)ConsultationStatus.Done &&
                             x.DoctorAppointment.AppointmentDate >= maxIntervalForDisplayingConsDaysAgo)
                 .OrderByDescending(c => c.DoctorAppointment.AppointmentDate).FirstOrDefault();

@@ -1,8 +1,6 @@
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Doctor;
-using Albelio.Core.Domain.Finances;
 using Albelio.Core.Domain.OnlineNutritionists;
-using Albelio.Core.Domain.ScheduledTasks;
 using Albelio.Data;
 using Albelio.Services.Doctor;
 using Albelio.Services.Events;
@@ -16,7 +14,6 @@ using System.Linq;
 using System.Data.Entity;
 using Albelio.Core;
 using Albelio.Services.Localization;
-using Albelio.Services.ScheduledTasks;
 
 namespace Albelio.Services.Doctors
 {

@@ -18,8 +18,6 @@ using Albelio.Core.Data;
 using Albelio.Core.Domain.Customers;
 using Albelio.Core.Domain.Orders;
 using Albelio.Core.Domain.OnlineNutritionists;
-using Albelio.Core.Domain.Payments;
-using Albelio.Data.Extensions;
 using Albelio.Data;
 using Albelio.Services.Logging;
 using Albelio.Services.Security;

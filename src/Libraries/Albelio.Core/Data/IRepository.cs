@@ -16,6 +16,8 @@ namespace Albelio.Core.Data
 
         void Update(T entity);
 
+        void Update(IEnumerable<T> entities);
+
         void Delete(T entity);
 
         void Delete(IEnumerable<T> entities);

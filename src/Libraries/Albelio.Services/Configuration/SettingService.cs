@@ -41,5 +41,29 @@ namespace Albelio.Services.Configuration
             }
             return (ISettings)settings;
         }
+
+        public virtual T GetSettingByKey<T>(string key, T defaultValue = default(T), int storeId = 0)
+        {
+            if (string.IsNullOrEmpty(key))
+                return defaultValue;
+            key = key.Trim().ToLowerInvariant();
+            var rows = _settingRepository.Table.Where(s => s.Name == key).ToList();
+            var setting = rows.FirstOrDefault(s => s.StoreId == storeId && storeId > 0) ?? rows.FirstOrDefault(s => s.StoreId == 0);
+            return setting == null ? defaultValue : (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromInvariantString(setting.Value);
+        }
+
+        public virtual void SetSetting<T>(string key, T value, int storeId = 0)
+        {
+            key = key.Trim().ToLowerInvariant();
+            var valueStr = TypeDescriptor.GetConverter(typeof(T)).ConvertToInvariantString(value);
+            var setting = _settingRepository.Table.FirstOrDefault(s => s.Name == key && s.StoreId == storeId);
+            if (setting != null)
+            {
+                setting.Value = valueStr;
+                _settingRepository.Update(setting);
+            }
+            else
+                _settingRepository.Insert(new Setting { Name = key, Value = valueStr, StoreId = storeId });
+        }
     }
 }

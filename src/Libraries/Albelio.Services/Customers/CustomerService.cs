@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Customers;
@@ -13,13 +14,16 @@ namespace Albelio.Services.Customers
     {
         private readonly IRepository<Customer> _customerRepository;
         private readonly IRepository<CustomerRole> _customerRoleRepository;
+        private readonly IRepository<RepresentedCustomer> _representedCustomerRepository;
         private readonly IEventPublisher _eventPublisher;
 
         public CustomerService(IRepository<Customer> customerRepository,
-            IRepository<CustomerRole> customerRoleRepository, IEventPublisher eventPublisher)
+            IRepository<CustomerRole> customerRoleRepository, IRepository<RepresentedCustomer> representedCustomerRepository,
+            IEventPublisher eventPublisher)
         {
             this._customerRepository = customerRepository;
             this._customerRoleRepository = customerRoleRepository;
+            this._representedCustomerRepository = representedCustomerRepository;
             this._eventPublisher = eventPublisher;
         }
 
@@ -51,6 +55,54 @@ namespace Albelio.Services.Customers
                 throw new ArgumentNullException(nameof(customerRole));
             _customerRoleRepository.Insert(customerRole);
             _eventPublisher.EntityInserted(customerRole);
+        }
+
+        public virtual Customer GetCustomerById(int customerId)
+        {
+            if (customerId == 0)
+                return null;
+            return _customerRepository.GetById(customerId);
+        }
+
+        public virtual void UpdateCustomer(Customer customer)
+        {
+            if (customer == null)
+                throw new ArgumentNullException(nameof(customer));
+            _customerRepository.Update(customer);
+            _eventPublisher.EntityUpdated(customer);
+        }
+
+        public virtual IList<string> GetCustomersFilesAcceptedExtensions(bool onlyImages)
+        {
+            var images = new List<string> { ".jpg", ".jpeg", ".png" };
+            return onlyImages ? images : images.Concat(new[] { ".pdf", ".doc", ".docx", ".xls", ".xlsx" }).ToList();
+        }
+
+        public virtual IQueryable<RepresentedCustomer> GetCurrentRepresentedCustomersByLegalSupervisorIdAsQuery(int legalSupervisorId)
+        {
+            return _representedCustomerRepository.Table.Where(rc => rc.LegalSupervisorId == legalSupervisorId);
+        }
+
+        public virtual IList<RepresentedCustomer> GetCurrentRepresentedCustomersByLegalSupervisorId(int legalSupervisorId)
+        {
+            return GetCurrentRepresentedCustomersByLegalSupervisorIdAsQuery(legalSupervisorId).ToList();
+        }
+
+        public virtual IList<Customer> GetSupervisedCustomersBySupervisorCustomerId(int legalSupervisorId)
+        {
+            var now = DateTime.UtcNow;
+            var ids = GetCurrentRepresentedCustomersByLegalSupervisorIdAsQuery(legalSupervisorId)
+                .Where(rc => rc.StartingFromDateUtc <= now && (!rc.UntilDateUtc.HasValue || now <= rc.UntilDateUtc.Value))
+                .Select(rc => rc.RepresentedCustomerId).ToList();
+            return _customerRepository.Table.Where(c => ids.Contains(c.Id)).ToList();
+        }
+
+        public virtual Customer GetLegalSupervisorByRepresentedCustomerId(int representedCustomerId)
+        {
+            var now = DateTime.UtcNow;
+            var representation = _representedCustomerRepository.Table.FirstOrDefault(rc => rc.RepresentedCustomerId == representedCustomerId
+                && rc.StartingFromDateUtc <= now && (!rc.UntilDateUtc.HasValue || now <= rc.UntilDateUtc.Value));
+            return representation == null ? null : GetCustomerById(representation.LegalSupervisorId);
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Albelio.Core.Domain.Customers;
 
 namespace Albelio.Services.Customers
@@ -14,5 +16,22 @@ namespace Albelio.Services.Customers
         CustomerRole GetCustomerRoleBySystemName(string systemName);
 
         void InsertCustomerRole(CustomerRole customerRole);
+
+        Customer GetCustomerById(int customerId);
+
+        void UpdateCustomer(Customer customer);
+
+        /// <summary>
+        /// The extensions of the files customers and specialists may upload (only the image ones, or all)
+        /// </summary>
+        IList<string> GetCustomersFilesAcceptedExtensions(bool onlyImages);
+
+        IQueryable<RepresentedCustomer> GetCurrentRepresentedCustomersByLegalSupervisorIdAsQuery(int legalSupervisorId);
+
+        IList<RepresentedCustomer> GetCurrentRepresentedCustomersByLegalSupervisorId(int legalSupervisorId);
+
+        IList<Customer> GetSupervisedCustomersBySupervisorCustomerId(int legalSupervisorId);
+
+        Customer GetLegalSupervisorByRepresentedCustomerId(int representedCustomerId);
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace Albelio.Services.Helpers
 {
     /// <summary>
@@ -5,5 +7,15 @@ namespace Albelio.Services.Helpers
     /// </summary>
     public partial interface IDateTimeHelper
     {
+        /// <summary>
+        /// Gets or sets the time zone the dates are shown in
+        /// </summary>
+        TimeZoneInfo CurrentTimeZone { get; set; }
+
+        DateTime ConvertToUserTime(DateTime dt, DateTimeKind sourceDateTimeKind);
+
+        DateTime ConvertToUtcTime(DateTime dt, DateTimeKind sourceDateTimeKind);
+
+        DateTime ConvertToUtcTime(DateTime dt, TimeZoneInfo sourceTimeZone);
     }
 }

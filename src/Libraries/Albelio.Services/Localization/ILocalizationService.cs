@@ -9,5 +9,7 @@ namespace Albelio.Services.Localization
         /// Gets a resource string of the working language (its key where there is none)
         /// </summary>
         string GetResource(string resourceKey);
+
+        string GetResource(string resourceKey, int languageId, bool logIfNotFound = true, string defaultValue = "", bool returnEmptyIfNotFound = false);
     }
 }

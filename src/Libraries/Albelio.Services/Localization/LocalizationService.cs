@@ -22,10 +22,18 @@ namespace Albelio.Services.Localization
 
         public virtual string GetResource(string resourceKey)
         {
-            var languageId = _workContext.WorkingLanguage?.Id ?? 0;
+            return GetResource(resourceKey, _workContext.WorkingLanguage?.Id ?? 0);
+        }
+
+        public virtual string GetResource(string resourceKey, int languageId, bool logIfNotFound = true, string defaultValue = "", bool returnEmptyIfNotFound = false)
+        {
             var resource = _lsrRepository.Table.FirstOrDefault(r => r.LanguageId == languageId
                 && r.ResourceName.Equals(resourceKey, StringComparison.InvariantCultureIgnoreCase));
-            return resource?.ResourceValue ?? resourceKey;
+            if (resource != null)
+                return resource.ResourceValue;
+            if (!string.IsNullOrEmpty(defaultValue))
+                return defaultValue;
+            return returnEmptyIfNotFound ? "" : resourceKey;
         }
     }
 }

@@ -109,7 +109,7 @@ namespace Albelio.Services.Media
             var thumbFilePath = Path.Combine(CommonHelper.MapPath(ThumbsPath), thumbFileName);
             if (!File.Exists(thumbFilePath))
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(thumbFilePath));
+                System.IO.Directory.CreateDirectory(Path.GetDirectoryName(thumbFilePath));
                 File.WriteAllBytes(thumbFilePath, picture.PictureBinary);
             }
 
@@ -143,8 +143,8 @@ namespace Albelio.Services.Media
                 throw new ArgumentNullException(nameof(picture));
 
             var thumbsFolder = CommonHelper.MapPath(ThumbsPath);
-            if (Directory.Exists(thumbsFolder))
-                foreach (var file in Directory.GetFiles(thumbsFolder, picture.Id.ToString("0000000") + "*.*"))
+            if (System.IO.Directory.Exists(thumbsFolder))
+                foreach (var file in System.IO.Directory.GetFiles(thumbsFolder, picture.Id.ToString("0000000") + "*.*"))
                     File.Delete(file);
 
             _pictureRepository.Delete(picture);

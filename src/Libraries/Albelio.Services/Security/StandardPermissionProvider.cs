@@ -11,12 +11,16 @@ namespace Albelio.Services.Security
     {
         public static readonly PermissionRecord AccessAdminPanel = new PermissionRecord { Name = "Access admin area", SystemName = "AccessAdminPanel", Category = "Standard" };
         public static readonly PermissionRecord ManageNews = new PermissionRecord { Name = "Admin area. Manage News", SystemName = "ManageNews", Category = "Content Management" };
+        public static readonly PermissionRecord ManageSpecialists = new PermissionRecord { Name = "Admin area. Manage Specialists", SystemName = "ManageSpecialists", Category = "Specialists" };
+        public static readonly PermissionRecord ManageOnlineConsultationTypes = new PermissionRecord { Name = "Admin area. Manage Online Consultation Types", SystemName = "ManageOnlineConsultationTypes", Category = "Specialists" };
+        public static readonly PermissionRecord ManageLanguages = new PermissionRecord { Name = "Admin area. Manage Languages", SystemName = "ManageLanguages", Category = "Configuration" };
+        public static readonly PermissionRecord AllowCustomerImpersonation = new PermissionRecord { Name = "Admin area. Allow Customer Impersonation", SystemName = "AllowCustomerImpersonation", Category = "Customers" };
 
         public virtual IDictionary<string, PermissionRecord[]> GetDefaultPermissions()
         {
             return new Dictionary<string, PermissionRecord[]>
             {
-                { SystemCustomerRoleNames.Administrators, new[] { AccessAdminPanel, ManageNews } }
+                { SystemCustomerRoleNames.Administrators, new[] { AccessAdminPanel, ManageNews, ManageSpecialists, ManageOnlineConsultationTypes, ManageLanguages, AllowCustomerImpersonation } }
             };
         }
     }

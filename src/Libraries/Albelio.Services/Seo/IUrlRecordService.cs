@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Albelio.Core;
 using Albelio.Core.Domain.Seo;
 
@@ -22,5 +23,9 @@ namespace Albelio.Services.Seo
         /// Saves the slug of an entity in a language: the earlier one is kept inactive
         /// </summary>
         void SaveSlug<T>(T entity, string slug, int languageId) where T : BaseEntity, ISlugSupported;
+
+        IList<UrlRecord> GetUrlRecordsByEntityTypeAndId(string entityName, int entityId);
+
+        void DeleteUrlRecords(IList<UrlRecord> urlRecords);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Albelio.Core;
 using Albelio.Core.Data;
@@ -67,6 +68,18 @@ namespace Albelio.Services.Seo
             {
                 EntityId = entity.Id, EntityName = entityName, Slug = slug, LanguageId = languageId, IsActive = true
             });
+        }
+
+        public virtual IList<UrlRecord> GetUrlRecordsByEntityTypeAndId(string entityName, int entityId)
+        {
+            return _urlRecordRepository.Table.Where(ur => ur.EntityName == entityName && ur.EntityId == entityId).ToList();
+        }
+
+        public virtual void DeleteUrlRecords(IList<UrlRecord> urlRecords)
+        {
+            if (urlRecords == null)
+                throw new ArgumentNullException(nameof(urlRecords));
+            _urlRecordRepository.Delete(urlRecords);
         }
     }
 }

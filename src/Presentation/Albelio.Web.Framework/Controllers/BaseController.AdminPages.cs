@@ -15,12 +15,16 @@ namespace Albelio.Web.Framework.Controllers
         /// <summary>
         /// Keeps the selected tab of an edit page (form field "selected-tab-name") for the next request
         /// </summary>
-        protected virtual void SaveSelectedTabName(string tabName = "")
+        protected virtual void SaveSelectedTabName(string tabName = "", bool persistForTheNextRequest = true)
         {
             if (string.IsNullOrEmpty(tabName))
                 tabName = Request.Form["selected-tab-name"];
-            if (!string.IsNullOrEmpty(tabName))
+            if (string.IsNullOrEmpty(tabName))
+                return;
+            if (persistForTheNextRequest)
                 TempData["albelio.selected-tab-name"] = tabName;
+            else
+                ViewData["albelio.selected-tab-name"] = tabName;
         }
     }
 }

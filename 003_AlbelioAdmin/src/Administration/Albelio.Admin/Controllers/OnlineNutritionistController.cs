@@ -16,7 +16,7 @@ using Albelio.Services.Localization;
 using Albelio.Services.Security;
 using Albelio.Web.Framework.Controllers;
 using Albelio.Web.Framework.Kendoui;
-using Albelio.Web.Infrastructure;
+using Albelio.Admin.Infrastructure;
 
 namespace Albelio.Admin.Controllers
 {
@@ -151,7 +151,7 @@ namespace Albelio.Admin.Controllers
             if (!_permissionService.Authorize(StandardPermissionProvider.ManageSpecialists))
                 return AccessDeniedView();
 
-            var onlineNutritionistDocuments = _onlineNutritionistService.GetOnlineNutritionistDocumentByCustomerId();
+            var onlineNutritionistDocuments = _onlineNutritionistService.GetOnlineNutritionistDocumentByCustomerId(null);
             var gridModel = new DataSourceResult
             {
                 Data = onlineNutritionistDocuments.Select(x => new OnlineNutritionistDocumentModel()
@@ -327,7 +327,7 @@ namespace Albelio.Admin.Controllers
             var sessionIds = !model.SessionIds.Contains(0) ? model.SessionIds : null;
 
             var specialists = _onlineNutritionistService.GetAllOnlineNutritionists(startDateValue, endDateValue,
-                customerFirstName: model.CustomerFirstName, customerLastName: model.CustomerLastName, customerEmail: model.CustomerEmail,
+                firstName: model.CustomerFirstName, lastName: model.CustomerLastName, email: model.CustomerEmail,
                 company: model.Company, countryId: model.CountryId, active: model.Active, topicIds: topicIds, sessionIds: sessionIds,
                 pageIndex: 0, pageSize: int.MaxValue);
 

@@ -4,7 +4,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Web.Mvc;
 using System.Collections.Generic;
-using Albelio.Admin.Models.Catalog;
 
 namespace Albelio.Admin.Models.OnlineNutritionists
 {

@@ -1,7 +1,6 @@
 using Albelio.Core;
 using Albelio.Core.Domain.Doctor;
 using Albelio.Core.Domain.Localization;
-using Albelio.Data.Extensions;
 using Albelio.Services.Common;
 using Albelio.Services.Stores;
 using System;

@@ -9,9 +9,7 @@ using Albelio.Core.Domain.Customers;
 using Albelio.Services.Events;
 using Albelio.Services.Localization;
 using Albelio.Core.Domain.OnlineNutritionists;
-using Albelio.Core.Domain.Doctor.Diet;
 using Albelio.Core.Domain.Doctors;
-using Albelio.Core.Domain.Forums;
 
 namespace Albelio.Services.Doctors
 {

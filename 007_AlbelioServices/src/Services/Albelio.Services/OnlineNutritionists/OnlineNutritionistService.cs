@@ -1489,7 +1489,7 @@ namespace Albelio.Services.OnlineNutritionists
                 {
                     isSingleFaceToFaceLocationMedicalService =
                         treatmentCourses
-                            .Where(x => x.Active && x.MedicalServiceTypeId.GetValueOrDefault() == (int)MedicalServiceType.Consultation)
+                            .Where(x => x.Active && x.MedicalServiceTypeId.GetValueOrDefault() == (int)MedicalServiceTypeEnum.Consultation)
                             .All(x => x.TreatmentCourseSessionTypes.All(y => y.SessionTypeId == faceToFaceSessionTypeDb.Id)
                             && x.TreatmentCourseLocations.All(y => y.LocationId == locationId));
                 }

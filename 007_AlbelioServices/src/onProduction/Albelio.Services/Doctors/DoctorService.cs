@@ -7,15 +7,11 @@ using System.Web;
 using Albelio.Services.Events;
 using System.Data.Entity;
 using Albelio.Core.Domain.Customers;
-using LinqKit;
-using Albelio.Core.Data.Extensions;
 using Albelio.Core.Caching;
 using Albelio.Core.Domain.Orders;
-using Albelio.Core.Domain.Files;
 using Albelio.Services.Media;
 using Albelio.Services.Customers;
 using Albelio.Services.Configuration;
-using ExcelDataReader;
 using Albelio.Core.Domain.OnlineNutritionists;
 
 namespace Albelio.Services.Doctors

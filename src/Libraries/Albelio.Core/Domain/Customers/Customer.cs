@@ -22,6 +22,31 @@ namespace Albelio.Core.Domain.Customers
 
         public DateTime CreatedOnUtc { get; set; }
 
+        public string FirstName { get; set; }
+
+        public string LastName { get; set; }
+
+        public string FullName => $"{FirstName} {LastName}";
+
+        /// <summary>
+        /// Gets or sets the personal identification number
+        /// </summary>
+        public string PIN { get; set; }
+
+        public bool IsAnonymized { get; set; }
+
+        public string Password { get; set; }
+
+        public int PasswordFormatId { get; set; }
+
+        public string PasswordSalt { get; set; }
+
+        public bool? Enabled2FA { get; set; }
+
+        public short FailedLoginCount { get; set; }
+
+        public DateTime? LockedOutOnUtc { get; set; }
+
         public virtual ICollection<CustomerRole> CustomerRoles
         {
             get { return _customerRoles ?? (_customerRoles = new List<CustomerRole>()); }

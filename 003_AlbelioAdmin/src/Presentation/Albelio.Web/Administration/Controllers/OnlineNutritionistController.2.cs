@@ -139,9 +139,9 @@ namespace Albelio.Admin.Controllers
                 : (DateTime?)_dateTimeHelper.ConvertToUtcTime(model.EndDate.Value, _dateTimeHelper.CurrentTimeZone).AddDays(1);
 
 
-            var data = _onlineNutritionistService.GetAllOnlineNutritionistSessionTypes(startDate: startDateValue, endDate: endDateValue,
-                        name: model.Name, description: model.Description,
-                        deletedStatus: model.Deleted, enabledStatus: model.Enabled,
+            var data = _onlineNutritionistService.GetAllOnlineNutritionistSessionTypes(createdFromUtc: startDateValue, createdToUtc: endDateValue,
+                        name: model.Name, details: model.Description,
+                        deleted: model.Deleted, enabled: model.Enabled,
                         pageIndex: command.Page - 1, pageSize: command.PageSize);
 
             var gridModel = new DataSourceResult
@@ -321,9 +321,9 @@ namespace Albelio.Admin.Controllers
                 : (DateTime?)_dateTimeHelper.ConvertToUtcTime(model.EndDate.Value, _dateTimeHelper.CurrentTimeZone).AddDays(1);
 
 
-            var data = _onlineNutritionistService.GetAllOnlineNutritionistTopics(startDate: startDateValue, endDate: endDateValue,
+            var data = _onlineNutritionistService.GetAllOnlineNutritionistTopics(createdFromUtc: startDateValue, createdToUtc: endDateValue,
                         name: model.Name, details: model.Details,
-                        deletedStatus: model.Deleted,
+                        deleted: model.Deleted,
                         pageIndex: command.Page - 1,
                         pageSize: command.PageSize);
             var gridModel = new DataSourceResult
@@ -600,10 +600,10 @@ namespace Albelio.Admin.Controllers
                 return AccessDeniedView();
 
 
-            var reviews = _doctorService.CustomerReview(content: model.Content, DateCreated: model.DateCreated, DateEnd: model.DateEnd, isApproved: model.IsApproved, doctorId: 0, doctorFName: model.DoctorFirstName,
-                doctorLName: model.DoctorLastName, customerFName: model.CustomerFirstName,
-                customerLName: model.CustomerLastName, examType: 0, clinicId: 0,
-                ConsultationId: model.ConsultationId,
+            var reviews = _doctorService.CustomerReview(customerReviewContent: model.Content, customerReviewDateCreated: model.DateCreated, customerReviewDateEnd: model.DateEnd, approved: model.IsApproved, doctorFirstName: model.DoctorFirstName,
+                doctorLastName: model.DoctorLastName, customerFirstName: model.CustomerFirstName,
+                customerLastName: model.CustomerLastName, type: 0,
+                consultationId: model.ConsultationId,
                 pageIndex: command.Page - 1,
                 pageSize: command.PageSize);
 

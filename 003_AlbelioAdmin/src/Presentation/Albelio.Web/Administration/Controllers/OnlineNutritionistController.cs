@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Web.Mvc;
 using Albelio.Admin.Models.OnlineNutritionists;
-using Albelio.Core.Domain.Forms;
 using Albelio.Services.Security;
 using Albelio.Core.Domain.OnlineNutritionists;
 using Albelio.Services.Helpers;
@@ -13,7 +12,6 @@ using Albelio.Services.Localization;
 using Albelio.Services.OnlineNutritionists;
 using Albelio.Core.Domain.Doctor;
 using System;
-using Albelio.Admin.Models.Flower;
 
 namespace Albelio.Admin.Controllers
 {
@@ -95,11 +93,11 @@ namespace Albelio.Admin.Controllers
                 {
                     var onlineNutritionistTreatmentCourses = _onlineNutritionistService.GetAllOnlineNutritionistTreatmentCoursesByOnlineNutritionistId(nutritionistId);
 
-                    if (!onlineNutritionistTreatmentCourses.Where(x => x.Active == true && x.MedicalServiceTypeId.GetValueOrDefault() == (int)MedicalServiceTypes.Consultation).All(
+                    if (!onlineNutritionistTreatmentCourses.Where(x => x.Active == true && x.MedicalServiceTypeId.GetValueOrDefault() == (int)MedicalServiceTypeEnum.Consultation).All(
                     x =>
                     {
                         return !(((x.DefaultLocationId == 0 || x.DefaultLocationId == null) ||
-                                (x.DefaultLocationId != 0 && x.DefaultLocationId != location.Id && x.TreatmentCourseLocations.Any(y => y.OnlineNutritionistTreatmentCourse == x && y.LocationId == location.Id)))
+                                (x.DefaultLocationId != 0 && x.DefaultLocationId != location.Id && x.TreatmentCourseLocations.Any(y => y.TreatmentCourse == x && y.LocationId == location.Id)))
                                 && (x.DefaultSessionTypeId == 0 || x.DefaultSessionTypeId == null || x.DefaultSessionTypeId == faceToFaceSessionTypeDb.Id));
                     }))
                     {

@@ -9,7 +9,6 @@ using Albelio.Admin.Models.Common;
 using Albelio.Admin.Models.OnlineNutritionists;
 using Albelio.Core;
 using Albelio.Core.Domain;
-using Albelio.Core.Domain.Accounting;
 using Albelio.Core.Domain.Common;
 using Albelio.Core.Domain.Companies;
 using Albelio.Core.Domain.Customers;
@@ -20,8 +19,6 @@ using Albelio.Core.Domain.Localization;
 using Albelio.Core.Domain.Media;
 using Albelio.Core.Domain.OnlineNutritionists;
 using Albelio.Core.Domain.Orders;
-using Albelio.Core.Domain.Payments;
-using Albelio.Core.Domain.PracticeSpecialities;
 using Albelio.Core.Domain.Seo;
 using Albelio.Services.Common;
 using Albelio.Services.Customers;
@@ -37,7 +34,6 @@ using Albelio.Services.Seo;
 using Albelio.Web.Framework.Controllers;
 using Albelio.Core.Domain.Catalog;
 using Albelio.Core.Domain.MedicalAssistants;
-using Albelio.Services.Accounting;
 using Albelio.Services.MedicalAssistants;
 using Albelio.Services.Companies;
 using Albelio.Core.Domain.Stores;
@@ -106,7 +102,7 @@ namespace Albelio.Admin.Controllers
                     ModelState.AddModelError(string.Empty, _localizationService.GetResource("admin.onlinenutritionist.edit.error.topics"));
 
                 var treatmentCourses = _onlineNutritionistService.GetAllOnlineNutritionistTreatmentCoursesByOnlineNutritionistId(model.Id);
-                if (!treatmentCourses.Any(ms => ms.MedicalServiceTypeId == (int)MedicalServiceType.MedicalServicesType1)) // no consultation
+                if (!treatmentCourses.Any(ms => ms.MedicalServiceTypeId == (int)MedicalServiceTypeEnum.Consultation)) // no consultation
                 {
                     ModelState.AddModelError(string.Empty, _localizationService.GetResource("admin.onlinenutritionist.edit.error.services"));
                 }
@@ -213,9 +209,9 @@ namespace Albelio.Admin.Controllers
                     }
 
                     var specialistSessionMappings = _onlineNutritionistService.GetOnlineNutritionistSessionMappingsByNutritionistId(onlineNutritionist.Id);
-                    oldSessionsTypesIds = specialistSessionMappings.Select(x => x.Id).ToList();
+                    oldSessionsTypesIds = specialistSessionMappings.Select(x => x.OnlineNutritionistSessionTypeId).ToList();
 
-                    var sessionMappingsToDelete = specialistSessionMappings.Where(x => !model.SelectedOnlineNutritionistSessionTypeIds.Contains(x.Id));
+                    var sessionMappingsToDelete = specialistSessionMappings.Where(x => !model.SelectedOnlineNutritionistSessionTypeIds.Contains(x.OnlineNutritionistSessionTypeId));
                     foreach (var associatedSession in sessionMappingsToDelete)
                     {
                         _onlineNutritionistService.DeleteOnlineNutritionistSessionMapping(associatedSession);
@@ -247,7 +243,7 @@ namespace Albelio.Admin.Controllers
                     onlineNutritionist.FriendlySystemName = model.FriendlySystemName;
                     onlineNutritionist.CompanyId = model.CompanyId == 0 ? (int?)null : model.CompanyId;
                     onlineNutritionist.Company = model.CompanyId != 0 ? _companyService.GetCompanyById(model.CompanyId) : null;
-                    if (_storeInformationSettings.SpecialistAvailabilitiesSystem != SpecialistAvailabilitiesSystem.Welriza)
+                    if (_storeInformationSettings.SpecialistAvailabilitiesSystem != SpecialistAvailabilitiesSystem.Telemedica)
                     {
                         onlineNutritionist.AvailabilitiesExternalId = model.AvailabilitiesExternalId;
                     }
@@ -273,11 +269,11 @@ namespace Albelio.Admin.Controllers
                         var specialistsTreatmentCourses = _onlineNutritionistService.GetAllOnlineNutritionistTreatmentCoursesByOnlineNutritionistId(onlineNutritionist.Id);
                         bool specialistsConsultationContainsItsLocationsOnly =
                             specialistsTreatmentCourses
-                                .Where(x => x.Active && x.MedicalServiceTypeId == (int)MedicalServiceType.MedicalServicesType1)
+                                .Where(x => x.Active && x.MedicalServiceTypeId == (int)MedicalServiceTypeEnum.Consultation)
                                 .All(x => x.TreatmentCourseLocations.All(t => t.LocationId == removedLocationId));
                         if (!specialistsConsultationContainsItsLocationsOnly)
                         {
-                            var courses = specialistsTreatmentCourses.Where(x => x.SessionTypeMappings.Any(y => y.OnlineNutritionistSessionTypeId == faceToFaceSessionTypeDb.Id));
+                            var courses = specialistsTreatmentCourses.Where(x => x.TreatmentCourseSessionTypes.Any(y => y.SessionTypeId == faceToFaceSessionTypeDb.Id));
                             foreach (var c in courses)
                             {
                                 c.TreatmentCourseLocations = c.TreatmentCourseLocations
@@ -288,12 +284,12 @@ namespace Albelio.Admin.Controllers
                                 {
                                     // remove the face to face type checkbox from the course
                                     c.TreatmentCourseSessionTypes = c.TreatmentCourseSessionTypes
-                                             .Where(x => x.OnlineNutritionistSessionTypeId != faceToFaceSessionTypeDb.Id)
+                                             .Where(x => x.SessionTypeId != faceToFaceSessionTypeDb.Id)
                                              .ToList();
 
                                     // Remaining session types are 'Video chat', 'Phone' and 'Room'.
                                     // Deleting course if course doesn't have any session types.
-                                    if (!c.TreatmentCourseSessionTypes.Any(y => y.OnlineNutritionistSessionTypeId == 2 || y.OnlineNutritionistSessionTypeId == 3 || y.OnlineNutritionistSessionTypeId == 4))
+                                    if (!c.TreatmentCourseSessionTypes.Any(y => y.SessionTypeId == 2 || y.SessionTypeId == 3 || y.SessionTypeId == 4))
                                     {
                                         c.Active = false;
                                     }

@@ -233,7 +233,7 @@ namespace Albelio.Admin.Controllers
             if (!_permissionService.Authorize(StandardPermissionProvider.ManageSpecialists))
                 return AccessDeniedView();
 
-            var professionalTitles = _onlineNutritionistService.GetProfessionalTitles(showHidden: null,
+            var professionalTitles = _onlineNutritionistService.GetProfessionalTitles(active: null,
                 pageIndex: command.Page - 1, pageSize: command.PageSize);
 
             var gridModel = new DataSourceResult
@@ -384,7 +384,7 @@ namespace Albelio.Admin.Controllers
             if (!_permissionService.Authorize(StandardPermissionProvider.ManageSpecialists))
                 return AccessDeniedView();
 
-            var locations = _onlineNutritionistService.GetLocations(showHidden: null,
+            var locations = _onlineNutritionistService.GetLocations(enabled: null,
                 pageIndex: command.Page - 1, pageSize: command.PageSize);
 
             var gridModel = new DataSourceResult

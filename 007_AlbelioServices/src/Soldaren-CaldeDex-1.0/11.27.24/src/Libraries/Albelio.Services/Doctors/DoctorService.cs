@@ -7,8 +7,6 @@ using Albelio.Core.Data;
 using Albelio.Core.Domain.Doctor;
 using Albelio.Core.Domain.OnlineNutritionists;
 using Albelio.Services.Messages;
-using Albelio.Services.NutritionistAppointments.DoctorAppointments;
-using Albelio.Services.Orders;
 
 namespace Albelio.Services.Doctors
 {

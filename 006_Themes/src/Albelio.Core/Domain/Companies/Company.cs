@@ -1,0 +1,14 @@
+namespace Albelio.Core.Domain.Companies
+{
+    /// <summary>
+    /// Represents a company
+    /// </summary>
+    public partial class Company : BaseEntity
+    {
+        public string Name { get; set; }
+
+        public string MobilePayFolderName { get; set; }
+
+        public bool Deleted { get; set; }
+    }
+}

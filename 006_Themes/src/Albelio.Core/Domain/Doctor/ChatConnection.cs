@@ -1,0 +1,10 @@
+namespace Albelio.Core.Domain.Doctor
+{
+    /// <summary>
+    /// Represents a connection of a chat user
+    /// </summary>
+    public partial class ChatConnection : BaseEntity
+    {
+
+    }
+}

@@ -1,0 +1,13 @@
+namespace Albelio.Core.Domain.Doctor
+{
+    /// <summary>
+    /// Represents a session (consultation) type: the names of the session type rows
+    /// </summary>
+    public enum ConsultationType
+    {
+        Online = 1,
+        FaceToFace = 2,
+        LiveCall = 3,
+        Office = 4
+    }
+}

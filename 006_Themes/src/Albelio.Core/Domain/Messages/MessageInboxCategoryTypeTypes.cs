@@ -1,0 +1,12 @@
+namespace Albelio.Core.Domain.Messages
+{
+    /// <summary>
+    /// Inbox message category types
+    /// </summary>
+    public enum MessageInboxCategoryTypeTypes
+    {
+        ToUser = 1,
+        Notification = 2,
+        OneWayMessage = 3
+    }
+}

@@ -1,0 +1,12 @@
+namespace Albelio.Core.Domain.Questionnaire
+{
+    /// <summary>
+    /// Represents a category of questions
+    /// </summary>
+    public partial class QuestionCategory : BaseEntity
+    {
+        public string Name { get; set; }
+
+        public string SystemName { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+namespace Albelio.Core.Domain.Questionnaire
+{
+    /// <summary>
+    /// Represents a section of a questionnaire
+    /// </summary>
+    public partial class QuestionnaireSectionAssociation : BaseEntity
+    {
+        public int QuestionnaireID { get; set; }
+
+        public virtual QuestionnaireHeader QuestionnaireHeader { get; set; }
+
+        public int SectionID { get; set; }
+
+        public virtual QuestionnaireSectionHeader QuestionnaireSectionHeader { get; set; }
+
+        public bool DisplaySectionName { get; set; }
+
+        public int DisplayOrder { get; set; }
+    }
+}

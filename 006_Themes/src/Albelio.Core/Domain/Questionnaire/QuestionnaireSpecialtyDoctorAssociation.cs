@@ -1,0 +1,14 @@
+namespace Albelio.Core.Domain.Questionnaire
+{
+    /// <summary>
+    /// Represents a questionnaire assigned to a specialty of a specialist
+    /// </summary>
+    public partial class QuestionnaireSpecialtyDoctorAssociation : BaseEntity
+    {
+        public int QuestionnaireID { get; set; }
+
+        public int SpecialtyID { get; set; }
+
+        public int? DoctorID { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Albelio.Core.Domain.Directory
+{
+    /// <summary>
+    /// Represents a country
+    /// </summary>
+    public partial class Country : BaseEntity
+    {
+        public string Name { get; set; }
+
+        public string TwoLetterIsoCode { get; set; }
+
+        public bool Published { get; set; }
+
+        public int DisplayOrder { get; set; }
+    }
+}

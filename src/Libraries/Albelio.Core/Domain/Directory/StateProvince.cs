@@ -1,0 +1,18 @@
+namespace Albelio.Core.Domain.Directory
+{
+    /// <summary>
+    /// Represents a state or province
+    /// </summary>
+    public partial class StateProvince : BaseEntity
+    {
+        public int CountryId { get; set; }
+
+        public string Name { get; set; }
+
+        public string Abbreviation { get; set; }
+
+        public bool Published { get; set; }
+
+        public int DisplayOrder { get; set; }
+    }
+}

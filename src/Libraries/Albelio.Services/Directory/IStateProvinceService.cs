@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Albelio.Core.Domain.Directory;
+
+namespace Albelio.Services.Directory
+{
+    /// <summary>
+    /// State province service interface
+    /// </summary>
+    public partial interface IStateProvinceService
+    {
+        IList<StateProvince> GetStateProvincesByCountryId(int countryId, int languageId = 0, bool showHidden = false);
+    }
+}

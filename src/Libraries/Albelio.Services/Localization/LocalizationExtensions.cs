@@ -1,0 +1,48 @@
+using System;
+using System.Linq.Expressions;
+using System.Reflection;
+using Albelio.Core;
+using Albelio.Core.Domain.Localization;
+using Albelio.Core.Infrastructure;
+
+namespace Albelio.Services.Localization
+{
+    public static class LocalizationExtensions
+    {
+        /// <summary>
+        /// The value of an entity's property in the working language
+        /// </summary>
+        public static string GetLocalized<T>(this T entity, Expression<Func<T, string>> keySelector)
+            where T : BaseEntity, ILocalizedEntity
+        {
+            var workContext = EngineContext.Current.Resolve<IWorkContext>();
+            return GetLocalized(entity, keySelector, workContext.WorkingLanguage?.Id ?? 0);
+        }
+
+        /// <summary>
+        /// The value of an entity's property in a language; its own value where it has none in that language
+        /// (returnDefaultValue), or where fewer than two languages are published (ensureTwoPublishedLanguages)
+        /// </summary>
+        public static string GetLocalized<T>(this T entity, Expression<Func<T, string>> keySelector, int languageId,
+            bool returnDefaultValue = true, bool ensureTwoPublishedLanguages = true)
+            where T : BaseEntity, ILocalizedEntity
+        {
+            if (entity == null)
+                throw new ArgumentNullException(nameof(entity));
+
+            var propInfo = (PropertyInfo)((MemberExpression)keySelector.Body).Member;
+            var result = "";
+            if (languageId > 0)
+            {
+                var loadLocalizedValue = !ensureTwoPublishedLanguages
+                    || EngineContext.Current.Resolve<ILanguageService>().GetAllLanguages().Count >= 2;
+                if (loadLocalizedValue)
+                    result = EngineContext.Current.Resolve<ILocalizedEntityService>()
+                        .GetLocalizedValue(languageId, entity.Id, typeof(T).Name, propInfo.Name);
+            }
+            if (string.IsNullOrEmpty(result) && returnDefaultValue)
+                result = keySelector.Compile()(entity);
+            return result;
+        }
+    }
+}
