@@ -34,6 +34,7 @@ namespace Albelio.Tests
                     CommonHelper.BaseDirectory = Path.Combine(Path.GetTempPath(), "albelio-tests-" + Guid.NewGuid().ToString("N"));
                     var engine = MvcApplication.StartEngine();
                     DependencyResolver.SetResolver(new AutofacDependencyResolver(engine.ContainerManager.Container));
+                    MvcApplication.RegisterModelValidation();
                     SignIn(InstallationService.AdminEmail);
                     //outside a web host Mono reads configuration for the path of HttpContext.Current: the memory
                     //cache reads its own on first use, which is made here, with no stand-in request in place

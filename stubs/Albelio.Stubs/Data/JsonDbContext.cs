@@ -1,7 +1,8 @@
 // Stand-in for SQL Server behind IDbContext: every table is held in memory and kept as a JSON file
 // (App_Data/Data/<Entity>.json), read on first use and written on SaveChanges. It does what the database
 // and EF do for the program's queries: ids on insert, navigation properties resolved from their foreign
-// keys, many-to-many collections kept as id lists, DbFunctions evaluated in memory.
+// keys (and the children added to or taken out of a collection), many-to-many collections kept as id lists,
+// DbFunctions evaluated in memory.
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
@@ -26,6 +27,11 @@ namespace Albelio.Stubs.Data
 
         internal object Sync { get; } = new object();
 
+        /// <summary>
+        /// The rows deleted: as EF's relationship fixup, they are no longer children of an owner
+        /// </summary>
+        internal HashSet<BaseEntity> Deleted { get; } = new HashSet<BaseEntity>();
+
         public IDbSet<TEntity> Set<TEntity>() where TEntity : BaseEntity
         {
             return (IDbSet<TEntity>)Table(typeof(TEntity));
@@ -49,6 +55,9 @@ namespace Albelio.Stubs.Data
         {
             lock (Sync)
             {
+                foreach (var table in _tables.Values.ToList())
+                    foreach (var row in table.Rows.ToList())
+                        Navigations.SaveChildren(row, this);
                 foreach (var table in _tables.Values.ToList())
                     table.Save();
                 return _tables.Count;

@@ -21,6 +21,8 @@ namespace Albelio.Stubs.Data
         void Save();
         BaseEntity FindById(int id);
         IEnumerable<BaseEntity> Rows { get; }
+        void Add(BaseEntity entity);
+        void Remove(BaseEntity entity);
     }
 
     public class JsonDbSet<T> : IDbSet<T>, IJsonTable where T : BaseEntity
@@ -108,10 +110,17 @@ namespace Albelio.Stubs.Data
 
         public T Attach(T entity) => Add(entity);
 
+        void IJsonTable.Add(BaseEntity entity) => Add((T)entity);
+
+        void IJsonTable.Remove(BaseEntity entity) => Remove((T)entity);
+
         public T Remove(T entity)
         {
             lock (_context.Sync)
+            {
                 _rows.Remove(entity);
+                _context.Deleted.Add(entity);
+            }
             return entity;
         }
 
@@ -127,7 +136,7 @@ namespace Albelio.Stubs.Data
                 //as EF's lazy loading would: the navigation properties of the entity found are resolved
                 var entity = _rows.FirstOrDefault(r => r.Id == id);
                 if (entity != null)
-                    Navigations.Resolve(entity, _context);
+                    Navigations.Resolve(new[] { entity }, _context);
                 return entity;
             }
         }
@@ -146,8 +155,7 @@ namespace Albelio.Stubs.Data
             lock (_context.Sync)
             {
                 var rows = _rows.ToList();
-                foreach (var row in rows)
-                    Navigations.Resolve(row, _context);
+                Navigations.Resolve(rows, _context);
                 return new JsonQuery<T>(rows.AsQueryable());
             }
         }

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Albelio.Core;
 
 namespace Albelio.Stubs.Data
@@ -32,18 +33,20 @@ namespace Albelio.Stubs.Data
         private static PropertyInfo ForeignKey(Type type, PropertyInfo navigation)
         {
             var properties = Properties(type).ToList();
-            return properties.FirstOrDefault(p => p.Name == navigation.Name + "Id")
+            return properties.FirstOrDefault(p => string.Equals(p.Name, navigation.Name + "Id", StringComparison.OrdinalIgnoreCase))
                 ?? properties.FirstOrDefault(p => p.Name == navigation.PropertyType.Name + "Id");
         }
 
         /// <summary>
-        /// The foreign key of a child to its owner: "{Owner}Id", or the owner's name less a plural "s"
+        /// The foreign key of a child to its owner: "{Owner}Id", the owner's name less a plural "s", or the key of the
+        /// child's reference navigation to the owner's type
         /// </summary>
         private static PropertyInfo BackKey(Type childType, Type ownerType)
         {
             var properties = Properties(childType).ToList();
             return properties.FirstOrDefault(p => p.Name == ownerType.Name + "Id")
-                ?? properties.FirstOrDefault(p => p.Name == ownerType.Name.TrimEnd('s') + "Id");
+                ?? properties.FirstOrDefault(p => p.Name == ownerType.Name.TrimEnd('s') + "Id")
+                ?? properties.Where(p => p.PropertyType == ownerType).Select(p => ForeignKey(childType, p)).FirstOrDefault(k => k != null);
         }
 
         private static IEnumerable<PropertyInfo> References(Type type) =>
@@ -55,27 +58,84 @@ namespace Albelio.Stubs.Data
         public static IEnumerable<PropertyInfo> ManyToMany(Type type) =>
             Properties(type).Where(p => ElementType(p) != null && BackKey(ElementType(p), type) == null);
 
-        public static void Resolve(BaseEntity entity, JsonDbContext context, bool withChildren = true)
+        /// <summary>
+        /// As EF's lazy loading would: every navigation reachable from the entities is resolved, each entity once.
+        /// A child collection the program changed since it was loaded keeps its changes (SaveChanges saves them).
+        /// </summary>
+        public static void Resolve(IEnumerable<BaseEntity> entities, JsonDbContext context)
         {
+            var visited = new HashSet<BaseEntity>();
+            foreach (var entity in entities)
+                Resolve(entity, context, visited);
+        }
+
+        private static void Resolve(BaseEntity entity, JsonDbContext context, HashSet<BaseEntity> visited)
+        {
+            if (!visited.Add(entity))
+                return;
             var type = entity.GetType();
             foreach (var navigation in References(type))
             {
                 var key = Convert.ToInt32(ForeignKey(type, navigation).GetValue(entity) ?? 0);
-                navigation.SetValue(entity, key == 0 ? null : context.Table(navigation.PropertyType).FindById(key));
+                var related = key == 0 ? null : context.Table(navigation.PropertyType).FindById(key);
+                navigation.SetValue(entity, related);
+                if (related != null)
+                    Resolve(related, context, visited);
             }
-            foreach (var navigation in withChildren ? OneToMany(type) : Enumerable.Empty<PropertyInfo>())
+            foreach (var navigation in OneToMany(type))
             {
-                var elementType = ElementType(navigation);
-                var backKey = BackKey(elementType, type);
                 var collection = (IList)navigation.GetValue(entity);
+                if (Changed(entity, navigation, collection))
+                    continue;
+                var backKey = BackKey(ElementType(navigation), type);
                 collection.Clear();
-                foreach (var child in context.Table(elementType).Rows.Where(c => Convert.ToInt32(backKey.GetValue(c) ?? 0) == entity.Id).ToList())
-                {
-                    Resolve(child, context, false);
+                foreach (var child in context.Table(ElementType(navigation)).Rows.Where(c => Convert.ToInt32(backKey.GetValue(c) ?? 0) == entity.Id).ToList())
                     collection.Add(child);
-                }
+                Loaded(entity)[navigation.Name] = collection.Cast<BaseEntity>().ToList();
+                foreach (BaseEntity child in collection)
+                    Resolve(child, context, visited);
             }
         }
+
+        #region Child collections
+
+        private static readonly ConditionalWeakTable<BaseEntity, Dictionary<string, List<BaseEntity>>> LoadedChildren =
+            new ConditionalWeakTable<BaseEntity, Dictionary<string, List<BaseEntity>>>();
+
+        private static Dictionary<string, List<BaseEntity>> Loaded(BaseEntity entity) => LoadedChildren.GetOrCreateValue(entity);
+
+        private static bool Changed(BaseEntity entity, PropertyInfo navigation, IList collection) =>
+            Loaded(entity).TryGetValue(navigation.Name, out var loaded) && !loaded.SequenceEqual(collection.Cast<BaseEntity>());
+
+        /// <summary>
+        /// As EF on SaveChanges: a child added to an owner's collection is inserted (its key to the owner set), a child
+        /// taken out of a collection loaded before is deleted
+        /// </summary>
+        public static void SaveChildren(BaseEntity entity, JsonDbContext context)
+        {
+            var type = entity.GetType();
+            foreach (var navigation in OneToMany(type))
+            {
+                var collection = (IList)navigation.GetValue(entity);
+                foreach (var deleted in collection.Cast<BaseEntity>().Where(context.Deleted.Contains).ToList())
+                    collection.Remove(deleted);
+                var children = collection.Cast<BaseEntity>().ToList();
+                var table = context.Table(ElementType(navigation));
+                var backKey = BackKey(ElementType(navigation), type);
+                foreach (var child in children.Where(c => c.Id == 0 || table.FindById(c.Id) != c))
+                {
+                    backKey.SetValue(child, Convert.ChangeType(entity.Id, Nullable.GetUnderlyingType(backKey.PropertyType) ?? backKey.PropertyType));
+                    table.Add(child);
+                    SaveChildren(child, context);
+                }
+                if (Loaded(entity).TryGetValue(navigation.Name, out var loaded))
+                    foreach (var removed in loaded.Except(children).Where(c => !context.Deleted.Contains(c)))
+                        table.Remove(removed);
+                Loaded(entity)[navigation.Name] = children;
+            }
+        }
+
+        #endregion
 
         /// <summary>
         /// As EF on SaveChanges: a reference navigation that was set gives its id to the foreign key

@@ -5,8 +5,8 @@ namespace Albelio.Core.Domain.Doctor
     /// </summary>
     public enum ConsultationType
     {
-        Online = 1,
-        FaceToFace = 2,
+        FaceToFace = 1,
+        Online = 2,
         LiveCall = 3,
         Office = 4
     }

@@ -49,6 +49,7 @@ namespace Albelio.Web.Infrastructure.Installation
 
             InstallCustomer(AdminEmail, SystemCustomerRoleNames.Administrators, SystemCustomerRoleNames.Registered);
             InstallCustomer(CustomerEmail, SystemCustomerRoleNames.Registered);
+            InstallSpecialistsData();
 
             _permissionService.InstallPermissions(new StandardPermissionProvider());
         }
