@@ -120,6 +120,7 @@ namespace Albelio.Stubs.Data
             {
                 _rows.Remove(entity);
                 _context.Deleted.Add(entity);
+                Navigations.DeleteChildren(entity, _context);
             }
             return entity;
         }

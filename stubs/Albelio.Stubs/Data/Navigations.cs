@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -28,12 +29,14 @@ namespace Albelio.Stubs.Data
             type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0);
 
         /// <summary>
-        /// The foreign key of a reference navigation: "{Navigation}Id" or "{NavigationType}Id"
+        /// The foreign key of a reference navigation: the one its [ForeignKey] names, "{Navigation}Id" or "{NavigationType}Id"
         /// </summary>
         private static PropertyInfo ForeignKey(Type type, PropertyInfo navigation)
         {
             var properties = Properties(type).ToList();
-            return properties.FirstOrDefault(p => string.Equals(p.Name, navigation.Name + "Id", StringComparison.OrdinalIgnoreCase))
+            var named = navigation.GetCustomAttribute<ForeignKeyAttribute>()?.Name;
+            return properties.FirstOrDefault(p => p.Name == named)
+                ?? properties.FirstOrDefault(p => string.Equals(p.Name, navigation.Name + "Id", StringComparison.OrdinalIgnoreCase))
                 ?? properties.FirstOrDefault(p => p.Name == navigation.PropertyType.Name + "Id");
         }
 
@@ -132,6 +135,23 @@ namespace Albelio.Stubs.Data
                     foreach (var removed in loaded.Except(children).Where(c => !context.Deleted.Contains(c)))
                         table.Remove(removed);
                 Loaded(entity)[navigation.Name] = children;
+            }
+        }
+
+        /// <summary>
+        /// As the database's cascade on delete: the children that must have an owner (a key that is not nullable) go with it
+        /// </summary>
+        public static void DeleteChildren(BaseEntity entity, JsonDbContext context)
+        {
+            var type = entity.GetType();
+            foreach (var navigation in OneToMany(type))
+            {
+                var backKey = BackKey(ElementType(navigation), type);
+                if (Nullable.GetUnderlyingType(backKey.PropertyType) != null)
+                    continue;
+                var table = context.Table(ElementType(navigation));
+                foreach (var child in table.Rows.Where(c => Convert.ToInt32(backKey.GetValue(c)) == entity.Id).ToList())
+                    table.Remove(child);
             }
         }
 

@@ -35,7 +35,7 @@ namespace Albelio.Services.Questionnaire
         private readonly IRepository<QuestionAnswer> _questionAnswerRepository;
         private readonly IRepository<Core.Domain.Customers.Customer> _customerRepository;
         private readonly OnlinePractitionerSettings _onlinePractitionerSettings;
-        private readonly DateTimeHelper _dateTimeHelper;
+        private readonly IDateTimeHelper _dateTimeHelper;
         private readonly IDoctorService _doctorService;
         private readonly ILocalizationService _localizationService;
         private readonly IEventPublisher _eventPublisher;
@@ -55,7 +55,7 @@ namespace Albelio.Services.Questionnaire
             IRepository<QuestionnaireRecurrenceDoctorAssociation> questionnaireRecurrenceDoctorAssociation,
             IRepository<LocalizedProperty> localizedPropertyRepository,
             OnlinePractitionerSettings onlinePractitionerSettings,
-            DateTimeHelper dateTimeHelper,
+            IDateTimeHelper dateTimeHelper,
             IDoctorService doctorService,
             IEventPublisher eventPublisher,
             ILocalizationService localizationService)

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using Albelio.Core.Domain.Doctors;
 
 namespace Albelio.Core.Domain.OnlineNutritionists
@@ -13,6 +14,7 @@ namespace Albelio.Core.Domain.OnlineNutritionists
 
         public int LanguageId { get; set; }
 
+        [ForeignKey("LanguageId")]
         public virtual LanguageNomenclator LanguageNomenclator { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations.Schema;
+
 namespace Albelio.Core.Domain.Questionnaire
 {
     /// <summary>
@@ -11,6 +13,7 @@ namespace Albelio.Core.Domain.Questionnaire
 
         public int SectionId { get; set; }
 
+        [ForeignKey("SectionId")]
         public virtual QuestionnaireSectionHeader QuestionnaireSectionHeader { get; set; }
 
         public int QuestionId { get; set; }
@@ -19,6 +22,7 @@ namespace Albelio.Core.Domain.Questionnaire
 
         public int AnswerId { get; set; }
 
+        [ForeignKey("AnswerId")]
         public virtual QuestionAnswer QuestionAnswer { get; set; }
 
         public string UserInput { get; set; }

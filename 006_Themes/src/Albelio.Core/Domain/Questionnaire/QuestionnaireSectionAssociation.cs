@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations.Schema;
+
 namespace Albelio.Core.Domain.Questionnaire
 {
     /// <summary>
@@ -7,10 +9,12 @@ namespace Albelio.Core.Domain.Questionnaire
     {
         public int QuestionnaireID { get; set; }
 
+        [ForeignKey("QuestionnaireID")]
         public virtual QuestionnaireHeader QuestionnaireHeader { get; set; }
 
         public int SectionID { get; set; }
 
+        [ForeignKey("SectionID")]
         public virtual QuestionnaireSectionHeader QuestionnaireSectionHeader { get; set; }
 
         public bool DisplaySectionName { get; set; }

@@ -3,6 +3,7 @@ using Albelio.Core.Data;
 using Albelio.Core.Domain.Directory;
 using Albelio.Core.Domain.Doctor;
 using Albelio.Core.Domain.Doctors;
+using Albelio.Core.Domain.Localization;
 using Albelio.Core.Domain.Logging;
 using Albelio.Core.Domain.Messages;
 using Albelio.Core.Domain.OnlineNutritionists;
@@ -16,7 +17,8 @@ namespace Albelio.Web.Infrastructure.Installation
         /// <summary>
         /// What the specialists' pages need on a fresh installation: the admin language setting, countries, the spoken
         /// language of the store's language, the session (consultation) types, the inbox categories, the e-mail
-        /// account with the review e-mails' templates and the activity log types
+        /// account with the review e-mails' templates, the activity log types and the English messages of the
+        /// specialists' forms' validators
         /// </summary>
         protected virtual void InstallSpecialistsData()
         {
@@ -61,6 +63,32 @@ namespace Albelio.Web.Infrastructure.Installation
             var activityLogTypes = Resolve<IRepository<ActivityLogType>>();
             foreach (var keyword in new[] { "Document.Uploaded", "Document.Downloaded", "Document.Deleted", "Impersonation.Started", "Account.LockedByAdmin", "Account.UnlockedByAdmin" })
                 activityLogTypes.Insert(new ActivityLogType { SystemKeyword = keyword, Name = keyword, Enabled = true });
+
+            var resources = Resolve<IRepository<LocaleStringResource>>();
+            foreach (var (name, value) in new[]
+            {
+                ("common.fields.required", "The field is required."), ("common.text.maxlength.reached", "The text is too long."),
+                ("admin.onlinenutritionist.edit.error.firstname", "The first name is required."),
+                ("admin.onlinenutritionist.edit.error.lastname", "The last name is required."),
+                ("admin.onlinenutritionist.edit.error.email", "A valid e-mail address is required."),
+                ("admin.onlinenutritionist.edit.error.picture", "An active specialist needs a picture."),
+                ("admin.onlinenutritionist.edit.error.about", "An active specialist needs an About text."),
+                ("admin.onlinenutritionist.edit.error.sessiontypes", "An active specialist needs a session type."),
+                ("Account.Fields.Phone.NotValid", "The phone number is not valid."), ("Account.Fields.Country.Required", "The country is required."),
+                ("Admin.Customers.Customers.Fields.Phone.Required", "The phone number is required."),
+                ("Admin.OnlineNutritionist.SmallDescription.MaxLengthError", "The short description has at most 80 characters."),
+                ("Admin.OnlineNutritionist.Language.SpokenLanguage.Error", "An active specialist needs a spoken language."),
+                ("Admin.OnlineNutritionist.MedicalAssistant.FirstName.Required", "The assistant's first name is required."),
+                ("Admin.OnlineNutritionist.MedicalAssistant.LastName.Required", "The assistant's last name is required."),
+                ("Admin.OnlineNutritionist.MedicalAssistant.Email.Required", "The assistant's e-mail is required."),
+                ("Admin.OnlineNutritionist.MedicalAssistant.Phone.Required", "The assistant's phone is required."),
+                ("Location.Address.TooLong", "The address is too long."), ("Location.PhoneNumber.TooLong", "The phone number is too long."),
+                ("Location.PhoneNumber.NotValid", "The phone number is not valid."),
+                ("Admin.Configuration.Languages.Fields.Name.Required", "The name is required."),
+                ("Admin.Configuration.Languages.Fields.UniqueSeoCode.Required", "The code is required."),
+                ("Admin.Configuration.Languages.Fields.DisplayOrder.Required", "The display order is required.")
+            })
+                resources.Insert(new LocaleStringResource { LanguageId = 1, ResourceName = name, ResourceValue = value });
         }
     }
 }

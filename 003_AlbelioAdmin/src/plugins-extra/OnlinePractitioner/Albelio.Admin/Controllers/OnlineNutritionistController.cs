@@ -232,7 +232,7 @@ namespace Albelio.Admin.Controllers
                     model.FriendlySystemName = onlineNutritionist.ValidateSeName(model.FriendlySystemName, onlineNutritionist.FullName, true);
                     if (onlineNutritionist.Active && !model.Active)
                     {
-                        var urlRecords = _urlRecordService.GetUrlRecordsByEntityTypeAndId(onlineNutritionist.GetType().BaseType.Name, onlineNutritionist.Id);
+                        var urlRecords = _urlRecordService.GetUrlRecordsByEntityTypeAndId(onlineNutritionist.GetUnproxiedEntityType().Name, onlineNutritionist.Id);
                         _urlRecordService.DeleteUrlRecords(urlRecords);
                     }
                     else if (model.Active)
