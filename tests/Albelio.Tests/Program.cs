@@ -72,7 +72,44 @@ namespace Albelio.Tests
             return controller;
         }
 
-        public static HttpPostedFileBase File(string name, string contentType, byte[] content) => new FakeFile(name, contentType, content);
+        public static HttpPostedFileBase File(string name, string contentType, byte[] content, string field = null) => new FakeFile(name, contentType, content, field);
+
+        /// <summary>
+        /// Runs code that reads configuration (a cookie made, EPPlus) without the stand-in request, whose path Mono's
+        /// configuration cannot read; the request scope stays the one the code was resolved from
+        /// </summary>
+        public static T OutsideRequest<T>(Func<T> run)
+        {
+            var context = HttpContext.Current;
+            HttpContext.Current = null;
+            try { return run(); }
+            finally { HttpContext.Current = context; }
+        }
+
+        /// <summary>
+        /// Posts the form to an action as MVC does: the action is selected (verbs, submit buttons), the filters run and
+        /// the parameters are bound from the form and the route (the models' validators running); the result is not executed
+        /// </summary>
+        public static ActionResult Post<T>(ILifetimeScope scope, string action, NameValueCollection form, object id = null,
+            params HttpPostedFileBase[] files) where T : Controller
+        {
+            var controller = Controller<T>(scope, form, files);
+            var routeData = controller.ControllerContext.RouteData;
+            routeData.Values["controller"] = typeof(T).Name.Replace("Controller", "");
+            routeData.Values["action"] = action;
+            routeData.Values["id"] = id ?? "";
+            var invoker = new ResultCapturingInvoker();
+            if (!invoker.InvokeAction(controller.ControllerContext, action))
+                throw new InvalidOperationException("No action " + action + " takes this request.");
+            return invoker.Result;
+        }
+
+        private class ResultCapturingInvoker : ControllerActionInvoker
+        {
+            public ActionResult Result { get; private set; }
+
+            protected override void InvokeActionResult(ControllerContext controllerContext, ActionResult actionResult) => Result = actionResult;
+        }
 
         private class FakeHttpContext : HttpContextBase
         {
@@ -80,7 +117,9 @@ namespace Albelio.Tests
             private readonly System.Collections.IDictionary _items = new Dictionary<object, object>();
             public FakeHttpContext(HttpRequestBase request) { _request = request; }
             public override HttpRequestBase Request => _request;
+            public override HttpResponseBase Response { get; } = new FakeResponse();
             public override System.Collections.IDictionary Items => _items;
+            public override System.Security.Principal.IPrincipal User { get; set; } = StandInAuthenticationService.User;
         }
 
         private class FakeRequest : HttpRequestBase
@@ -91,6 +130,25 @@ namespace Albelio.Tests
             public override NameValueCollection Form => _form;
             public override HttpFileCollectionBase Files => _files;
             public override string HttpMethod => "POST";
+            public override NameValueCollection QueryString { get; } = new NameValueCollection();
+            public override NameValueCollection Headers { get; } = new NameValueCollection();
+            public override string ContentType => "application/x-www-form-urlencoded";
+            public override string RawUrl => "/";
+            public override UnvalidatedRequestValuesBase Unvalidated => new FakeUnvalidated(this);
+            public override void ValidateInput() { }
+        }
+
+        private class FakeUnvalidated : UnvalidatedRequestValuesBase
+        {
+            private readonly HttpRequestBase _request;
+            public FakeUnvalidated(HttpRequestBase request) { _request = request; }
+            public override NameValueCollection Form => _request.Form;
+            public override NameValueCollection QueryString => _request.QueryString;
+        }
+
+        private class FakeResponse : HttpResponseBase
+        {
+            public override HttpCookieCollection Cookies { get; } = new HttpCookieCollection();
         }
 
         private class FakeFiles : HttpFileCollectionBase
@@ -98,8 +156,9 @@ namespace Albelio.Tests
             private readonly HttpPostedFileBase[] _files;
             public FakeFiles(HttpPostedFileBase[] files) { _files = files; }
             public override int Count => _files.Length;
-            public override string[] AllKeys => _files.Select((f, i) => "file" + i).ToArray();
-            public override HttpPostedFileBase this[string name] => _files[int.Parse(name.Substring(4))];
+            public override string[] AllKeys => _files.Select((f, i) => ((FakeFile)f).Field ?? "file" + i).ToArray();
+            public override HttpPostedFileBase this[string name] => _files[Array.IndexOf(AllKeys, name)];
+            public override HttpPostedFileBase this[int index] => _files[index];
             public override System.Collections.IEnumerator GetEnumerator() => AllKeys.GetEnumerator();
         }
 
@@ -107,7 +166,8 @@ namespace Albelio.Tests
         {
             private readonly string _name, _contentType;
             private readonly byte[] _content;
-            public FakeFile(string name, string contentType, byte[] content) { _name = name; _contentType = contentType; _content = content; }
+            public FakeFile(string name, string contentType, byte[] content, string field) { _name = name; _contentType = contentType; _content = content; Field = field; }
+            public string Field { get; }
             public override string FileName => _name;
             public override string ContentType => _contentType;
             public override int ContentLength => _content.Length;
