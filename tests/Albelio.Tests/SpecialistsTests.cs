@@ -252,6 +252,10 @@ namespace Albelio.Tests
 
             Post("EditLanguage", "Id=1&LanguageName=English (UK)&LanguageCode=en&DisplayOrder=1&save=save");
             Assert.Equal("English (UK)", Get(s => s.Resolve<IDoctorService>().GetLanguageById(1).Name));
+            var german = new Albelio.Core.Domain.Doctors.LanguageNomenclator { Name = "Deutsch", Code = "de" };
+            Get(s => { s.Resolve<IRepository<Albelio.Core.Domain.Doctors.LanguageNomenclator>>().Insert(german); return 0; });
+            Post("DeleteLanguage", "", german.Id);
+            Assert.Null(Get(s => s.Resolve<IDoctorService>().GetLanguageById(german.Id)));
         }
 
         [Fact]
