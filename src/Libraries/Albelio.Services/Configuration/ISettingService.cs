@@ -13,6 +13,13 @@ namespace Albelio.Services.Configuration
 
         ISettings LoadSetting(Type type, int storeId = 0);
 
+        T GetSettingByKey<T>(string key, T defaultValue = default(T), int storeId = 0);
+
+        /// <summary>
+        /// Inserts or updates the setting of a key for a store
+        /// </summary>
+        void SetSetting<T>(string key, T value, int storeId = 0);
+
         /// <summary>
         /// Saves every property of a settings class (for a store; 0 = all stores)
         /// </summary>

@@ -12,6 +12,8 @@ namespace Albelio.Services.Localization
         /// </summary>
         string GetResource(string resourceKey);
 
+        string GetResource(string resourceKey, int languageId, bool logIfNotFound = true, string defaultValue = "", bool returnEmptyIfNotFound = false);
+
         LocaleStringResource GetLocaleStringResourceByName(string resourceName, int languageId);
 
         void InsertLocaleStringResource(LocaleStringResource localeStringResource);

@@ -5,7 +5,7 @@ namespace Albelio.Web.Framework.Localization
     /// <summary>
     /// A model with values per language
     /// </summary>
-    public interface ILocalizedModel<TLocalizedModel> where TLocalizedModel : ILocalizedModelLocal
+    public interface ILocalizedModel<TLocalizedModel>
     {
         IList<TLocalizedModel> Locales { get; set; }
     }

@@ -1,3 +1,4 @@
+using Albelio.Core.Domain.Localization;
 using Albelio.Core.Domain.Seo;
 
 namespace Albelio.Core.Domain.Catalog
@@ -5,7 +6,7 @@ namespace Albelio.Core.Domain.Catalog
     /// <summary>
     /// Represents a category
     /// </summary>
-    public partial class Category : BaseEntity, ISlugSupported
+    public partial class Category : BaseEntity, ILocalizedEntity, ISlugSupported
     {
         public string Name { get; set; }
 

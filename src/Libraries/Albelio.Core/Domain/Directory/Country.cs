@@ -7,6 +7,12 @@ namespace Albelio.Core.Domain.Directory
     {
         public string Name { get; set; }
 
+        public string TwoLetterIsoCode { get; set; }
+
         public string ThreeLetterIsoCode { get; set; }
+
+        public bool Published { get; set; }
+
+        public int DisplayOrder { get; set; }
     }
 }

@@ -8,5 +8,11 @@ namespace Albelio.Core.Domain.Directory
         public int CountryId { get; set; }
 
         public string Name { get; set; }
+
+        public string Abbreviation { get; set; }
+
+        public bool Published { get; set; }
+
+        public int DisplayOrder { get; set; }
     }
 }
