@@ -1,4 +1,5 @@
 using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Directory;
 using Albelio.Core.Domain.Localization;
 
 namespace Albelio.Core
@@ -11,5 +12,7 @@ namespace Albelio.Core
         Customer CurrentCustomer { get; set; }
 
         Language WorkingLanguage { get; set; }
+
+        Currency WorkingCurrency { get; set; }
     }
 }

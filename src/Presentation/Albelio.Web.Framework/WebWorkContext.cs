@@ -1,8 +1,10 @@
 using System.Linq;
 using Albelio.Core;
 using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Directory;
 using Albelio.Core.Domain.Localization;
 using Albelio.Services.Authentication;
+using Albelio.Services.Directory;
 using Albelio.Services.Localization;
 
 namespace Albelio.Web.Framework
@@ -14,14 +16,17 @@ namespace Albelio.Web.Framework
     {
         private readonly IAuthenticationService _authenticationService;
         private readonly ILanguageService _languageService;
+        private readonly ICurrencyService _currencyService;
 
         private Customer _cachedCustomer;
         private Language _cachedLanguage;
+        private Currency _cachedCurrency;
 
-        public WebWorkContext(IAuthenticationService authenticationService, ILanguageService languageService)
+        public WebWorkContext(IAuthenticationService authenticationService, ILanguageService languageService, ICurrencyService currencyService)
         {
             this._authenticationService = authenticationService;
             this._languageService = languageService;
+            this._currencyService = currencyService;
         }
 
         public virtual Customer CurrentCustomer
@@ -37,6 +42,15 @@ namespace Albelio.Web.Framework
         {
             get { return _cachedLanguage ?? (_cachedLanguage = _languageService.GetAllLanguages().FirstOrDefault()); }
             set { _cachedLanguage = value; }
+        }
+
+        /// <summary>
+        /// The working currency: the first published currency
+        /// </summary>
+        public virtual Currency WorkingCurrency
+        {
+            get { return _cachedCurrency ?? (_cachedCurrency = _currencyService.GetAllCurrencies().FirstOrDefault()); }
+            set { _cachedCurrency = value; }
         }
     }
 }

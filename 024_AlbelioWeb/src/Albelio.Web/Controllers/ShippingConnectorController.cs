@@ -17,6 +17,7 @@ using Albelio.Services.Shipping;
 using Albelio.Web.Models.Fenmetor;
 using Albelio.Core.Domain.Shipping;
 using Albelio.Core.Infrastructure;
+using Destination = Albelio.Services.Shipping.Destination;
 
 #endregion
 namespace Albelio.Web.Controllers

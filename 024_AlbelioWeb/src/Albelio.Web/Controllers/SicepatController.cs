@@ -14,7 +14,6 @@ using Albelio.Services.Catalog;
 using Albelio.Services.Configuration;
 using Albelio.Services.Customers;
 using Albelio.Services.Fenmetor.External.Shipping.SiCepat;
-using Albelio.Services.Forums;
 using Albelio.Services.Localization;
 using Albelio.Services.Logging;
 using Albelio.Services.Messages;

@@ -12,5 +12,10 @@ namespace Albelio.Core.Plugins
         IEnumerable<PluginDescriptor> GetPluginDescriptors<T>(bool installedOnly = true) where T : class, IPlugin;
 
         PluginDescriptor GetPluginDescriptorBySystemName<T>(string systemName, bool installedOnly = true) where T : class, IPlugin;
+
+        /// <summary>
+        /// Gets a value indicating whether the plug-in may be used in the store
+        /// </summary>
+        bool AuthenticateStore(PluginDescriptor pluginDescriptor, int storeId);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Albelio.Core.Infrastructure;
 
@@ -28,6 +29,11 @@ namespace Albelio.Core.Plugins
         public virtual int DisplayOrder { get; set; }
 
         public virtual bool Installed { get; set; }
+
+        /// <summary>
+        /// Gets or sets the stores the plug-in is limited to (none: every store)
+        /// </summary>
+        public virtual IList<int> LimitedToStores { get; set; } = new List<int>();
 
         /// <summary>
         /// Gets the plug-in's instance, made by the container within the current request

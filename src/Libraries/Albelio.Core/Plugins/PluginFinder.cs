@@ -27,5 +27,16 @@ namespace Albelio.Core.Plugins
             return GetPluginDescriptors<T>(installedOnly)
                 .SingleOrDefault(p => p.SystemName.Equals(systemName, StringComparison.InvariantCultureIgnoreCase));
         }
+
+        public virtual bool AuthenticateStore(PluginDescriptor pluginDescriptor, int storeId)
+        {
+            if (pluginDescriptor == null)
+                throw new ArgumentNullException(nameof(pluginDescriptor));
+
+            //no validation required
+            if (storeId == 0 || !pluginDescriptor.LimitedToStores.Any())
+                return true;
+            return pluginDescriptor.LimitedToStores.Contains(storeId);
+        }
     }
 }

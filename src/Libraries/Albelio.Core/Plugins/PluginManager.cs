@@ -106,6 +106,10 @@ namespace Albelio.Core.Plugins
                     case "Author": descriptor.Author = value; break;
                     case "DisplayOrder": descriptor.DisplayOrder = int.TryParse(value, out var order) ? order : 0; break;
                     case "FileName": descriptor.PluginFileName = value; break;
+                    case "LimitedToStores":
+                        foreach (var storeId in value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                            descriptor.LimitedToStores.Add(int.Parse(storeId.Trim()));
+                        break;
                 }
             }
             return descriptor;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Albelio.Core.Domain.Catalog;
 
 namespace Albelio.Services.Catalog
 {
@@ -11,5 +12,7 @@ namespace Albelio.Services.Catalog
         /// Gets the number of published products in the given categories
         /// </summary>
         int GetCategoryProductNumber(IList<int> categoryIds = null, int storeId = 0);
+
+        Product GetProductById(int productId);
     }
 }

@@ -11,10 +11,19 @@ namespace Albelio.Services.Catalog
     public partial class ProductService : IProductService
     {
         private readonly IRepository<ProductCategory> _productCategoryRepository;
+        private readonly IRepository<Product> _productRepository;
 
-        public ProductService(IRepository<ProductCategory> productCategoryRepository)
+        public ProductService(IRepository<ProductCategory> productCategoryRepository, IRepository<Product> productRepository)
         {
             this._productCategoryRepository = productCategoryRepository;
+            this._productRepository = productRepository;
+        }
+
+        public virtual Product GetProductById(int productId)
+        {
+            if (productId == 0)
+                return null;
+            return _productRepository.GetById(productId);
         }
 
         public virtual int GetCategoryProductNumber(IList<int> categoryIds = null, int storeId = 0)

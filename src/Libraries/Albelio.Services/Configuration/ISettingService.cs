@@ -40,6 +40,12 @@ namespace Albelio.Services.Configuration
         bool SettingExists<T, TPropType>(T settings, Expression<Func<T, TPropType>> keySelector, int storeId = 0) where T : ISettings, new();
 
         /// <summary>
+        /// Gets the value of a setting by its key (for a store; the value for all stores where the store has none
+        /// and loadSharedValueIfNotFound is set), or the default value where there is none
+        /// </summary>
+        T GetSettingByKey<T>(string key, T defaultValue = default(T), int storeId = 0, bool loadSharedValueIfNotFound = false);
+
+        /// <summary>
         /// Clears the settings cache (settings are read from the table each time: nothing is cached)
         /// </summary>
         void ClearCache();

@@ -129,6 +129,18 @@ namespace Albelio.Services.Configuration
             return _settingRepository.Table.Any(s => s.Name == key && s.StoreId == storeId);
         }
 
+        public virtual T GetSettingByKey<T>(string key, T defaultValue = default(T), int storeId = 0, bool loadSharedValueIfNotFound = false)
+        {
+            if (string.IsNullOrEmpty(key))
+                return defaultValue;
+
+            key = key.Trim().ToLowerInvariant();
+            var rows = _settingRepository.Table.Where(s => s.Name == key).ToList();
+            var setting = rows.FirstOrDefault(s => s.StoreId == storeId)
+                ?? (loadSharedValueIfNotFound && storeId > 0 ? rows.FirstOrDefault(s => s.StoreId == 0) : null);
+            return setting == null ? defaultValue : (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromInvariantString(setting.Value);
+        }
+
         public virtual void ClearCache()
         {
         }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Customers;
+using Albelio.Services.Common;
 using Albelio.Services.Events;
 
 namespace Albelio.Services.Customers
@@ -14,13 +15,33 @@ namespace Albelio.Services.Customers
         private readonly IRepository<Customer> _customerRepository;
         private readonly IRepository<CustomerRole> _customerRoleRepository;
         private readonly IEventPublisher _eventPublisher;
+        private readonly IGenericAttributeService _genericAttributeService;
 
         public CustomerService(IRepository<Customer> customerRepository,
-            IRepository<CustomerRole> customerRoleRepository, IEventPublisher eventPublisher)
+            IRepository<CustomerRole> customerRoleRepository, IEventPublisher eventPublisher,
+            IGenericAttributeService genericAttributeService)
         {
             this._customerRepository = customerRepository;
             this._customerRoleRepository = customerRoleRepository;
             this._eventPublisher = eventPublisher;
+            this._genericAttributeService = genericAttributeService;
+        }
+
+        public virtual Customer GetCustomerById(int customerId)
+        {
+            if (customerId == 0)
+                return null;
+            return _customerRepository.GetById(customerId);
+        }
+
+        public virtual void ResetCheckoutData(Customer customer, int storeId, bool clearCouponCodes = false, bool clearCheckoutAttributes = false,
+            bool clearRewardPoints = true, bool clearShippingMethod = true, bool clearPaymentMethod = true)
+        {
+            if (customer == null)
+                throw new ArgumentNullException(nameof(customer));
+
+            if (clearPaymentMethod)
+                _genericAttributeService.SaveAttribute<string>(customer, SystemCustomerAttributeNames.SelectedPaymentMethod, null, storeId);
         }
 
         public virtual Customer GetCustomerByEmail(string email)

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Directory;
 
@@ -20,6 +22,12 @@ namespace Albelio.Services.Directory
             if (currencyId == 0)
                 return null;
             return _currencyRepository.GetById(currencyId);
+        }
+
+        public virtual IList<Currency> GetAllCurrencies(bool showHidden = false, int storeId = 0)
+        {
+            //currencies are not limited to stores in this program: every store has them all
+            return _currencyRepository.Table.Where(c => showHidden || c.Published).OrderBy(c => c.Id).ToList();
         }
     }
 }

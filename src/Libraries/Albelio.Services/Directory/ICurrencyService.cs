@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Albelio.Core.Domain.Directory;
 
 namespace Albelio.Services.Directory
@@ -8,5 +9,10 @@ namespace Albelio.Services.Directory
     public partial interface ICurrencyService
     {
         Currency GetCurrencyById(int currencyId);
+
+        /// <summary>
+        /// Gets the currencies (the published ones unless showHidden)
+        /// </summary>
+        IList<Currency> GetAllCurrencies(bool showHidden = false, int storeId = 0);
     }
 }

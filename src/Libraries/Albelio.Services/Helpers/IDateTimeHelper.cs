@@ -1,3 +1,5 @@
+using System;
+
 namespace Albelio.Services.Helpers
 {
     /// <summary>
@@ -5,5 +7,13 @@ namespace Albelio.Services.Helpers
     /// </summary>
     public partial interface IDateTimeHelper
     {
+        /// <summary>
+        /// Gets the time zone of the current user (the store's: this machine's)
+        /// </summary>
+        TimeZoneInfo CurrentTimeZone { get; }
+
+        DateTime ConvertToUtcTime(DateTime dt, TimeZoneInfo sourceTimeZone);
+
+        DateTime ConvertToUserTime(DateTime dt, DateTimeKind sourceDateTimeKind);
     }
 }

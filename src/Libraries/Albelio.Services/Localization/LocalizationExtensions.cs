@@ -21,6 +21,24 @@ namespace Albelio.Services.Localization
         }
 
         /// <summary>
+        /// Gets a plug-in's friendly name in a language (its resource "Plugins.FriendlyName.{SystemName}"), or the one
+        /// its description gives
+        /// </summary>
+        public static string GetLocalizedFriendlyName<T>(this T plugin, ILocalizationService localizationService, int languageId,
+            bool returnDefaultValue = true) where T : IPlugin
+        {
+            if (plugin == null)
+                throw new ArgumentNullException(nameof(plugin));
+            if (plugin.PluginDescriptor == null)
+                throw new ArgumentException("Plugin descriptor cannot be loaded");
+
+            var resource = localizationService.GetLocaleStringResourceByName("Plugins.FriendlyName." + plugin.PluginDescriptor.SystemName, languageId);
+            if (resource != null && !string.IsNullOrEmpty(resource.ResourceValue))
+                return resource.ResourceValue;
+            return returnDefaultValue ? plugin.PluginDescriptor.FriendlyName : null;
+        }
+
+        /// <summary>
         /// Adds or updates a plug-in's locale resource in every language
         /// </summary>
         public static void AddOrUpdatePluginLocaleResource(this BasePlugin plugin, string resourceName, string resourceValue)

@@ -1,4 +1,5 @@
 using Albelio.Core.Domain.Orders;
+using Albelio.Services.Payments;
 
 namespace Albelio.Services.Orders
 {
@@ -16,5 +17,16 @@ namespace Albelio.Services.Orders
         /// Marks order as paid
         /// </summary>
         void MarkOrderAsPaid(Order order);
+
+        /// <summary>
+        /// Places an order of the customer's cart in the store, paid with the chosen payment method: the order
+        /// items, the gift cards of the gift card products (not activated yet), and the cart emptied
+        /// </summary>
+        PlaceOrderResult PlaceOrder(ProcessPaymentRequest processPaymentRequest);
+
+        /// <summary>
+        /// Activates or deactivates the gift cards bought with an order
+        /// </summary>
+        void SetActivatedValueForPurchasedGiftCards(Order order, bool activate);
     }
 }

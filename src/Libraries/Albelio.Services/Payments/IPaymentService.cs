@@ -19,6 +19,11 @@ namespace Albelio.Services.Payments
         IPaymentMethod LoadPaymentMethodBySystemName(string systemName);
 
         /// <summary>
+        /// Process payment (an order of no total is paid)
+        /// </summary>
+        ProcessPaymentResult ProcessPayment(ProcessPaymentRequest processPaymentRequest);
+
+        /// <summary>
         /// Post process payment (used by payment gateways that require redirecting to a third-party URL)
         /// </summary>
         void PostProcessPayment(PostProcessPaymentRequest postProcessPaymentRequest);

@@ -35,6 +35,17 @@ namespace Albelio.Services.Payments
             return descriptor?.Instance<IPaymentMethod>();
         }
 
+        public virtual ProcessPaymentResult ProcessPayment(ProcessPaymentRequest processPaymentRequest)
+        {
+            if (processPaymentRequest.OrderTotal == decimal.Zero)
+                return new ProcessPaymentResult { NewPaymentStatus = PaymentStatus.Paid };
+
+            var paymentMethod = LoadPaymentMethodBySystemName(processPaymentRequest.PaymentMethodSystemName);
+            if (paymentMethod == null)
+                throw new AlbelioException("Payment method couldn't be loaded");
+            return paymentMethod.ProcessPayment(processPaymentRequest);
+        }
+
         public virtual void PostProcessPayment(PostProcessPaymentRequest postProcessPaymentRequest)
         {
             //already paid or order.OrderTotal == decimal.Zero

@@ -1,3 +1,5 @@
+using System;
+
 namespace Albelio.Services.Payments
 {
     /// <summary>
@@ -5,5 +7,14 @@ namespace Albelio.Services.Payments
     /// </summary>
     public partial class ProcessPaymentRequest
     {
+        public int StoreId { get; set; }
+
+        public int CustomerId { get; set; }
+
+        public Guid OrderGuid { get; set; }
+
+        public decimal OrderTotal { get; set; }
+
+        public string PaymentMethodSystemName { get; set; }
     }
 }

@@ -27,7 +27,6 @@ using Albelio.Services.Orders;
 using Albelio.Services.Payments;
 using Albelio.Services.Security;
 using Albelio.Services.Tax;
-using Albelio.Web.Extensions;
 using Albelio.Web.Fenmetor;
 using Albelio.Web.Framework;
 using Albelio.Web.Framework.Mvc;

@@ -10,5 +10,17 @@ namespace Albelio.Core.Domain.Catalog
         public bool Published { get; set; }
 
         public bool Deleted { get; set; }
+
+        public decimal Price { get; set; }
+
+        public bool IsGiftCard { get; set; }
+
+        public int GiftCardTypeId { get; set; }
+
+        public GiftCardType GiftCardType
+        {
+            get { return (GiftCardType)this.GiftCardTypeId; }
+            set { this.GiftCardTypeId = (int)value; }
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Albelio.Core.Domain.Common;
+using Albelio.Core.Domain.Orders;
 
 namespace Albelio.Core.Domain.Customers
 {
@@ -9,6 +11,7 @@ namespace Albelio.Core.Domain.Customers
     public partial class Customer : BaseEntity
     {
         private ICollection<CustomerRole> _customerRoles;
+        private ICollection<ShoppingCartItem> _shoppingCartItems;
 
         public Guid CustomerGuid { get; set; }
 
@@ -21,6 +24,16 @@ namespace Albelio.Core.Domain.Customers
         public bool Deleted { get; set; }
 
         public DateTime CreatedOnUtc { get; set; }
+
+        public int? BillingAddressId { get; set; }
+
+        public virtual Address BillingAddress { get; set; }
+
+        public virtual ICollection<ShoppingCartItem> ShoppingCartItems
+        {
+            get { return _shoppingCartItems ?? (_shoppingCartItems = new List<ShoppingCartItem>()); }
+            protected set { _shoppingCartItems = value; }
+        }
 
         public virtual ICollection<CustomerRole> CustomerRoles
         {

@@ -8,5 +8,12 @@ namespace Albelio.Core.Domain.Directory
         public string Name { get; set; }
 
         public string CurrencyCode { get; set; }
+
+        /// <summary>
+        /// Gets or sets the culture its prices are shown in (e.g. "en-US")
+        /// </summary>
+        public string DisplayLocale { get; set; }
+
+        public bool Published { get; set; }
     }
 }

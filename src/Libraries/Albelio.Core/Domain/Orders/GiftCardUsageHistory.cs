@@ -7,7 +7,11 @@ namespace Albelio.Core.Domain.Orders
     {
         public int GiftCardId { get; set; }
 
+        public int UsedWithOrderId { get; set; }
+
         public decimal UsedValue { get; set; }
+
+        public virtual Order UsedWithOrder { get; set; }
 
         public virtual GiftCard GiftCard { get; set; }
     }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Albelio.Core.Domain.Customers;
 using Albelio.Core.Domain.Common;
 using Albelio.Core.Domain.Payments;
 
@@ -9,6 +11,8 @@ namespace Albelio.Core.Domain.Orders
     /// </summary>
     public partial class Order : BaseEntity
     {
+        private ICollection<OrderItem> _orderItems;
+
         public Guid OrderGuid { get; set; }
 
         public int StoreId { get; set; }
@@ -32,6 +36,14 @@ namespace Albelio.Core.Domain.Orders
         public DateTime CreatedOnUtc { get; set; }
 
         public virtual Address BillingAddress { get; set; }
+
+        public virtual Customer Customer { get; set; }
+
+        public virtual ICollection<OrderItem> OrderItems
+        {
+            get { return _orderItems ?? (_orderItems = new List<OrderItem>()); }
+            protected set { _orderItems = value; }
+        }
 
         public OrderStatus OrderStatus
         {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Albelio.Core.Data;
+using Albelio.Core.Domain.Catalog;
 using Albelio.Core.Domain.Customers;
 using Albelio.Core.Domain.Directory;
 using Albelio.Core.Domain.Localization;
@@ -32,10 +33,12 @@ namespace Albelio.Web.Infrastructure.Installation
         private readonly ISettingService _settingService;
         private readonly ILocalizationService _localizationService;
         private readonly IPluginFinder _pluginFinder;
+        private readonly IRepository<Product> _productRepository;
 
         public InstallationService(IRepository<Store> storeRepository, ILanguageService languageService,
             ICustomerService customerService, IPermissionService permissionService, IRepository<Currency> currencyRepository,
-            ISettingService settingService, ILocalizationService localizationService, IPluginFinder pluginFinder)
+            ISettingService settingService, ILocalizationService localizationService, IPluginFinder pluginFinder,
+            IRepository<Product> productRepository)
         {
             this._storeRepository = storeRepository;
             this._languageService = languageService;
@@ -45,6 +48,7 @@ namespace Albelio.Web.Infrastructure.Installation
             this._settingService = settingService;
             this._localizationService = localizationService;
             this._pluginFinder = pluginFinder;
+            this._productRepository = productRepository;
         }
 
         public virtual void InstallData()
@@ -64,7 +68,7 @@ namespace Albelio.Web.Infrastructure.Installation
             });
 
             //the store's currency and the payment methods of the payment plug-ins
-            var currency = new Currency { Name = "US Dollar", CurrencyCode = "USD" };
+            var currency = new Currency { Name = "US Dollar", CurrencyCode = "USD", DisplayLocale = "en-US", Published = true };
             _currencyRepository.Insert(currency);
             _settingService.SaveSetting(new CurrencySettings { PrimaryStoreCurrencyId = currency.Id });
             _settingService.SaveSetting(new PaymentSettings
@@ -79,6 +83,10 @@ namespace Albelio.Web.Infrastructure.Installation
             InstallCustomer(CustomerEmail, SystemCustomerRoleNames.Registered);
 
             _permissionService.InstallPermissions(new StandardPermissionProvider());
+
+            //the e-gift card products the gift card pages buy (ids 2 and 3)
+            _productRepository.Insert(new Product { Id = 2, Name = "E-gift card by value", IsGiftCard = true, GiftCardType = GiftCardType.ByValue, Published = true });
+            _productRepository.Insert(new Product { Id = 3, Name = "E-gift card by quantity", IsGiftCard = true, GiftCardType = GiftCardType.ByQuantity, Published = true });
         }
 
         /// <summary>

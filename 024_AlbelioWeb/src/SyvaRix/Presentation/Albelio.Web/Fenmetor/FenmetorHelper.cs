@@ -9,7 +9,6 @@ using System.Net;
 using System.Xml;
 using Albelio.Core.Domain.Orders;
 using Albelio.Core.Domain.Payments;
-using Albelio.Web.Fenmetor.ZoomProduct;
 using Albelio.Core.Domain.Shipping;
 
 namespace Albelio.Web.Fenmetor

@@ -135,6 +135,8 @@ namespace Albelio.Services.Fenmetor.External.Shipping.RajaOngkir
         }
         private CityResult GetAllCities()
         {
+            if (!System.IO.File.Exists(HttpContext.Current.Server.MapPath("~/App_Data/rajaonkircities.json")))
+                DownloadCities();
             using (StreamReader reader = new StreamReader(HttpContext.Current.Server.MapPath("~/App_Data/rajaonkircities.json"))) 
             {
                 var JsonText = reader.ReadToEnd();

@@ -197,6 +197,8 @@ namespace Albelio.Services.Fenmetor.External.Shipping.SiCepat
         }
         private List<SiCepatDestination> GetDestinationJson()
         {
+            if (!System.IO.File.Exists(HttpContext.Current.Server.MapPath("~/App_Data/SiCepatDestination.json")))
+                DownloadDestinations();
             string json = System.IO.File.ReadAllText(HttpContext.Current.Server.MapPath("~/App_Data/SiCepatDestination.json"));
             var destinations = JObject.Parse(json).SelectToken("sicepat").SelectToken("results").ToObject<List<SiCepatDestination>>();
             return destinations;

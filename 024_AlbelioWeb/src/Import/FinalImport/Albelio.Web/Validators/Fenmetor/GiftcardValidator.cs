@@ -1,7 +1,6 @@
 using FluentValidation;
 using Albelio.Services.Localization;
 using Albelio.Web.Framework.Validators;
-using Albelio.Web.Models.Fenmetor.Contact;
 using Albelio.Web.Models.Fenmetor.Giftcards;
 
 namespace Albelio.Web.Validators.Fenmetor

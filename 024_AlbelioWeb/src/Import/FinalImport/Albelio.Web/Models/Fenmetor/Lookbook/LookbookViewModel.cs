@@ -1,6 +1,5 @@
-using Albelio.Core.Domain.Fenmetor.Lookbook;
+using Albelio.Core.Domain.Helpers;
 using Albelio.Services.Fenmetor.Collection;
-using Albelio.Services.Fenmetor.Lookbook;
 using System.Collections.Generic;
 using System.Web;
 

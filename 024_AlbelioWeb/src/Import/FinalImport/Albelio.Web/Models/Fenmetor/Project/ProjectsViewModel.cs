@@ -1,3 +1,4 @@
+using Albelio.Core.Domain.Helpers;
 using Albelio.Services.Fenmetor.Project;
 using System.Collections.Generic;
 using System.Web;

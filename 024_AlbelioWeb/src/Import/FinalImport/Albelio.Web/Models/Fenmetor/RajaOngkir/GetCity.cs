@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Web;
 
-namespace Albelio.Web.Models.Fenmetor.RajaOngkir
+namespace Albelio.Core.Domain.Fenmetor
 {
 	public class CityResult
 	{

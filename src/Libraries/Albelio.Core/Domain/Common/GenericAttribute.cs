@@ -1,0 +1,21 @@
+namespace Albelio.Core.Domain.Common
+{
+    /// <summary>
+    /// Represents a generic attribute: a value kept for an entity under a key
+    /// </summary>
+    public partial class GenericAttribute : BaseEntity
+    {
+        public int EntityId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the key group (the entity's type name)
+        /// </summary>
+        public string KeyGroup { get; set; }
+
+        public string Key { get; set; }
+
+        public string Value { get; set; }
+
+        public int StoreId { get; set; }
+    }
+}

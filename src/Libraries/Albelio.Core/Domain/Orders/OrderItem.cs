@@ -1,0 +1,29 @@
+using System;
+using Albelio.Core.Domain.Catalog;
+
+namespace Albelio.Core.Domain.Orders
+{
+    /// <summary>
+    /// Represents an order item
+    /// </summary>
+    public partial class OrderItem : BaseEntity
+    {
+        public Guid OrderItemGuid { get; set; }
+
+        public int OrderId { get; set; }
+
+        public int ProductId { get; set; }
+
+        public int Quantity { get; set; }
+
+        public decimal UnitPriceInclTax { get; set; }
+
+        public decimal PriceInclTax { get; set; }
+
+        public string AttributesXml { get; set; }
+
+        public virtual Order Order { get; set; }
+
+        public virtual Product Product { get; set; }
+    }
+}

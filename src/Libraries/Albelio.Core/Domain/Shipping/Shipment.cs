@@ -1,0 +1,9 @@
+namespace Albelio.Core.Domain.Shipping
+{
+    /// <summary>
+    /// Represents a shipment
+    /// </summary>
+    public partial class Shipment : BaseEntity
+    {
+    }
+}
