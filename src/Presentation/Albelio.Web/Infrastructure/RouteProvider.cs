@@ -16,6 +16,13 @@ namespace Albelio.Web.Infrastructure
                 new { controller = "Checkout", action = "Completed", orderId = UrlParameter.Optional },
                 new { orderId = @"\d+" },
                 new[] { "Albelio.Web.Controllers" });
+
+            //a look of a service (below the service's own route "ourservices/{seoname}", which takes every
+            //"ourservices/..." path of two segments)
+            routes.MapRoute("OurServicesLook",
+                "ourservices/{projectseoname}/{seoname}",
+                new { controller = "OurServices", action = "Look" },
+                new[] { "Albelio.Web.Controllers" });
         }
 
         public int Priority => 0;
