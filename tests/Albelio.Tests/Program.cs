@@ -71,10 +71,16 @@ namespace Albelio.Tests
             HttpContext.Current = output == null
                 ? new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null))
                 : new HttpContext(new System.Web.Hosting.SimpleWorkerRequest("/", "", output));
+            //the browser's session, kept from request to request
+            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, Session);
             var scope = AutofacDependencyResolver.Current.RequestLifetimeScope;
             scope.CurrentScopeEnding += (sender, args) => HttpContext.Current = null;
             return scope;
         }
+
+        private static readonly System.Web.SessionState.HttpSessionStateContainer Session = new System.Web.SessionState.HttpSessionStateContainer(
+            "tests", new System.Web.SessionState.SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
+            HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false);
 
         public static void SignIn(string email)
         {
@@ -94,6 +100,11 @@ namespace Albelio.Tests
 
         public static HttpPostedFileBase File(string name, string contentType, byte[] content) => new FakeFile(name, contentType, content);
 
+        /// <summary>
+        /// A file posted in a named form field
+        /// </summary>
+        public static HttpPostedFileBase File(string field, string name, string contentType, byte[] content) => new FakeFile(name, contentType, content) { Field = field };
+
         private class FakeHttpContext : HttpContextBase
         {
             private readonly HttpRequestBase _request;
@@ -101,6 +112,7 @@ namespace Albelio.Tests
             public FakeHttpContext(HttpRequestBase request) { _request = request; }
             public override HttpRequestBase Request => _request;
             public override System.Collections.IDictionary Items => _items;
+            public override HttpSessionStateBase Session => new HttpSessionStateWrapper(HttpContext.Current.Session);
         }
 
         private class FakeRequest : HttpRequestBase
@@ -118,8 +130,8 @@ namespace Albelio.Tests
             private readonly HttpPostedFileBase[] _files;
             public FakeFiles(HttpPostedFileBase[] files) { _files = files; }
             public override int Count => _files.Length;
-            public override string[] AllKeys => _files.Select((f, i) => "file" + i).ToArray();
-            public override HttpPostedFileBase this[string name] => _files[int.Parse(name.Substring(4))];
+            public override string[] AllKeys => _files.Select((f, i) => (f as FakeFile)?.Field ?? "file" + i).ToArray();
+            public override HttpPostedFileBase this[string name] => Array.IndexOf(AllKeys, name) is var i && i >= 0 ? _files[i] : null;
             public override System.Collections.IEnumerator GetEnumerator() => AllKeys.GetEnumerator();
         }
 
@@ -128,6 +140,7 @@ namespace Albelio.Tests
             private readonly string _name, _contentType;
             private readonly byte[] _content;
             public FakeFile(string name, string contentType, byte[] content) { _name = name; _contentType = contentType; _content = content; }
+            public string Field { get; set; }
             public override string FileName => _name;
             public override string ContentType => _contentType;
             public override int ContentLength => _content.Length;
