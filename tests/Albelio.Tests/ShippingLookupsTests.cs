@@ -5,6 +5,7 @@ using System.Web.Mvc;
 using Albelio.Core.Caching;
 using Albelio.Core.Domain.Fenmetor;
 using Albelio.Web.Controllers;
+using Albelio.Web.Models.RajaOngkir;
 using Autofac;
 using Newtonsoft.Json;
 using Xunit;
@@ -36,8 +37,8 @@ namespace Albelio.Tests
         public void RajaOngkir_answers_the_cities_of_a_province()
         {
             var cities = new CityResult();
-            cities.rajaongkir.results.Add(new results { city_id = 151, province_id = 6, province = "DKI Jakarta", type = "Kota", city_name = "Jakarta Barat", postal_code = "11220" });
-            cities.rajaongkir.results.Add(new results { city_id = 23, province_id = 9, province = "Jawa Barat", type = "Kota", city_name = "Bandung", postal_code = "40111" });
+            cities.rajaongkir.results.Add(new City.results { city_id = 151, province_id = 6, province = "DKI Jakarta", type = "Kota", city_name = "Jakarta Barat", postal_code = "11220" });
+            cities.rajaongkir.results.Add(new City.results { city_id = 23, province_id = 9, province = "Jawa Barat", type = "Kota", city_name = "Bandung", postal_code = "40111" });
             Read(rajaOngkirCities: cities);
             Assert.Equal("[{\"city_id\":23,\"city_name\":\"Bandung\"}]", Json<RajaOngkirController>(c => c.GetCitiesByStateId("9")));
             Assert.Contains("\"city_name\":\"Jakarta Barat\",\"postal_code\":\"11220\"", Json<RajaOngkirController>(c => c.Cities()));

@@ -13,6 +13,7 @@ using Albelio.Services.Logging;
 using Albelio.Services.Shipping;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
+using results = Albelio.Web.Models.RajaOngkir.City.results;
 
 namespace Albelio.Services.Fenmetor.External.Shipping.RajaOngkir
 {

@@ -1,5 +1,6 @@
 using Albelio.Core.Domain.Fenmetor;
 using System.Collections.Generic;
+using results = Albelio.Web.Models.RajaOngkir.City.results;
 
 namespace Albelio.Services.Fenmetor.External.Shipping.RajaOngkir
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Web;
+using results = Albelio.Web.Models.RajaOngkir.City.results;
 
 namespace Albelio.Core.Domain.Fenmetor
 {
