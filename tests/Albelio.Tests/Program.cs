@@ -72,10 +72,16 @@ namespace Albelio.Tests
             HttpContext.Current = output == null
                 ? new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null))
                 : new HttpContext(new System.Web.Hosting.SimpleWorkerRequest("/", "", output));
+            //the browser's session, kept from request to request
+            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, Session);
             var scope = AutofacDependencyResolver.Current.RequestLifetimeScope;
             scope.CurrentScopeEnding += (sender, args) => HttpContext.Current = null;
             return scope;
         }
+
+        private static readonly System.Web.SessionState.HttpSessionStateContainer Session = new System.Web.SessionState.HttpSessionStateContainer(
+            "tests", new System.Web.SessionState.SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
+            HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false);
 
         public static void SignIn(string email)
         {
@@ -141,6 +147,7 @@ namespace Albelio.Tests
             public override HttpResponseBase Response { get; } = new FakeResponse();
             public override System.Collections.IDictionary Items => _items;
             public override System.Security.Principal.IPrincipal User { get; set; } = StandInAuthenticationService.User;
+            public override HttpSessionStateBase Session => new HttpSessionStateWrapper(HttpContext.Current.Session);
         }
 
         private class FakeRequest : HttpRequestBase
@@ -178,7 +185,7 @@ namespace Albelio.Tests
             public FakeFiles(HttpPostedFileBase[] files) { _files = files; }
             public override int Count => _files.Length;
             public override string[] AllKeys => _files.Select((f, i) => ((FakeFile)f).Field ?? "file" + i).ToArray();
-            public override HttpPostedFileBase this[string name] => _files[Array.IndexOf(AllKeys, name)];
+            public override HttpPostedFileBase this[string name] => Array.IndexOf(AllKeys, name) is var i && i >= 0 ? _files[i] : null;
             public override HttpPostedFileBase this[int index] => _files[index];
             public override System.Collections.IEnumerator GetEnumerator() => AllKeys.GetEnumerator();
         }

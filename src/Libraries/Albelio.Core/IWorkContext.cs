@@ -1,4 +1,5 @@
 using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Directory;
 using Albelio.Core.Domain.Localization;
 
 namespace Albelio.Core
@@ -16,5 +17,7 @@ namespace Albelio.Core
         /// The customer who impersonates the current one (null when no one is impersonated)
         /// </summary>
         Customer OriginalCustomerIfImpersonated { get; }
+
+        Currency WorkingCurrency { get; set; }
     }
 }

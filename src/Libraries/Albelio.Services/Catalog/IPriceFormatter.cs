@@ -6,5 +6,10 @@ namespace Albelio.Services.Catalog
     public partial interface IPriceFormatter
     {
         string FormatPrice(decimal price, bool showCurrency);
+
+        /// <summary>
+        /// Formats a price in the working currency
+        /// </summary>
+        string FormatPrice(decimal price, bool showCurrency, bool showTax);
     }
 }

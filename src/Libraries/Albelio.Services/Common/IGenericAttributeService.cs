@@ -11,6 +11,9 @@ namespace Albelio.Services.Common
     {
         IList<GenericAttribute> GetAttributesForEntity(int entityId, string keyGroup);
 
+        /// <summary>
+        /// Saves an attribute of an entity for a store (an empty value deletes it)
+        /// </summary>
         void SaveAttribute<TPropType>(BaseEntity entity, string key, TPropType value, int storeId = 0);
     }
 }

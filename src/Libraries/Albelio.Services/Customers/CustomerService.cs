@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Customers;
+using Albelio.Services.Common;
 using Albelio.Services.Events;
 
 namespace Albelio.Services.Customers
@@ -16,15 +17,27 @@ namespace Albelio.Services.Customers
         private readonly IRepository<CustomerRole> _customerRoleRepository;
         private readonly IRepository<RepresentedCustomer> _representedCustomerRepository;
         private readonly IEventPublisher _eventPublisher;
+        private readonly IGenericAttributeService _genericAttributeService;
 
         public CustomerService(IRepository<Customer> customerRepository,
             IRepository<CustomerRole> customerRoleRepository, IRepository<RepresentedCustomer> representedCustomerRepository,
-            IEventPublisher eventPublisher)
+            IEventPublisher eventPublisher, IGenericAttributeService genericAttributeService)
         {
             this._customerRepository = customerRepository;
             this._customerRoleRepository = customerRoleRepository;
             this._representedCustomerRepository = representedCustomerRepository;
             this._eventPublisher = eventPublisher;
+            this._genericAttributeService = genericAttributeService;
+        }
+
+        public virtual void ResetCheckoutData(Customer customer, int storeId, bool clearCouponCodes = false, bool clearCheckoutAttributes = false,
+            bool clearRewardPoints = true, bool clearShippingMethod = true, bool clearPaymentMethod = true)
+        {
+            if (customer == null)
+                throw new ArgumentNullException(nameof(customer));
+
+            if (clearPaymentMethod)
+                _genericAttributeService.SaveAttribute<string>(customer, SystemCustomerAttributeNames.SelectedPaymentMethod, null, storeId);
         }
 
         public virtual Customer GetCustomerByEmail(string email)

@@ -11,6 +11,12 @@ namespace Albelio.Services.Customers
     {
         Customer GetCustomerByEmail(string email);
 
+        /// <summary>
+        /// Resets the checkout data the customer chose in a store (of the data this program keeps: the payment method)
+        /// </summary>
+        void ResetCheckoutData(Customer customer, int storeId, bool clearCouponCodes = false, bool clearCheckoutAttributes = false,
+            bool clearRewardPoints = true, bool clearShippingMethod = true, bool clearPaymentMethod = true);
+
         void InsertCustomer(Customer customer);
 
         CustomerRole GetCustomerRoleBySystemName(string systemName);

@@ -7,6 +7,9 @@ namespace Albelio.Core.Domain.Common
     {
         public int EntityId { get; set; }
 
+        /// <summary>
+        /// Gets or sets the key group (the entity's type name)
+        /// </summary>
         public string KeyGroup { get; set; }
 
         public string Key { get; set; }

@@ -16,5 +16,13 @@ namespace Albelio.Core.Domain.Customers
         {
             return IsInCustomerRole(customer, SystemCustomerRoleNames.Administrators, onlyActiveCustomerRoles);
         }
+
+        /// <summary>
+        /// Gets a value indicating whether the customer is registered
+        /// </summary>
+        public static bool IsRegistered(this Customer customer, bool onlyActiveCustomerRoles = true)
+        {
+            return IsInCustomerRole(customer, SystemCustomerRoleNames.Registered, onlyActiveCustomerRoles);
+        }
     }
 }

@@ -26,5 +26,11 @@ namespace Albelio.Core.Domain.Customers
         public static string ImpersonatedCustomerId => "ImpersonatedCustomerId";
 
         public static string SessionGuid => "SessionGuid";
+
+        public static string FirstName => "FirstName";
+
+        public static string LastName => "LastName";
+
+        public static string SelectedPaymentMethod => "SelectedPaymentMethod";
     }
 }

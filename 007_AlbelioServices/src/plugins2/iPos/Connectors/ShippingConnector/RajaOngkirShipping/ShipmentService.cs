@@ -13,6 +13,7 @@ using Albelio.Services.Logging;
 using Albelio.Services.Shipping;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
+using results = Albelio.Web.Models.RajaOngkir.City.results;
 
 namespace Albelio.Services.Fenmetor.External.Shipping.RajaOngkir
 {
@@ -135,6 +136,8 @@ namespace Albelio.Services.Fenmetor.External.Shipping.RajaOngkir
         }
         private CityResult GetAllCities()
         {
+            if (!System.IO.File.Exists(HttpContext.Current.Server.MapPath("~/App_Data/rajaonkircities.json")))
+                DownloadCities();
             using (StreamReader reader = new StreamReader(HttpContext.Current.Server.MapPath("~/App_Data/rajaonkircities.json"))) 
             {
                 var JsonText = reader.ReadToEnd();

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using System.Web;
+using results = Albelio.Web.Models.RajaOngkir.City.results;
 
-namespace Albelio.Web.Models.Fenmetor.RajaOngkir
+namespace Albelio.Core.Domain.Fenmetor
 {
 	public class CityResult
 	{
