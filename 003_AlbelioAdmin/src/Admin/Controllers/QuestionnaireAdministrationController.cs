@@ -425,7 +425,7 @@ namespace Albelio.Admin.Controllers
                 }
             }
 
-            var specialties = _onlineNutritionistService.GetOnlineNutritionistTopics(showHidden: false, forAdmin: true);
+            var specialties = _onlineNutritionistService.GetOnlineNutritionistTopics(deleted: false);
 
             foreach (var specialty in specialties)
             {
@@ -437,7 +437,7 @@ namespace Albelio.Admin.Controllers
                 });
             }
 
-            var doctors = _onlineNutritionistService.GetOnlineNutritionists(verificationStatus: 1, pageSize: int.MaxValue);
+            var doctors = _onlineNutritionistService.GetOnlineNutritionists(active: 1, pageSize: int.MaxValue);
 
             foreach (var doctor in doctors)
             {
@@ -1431,8 +1431,8 @@ namespace Albelio.Admin.Controllers
                         break;
                     }
 
-                    unique = _questionnaireService.IsQuestionnaireNameUnique(model.Locales[model.Locales.FindIndex(x => x == localizedModel)].QuestionnaireName,
-                         model.Locales[model.Locales.FindIndex(x => x == localizedModel)].LanguageId);
+                    unique = _questionnaireService.IsQuestionnaireNameUnique(model.Locales[model.Locales.IndexOf(localizedModel)].QuestionnaireName,
+                         model.Locales[model.Locales.IndexOf(localizedModel)].LanguageId);
                 }
 
                 if (!unique)
@@ -1557,8 +1557,8 @@ namespace Albelio.Admin.Controllers
                         break;
                     }
 
-                    unique = _questionnaireService.IsQuestionnaireNameUnique(model.Locales[model.Locales.FindIndex(x => x == localizedModel)].QuestionnaireName,
-                         model.Locales[model.Locales.FindIndex(x => x == localizedModel)].LanguageId, questionnaire.Id);
+                    unique = _questionnaireService.IsQuestionnaireNameUnique(model.Locales[model.Locales.IndexOf(localizedModel)].QuestionnaireName,
+                         model.Locales[model.Locales.IndexOf(localizedModel)].LanguageId, questionnaire.Id);
                 }
 
                 if (!unique)

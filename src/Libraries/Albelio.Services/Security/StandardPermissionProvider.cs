@@ -20,7 +20,8 @@ namespace Albelio.Services.Security
         {
             return new Dictionary<string, PermissionRecord[]>
             {
-                { SystemCustomerRoleNames.Administrators, new[] { AccessAdminPanel, ManageNews, ManageSpecialists, ManageOnlineConsultationTypes, ManageLanguages, AllowCustomerImpersonation } }
+                { SystemCustomerRoleNames.Administrators, new[] { AccessAdminPanel, ManageNews, ManageSpecialists, ManageOnlineConsultationTypes, ManageLanguages, AllowCustomerImpersonation,
+                    ManageQuestionnaires, ManageCompanies, ManageFrequentlyAskedQuestions, ManageVitalParameters } }
             };
         }
     }

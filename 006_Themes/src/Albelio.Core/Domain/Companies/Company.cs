@@ -1,3 +1,5 @@
+using System;
+
 namespace Albelio.Core.Domain.Companies
 {
     /// <summary>
@@ -7,8 +9,16 @@ namespace Albelio.Core.Domain.Companies
     {
         public string Name { get; set; }
 
+        public string Details { get; set; }
+
+        public int? PictureId { get; set; }
+
+        public string MobilePaySignature { get; set; }
+
         public string MobilePayFolderName { get; set; }
 
         public bool Deleted { get; set; }
+
+        public DateTime CreatedOnUTC { get; set; }
     }
 }

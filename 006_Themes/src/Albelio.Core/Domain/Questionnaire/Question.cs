@@ -22,9 +22,18 @@ namespace Albelio.Core.Domain.Questionnaire
 
         public bool IsSingleLine { get; set; }
 
+        public bool HasTitle { get; set; }
+
         public bool IsActive { get; set; }
 
         public bool IsBlocked { get; set; }
+
+        private ICollection<QuestionAnswer> _answers;
+        public virtual ICollection<QuestionAnswer> Answers
+        {
+            get { return _answers ?? (_answers = new List<QuestionAnswer>()); }
+            set { _answers = value; }
+        }
 
         private ICollection<QuestionSectionAssociation> _questionSectionAssociations;
         public virtual ICollection<QuestionSectionAssociation> QuestionSectionAssociations

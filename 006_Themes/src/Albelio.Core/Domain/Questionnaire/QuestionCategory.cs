@@ -1,9 +1,11 @@
+using Albelio.Core.Domain.Localization;
+
 namespace Albelio.Core.Domain.Questionnaire
 {
     /// <summary>
     /// Represents a category of questions
     /// </summary>
-    public partial class QuestionCategory : BaseEntity
+    public partial class QuestionCategory : BaseEntity, ILocalizedEntity
     {
         public string Name { get; set; }
 

@@ -19,6 +19,8 @@ namespace Albelio.Core.Domain.Questionnaire
 
         public bool DisplaySectionName { get; set; }
 
+        public bool Required { get; set; }
+
         public int DisplayOrder { get; set; }
     }
 }

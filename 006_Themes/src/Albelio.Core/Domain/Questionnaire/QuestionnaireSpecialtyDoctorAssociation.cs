@@ -1,3 +1,5 @@
+using Albelio.Core.Domain.OnlineNutritionists;
+
 namespace Albelio.Core.Domain.Questionnaire
 {
     /// <summary>
@@ -7,8 +9,12 @@ namespace Albelio.Core.Domain.Questionnaire
     {
         public int QuestionnaireID { get; set; }
 
-        public int SpecialtyID { get; set; }
+        public int? SpecialtyID { get; set; }
+
+        public virtual OnlineNutritionistTopic Specialty { get; set; }
 
         public int? DoctorID { get; set; }
+
+        public virtual OnlineNutritionist Doctor { get; set; }
     }
 }
