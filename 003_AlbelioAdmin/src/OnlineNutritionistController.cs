@@ -400,7 +400,7 @@ namespace Albelio.Admin.Controllers
             {
                 var company = _companyService.GetCompanyById(model.CompanyId);
 
-                if (!Directory.Exists(Server.MapPath(String.Format(@"~\Mobilpay\" + company.MobilePayFolderName))))
+                if (!Directory.Exists(Server.MapPath(String.Format(@"~/Mobilpay/" + company.MobilePayFolderName))))
                 {
                     ModelState.AddModelError(string.Empty, _localizationService.GetResource("admin.onlinenutritionist.edit.error.company.nofolder"));
                 }

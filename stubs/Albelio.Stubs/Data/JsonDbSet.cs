@@ -38,6 +38,8 @@ namespace Albelio.Stubs.Data
         private readonly string _file;
         //the highest id ever handed out: as SQL Server's identity, a deleted row's id is not given again
         private int _lastId;
+        //each row as last read or written, by id
+        private readonly Dictionary<int, JObject> _saved = new Dictionary<int, JObject>();
 
         public JsonDbSet(JsonDbContext context)
         {
@@ -62,6 +64,7 @@ namespace Albelio.Stubs.Data
             {
                 var entity = row.ToObject<T>(Serializer);
                 _rows.Add(entity);
+                _saved[entity.Id] = row;
                 _lastId = Math.Max(_lastId, entity.Id);
                 //many-to-many collections are kept as lists of ids
                 foreach (var nav in Navigations.ManyToMany(typeof(T)))
@@ -89,6 +92,7 @@ namespace Albelio.Stubs.Data
                 foreach (var nav in Navigations.ManyToMany(typeof(T)))
                     row[nav.Name] = new JArray(((IEnumerable)nav.GetValue(entity)).Cast<BaseEntity>().Select(e => e.Id));
                 rows.Add(row);
+                _saved[entity.Id] = row;
             }
             File.WriteAllText(_file, rows.ToString());
             File.WriteAllText(IdentityFile, _lastId.ToString());
@@ -108,7 +112,13 @@ namespace Albelio.Stubs.Data
             lock (_context.Sync)
             {
                 if (_rows.Contains(entity))
-                    return entity;
+                {
+                    //as EF: a saved entity added again is inserted as a new row, and its row keeps the values it was saved with
+                    if (!_saved.TryGetValue(entity.Id, out var saved))
+                        return entity;
+                    _rows[_rows.IndexOf(entity)] = saved.ToObject<T>(Serializer);
+                    entity.Id = 0;
+                }
                 if (entity.Id == 0)
                     entity.Id = ++_lastId;
                 _lastId = Math.Max(_lastId, entity.Id);
@@ -117,9 +127,13 @@ namespace Albelio.Stubs.Data
             }
         }
 
-        public T Attach(T entity) => Add(entity);
+        public T Attach(T entity)
+        {
+            lock (_context.Sync)
+                return _rows.Contains(entity) ? entity : Add(entity);
+        }
 
-        void IJsonTable.Add(BaseEntity entity) => Add((T)entity);
+        void IJsonTable.Add(BaseEntity entity) => Attach((T)entity);
 
         void IJsonTable.Remove(BaseEntity entity) => Remove((T)entity);
 

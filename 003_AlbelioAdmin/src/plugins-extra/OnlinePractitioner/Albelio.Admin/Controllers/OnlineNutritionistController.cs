@@ -125,7 +125,7 @@ namespace Albelio.Admin.Controllers
                 if (model.CompanyId != 0)
                 {
                     Company company = _companyService.GetCompanyById(model.CompanyId);
-                    if (!Directory.Exists(Server.MapPath(string.Format("~\\Mobilpay\\" + company.MobilePayFolderName))))
+                    if (!Directory.Exists(Server.MapPath(string.Format("~/Mobilpay/" + company.MobilePayFolderName))))
                     {
                         ModelState.AddModelError(string.Empty, _localizationService.GetResource("admin.onlinenutritionist.edit.error.company.nofolder"));
                     }
