@@ -29,7 +29,7 @@ namespace Albelio.Tests
     /// </summary>
     public class SpecialistsTests
     {
-        private static NameValueCollection Form(string pairs)
+        internal static NameValueCollection Form(string pairs)
         {
             var form = new NameValueCollection();
             foreach (var pair in pairs.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
