@@ -82,6 +82,7 @@ namespace Albelio.Web.Infrastructure.Installation
             InstallCustomer(AdminEmail, SystemCustomerRoleNames.Administrators, SystemCustomerRoleNames.Registered);
             InstallCustomer(CustomerEmail, SystemCustomerRoleNames.Registered);
             InstallSpecialistsData();
+            InstallQuestionnairesData();
 
             _permissionService.InstallPermissions(new StandardPermissionProvider());
 
