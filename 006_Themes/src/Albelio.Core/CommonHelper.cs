@@ -43,5 +43,27 @@ namespace Albelio.Core
             var read = stream.Read(header, 0, header.Length);
             return signatures.Any(s => read >= s.Length && s.SequenceEqual(header.Take(s.Length)));
         }
+
+        /// <summary>
+        /// The age in whole years of someone born on the given day
+        /// </summary>
+        public static int GetAgeFromBirthDay(DateTime birthDay)
+        {
+            var today = DateTime.Today;
+            var age = today.Year - birthDay.Year;
+            return birthDay.Date > today.AddYears(-age) ? age - 1 : age;
+        }
+
+        /// <summary>
+        /// The text without diacritics (ă, ș, ț become a, s, t)
+        /// </summary>
+        public static string RemoveDiacritics(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            var letters = text.Normalize(System.Text.NormalizationForm.FormD)
+                .Where(c => System.Globalization.CharUnicodeInfo.GetUnicodeCategory(c) != System.Globalization.UnicodeCategory.NonSpacingMark);
+            return new string(letters.ToArray()).Normalize(System.Text.NormalizationForm.FormC);
+        }
     }
 }

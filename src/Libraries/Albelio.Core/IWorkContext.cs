@@ -1,4 +1,5 @@
 using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Directory;
 using Albelio.Core.Domain.Localization;
 
 namespace Albelio.Core
@@ -11,6 +12,8 @@ namespace Albelio.Core
         Customer CurrentCustomer { get; set; }
 
         Language WorkingLanguage { get; set; }
+
+        Currency WorkingCurrency { get; set; }
 
         /// <summary>
         /// The customer who impersonates the current one (null when no one is impersonated)

@@ -10,5 +10,6 @@ namespace Albelio.Core
         public const string ImageJpeg = "image/jpeg";
         public const string ImagePng = "image/png";
         public const string ImageTiff = "image/tiff";
+        public const string TextXlsx = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
     }
 }

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.Entity.Infrastructure;
 using System.Data.Entity;
 using System.Linq;
 using Albelio.Core;
@@ -40,6 +43,14 @@ namespace Albelio.Data
         public new IDbSet<TEntity> Set<TEntity>() where TEntity : BaseEntity
         {
             return base.Set<TEntity>();
+        }
+
+        public IDictionary<string, int> GetColumnsMaxLength(string entityTypeName, params string[] columnNames)
+        {
+            var entityType = ((IObjectContextAdapter)this).ObjectContext.MetadataWorkspace.GetItems<EntityType>(DataSpace.CSpace)
+                .FirstOrDefault(type => type.Name == entityTypeName);
+            return entityType?.Properties.Where(p => columnNames.Contains(p.Name) && p.MaxLength.HasValue)
+                .ToDictionary(p => p.Name, p => p.MaxLength.Value) ?? new Dictionary<string, int>();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data.Entity;
 using Albelio.Core;
 
@@ -11,5 +12,10 @@ namespace Albelio.Data
         IDbSet<TEntity> Set<TEntity>() where TEntity : BaseEntity;
 
         int SaveChanges();
+
+        /// <summary>
+        /// The maximum lengths of the entity's string columns that the schema limits, by column name
+        /// </summary>
+        IDictionary<string, int> GetColumnsMaxLength(string entityTypeName, params string[] columnNames);
     }
 }

@@ -50,6 +50,7 @@ namespace Albelio.Web.Framework
             builder.RegisterType<StandInAuthenticationService>().As<IAuthenticationService>().InstancePerLifetimeScope();
 
             builder.RegisterType<DefaultLogger>().As<ILogger>().InstancePerLifetimeScope();
+            builder.RegisterType<Albelio.Web.Helpers.CommonHelper>().AsSelf().InstancePerLifetimeScope();
 
             //plug-ins
             foreach (var plugin in PluginManager.ReferencedPlugins)

@@ -1,8 +1,10 @@
 using System.Linq;
 using Albelio.Core;
 using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Directory;
 using Albelio.Core.Domain.Localization;
 using Albelio.Services.Authentication;
+using Albelio.Services.Directory;
 using Albelio.Services.Localization;
 
 namespace Albelio.Web.Framework
@@ -17,11 +19,17 @@ namespace Albelio.Web.Framework
 
         private Customer _cachedCustomer;
         private Language _cachedLanguage;
+        private readonly ICurrencyService _currencyService;
+        private readonly CurrencySettings _currencySettings;
+        private Currency _cachedCurrency;
 
-        public WebWorkContext(IAuthenticationService authenticationService, ILanguageService languageService)
+        public WebWorkContext(IAuthenticationService authenticationService, ILanguageService languageService,
+            ICurrencyService currencyService, CurrencySettings currencySettings)
         {
             this._authenticationService = authenticationService;
             this._languageService = languageService;
+            this._currencyService = currencyService;
+            this._currencySettings = currencySettings;
         }
 
         public virtual Customer CurrentCustomer
@@ -42,6 +50,15 @@ namespace Albelio.Web.Framework
         {
             get { return _cachedLanguage ?? (_cachedLanguage = _languageService.GetAllLanguages().FirstOrDefault()); }
             set { _cachedLanguage = value; }
+        }
+
+        /// <summary>
+        /// The working currency: the store's primary currency
+        /// </summary>
+        public virtual Currency WorkingCurrency
+        {
+            get { return _cachedCurrency ?? (_cachedCurrency = _currencyService.GetCurrencyById(_currencySettings.PrimaryStoreCurrencyId)); }
+            set { _cachedCurrency = value; }
         }
     }
 }

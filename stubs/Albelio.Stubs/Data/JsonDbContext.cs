@@ -51,6 +51,14 @@ namespace Albelio.Stubs.Data
             }
         }
 
+        /// <summary>
+        /// The JSON files have no schema: no column has a maximum length
+        /// </summary>
+        public IDictionary<string, int> GetColumnsMaxLength(string entityTypeName, params string[] columnNames)
+        {
+            return new Dictionary<string, int>();
+        }
+
         public int SaveChanges()
         {
             lock (Sync)

@@ -16,6 +16,7 @@ using System.Web.Mvc;
 using Albelio.Services.Doctors;
 using System.Globalization;
 using Albelio.Services.Common;
+using Albelio.Services.Catalog;
 
 namespace Albelio.Admin.Controllers
 {

@@ -8,6 +8,8 @@ namespace Albelio.Services.Directory
     /// </summary>
     public partial interface IStateProvinceService
     {
+        StateProvince GetStateProvinceById(int stateProvinceId);
+
         IList<StateProvince> GetStateProvincesByCountryId(int countryId, int languageId = 0, bool showHidden = false);
     }
 }

@@ -17,6 +17,11 @@ namespace Albelio.Services.Directory
             this._stateProvinceRepository = stateProvinceRepository;
         }
 
+        public virtual StateProvince GetStateProvinceById(int stateProvinceId)
+        {
+            return stateProvinceId == 0 ? null : _stateProvinceRepository.GetById(stateProvinceId);
+        }
+
         public virtual IList<StateProvince> GetStateProvincesByCountryId(int countryId, int languageId = 0, bool showHidden = false)
         {
             return _stateProvinceRepository.Table.Where(sp => sp.CountryId == countryId && (showHidden || sp.Published))

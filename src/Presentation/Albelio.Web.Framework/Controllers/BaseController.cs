@@ -31,9 +31,10 @@ namespace Albelio.Web.Framework.Controllers
             AddNotification("error", message, persistForTheNextRequest);
         }
 
-        protected virtual void ErrorNotification(Exception exception, bool persistForTheNextRequest = true)
+        protected virtual void ErrorNotification(Exception exception, bool persistForTheNextRequest = true, bool logException = true)
         {
-            EngineContext.Current.Resolve<ILogger>().Error(exception.Message, exception);
+            if (logException)
+                EngineContext.Current.Resolve<ILogger>().Error(exception.Message, exception);
             AddNotification("error", exception.Message, persistForTheNextRequest);
         }
 

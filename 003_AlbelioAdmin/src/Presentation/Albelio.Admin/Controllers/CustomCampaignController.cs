@@ -240,7 +240,7 @@ namespace Albelio.Admin.Controllers
                 startDate: model.StartDate,
                 endDate: model.EndDate,
                 voucherCodesStatus: voucherCodesStatus,
-                applicability: applicability,
+                applicabilityType: applicability,
                 campaignStatus: campaignStatus,
                 pageIndex: command.Page - 1,
                 pageSize: int.MaxValue);

@@ -34,6 +34,8 @@ namespace Albelio.Core.Domain.Doctor
 
         public bool IsPaidByCustomer { get; set; }
 
+        public decimal InitialCost { get; set; }
+
         public decimal FinalCost { get; set; }
 
         public bool RequireClinicVisit { get; set; }

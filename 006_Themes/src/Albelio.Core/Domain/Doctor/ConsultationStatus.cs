@@ -42,6 +42,24 @@ namespace Albelio.Core.Domain.Doctor
         CancelledByCustomerWithOutRefund = 34,
         CancelledByLanroliaWithOutRefund = 35,
         NotPaidOrParticipating = 36,
-        NotPaidAndExpired = 37
+        NotPaidAndExpired = 37,
+        ManuallyCancelledByAdmin = 38,
+        CanceledByDoctor = 39,
+        CanceledByCustomer = 40,
+        CanceledByCustomerOver48HoursBeforeAppointment = 41,
+        CanceledByCustomerOver48HoursBeforeAppointment_PartiallyUsedVoucher = 42,
+        CanceledByCustomer24To48HourBeforeAppointment = 43,
+        DoctorUnavailable = 44,
+        YesWithAvailabilityChange = 45,
+        AppointmentMissed = 46,
+        CanceledAfterAccepted = 47,
+        AdminCanceled = 48,
+        AutoCanceled = 49,
+        CanceledBecauseOfQueueOrder = 50,
+        ConsultationMissed = 51,
+        RejectedByDoctor = 52,
+        RejectedByPatient = 53,
+        FinishedAndSurvey = 54,
+        Confirmed = 55
     }
 }

@@ -20,6 +20,8 @@ namespace Albelio.Core.Domain.Doctor
 
         public DateTime CreateDate { get; set; }
 
+        public int CreatedByPersonId { get; set; }
+
         public string DebitCard { get; set; }
 
         public string NationalcardUniqueTransactionId { get; set; }

@@ -22,5 +22,9 @@ namespace Albelio.Core.Domain.OnlineNutritionists
         public int MedicalDocumentInputCharacterLimit { get; set; }
 
         public bool ShowMedicalReportInIndividualTab { get; set; }
+
+        public bool ShowTitleAndDescriptionInPDF { get; set; }
+
+        public bool MedicalDocumentsShowSectionNameAndDescriptionInPDF { get; set; }
     }
 }

@@ -35,6 +35,8 @@ namespace Albelio.Core.Domain.Customers
 
         public bool IsAnonymized { get; set; }
 
+        public string LastIpAddress { get; set; }
+
         public string Password { get; set; }
 
         public int PasswordFormatId { get; set; }

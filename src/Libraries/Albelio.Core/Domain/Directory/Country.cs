@@ -1,9 +1,11 @@
+using Albelio.Core.Domain.Localization;
+
 namespace Albelio.Core.Domain.Directory
 {
     /// <summary>
     /// Represents a country
     /// </summary>
-    public partial class Country : BaseEntity
+    public partial class Country : BaseEntity, ILocalizedEntity
     {
         public string Name { get; set; }
 

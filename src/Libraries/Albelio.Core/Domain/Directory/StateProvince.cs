@@ -1,9 +1,11 @@
+using Albelio.Core.Domain.Localization;
+
 namespace Albelio.Core.Domain.Directory
 {
     /// <summary>
     /// Represents a state/province
     /// </summary>
-    public partial class StateProvince : BaseEntity
+    public partial class StateProvince : BaseEntity, ILocalizedEntity
     {
         public int CountryId { get; set; }
 
