@@ -28,16 +28,17 @@ namespace Albelio.Web.Infrastructure.Installation
             _settingService.SetSetting("customcampaign.vouchers.personalized.endingsize", 4);
 
             var templates = EngineContext.Current.Resolve<IRepository<DocumentPdfTemplate>>();
+            //plain text: under Mono a posted field that holds HTML is refused, so that HTML would make the templates uneditable
             foreach (var (name, title, body) in new[]
             {
-                ("MedicalReport.Template", "Medical report", "<p>Patient: %Patient.FullName%, born %Patient.DateOfBirth%</p><p>Consultation %Consultation.ID% of %Consultation.AppointmentDate%, %Consultation.ServiceName%</p>%MedicalReport.Body%<p>%Doctor.FullName%</p>"),
-                ("MedicalDocument.Template", "Medical document", "<p>%MedicalDocument.QuestionnaireTitle%</p><p>Patient: %Patient.FullName%</p>%MedicalDocument.Body%<p>%Doctor.FullName%</p>"),
-                ("ProformaInvoice.Template", "Proforma invoice", "<p>Proforma invoice %ProformaInvoice.No% of %ProformaInvoice.Date%</p><p>Patient: %Patient.FullName%</p><table><tr><td>%Consultation.ServiceName%</td><td>%Consultation.FinalNoVatCost%</td><td>%Consultation.VatCost%</td><td>%Consultation.FinalCost% %Clinic.DefaultCurrency%</td></tr></table>")
+                ("MedicalReport.Template", "Medical report", "Patient: %Patient.FullName%, born %Patient.DateOfBirth%. Consultation %Consultation.ID% of %Consultation.AppointmentDate%, %Consultation.ServiceName%. %MedicalReport.Body% %Doctor.FullName%"),
+                ("MedicalDocument.Template", "Medical document", "%MedicalDocument.QuestionnaireTitle%. Patient: %Patient.FullName%. %MedicalDocument.Body% %Doctor.FullName%"),
+                ("ProformaInvoice.Template", "Proforma invoice", "Proforma invoice %ProformaInvoice.No% of %ProformaInvoice.Date%. Patient: %Patient.FullName%. %Consultation.ServiceName%: %Consultation.FinalNoVatCost% + VAT %Consultation.VatCost% = %Consultation.FinalCost% %Clinic.DefaultCurrency%")
             })
                 templates.Insert(new DocumentPdfTemplate
                 {
-                    Name = name, Header = "<p>%Clinic.ContactName% - " + title + "</p>", Body = body,
-                    Footer = "<p>%Clinic.Address% %Clinic.ContactPhone% %Clinic.URL%</p>", LastUpdatedOnUtc = DateTime.UtcNow
+                    Name = name, Header = "%Clinic.ContactName% - " + title, Body = body,
+                    Footer = "%Clinic.Address% %Clinic.ContactPhone% %Clinic.URL%", LastUpdatedOnUtc = DateTime.UtcNow
                 });
 
             var resources = EngineContext.Current.Resolve<IRepository<LocaleStringResource>>();
@@ -77,6 +78,13 @@ namespace Albelio.Web.Infrastructure.Installation
                 ("Admin.PatientsReport.ConsultationStatus.Default", "All paid"), ("Admin.PatientsReport.ConsultationStatus.Unpaid", "Unpaid"),
                 ("Admin.PatientsReport.ConsultationStatus.Pending", "Pending"), ("Admin.PatientsReport.ConsultationStatus.Past", "Past"),
                 ("Admin.PatientsReport.ConsultationStatus.Cancelled", "Cancelled"), ("Admin.PatientsReport.ConsultationStatus.Paid", "Paid"),
+                ("Admin.AppointmentsReport.AppointmentStatistics.Week", "Week"),
+                ("Admin.Promotions.Campaigns.List.ApplicabilityType.General", "All specialities"),
+                ("Admin.Promotions.Campaigns.List.ApplicabilityType.Selective", "Chosen topics"),
+                ("Admin.Promotions.Campaigns.List.Applicabilities.All", "All applicabilities"),
+                ("Admin.Promotions.Campaigns.List.Vouchersgenerated.All", "With or without vouchers"),
+                ("Admin.Promotions.Campaigns.List.CampaignStatus.All", "All statuses"),
+                ("Admin.CustomCampaign.Voucher.Active", "Active"), ("Admin.CustomCampaign.Voucher.Canceled", "Cancelled"),
                 ("Admin.ContentManagement.DocumentPdfTemplate.Fields.Body.Required", "The body is required."),
                 ("Admin.ContentManagement.DocumentPdfTemplates.Updated", "The template has been updated."),
                 ("Admin.ContentManagement.DocumentPdfTemplates.Test.Error", "Enter an existing consultation and questionnaire.")
