@@ -139,6 +139,7 @@ namespace Albelio.Tests
             public FakeHttpContext(HttpRequestBase request) { _request = request; }
             public override HttpRequestBase Request => _request;
             public override HttpResponseBase Response { get; } = new FakeResponse();
+            public override HttpServerUtilityBase Server { get; } = new FakeServer();
             public override System.Collections.IDictionary Items => _items;
             public override System.Security.Principal.IPrincipal User { get; set; } = StandInAuthenticationService.User;
         }
@@ -167,9 +168,25 @@ namespace Albelio.Tests
             public override NameValueCollection QueryString => _request.QueryString;
         }
 
+        /// <summary>
+        /// A response that keeps what an action writes to it (OutputStream, Headers)
+        /// </summary>
         private class FakeResponse : HttpResponseBase
         {
             public override HttpCookieCollection Cookies { get; } = new HttpCookieCollection();
+            public override string ContentType { get; set; }
+            public override NameValueCollection Headers { get; } = new NameValueCollection();
+            public override Stream OutputStream { get; } = new MemoryStream();
+            public override void Clear() => OutputStream.SetLength(0);
+            public override void AddHeader(string name, string value) => Headers[name] = value;
+            public override void AppendHeader(string name, string value) => Headers[name] = value;
+            public override void BinaryWrite(byte[] buffer) => OutputStream.Write(buffer, 0, buffer.Length);
+            public override void End() { }
+        }
+
+        private class FakeServer : HttpServerUtilityBase
+        {
+            public override string MapPath(string path) => CommonHelper.MapPath(path);
         }
 
         private class FakeFiles : HttpFileCollectionBase

@@ -29,7 +29,7 @@ namespace Albelio.Tests
     /// </summary>
     public class SpecialistsTests
     {
-        private static NameValueCollection Form(string pairs)
+        internal static NameValueCollection Form(string pairs)
         {
             var form = new NameValueCollection();
             foreach (var pair in pairs.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
@@ -222,7 +222,7 @@ namespace Albelio.Tests
             Assert.Equal(new[] { 1 }, Get(s => s.Resolve<IOnlineNutritionistService>().GetTreatmentCourseSessionTypeMaps(ids[1]).Select(t => t.SessionTypeId).ToArray()));
 
             Post("MoveDoctorTreatmentCourseUp", $"treatmentCourseId={ids[1]}&onlineNutritionistId={id}");
-            Assert.Equal(ids.Reverse(), Courses());
+            Assert.Equal(Enumerable.Reverse(ids), Courses());
 
             Assert.Equal(false, new RouteValueDictionary(((JsonResult)Post("DoctorApplicationTreatmentCourseDelete", $"id={ids[0]}")).Data)["result"]);
             Post("DoctorApplicationTreatmentCourseDelete", $"id={ids[1]}");
