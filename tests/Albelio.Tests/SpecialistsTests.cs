@@ -222,7 +222,7 @@ namespace Albelio.Tests
             Assert.Equal(new[] { 1 }, Get(s => s.Resolve<IOnlineNutritionistService>().GetTreatmentCourseSessionTypeMaps(ids[1]).Select(t => t.SessionTypeId).ToArray()));
 
             Post("MoveDoctorTreatmentCourseUp", $"treatmentCourseId={ids[1]}&onlineNutritionistId={id}");
-            Assert.Equal(ids.Reverse(), Courses());
+            Assert.Equal(Enumerable.Reverse(ids), Courses());
 
             Assert.Equal(false, new RouteValueDictionary(((JsonResult)Post("DoctorApplicationTreatmentCourseDelete", $"id={ids[0]}")).Data)["result"]);
             Post("DoctorApplicationTreatmentCourseDelete", $"id={ids[1]}");

@@ -13,11 +13,11 @@ namespace Albelio.Core
 
         Language WorkingLanguage { get; set; }
 
+        Currency WorkingCurrency { get; set; }
+
         /// <summary>
         /// The customer who impersonates the current one (null when no one is impersonated)
         /// </summary>
         Customer OriginalCustomerIfImpersonated { get; }
-
-        Currency WorkingCurrency { get; set; }
     }
 }

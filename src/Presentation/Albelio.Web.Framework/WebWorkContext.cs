@@ -16,17 +16,20 @@ namespace Albelio.Web.Framework
     {
         private readonly IAuthenticationService _authenticationService;
         private readonly ILanguageService _languageService;
-        private readonly ICurrencyService _currencyService;
 
         private Customer _cachedCustomer;
         private Language _cachedLanguage;
+        private readonly ICurrencyService _currencyService;
+        private readonly CurrencySettings _currencySettings;
         private Currency _cachedCurrency;
 
-        public WebWorkContext(IAuthenticationService authenticationService, ILanguageService languageService, ICurrencyService currencyService)
+        public WebWorkContext(IAuthenticationService authenticationService, ILanguageService languageService,
+            ICurrencyService currencyService, CurrencySettings currencySettings)
         {
             this._authenticationService = authenticationService;
             this._languageService = languageService;
             this._currencyService = currencyService;
+            this._currencySettings = currencySettings;
         }
 
         public virtual Customer CurrentCustomer
@@ -50,11 +53,11 @@ namespace Albelio.Web.Framework
         }
 
         /// <summary>
-        /// The working currency: the first published currency
+        /// The working currency: the store's primary currency
         /// </summary>
         public virtual Currency WorkingCurrency
         {
-            get { return _cachedCurrency ?? (_cachedCurrency = _currencyService.GetAllCurrencies().FirstOrDefault()); }
+            get { return _cachedCurrency ?? (_cachedCurrency = _currencyService.GetCurrencyById(_currencySettings.PrimaryStoreCurrencyId)); }
             set { _cachedCurrency = value; }
         }
     }

@@ -12,14 +12,15 @@ namespace Albelio.Web.Framework.Validators
     public abstract class BaseAlbelioValidator<T> : AbstractValidator<T> where T : class
     {
         /// <summary>
-        /// A length rule for each string property of the model that the entity's column limits
+        /// Limits the model's string properties to the maximum lengths of the entity's same-named columns
         /// </summary>
-        protected virtual void SetStringPropertiesMaxLength<TObject>(IDbContext dbContext)
+        protected virtual void SetStringPropertiesMaxLength<TObject>(IDbContext dbContext, params string[] filterPropertyNames)
         {
             if (dbContext == null)
                 return;
 
-            var names = typeof(T).GetProperties().Where(p => p.PropertyType == typeof(string)).Select(p => p.Name).ToArray();
+            var names = typeof(T).GetProperties().Where(p => p.PropertyType == typeof(string) && !filterPropertyNames.Contains(p.Name))
+                .Select(p => p.Name).ToArray();
             foreach (var column in dbContext.GetColumnsMaxLength(typeof(TObject).Name, names))
             {
                 var model = Expression.Parameter(typeof(T));

@@ -83,6 +83,7 @@ namespace Albelio.Web.Infrastructure.Installation
             InstallCustomer(CustomerEmail, SystemCustomerRoleNames.Registered);
             InstallSpecialistsData();
             InstallQuestionnairesData();
+            InstallCampaignsAndReportsData();
 
             _permissionService.InstallPermissions(new StandardPermissionProvider());
 
