@@ -10,7 +10,7 @@ namespace Albelio.Core
         /// <summary>
         /// The date and hour a consultation's appointment starts at (its first interval); null without an appointment
         /// </summary>
-        public static DateTime? GetAppointmentDateAndHour(Consultation consultation)
+        public static DateTime? GetAppointmentDateAndHour(this Consultation consultation)
         {
             var appointment = consultation?.DoctorAppointment;
             if (appointment == null)

@@ -13,6 +13,7 @@ using Albelio.Services.Authentication;
 using Albelio.Services.Configuration;
 using Albelio.Services.Events;
 using Albelio.Services.Logging;
+using Albelio.Services.Tasks;
 using Albelio.Stubs.Authentication;
 using Albelio.Stubs.Data;
 using Autofac;
@@ -66,6 +67,10 @@ namespace Albelio.Web.Framework
                 builder.RegisterCallback(registry => registry.Register(RegistrationBuilder
                     .ForDelegate(settingsType, (c, p) => c.Resolve<ISettingService>().LoadSetting(settingsType, c.Resolve<IStoreContext>().CurrentStore?.Id ?? 0))
                     .InstancePerLifetimeScope().CreateRegistration()));
+
+            //scheduled tasks: each ITask, run by the task manager
+            foreach (var task in typeFinder.FindClassesOfType<ITask>())
+                builder.RegisterType(task).AsSelf().InstancePerLifetimeScope();
 
             //event consumers
             foreach (var consumer in typeFinder.FindClassesOfType(typeof(IConsumer<>)))

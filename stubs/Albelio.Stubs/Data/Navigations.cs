@@ -55,6 +55,14 @@ namespace Albelio.Stubs.Data
         private static IEnumerable<PropertyInfo> References(Type type) =>
             Properties(type).Where(p => typeof(BaseEntity).IsAssignableFrom(p.PropertyType) && p.CanWrite && ForeignKey(type, p) != null);
 
+        /// <summary>
+        /// A one-to-one navigation from the side without the key (an appointment's consultation): the other side holds
+        /// the key to this one
+        /// </summary>
+        private static IEnumerable<PropertyInfo> InverseReferences(Type type) =>
+            Properties(type).Where(p => typeof(BaseEntity).IsAssignableFrom(p.PropertyType) && p.CanWrite && ForeignKey(type, p) == null
+                && BackKey(p.PropertyType, type) != null);
+
         private static IEnumerable<PropertyInfo> OneToMany(Type type) =>
             Properties(type).Where(p => ElementType(p) != null && BackKey(ElementType(p), type) != null);
 
@@ -81,6 +89,14 @@ namespace Albelio.Stubs.Data
             {
                 var key = Convert.ToInt32(ForeignKey(type, navigation).GetValue(entity) ?? 0);
                 var related = key == 0 ? null : context.Table(navigation.PropertyType).FindById(key);
+                navigation.SetValue(entity, related);
+                if (related != null)
+                    Resolve(related, context, visited);
+            }
+            foreach (var navigation in InverseReferences(type))
+            {
+                var backKey = BackKey(navigation.PropertyType, type);
+                var related = context.Table(navigation.PropertyType).Rows.FirstOrDefault(r => Convert.ToInt32(backKey.GetValue(r) ?? 0) == entity.Id);
                 navigation.SetValue(entity, related);
                 if (related != null)
                     Resolve(related, context, visited);

@@ -5,7 +5,8 @@ using Albelio.Services.Logging;
 namespace Albelio.Services.Helpers
 {
     /// <summary>
-    /// Runs a call to an outside system: a failure is logged and answered with false, not thrown
+    /// Runs a call to an outside system: a failure is logged and answered with false, not thrown (a call that
+    /// answers nothing: logged and thrown on)
     /// </summary>
     public static class Executor
     {
@@ -19,6 +20,19 @@ namespace Albelio.Services.Helpers
             {
                 EngineContext.Current.Resolve<ILogger>().Error(exc.Message, exc);
                 return false;
+            }
+        }
+
+        public static void Execute(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception exc)
+            {
+                EngineContext.Current.Resolve<ILogger>().Error(exc.Message, exc);
+                throw;
             }
         }
     }

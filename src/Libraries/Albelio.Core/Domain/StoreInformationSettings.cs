@@ -9,5 +9,7 @@ namespace Albelio.Core.Domain
     public partial class StoreInformationSettings : ISettings
     {
         public SpecialistAvailabilitiesSystem SpecialistAvailabilitiesSystem { get; set; }
+
+        public Payment.PaymentMethod PaymentMethod { get; set; }
     }
 }

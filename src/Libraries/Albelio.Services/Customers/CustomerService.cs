@@ -16,15 +16,17 @@ namespace Albelio.Services.Customers
         private readonly IRepository<CustomerRole> _customerRoleRepository;
         private readonly IRepository<RepresentedCustomer> _representedCustomerRepository;
         private readonly IEventPublisher _eventPublisher;
+        private readonly IRepository<GDPRConsentDocument> _gdprConsentDocumentRepository;
 
         public CustomerService(IRepository<Customer> customerRepository,
             IRepository<CustomerRole> customerRoleRepository, IRepository<RepresentedCustomer> representedCustomerRepository,
-            IEventPublisher eventPublisher)
+            IEventPublisher eventPublisher, IRepository<GDPRConsentDocument> gdprConsentDocumentRepository)
         {
             this._customerRepository = customerRepository;
             this._customerRoleRepository = customerRoleRepository;
             this._representedCustomerRepository = representedCustomerRepository;
             this._eventPublisher = eventPublisher;
+            this._gdprConsentDocumentRepository = gdprConsentDocumentRepository;
         }
 
         public virtual Customer GetCustomerByEmail(string email)
@@ -103,6 +105,20 @@ namespace Albelio.Services.Customers
             var representation = _representedCustomerRepository.Table.FirstOrDefault(rc => rc.RepresentedCustomerId == representedCustomerId
                 && rc.StartingFromDateUtc <= now && (!rc.UntilDateUtc.HasValue || now <= rc.UntilDateUtc.Value));
             return representation == null ? null : GetCustomerById(representation.LegalSupervisorId);
+        }
+
+        /// <summary>
+        /// The customers whose lockout has ended (locked out until a date that has passed)
+        /// </summary>
+        public virtual IList<Customer> GetCustomersToUnlock()
+        {
+            var now = DateTime.UtcNow;
+            return _customerRepository.Table.Where(c => c.LockedOutOnUtc.HasValue && c.LockedOutOnUtc.Value <= now).ToList();
+        }
+
+        public virtual IList<GDPRConsentDocument> GetGDPRConsentDocuments(int customerId)
+        {
+            return _gdprConsentDocumentRepository.Table.Where(d => d.CustomerId == customerId).ToList();
         }
     }
 }

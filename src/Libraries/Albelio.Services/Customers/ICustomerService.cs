@@ -33,5 +33,15 @@ namespace Albelio.Services.Customers
         IList<Customer> GetSupervisedCustomersBySupervisorCustomerId(int legalSupervisorId);
 
         Customer GetLegalSupervisorByRepresentedCustomerId(int representedCustomerId);
+
+        /// <summary>
+        /// The customers whose lockout has ended
+        /// </summary>
+        IList<Customer> GetCustomersToUnlock();
+
+        /// <summary>
+        /// A customer's signed GDPR consent documents
+        /// </summary>
+        IList<GDPRConsentDocument> GetGDPRConsentDocuments(int customerId);
     }
 }

@@ -59,8 +59,8 @@ namespace Albelio.Services.Messages
             {
                 From = emailAccount.Email,
                 FromName = emailAccount.DisplayName,
-                To = toEmail,
-                ToName = toName,
+                To = toEmail ?? emailAccount.Email,
+                ToName = toName ?? emailAccount.DisplayName,
                 Subject = Replace(template.GetLocalized(t => t.Subject, languageId)),
                 Body = Replace(template.GetLocalized(t => t.Body, languageId)),
                 EmailAccountId = emailAccount.Id,

@@ -12,7 +12,7 @@ namespace Albelio.Core.Domain.Doctor
 
         public virtual Consultation Consultation { get; set; }
 
-        public int? CustomerId { get; set; }
+        public int CustomerId { get; set; }
 
         public virtual Customer Customer { get; set; }
 

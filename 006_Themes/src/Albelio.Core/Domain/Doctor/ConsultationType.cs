@@ -8,6 +8,7 @@ namespace Albelio.Core.Domain.Doctor
         FaceToFace = 1,
         Online = 2,
         LiveCall = 3,
-        Office = 4
+        Office = 4,
+        Consultation = 5
     }
 }

@@ -7,6 +7,7 @@ namespace Albelio.Core.Domain.Messages
     {
         ToUser = 1,
         Notification = 2,
-        OneWayMessage = 3
+        OneWayMessage = 3,
+        NewOnlineContent = 4
     }
 }

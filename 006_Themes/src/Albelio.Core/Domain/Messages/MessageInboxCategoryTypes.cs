@@ -12,6 +12,7 @@ namespace Albelio.Core.Domain.Messages
         DocumentUploadToAdmin = 5,
         DocumentUploadToNutritionistList = 6,
         DocumentUploadToPatientList = 7,
-        ReplyToAdmin = 8
+        ReplyToAdmin = 8,
+        ToDo = 9
     }
 }

@@ -14,5 +14,20 @@ namespace Albelio.Core.Domain.Questionnaire
         public int CustomerId { get; set; }
 
         public DateTime? InvalidatedOnUtc { get; set; }
+
+        /// <summary>
+        /// The first and the last day the patient fills the questionnaire in (every day)
+        /// </summary>
+        public DateTime FromDate { get; set; }
+
+        public DateTime ToDate { get; set; }
+
+        /// <summary>
+        /// Whether a response to the questionnaire may be assigned: the association is valid and the questionnaire active
+        /// </summary>
+        public bool IsQuestionnaireAssignable()
+        {
+            return !InvalidatedOnUtc.HasValue && Questionnaire != null && Questionnaire.IsActive;
+        }
     }
 }

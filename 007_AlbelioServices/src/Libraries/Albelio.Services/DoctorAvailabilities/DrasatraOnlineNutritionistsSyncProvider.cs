@@ -3,7 +3,6 @@ using Albelio.Core.Domain.Doctor;
 using Albelio.Core.Domain.Localization;
 using Albelio.Core.Domain.OnlineNutritionists;
 using Albelio.Core.Domain.Logging;
-using Albelio.Core.Domain.MedicalServiceTypes;
 using Albelio.Core.Infrastructure;
 using Albelio.Services.Customers;
 using Albelio.Services.Doctors;

@@ -22,6 +22,8 @@ namespace Albelio.Core.Domain.Customers
 
         public DateTime CreatedOnUtc { get; set; }
 
+        public DateTime LastActivityDateUtc { get; set; }
+
         public string FirstName { get; set; }
 
         public string LastName { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Web;
 using Autofac;
 using Autofac.Integration.Mvc;
@@ -18,11 +19,22 @@ namespace Albelio.Core.Infrastructure.DependencyManagement
 
         public virtual IContainer Container { get; }
 
+        private static readonly AsyncLocal<ILifetimeScope> _taskScope = new AsyncLocal<ILifetimeScope>();
+
+        /// <summary>
+        /// The lifetime scope of the scheduled task that runs on this thread (set by the task manager)
+        /// </summary>
+        public static ILifetimeScope TaskScope
+        {
+            get => _taskScope.Value;
+            set => _taskScope.Value = value;
+        }
+
         public virtual ILifetimeScope Scope()
         {
             if (HttpContext.Current != null && AutofacDependencyResolver.Current != null)
                 return AutofacDependencyResolver.Current.RequestLifetimeScope;
-            return Container;
+            return TaskScope ?? Container;
         }
 
         public virtual T Resolve<T>(string key = "") where T : class

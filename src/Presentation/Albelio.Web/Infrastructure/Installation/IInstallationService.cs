@@ -8,5 +8,7 @@ namespace Albelio.Web.Infrastructure.Installation
         void InstallData();
 
         void InstallPlugins();
+
+        void InstallScheduleTasks();
     }
 }

@@ -78,6 +78,7 @@ namespace Albelio.Web.Infrastructure.Installation
             InstallCustomer(AdminEmail, SystemCustomerRoleNames.Administrators, SystemCustomerRoleNames.Registered);
             InstallCustomer(CustomerEmail, SystemCustomerRoleNames.Registered);
             InstallSpecialistsData();
+            InstallTasksData();
 
             _permissionService.InstallPermissions(new StandardPermissionProvider());
         }

@@ -31,7 +31,7 @@ namespace Albelio.Services.OnlineNutritionists
 
         public void Execute()
         {
-            var allConsultations = _doctorService.GetAllConsultations(consultationStatusId: (int)ConsultationStatus.NotPaid).ToList().Where(x => x.DoctorAppointment !=null && x.DoctorAppointment.AppointmentDate.Date.CompareTo(DateTime.Now.Date) < 0).ToList();
+            var allConsultations = _doctorService.GetAllConsultations(consultationStatus: (int)ConsultationStatus.NotPaid).ToList().Where(x => x.DoctorAppointment !=null && x.DoctorAppointment.AppointmentDate.Date.CompareTo(DateTime.Now.Date) < 0).ToList();
             var cancelledConsultationsInfo = new StringBuilder();
 
             if (_storeInformationSettings.SpecialistAvailabilitiesSystem == Core.Domain.AvailabilitiesSystem.SpecialistAvailabilitiesSystem.Old)

@@ -79,13 +79,13 @@ namespace Albelio.Services.OnlineNutritionists
                     {
                         string username = _settingService.GetSettingByKey<string>("payment.mobilpay.sandbox.username", null);
                         string password = _settingService.GetSettingByKey<string>("payment.mobilpay.sandbox.password", null);
-                        string wsdl = "https://sandboxsecure.mobilpay.ro/api/payment2/?wsdl";
+                        string wsdl = _settingService.GetSettingByKey("payment.mobilpay.sandbox.wsdl", "https://sandboxsecure.mobilpay.ro/api/payment2/?wsdl");
 
                         if (_settingService.GetSettingByKey<string>("payment.mobilpay.sandbox", null) == "False")
                         {
                             username = _settingService.GetSettingByKey<string>("payment.mobilpay.admin.username", null);
                             password = _settingService.GetSettingByKey<string>("payment.mobilpay.admin.password", null);
-                            wsdl = "https://secure.mobilpay.ro/api/payment2/?wsdl";
+                            wsdl = _settingService.GetSettingByKey("payment.mobilpay.wsdl", "https://secure.mobilpay.ro/api/payment2/?wsdl");
                         }
 
                         mobilPayClientType = SOAPHelper.CreateServiceInstance(wsdl);
