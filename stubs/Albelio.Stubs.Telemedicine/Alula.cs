@@ -64,9 +64,9 @@ public static class Alula
                 Measurement("BR", "Breathing rate", "brpm", session.BreathingRate, 12, 20, 2));
             return Results.Text(new JsonObject
             {
-                ["Id"] = session.Id, ["PersonName"] = profile("PersonName"), ["EmailAddress"] = profile("EmailAddress"), ["AgeInYears"] = profile("AgeInYears"),
-                ["HeightInCm"] = profile("HeightInCm"), ["WeightInKg"] = profile("WeightInKg"), ["Smoking"] = profile("Smoking"),
-                ["BloodPressureMedication"] = profile("BloodPressureMedication"), ["Gender"] = profile("Gender"), ["Diabetes"] = profile("Diabetes"),
+                ["Id"] = session.Id, ["PersonName"] = profile("PersonName"), ["EmailAddress"] = profile("EmailAddress"), ["AgeInYears"] = profile("AgeInYears") ?? 0,
+                ["HeightInCm"] = profile("HeightInCm") ?? 0, ["WeightInKg"] = profile("WeightInKg") ?? 0, ["Smoking"] = profile("Smoking") ?? false,
+                ["BloodPressureMedication"] = profile("BloodPressureMedication") ?? false, ["Gender"] = profile("Gender") ?? 0, ["Diabetes"] = profile("Diabetes") ?? 0,
                 ["ResponseReceived"] = DateTime.UtcNow, ["ScanDate"] = session.Scanned, ["HasError"] = false, ["Measurements"] = measurements
             }.ToJsonString(), "application/json");
         });
