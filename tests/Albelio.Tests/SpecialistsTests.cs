@@ -152,6 +152,7 @@ namespace Albelio.Tests
             var consultation = new Consultation
             {
                 CustomerId = 2, OnlineNutritionistId = id, IsPaidByCustomer = true, ConsultationStatus = (int)ConsultationStatus.Pending,
+                ChosenDoctorConsultationTypeId = Get(s => s.Resolve<IRepository<OnlineNutritionistTreatmentCourse>>().Table.Single(c => c.OnlineNutritionistTopicMappingId == mapping).Id),
                 DoctorAppointment = new DoctorAppointment { NutritionistId = id, AppointmentDate = DateTime.Today.AddDays(7), Active = true }
             };
             Get(s => { s.Resolve<IRepository<DoctorAppointment>>().Insert(consultation.DoctorAppointment); s.Resolve<IRepository<Consultation>>().Insert(consultation); return 0; });

@@ -97,6 +97,24 @@ namespace Albelio.Stubs.Data
                         ?? throw new NotSupportedException("DbFunctions." + node.Method.Name + " has no in-memory equivalent.");
                     return Expression.Call(method, node.Arguments.Select(Visit));
                 }
+                //as SQL: ordering by a row of several values (an anonymous type) orders by each value in turn
+                if (node.Method.DeclaringType == typeof(Queryable) && (node.Method.Name.StartsWith("OrderBy") || node.Method.Name.StartsWith("ThenBy")))
+                {
+                    var key = (LambdaExpression)((UnaryExpression)node.Arguments[1]).Operand;
+                    if (key.ReturnType.IsClass && key.ReturnType.Name.Contains("AnonymousType"))
+                    {
+                        var source = Visit(node.Arguments[0]);
+                        var then = node.Method.Name.StartsWith("ThenBy");
+                        foreach (var property in key.ReturnType.GetProperties())
+                        {
+                            var value = Expression.Lambda(Expression.Property(key.Body, property), key.Parameters);
+                            var name = (then ? "ThenBy" : "OrderBy") + (node.Method.Name.EndsWith("Descending") ? "Descending" : "");
+                            source = Expression.Call(typeof(Queryable), name, new[] { key.Parameters[0].Type, property.PropertyType }, source, Expression.Quote(value));
+                            then = true;
+                        }
+                        return source;
+                    }
+                }
                 return base.VisitMethodCall(node);
             }
         }

@@ -18,15 +18,18 @@ namespace Albelio.Services.Customers
         private readonly IRepository<RepresentedCustomer> _representedCustomerRepository;
         private readonly IEventPublisher _eventPublisher;
         private readonly IGenericAttributeService _genericAttributeService;
+        private readonly IRepository<GDPRConsentDocument> _gdprConsentDocumentRepository;
 
         public CustomerService(IRepository<Customer> customerRepository,
             IRepository<CustomerRole> customerRoleRepository, IRepository<RepresentedCustomer> representedCustomerRepository,
-            IEventPublisher eventPublisher, IGenericAttributeService genericAttributeService)
+            IEventPublisher eventPublisher, IGenericAttributeService genericAttributeService,
+            IRepository<GDPRConsentDocument> gdprConsentDocumentRepository)
         {
             this._customerRepository = customerRepository;
             this._customerRoleRepository = customerRoleRepository;
             this._representedCustomerRepository = representedCustomerRepository;
             this._eventPublisher = eventPublisher;
+            this._gdprConsentDocumentRepository = gdprConsentDocumentRepository;
             this._genericAttributeService = genericAttributeService;
         }
 
@@ -116,6 +119,20 @@ namespace Albelio.Services.Customers
             var representation = _representedCustomerRepository.Table.FirstOrDefault(rc => rc.RepresentedCustomerId == representedCustomerId
                 && rc.StartingFromDateUtc <= now && (!rc.UntilDateUtc.HasValue || now <= rc.UntilDateUtc.Value));
             return representation == null ? null : GetCustomerById(representation.LegalSupervisorId);
+        }
+
+        /// <summary>
+        /// The customers whose lockout has ended (locked out until a date that has passed)
+        /// </summary>
+        public virtual IList<Customer> GetCustomersToUnlock()
+        {
+            var now = DateTime.UtcNow;
+            return _customerRepository.Table.Where(c => c.LockedOutOnUtc.HasValue && c.LockedOutOnUtc.Value <= now).ToList();
+        }
+
+        public virtual IList<GDPRConsentDocument> GetGDPRConsentDocuments(int customerId)
+        {
+            return _gdprConsentDocumentRepository.Table.Where(d => d.CustomerId == customerId).ToList();
         }
     }
 }

@@ -84,6 +84,7 @@ namespace Albelio.Web.Infrastructure.Installation
             InstallSpecialistsData();
             InstallQuestionnairesData();
             InstallCampaignsAndReportsData();
+            InstallTasksData();
 
             _permissionService.InstallPermissions(new StandardPermissionProvider());
 
