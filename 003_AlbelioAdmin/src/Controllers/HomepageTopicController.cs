@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
-using AutoMapper;
 using Albelio.Admin.Models.Fenmetor.Homepage;
 using Albelio.Admin.Models.Fenmetor.Topics;
 using Albelio.Core.Domain.Fenmetor;
-using Albelio.Core.Domain.Topics;
 using Albelio.Services.Configuration;
 using Albelio.Services.Fenmetor.Homepage;
 using Albelio.Services.Localization;
@@ -74,7 +72,7 @@ namespace Albelio.Admin.Controllers
             if (!_permissionService.Authorize(StandardPermissionProvider.ManageTopics))
                 return AccessDeniedView();
 
-            var homepages = _homepageService.GetHomepages(includeHidden: true).ToList();
+            var homepages = _homepageService.GetHomepages(published: false).ToList();
             var models = homepages.Select(x => new HomepageTopicModel
             {
                 Id = x.Id,

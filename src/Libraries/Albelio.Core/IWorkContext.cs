@@ -1,6 +1,7 @@
 using Albelio.Core.Domain.Customers;
 using Albelio.Core.Domain.Directory;
 using Albelio.Core.Domain.Localization;
+using Albelio.Core.Domain.Vendors;
 
 namespace Albelio.Core
 {
@@ -19,5 +20,10 @@ namespace Albelio.Core
         Customer OriginalCustomerIfImpersonated { get; }
 
         Currency WorkingCurrency { get; set; }
+
+        /// <summary>
+        /// The vendor of the current customer (null if the customer is none)
+        /// </summary>
+        Vendor CurrentVendor { get; }
     }
 }

@@ -2,7 +2,9 @@ using System.Linq;
 using Albelio.Core;
 using Albelio.Core.Domain.Customers;
 using Albelio.Core.Domain.Directory;
+using Albelio.Core.Data;
 using Albelio.Core.Domain.Localization;
+using Albelio.Core.Domain.Vendors;
 using Albelio.Services.Authentication;
 using Albelio.Services.Directory;
 using Albelio.Services.Localization;
@@ -17,13 +19,17 @@ namespace Albelio.Web.Framework
         private readonly IAuthenticationService _authenticationService;
         private readonly ILanguageService _languageService;
         private readonly ICurrencyService _currencyService;
+        private readonly IRepository<Vendor> _vendorRepository;
 
         private Customer _cachedCustomer;
         private Language _cachedLanguage;
         private Currency _cachedCurrency;
+        private Vendor _cachedVendor;
 
-        public WebWorkContext(IAuthenticationService authenticationService, ILanguageService languageService, ICurrencyService currencyService)
+        public WebWorkContext(IAuthenticationService authenticationService, ILanguageService languageService, ICurrencyService currencyService,
+            IRepository<Vendor> vendorRepository)
         {
+            this._vendorRepository = vendorRepository;
             this._authenticationService = authenticationService;
             this._languageService = languageService;
             this._currencyService = currencyService;
@@ -56,6 +62,22 @@ namespace Albelio.Web.Framework
         {
             get { return _cachedCurrency ?? (_cachedCurrency = _currencyService.GetAllCurrencies().FirstOrDefault()); }
             set { _cachedCurrency = value; }
+        }
+
+        /// <summary>
+        /// The vendor of the current customer, if it is active
+        /// </summary>
+        public virtual Vendor CurrentVendor
+        {
+            get
+            {
+                if (_cachedVendor != null || CurrentCustomer == null || CurrentCustomer.VendorId == 0)
+                    return _cachedVendor;
+                var vendor = _vendorRepository.GetById(CurrentCustomer.VendorId);
+                if (vendor != null && vendor.Active && !vendor.Deleted)
+                    _cachedVendor = vendor;
+                return _cachedVendor;
+            }
         }
     }
 }

@@ -8,7 +8,6 @@ using Albelio.Admin.Models.Fenmetor.Size;
 using Albelio.Services.Security;
 using System.Web.Routing;
 using Albelio.Web.Framework.Controllers;
-using Albelio.Services.Vendors;
 using Albelio.Services.Directory;
 using Albelio.Services.Localization;
 using Albelio.Services.Logging;
@@ -22,12 +21,10 @@ using Albelio.Services.Shipping;
 using Albelio.Services.Seo;
 using Albelio.Core.Domain.Shipping;
 using Albelio.Web.Framework;
-using AutoMapper;
 using System.Web.UI;
 using Albelio.Services.Helpers;
 using Albelio.Core;
 using Albelio.Services.Messages;
-using Albelio.Admin.Helpers;
 using Albelio.Admin.Models.Common;
 
 namespace Albelio.Admin.Controllers

@@ -77,6 +77,13 @@ namespace Albelio.Services.Customers
             return _customerRepository.GetById(customerId);
         }
 
+        public virtual IList<Customer> GetCustomersByIds(int[] customerIds)
+        {
+            if (customerIds == null || customerIds.Length == 0)
+                return new List<Customer>();
+            return _customerRepository.Table.Where(c => customerIds.Contains(c.Id)).ToList();
+        }
+
         public virtual void UpdateCustomer(Customer customer)
         {
             if (customer == null)

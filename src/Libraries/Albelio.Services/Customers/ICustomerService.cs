@@ -25,6 +25,8 @@ namespace Albelio.Services.Customers
 
         Customer GetCustomerById(int customerId);
 
+        IList<Customer> GetCustomersByIds(int[] customerIds);
+
         void UpdateCustomer(Customer customer);
 
         /// <summary>

@@ -9,6 +9,11 @@ namespace Albelio.Services.Helpers
     {
         public virtual TimeZoneInfo CurrentTimeZone { get; set; } = TimeZoneInfo.Local;
 
+        public virtual DateTime ConvertToUserTime(DateTime dt)
+        {
+            return ConvertToUserTime(dt, dt.Kind);
+        }
+
         public virtual DateTime ConvertToUserTime(DateTime dt, DateTimeKind sourceDateTimeKind)
         {
             dt = DateTime.SpecifyKind(dt, sourceDateTimeKind);

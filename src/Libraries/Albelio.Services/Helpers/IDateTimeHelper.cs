@@ -12,6 +12,11 @@ namespace Albelio.Services.Helpers
         /// </summary>
         TimeZoneInfo CurrentTimeZone { get; set; }
 
+        /// <summary>
+        /// Converts a date and time of its own kind to the user's time
+        /// </summary>
+        DateTime ConvertToUserTime(DateTime dt);
+
         DateTime ConvertToUserTime(DateTime dt, DateTimeKind sourceDateTimeKind);
 
         DateTime ConvertToUtcTime(DateTime dt, DateTimeKind sourceDateTimeKind);

@@ -31,5 +31,20 @@ namespace Albelio.Services.Media
         Picture InsertPicture(byte[] pictureBinary, string mimeType, string seoFilename, bool isNew, bool validateBinary = true);
 
         void DeletePicture(Picture picture);
+
+        byte[] LoadPictureBinary(Picture picture);
+
+        /// <summary>
+        /// Gets the SEO file name of a picture made of a name
+        /// </summary>
+        string GetPictureSeName(string name);
+
+        /// <summary>
+        /// Updates a picture (its copies in the thumbs folder are made again on next request)
+        /// </summary>
+        Picture UpdatePicture(int pictureId, byte[] pictureBinary, string mimeType, string seoFilename,
+            string altAttribute = null, string titleAttribute = null, bool isNew = true, bool validateBinary = true);
+
+        Picture SetSeoFilename(int pictureId, string seoFilename);
     }
 }

@@ -148,15 +148,67 @@ namespace Albelio.Services.Media
             return InsertPicture(pictureBinary, mimeType, seoFilename, null, null, isNew, validateBinary);
         }
 
+        public virtual byte[] LoadPictureBinary(Picture picture)
+        {
+            if (picture == null)
+                throw new ArgumentNullException(nameof(picture));
+            return picture.PictureBinary;
+        }
+
+        public virtual string GetPictureSeName(string name)
+        {
+            return Seo.SeoExtensions.GetSeName(name);
+        }
+
+        public virtual Picture UpdatePicture(int pictureId, byte[] pictureBinary, string mimeType, string seoFilename,
+            string altAttribute = null, string titleAttribute = null, bool isNew = true, bool validateBinary = true)
+        {
+            var picture = GetPictureById(pictureId);
+            if (picture == null)
+                return null;
+            if (validateBinary)
+                pictureBinary = ValidatePicture(pictureBinary, mimeType);
+
+            //the copies of the old binary or name are made again
+            if (seoFilename != picture.SeoFilename || pictureBinary != picture.PictureBinary)
+                DeletePictureThumbs(picture);
+
+            picture.PictureBinary = pictureBinary;
+            picture.MimeType = mimeType;
+            picture.SeoFilename = seoFilename;
+            picture.AltAttribute = altAttribute;
+            picture.TitleAttribute = titleAttribute;
+            picture.IsNew = isNew;
+            _pictureRepository.Update(picture);
+            _eventPublisher.EntityUpdated(picture);
+            return picture;
+        }
+
+        public virtual Picture SetSeoFilename(int pictureId, string seoFilename)
+        {
+            var picture = GetPictureById(pictureId);
+            if (picture == null)
+                throw new ArgumentException("No picture found with the specified id");
+            if (seoFilename != picture.SeoFilename)
+                picture = UpdatePicture(picture.Id, picture.PictureBinary, picture.MimeType, seoFilename,
+                    picture.AltAttribute, picture.TitleAttribute, true, false);
+            return picture;
+        }
+
+        protected virtual void DeletePictureThumbs(Picture picture)
+        {
+            var thumbsFolder = CommonHelper.MapPath(ThumbsPath);
+            if (System.IO.Directory.Exists(thumbsFolder))
+                foreach (var file in System.IO.Directory.GetFiles(thumbsFolder, picture.Id.ToString("0000000") + "*.*"))
+                    File.Delete(file);
+        }
+
         public virtual void DeletePicture(Picture picture)
         {
             if (picture == null)
                 throw new ArgumentNullException(nameof(picture));
 
-            var thumbsFolder = CommonHelper.MapPath(ThumbsPath);
-            if (System.IO.Directory.Exists(thumbsFolder))
-                foreach (var file in System.IO.Directory.GetFiles(thumbsFolder, picture.Id.ToString("0000000") + "*.*"))
-                    File.Delete(file);
+            DeletePictureThumbs(picture);
 
             _pictureRepository.Delete(picture);
             _eventPublisher.EntityDeleted(picture);

@@ -23,7 +23,7 @@ using Albelio.Services.Localization;
 using Albelio.Services.Orders;
 using Albelio.Services.Security;
 using Albelio.Web.Framework.Controllers;
-using Albelio.Web.Framework.Extensions;
+using Albelio.Web.Framework;
 using Albelio.Web.Framework.Kendoui;
 using Albelio.Web.Framework.Mvc;
 using Albelio.Web.Framework.Security;
@@ -163,33 +163,33 @@ namespace Albelio.Admin.Controllers
 
             var reportCC = _salesReportService.PaymentDistributionReport(
                 storeId: 0,
-                cardType: "Payments.VeritransVTWeb",
-                cardLabel: "Credit card",
-                start: StartDate,
-                end: EndDate,
-                psid: PaymentStatus.Paid
+                pm: "Payments.VeritransVTWeb",
+                pmLabel: "Credit card",
+                startDate: StartDate,
+                endDate: EndDate,
+                ps: PaymentStatus.Paid
                 
                 );
             Report.Add(reportCC);
 
             var reportBT = _salesReportService.PaymentDistributionReport(
                 storeId: 0,
-                cardType: "Payments.BankTransfer",
-                cardLabel: "Bank transfer",
-                start: StartDate,
-                end: EndDate,
-                psid: PaymentStatus.Paid
+                pm: "Payments.BankTransfer",
+                pmLabel: "Bank transfer",
+                startDate: StartDate,
+                endDate: EndDate,
+                ps: PaymentStatus.Paid
                 
                 );
             Report.Add(reportBT);
 
             var reportPP = _salesReportService.PaymentDistributionReport(
                 storeId: 0,
-                cardType: "Payments.PayPalStandard",
-                cardLabel: "PayPal",
-                start: StartDate,
-                end: EndDate,
-                psid: PaymentStatus.Paid
+                pm: "Payments.PayPalStandard",
+                pmLabel: "PayPal",
+                startDate: StartDate,
+                endDate: EndDate,
+                ps: PaymentStatus.Paid
                 
                 );
             Report.Add(reportPP);
@@ -222,7 +222,7 @@ namespace Albelio.Admin.Controllers
                 return Content("");
             }
             var report = _salesReportService.SizeDistributionReport(
-                    storeId: 0, start: StartDate, end: EndDate, osid: OrderStatus.Complete
+                    storeId: 0, startDate: StartDate, endDate: EndDate, os: OrderStatus.Complete
                 );
 
 
@@ -305,9 +305,9 @@ namespace Albelio.Admin.Controllers
 
             IList<SalesReportLine> report;
             report = _salesReportService.GetSalesPerDayReport(
-                PaymentStatusId: paymentStatus,
-                start: begindatum,
-                end: einddatum
+                ps: paymentStatus,
+                startTimeUtc: begindatum,
+                endTimeUtc: einddatum
             );
 
             var gridModel = new DataSourceResult
@@ -391,9 +391,9 @@ namespace Albelio.Admin.Controllers
 
             IList<SalesReportLine> report;
             report = _salesReportService.GetSalesPerMonthReport(
-                psid: paymentStatus, osid: orderStatus,
-                start: begindatum,
-                end: einddatum
+                ps: paymentStatus, os: orderStatus,
+                startTimeUtc: begindatum,
+                endTimeUtc: einddatum
             );
 
             var gridModel = new DataSourceResult

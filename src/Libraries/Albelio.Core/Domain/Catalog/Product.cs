@@ -13,6 +13,8 @@ namespace Albelio.Core.Domain.Catalog
 
         public decimal Price { get; set; }
 
+        public int VendorId { get; set; }
+
         public bool IsGiftCard { get; set; }
 
         public int GiftCardTypeId { get; set; }

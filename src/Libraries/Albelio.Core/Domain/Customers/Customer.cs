@@ -52,6 +52,11 @@ namespace Albelio.Core.Domain.Customers
 
         public int? BillingAddressId { get; set; }
 
+        /// <summary>
+        /// Gets or sets the vendor the customer is (0 for none)
+        /// </summary>
+        public int VendorId { get; set; }
+
         public virtual Address BillingAddress { get; set; }
 
         public virtual ICollection<ShoppingCartItem> ShoppingCartItems

@@ -25,9 +25,21 @@ namespace Albelio.Core.Domain.Orders
 
         public int PaymentStatusId { get; set; }
 
+        public int ShippingStatusId { get; set; }
+
         public string PaymentMethodSystemName { get; set; }
 
+        public decimal OrderSubtotalInclTax { get; set; }
+
+        public decimal OrderSubTotalDiscountInclTax { get; set; }
+
+        public decimal OrderShippingExclTax { get; set; }
+
+        public decimal OrderTax { get; set; }
+
         public decimal OrderTotal { get; set; }
+
+        public decimal RefundedAmount { get; set; }
 
         public DateTime? PaidDateUtc { get; set; }
 

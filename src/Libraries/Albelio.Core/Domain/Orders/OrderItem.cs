@@ -22,6 +22,11 @@ namespace Albelio.Core.Domain.Orders
 
         public string AttributesXml { get; set; }
 
+        /// <summary>
+        /// Gets or sets the attributes as the customer saw them (e.g. "Size: M")
+        /// </summary>
+        public string AttributeDescription { get; set; }
+
         public virtual Order Order { get; set; }
 
         public virtual Product Product { get; set; }

@@ -116,6 +116,60 @@ namespace Albelio.Services.Fenmetor.Reports
 
         }
 
+        /// <summary>
+        /// Get the items sold per size: the size of an order item is the "Size:" part of its attribute description
+        /// </summary>
+        public virtual IList<SizeDistributionReportLine> SizeDistributionReport(int storeId, DateTime? startDate, DateTime? endDate,
+            OrderStatus? os, PaymentStatus? ps, ShippingStatus? ss)
+        {
+            int? orderStatusId = null;
+            if (os.HasValue)
+                orderStatusId = (int)os.Value;
+
+            int? paymentStatusId = null;
+            if (ps.HasValue)
+                paymentStatusId = (int)ps.Value;
+
+            int? shippingStatusId = null;
+            if (ss.HasValue)
+                shippingStatusId = (int)ss.Value;
+
+            var query = from orderItem in _orderItemRepository.Table
+                        join o in _orderRepository.Table on orderItem.OrderId equals o.Id
+                        where
+                            (storeId == 0 || storeId == o.StoreId) &&
+                            (!startDate.HasValue || o.CreatedOnUtc >= startDate.Value) &&
+                            (!endDate.HasValue || o.CreatedOnUtc <= endDate.Value) &&
+                            (!orderStatusId.HasValue || orderStatusId == o.OrderStatusId) &&
+                            (!paymentStatusId.HasValue || paymentStatusId == o.PaymentStatusId) &&
+                            (!shippingStatusId.HasValue || shippingStatusId == o.ShippingStatusId) &&
+                            (!o.Deleted)
+                        select orderItem;
+
+            return query.ToList()
+                .GroupBy(orderItem => GetSize(orderItem.AttributeDescription))
+                .Select(result => new SizeDistributionReportLine
+                {
+                    Size = result.Key,
+                    TotalAmount = result.Sum(orderItem => orderItem.PriceInclTax),
+                    TotalQuantity = result.Sum(orderItem => orderItem.Quantity)
+                })
+                .OrderByDescending(line => line.TotalQuantity)
+                .ToList();
+        }
+
+        /// <summary>
+        /// The size of an attribute description ("Color: Red<br />Size: M" gives "M"; "" without a size)
+        /// </summary>
+        protected virtual string GetSize(string attributeDescription)
+        {
+            if (string.IsNullOrWhiteSpace(attributeDescription))
+                return "";
+            var size = attributeDescription.Replace("<br />", "|").Split('|')
+                .FirstOrDefault(attribute => attribute.Trim().StartsWith("Size:", StringComparison.OrdinalIgnoreCase));
+            return size == null ? "" : size.Trim().Substring("Size:".Length).Trim();
+        }
+
         public virtual IList<SalesReportLine> GetSalesPerDayReport(int storeId, int vendorId, OrderStatus? os, PaymentStatus? ps, ShippingStatus? ss, DateTime? startTimeUtc, DateTime? endTimeUtc)
         {
 
@@ -184,7 +238,7 @@ namespace Albelio.Services.Fenmetor.Reports
 
             var list = query.Select(ra => new SalesReportLine()
                     {
-                        SalesDate = DbFunctions.CreateDateTime(ra.Key.Year,ra.Key.Month, ra.Key.Day, 0, 0, 0, 0).Value,
+                        SalesDate = DbFunctions.CreateDateTime(ra.Key.Year,ra.Key.Month, ra.Key.Day, 0, 0, 0).Value,
                         CountOrders = ra.OrderCount,
                         SumShippingExclTax = ra.OrderShippingExclTaxSum,
                         SumTax = ra.OrderTaxSum,
@@ -285,7 +339,7 @@ namespace Albelio.Services.Fenmetor.Reports
 
             var list = query.Select(ra => new SalesReportLine()
             {
-                SalesDate = DbFunctions.CreateDateTime(ra.Key.Year, ra.Key.Month,  1, 0, 0, 0, 0).Value,
+                SalesDate = DbFunctions.CreateDateTime(ra.Key.Year, ra.Key.Month,  1, 0, 0, 0).Value,
                 CountOrders = ra.OrderCount,
                 SumShippingExclTax = ra.OrderShippingExclTaxSum,
                 SumTax = ra.OrderTaxSum,

@@ -8,9 +8,9 @@ namespace Albelio.Services.Fenmetor.Reports
 {
     public interface ISalesReportServices
     {
-        Core.Domain.Fenmetor.PaymentDistributionReportLine PaymentDistributionReport(int storeId, string pm, string pmLabel, DateTime? startDate, DateTime? endDate, OrderStatus? os, PaymentStatus? ps, ShippingStatus? ss);
+        Core.Domain.Fenmetor.PaymentDistributionReportLine PaymentDistributionReport(int storeId, string pm, string pmLabel, DateTime? startDate, DateTime? endDate, OrderStatus? os = null, PaymentStatus? ps = null, ShippingStatus? ss = null);
 
-        IList<Core.Domain.Fenmetor.SizeDistributionReportLine> SizeDistributionReport(int storeId, DateTime? startDate, DateTime? endDate, OrderStatus? os, PaymentStatus? ps, ShippingStatus? ss);
+        IList<Core.Domain.Fenmetor.SizeDistributionReportLine> SizeDistributionReport(int storeId, DateTime? startDate, DateTime? endDate, OrderStatus? os = null, PaymentStatus? ps = null, ShippingStatus? ss = null);
 
         /// <summary>
         /// Get "order by sale singles, grouped by day"
@@ -22,7 +22,7 @@ namespace Albelio.Services.Fenmetor.Reports
         /// <param name="startTimeUtc">Filter by report start time</param>
         /// <param name="endTimeUtc">Filter by report end time</param>
         /// <returns>List of sales per day</returns>
-        IList<Core.Domain.Fenmetor.SalesReportLine> GetSalesPerDayReport(int storeId, int vendorId, OrderStatus? os, PaymentStatus? ps, ShippingStatus? ss, DateTime? startTimeUtc, DateTime? endTimeUtc);
+        IList<Core.Domain.Fenmetor.SalesReportLine> GetSalesPerDayReport(int storeId = 0, int vendorId = 0, OrderStatus? os = null, PaymentStatus? ps = null, ShippingStatus? ss = null, DateTime? startTimeUtc = null, DateTime? endTimeUtc = null);
 
         /// <summary>
         /// Get "order by sale singles, grouped by month"
@@ -34,6 +34,6 @@ namespace Albelio.Services.Fenmetor.Reports
         /// <param name="startTimeUtc">Filter by report start time</param>
         /// <param name="endTimeUtc">Filter by report end time</param>
         /// <returns>List of sales grouped per month</returns>
-        IList<Core.Domain.Fenmetor.SalesReportLine> GetSalesPerMonthReport(int storeId, int vendorId, OrderStatus? os, PaymentStatus? ps, ShippingStatus? ss, DateTime? startTimeUtc, DateTime? endTimeUtc);
+        IList<Core.Domain.Fenmetor.SalesReportLine> GetSalesPerMonthReport(int storeId = 0, int vendorId = 0, OrderStatus? os = null, PaymentStatus? ps = null, ShippingStatus? ss = null, DateTime? startTimeUtc = null, DateTime? endTimeUtc = null);
     }
 }

@@ -1,6 +1,6 @@
 using System.Web.Mvc;
 
-namespace Albelio.Web.Framework.Controllers
+namespace Albelio.Web.Framework.Mvc
 {
     /// <summary>
     /// An empty JSON answer (an action that succeeded and has nothing to say)

@@ -1,0 +1,9 @@
+namespace Albelio.Services.Catalog
+{
+    /// <summary>
+    /// Manufacturer service
+    /// </summary>
+    public partial class ManufacturerService : IManufacturerService
+    {
+    }
+}
