@@ -136,6 +136,18 @@ namespace Albelio.Tests
             public ActionResult Result { get; private set; }
 
             protected override void InvokeActionResult(ControllerContext controllerContext, ActionResult actionResult) => Result = actionResult;
+
+            /// <summary>
+            /// The filters of the web host are left out: the anti-forgery token check (Mono's machine key, which makes and
+            /// reads the token, needs the host's configuration) and the output cache
+            /// </summary>
+            protected override FilterInfo GetFilters(ControllerContext controllerContext, ActionDescriptor actionDescriptor)
+            {
+                var filters = base.GetFilters(controllerContext, actionDescriptor);
+                return new FilterInfo(filters.ActionFilters.Cast<object>().Concat(filters.ResultFilters).Concat(filters.ExceptionFilters)
+                    .Concat(filters.AuthorizationFilters).Distinct().Where(f => !(f is ValidateAntiForgeryTokenAttribute || f is OutputCacheAttribute))
+                    .Select(f => new Filter(f, FilterScope.Action, null)));
+            }
         }
 
         private class FakeHttpContext : HttpContextBase

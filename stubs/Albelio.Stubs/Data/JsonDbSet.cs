@@ -170,6 +170,19 @@ namespace Albelio.Stubs.Data
             }
         }
 
+        /// <summary>
+        /// As EF's AsNoTracking (which calls it): a query of copies of the rows, which changes made to them do not reach
+        /// </summary>
+        public IQueryable<T> AsNoTracking()
+        {
+            lock (_context.Sync)
+            {
+                var rows = _rows.Select(r => JObject.FromObject(r, Serializer).ToObject<T>(Serializer)).ToList();
+                Navigations.Resolve(rows, _context);
+                return new JsonQuery<T>(rows.AsQueryable());
+            }
+        }
+
         public Type ElementType => typeof(T);
 
         public Expression Expression => Snapshot().Expression;

@@ -26,7 +26,7 @@ namespace Albelio.Services.Fenmetor.Project
         /// </summary>
         public IList<Project> GetProjects(int published = 0)
         {
-            var projects = _projectRepository.Table;
+            var projects = _projectRepository.TableNoTracking;
             if (published < 0)
                 projects = projects.Where(c => c.Published == false);
             else if (published > 0)

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Web.Mvc;
+using Albelio.Admin.Controllers;
+using Albelio.Core.Data;
+using Albelio.Core.Domain.Fenmetor;
+using Albelio.Core.Domain.Orders;
+using Albelio.Core.Domain.Payments;
+using Albelio.Web.Framework.Kendoui;
+using Autofac;
+using Xunit;
+
+namespace Albelio.Tests
+{
+    /// <summary>
+    /// The sales reports (issue 14) over orders prepared in the data
+    /// </summary>
+    public class SalesReportTests
+    {
+        private static void Prepare()
+        {
+            using (var scope = Program.BeginRequest())
+            {
+                var orders = scope.Resolve<IRepository<Order>>();
+                if (orders.Table.Any(o => o.PaymentMethodSystemName == "Payments.PayPalStandard" && o.CreatedOnUtc.Year == 2020))
+                    return;
+                var items = scope.Resolve<IRepository<OrderItem>>();
+                void Add(string created, decimal subtotal, decimal discount, OrderStatus status, PaymentStatus paid, string method, params (int quantity, int price, string size)[] lines)
+                {
+                    var order = new Order
+                    {
+                        StoreId = 1, CustomerId = 2, OrderStatus = status, PaymentStatusId = (int)paid, PaymentMethodSystemName = method,
+                        OrderSubtotalInclTax = subtotal, OrderSubTotalDiscountInclTax = discount, OrderTax = subtotal / 10, OrderShippingExclTax = 5,
+                        OrderTotal = subtotal - discount + subtotal / 10 + 5, CreatedOnUtc = DateTime.Parse(created), PaidDateUtc = DateTime.Parse(created)
+                    };
+                    orders.Insert(order);
+                    foreach (var line in lines)
+                        items.Insert(new OrderItem { OrderId = order.Id, ProductId = 1, Quantity = line.quantity, PriceInclTax = line.price, AttributeDescription = line.size });
+                }
+                Add("2020-03-02 10:00", 100, 10, OrderStatus.Complete, PaymentStatus.Paid, "Payments.BankTransfer", (2, 60, "Size: M"), (1, 40, "Color: Red<br />Size: L"));
+                Add("2020-03-02 15:00", 50, 0, OrderStatus.Complete, PaymentStatus.Paid, "Payments.VeritransVTWeb", (1, 50, "Size: M"));
+                Add("2020-03-05 09:00", 80, 0, OrderStatus.Processing, PaymentStatus.Paid, "Payments.PayPalStandard", (4, 80, "Size: S"));
+                Add("2020-03-06 09:00", 70, 0, OrderStatus.Pending, PaymentStatus.Pending, "Payments.BankTransfer", (1, 70, "Size: M"));
+                Add("2020-02-14 12:00", 200, 20, OrderStatus.Complete, PaymentStatus.Paid, "Payments.BankTransfer", (3, 200, "Size: L"));
+            }
+        }
+
+        private static IList<T> Lines<T>(ActionResult result) => (IList<T>)(((JsonResult)result).Data is DataSourceResult grid ? grid.Data : ((JsonResult)result).Data);
+
+        [Fact]
+        public void Sales_per_day_and_per_month_sum_the_orders_and_are_exported()
+        {
+            Prepare();
+            var days = Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesList", "StartDate=2020-03-01&EndDate=2020-03-31&PaymentStatusId=30"));
+            Assert.Equal(new[] { "2020-03-02 2 orders 4 items 140 sales 15 tax 10 shipping 10 discounts", "2020-03-05 1 orders 4 items 80 sales 8 tax 5 shipping 0 discounts" },
+                days.Select(d => $"{d.SalesDate:yyyy-MM-dd} {d.CountOrders} orders {d.ProductItemsSold} items {d.SumOrders:0} sales {d.SumTax:0} tax {d.SumShippingExclTax:0} shipping {d.SumDiscountInclTax:0} discounts"));
+
+            //the complete orders of each month
+            var months = Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesMonthList", "PaymentStatusId=30")).Where(m => m.SalesDate.Year == 2020);
+            Assert.Equal(new[] { "2020-02 1 orders 3 items 180", "2020-03 2 orders 4 items 140" },
+                months.OrderBy(m => m.SalesDate).Select(m => $"{m.SalesDate:yyyy-MM} {m.CountOrders} orders {m.ProductItemsSold} items {m.SumOrders:0}"));
+
+            //the export: the workbook the page made comes back as its file
+            var workbook = Encoding.UTF8.GetBytes("<Workbook><Row><Cell>2020-03-02</Cell><Cell>140</Cell></Row></Workbook>");
+            var file = (FileContentResult)ShopAdminTests.Post<ReportController>("Excel_Export_Save",
+                "contentType=application/vnd.ms-excel&fileName=SalesPerDay.xls&base64=" + Convert.ToBase64String(workbook));
+            Assert.Equal(new object[] { workbook, "application/vnd.ms-excel", "SalesPerDay.xls" }, new object[] { file.FileContents, file.ContentType, file.FileDownloadName });
+        }
+
+        [Fact]
+        public void Paid_orders_are_distributed_by_payment_method_and_complete_order_items_by_size()
+        {
+            Prepare();
+            var payments = Lines<PaymentDistributionReportLine>(ShopAdminTests.Post<ReportController>("PaymentDistributionReportChart", "StartDate=2020-02-01&EndDate=2020-03-31"));
+            Assert.Equal(new[] { "Credit card 1 60", "Bank transfer 2 310", "PayPal 1 93" }, payments.Select(p => $"{p.PaymentMethod} {p.CountOrders} {p.SumOrders:0}"));
+
+            var sizes = Lines<SizeDistributionReportLine>(ShopAdminTests.Post<ReportController>("SizeDistributionReportChart", "StartDate=2020-02-01&EndDate=2020-03-31"));
+            Assert.Equal(new[] { "L 4 240", "M 3 110" }, sizes.Select(s => $"{s.Size} {s.TotalQuantity} {s.TotalAmount:0}"));
+        }
+    }
+}
