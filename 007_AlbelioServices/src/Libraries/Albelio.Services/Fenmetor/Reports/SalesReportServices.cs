@@ -122,17 +122,9 @@ namespace Albelio.Services.Fenmetor.Reports
         public virtual IList<SizeDistributionReportLine> SizeDistributionReport(int storeId, DateTime? startDate, DateTime? endDate,
             OrderStatus? os, PaymentStatus? ps, ShippingStatus? ss)
         {
-            int? orderStatusId = null;
-            if (os.HasValue)
-                orderStatusId = (int)os.Value;
-
-            int? paymentStatusId = null;
-            if (ps.HasValue)
-                paymentStatusId = (int)ps.Value;
-
-            int? shippingStatusId = null;
-            if (ss.HasValue)
-                shippingStatusId = (int)ss.Value;
+            var orderStatusId = (int?)os;
+            var paymentStatusId = (int?)ps;
+            var shippingStatusId = (int?)ss;
 
             var query = from orderItem in _orderItemRepository.Table
                         join o in _orderRepository.Table on orderItem.OrderId equals o.Id
