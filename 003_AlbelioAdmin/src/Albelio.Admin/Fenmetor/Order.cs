@@ -1,4 +1,4 @@
-namespace Albelio.Admin.Fenmetor
+namespace Albelio.Services.Fenmetor.Orders
 {
 	using System.Data.Linq;
 	using System.Data.Linq.Mapping;

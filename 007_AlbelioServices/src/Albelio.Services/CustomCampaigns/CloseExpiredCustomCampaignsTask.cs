@@ -16,7 +16,7 @@ namespace Albelio.Services.CustomCampaigns
 
         public void Execute()
         {
-            var notCanceledCampaigns = _customCampaignService.GetAllCustomCampaigns(EndDateTo: DateTime.UtcNow, Status: FilterCampaignStatus.NotCanceledCampaigns);
+            var notCanceledCampaigns = _customCampaignService.GetAllCustomCampaigns(endDate: DateTime.UtcNow, campaignStatus: FilterCampaignStatus.NotCanceledCampaigns);
             foreach (var campaign in notCanceledCampaigns.ToList())
             {
                 campaign.Status = CampaignStatus.Closed;

@@ -1,4 +1,3 @@
-using Microsoft.AspNet.SignalR.Messaging;
 using Albelio.Core;
 using Albelio.Core.Domain.Customers;
 using Albelio.Core.Domain.Localization;

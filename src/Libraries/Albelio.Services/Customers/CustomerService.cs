@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
+using Albelio.Core;
 using Albelio.Core.Data;
+using Albelio.Core.Domain.Common;
 using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Orders;
 using Albelio.Services.Common;
 using Albelio.Services.Events;
 
@@ -19,11 +23,12 @@ namespace Albelio.Services.Customers
         private readonly IEventPublisher _eventPublisher;
         private readonly IGenericAttributeService _genericAttributeService;
         private readonly IRepository<GDPRConsentDocument> _gdprConsentDocumentRepository;
+        private readonly IRepository<GenericAttribute> _genericAttributeRepository;
 
         public CustomerService(IRepository<Customer> customerRepository,
             IRepository<CustomerRole> customerRoleRepository, IRepository<RepresentedCustomer> representedCustomerRepository,
             IEventPublisher eventPublisher, IGenericAttributeService genericAttributeService,
-            IRepository<GDPRConsentDocument> gdprConsentDocumentRepository)
+            IRepository<GDPRConsentDocument> gdprConsentDocumentRepository, IRepository<GenericAttribute> genericAttributeRepository)
         {
             this._customerRepository = customerRepository;
             this._customerRoleRepository = customerRoleRepository;
@@ -31,6 +36,7 @@ namespace Albelio.Services.Customers
             this._eventPublisher = eventPublisher;
             this._gdprConsentDocumentRepository = gdprConsentDocumentRepository;
             this._genericAttributeService = genericAttributeService;
+            this._genericAttributeRepository = genericAttributeRepository;
         }
 
         public virtual void ResetCheckoutData(Customer customer, int storeId, bool clearCouponCodes = false, bool clearCheckoutAttributes = false,
@@ -56,6 +62,59 @@ namespace Albelio.Services.Customers
                 throw new ArgumentNullException(nameof(customer));
             _customerRepository.Insert(customer);
             _eventPublisher.EntityInserted(customer);
+        }
+
+        public virtual IPagedList<Customer> GetAllCustomers(DateTime? createdFromUtc = null, DateTime? createdToUtc = null, int affiliateId = 0, int vendorId = 0,
+            int[] customerRoleIds = null, string email = null, string username = null, string firstName = null, string lastName = null,
+            int dayOfBirth = 0, int monthOfBirth = 0, string company = null, string phone = null, string zipPostalCode = null,
+            bool loadOnlyWithShoppingCart = false, ShoppingCartType? sct = null, int pageIndex = 0, int pageSize = int.MaxValue)
+        {
+            var query = _customerRepository.Table.Where(c => !c.Deleted);
+            if (createdFromUtc.HasValue)
+                query = query.Where(c => createdFromUtc.Value <= c.CreatedOnUtc);
+            if (createdToUtc.HasValue)
+                query = query.Where(c => createdToUtc.Value >= c.CreatedOnUtc);
+            if (vendorId > 0)
+                query = query.Where(c => vendorId == c.VendorId);
+            if (customerRoleIds != null && customerRoleIds.Length > 0)
+                query = query.Where(c => c.CustomerRoles.Any(cr => customerRoleIds.Contains(cr.Id)));
+            if (!string.IsNullOrWhiteSpace(email))
+                query = query.Where(c => c.Email.Contains(email));
+            if (!string.IsNullOrWhiteSpace(username))
+                query = query.Where(c => c.Username.Contains(username));
+            if (!string.IsNullOrWhiteSpace(firstName))
+                query = query.Where(c => c.FirstName.Contains(firstName));
+            if (!string.IsNullOrWhiteSpace(lastName))
+                query = query.Where(c => c.LastName.Contains(lastName));
+            if (dayOfBirth > 0 || monthOfBirth > 0)
+            {
+                var month = monthOfBirth.ToString("00");
+                var day = dayOfBirth.ToString("00");
+                query = WithAttribute(query, SystemCustomerAttributeNames.DateOfBirth, ga => ga.Value.Length >= 10
+                    && (monthOfBirth == 0 || ga.Value.Substring(5, 2) == month) && (dayOfBirth == 0 || ga.Value.Substring(8, 2) == day));
+            }
+            if (!string.IsNullOrWhiteSpace(phone))
+                query = WithAttribute(query, SystemCustomerAttributeNames.Phone, ga => ga.Value.Contains(phone));
+            if (!string.IsNullOrWhiteSpace(zipPostalCode))
+                query = WithAttribute(query, SystemCustomerAttributeNames.ZipPostalCode, ga => ga.Value.Contains(zipPostalCode));
+            if (loadOnlyWithShoppingCart)
+                query = query.Where(c => c.ShoppingCartItems.Any(sci => !sct.HasValue || sci.ShoppingCartTypeId == (int)sct.Value));
+
+            return new PagedList<Customer>(query.OrderByDescending(c => c.CreatedOnUtc), pageIndex, pageSize);
+        }
+
+        /// <summary>
+        /// The customers who have the generic attribute of a key whose value matches
+        /// </summary>
+        protected virtual IQueryable<Customer> WithAttribute(IQueryable<Customer> customers, string key, Expression<Func<GenericAttribute, bool>> valueMatches)
+        {
+            var attributes = _genericAttributeRepository.Table.Where(ga => ga.KeyGroup == "Customer" && ga.Key == key).Where(valueMatches);
+            return customers.Where(c => attributes.Any(ga => ga.EntityId == c.Id));
+        }
+
+        public virtual IList<CustomerRole> GetAllCustomerRoles(bool showHidden = false)
+        {
+            return _customerRoleRepository.Table.Where(cr => showHidden || cr.Active).OrderBy(cr => cr.Name).ToList();
         }
 
         public virtual CustomerRole GetCustomerRoleBySystemName(string systemName)

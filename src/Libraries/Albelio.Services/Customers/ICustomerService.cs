@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Albelio.Core;
 using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Orders;
 
 namespace Albelio.Services.Customers
 {
@@ -19,7 +22,21 @@ namespace Albelio.Services.Customers
 
         void InsertCustomer(Customer customer);
 
+        /// <summary>
+        /// Gets the customers (0 or null: any), the latest first; the date of birth, phone and ZIP code are generic attributes
+        /// (the date of birth kept as yyyy-MM-dd); affiliate and company are not kept
+        /// </summary>
+        IPagedList<Customer> GetAllCustomers(DateTime? createdFromUtc = null, DateTime? createdToUtc = null, int affiliateId = 0, int vendorId = 0,
+            int[] customerRoleIds = null, string email = null, string username = null, string firstName = null, string lastName = null,
+            int dayOfBirth = 0, int monthOfBirth = 0, string company = null, string phone = null, string zipPostalCode = null,
+            bool loadOnlyWithShoppingCart = false, ShoppingCartType? sct = null, int pageIndex = 0, int pageSize = int.MaxValue);
+
         CustomerRole GetCustomerRoleBySystemName(string systemName);
+
+        /// <summary>
+        /// Gets the customer roles (the inactive ones too when showHidden)
+        /// </summary>
+        IList<CustomerRole> GetAllCustomerRoles(bool showHidden = false);
 
         void InsertCustomerRole(CustomerRole customerRole);
 

@@ -4,6 +4,7 @@ using Albelio.Core.Domain.Doctor;
 using Albelio.Core.Domain.MedicalAssistants;
 using Albelio.Core.Domain.OnlineNutritionists;
 using Albelio.Core.Domain.Questionnaire;
+using Albelio.Core.Domain.VitalParameters;
 
 namespace Albelio.Services.Messages
 {
@@ -57,5 +58,20 @@ namespace Albelio.Services.Messages
         /// Tells a patient that their unpaid consultation was cancelled
         /// </summary>
         int SendCustomerCancelledUnpaidConsultationNotification(Customer customer, OnlineNutritionist onlineNutritionist, Consultation consultation, int languageId);
+
+        /// <summary>
+        /// Sends a specialist (and their medical assistant) a patient's new entries of the vital parameters they set
+        /// </summary>
+        int SendDoctorNewParameterEntriesNotification(OnlineNutritionist onlineNutritionist, Customer customer, List<CustomerVitalParameterEntry> entries, int languageId, MedicalAssistant medicalAssistant);
+
+        /// <summary>
+        /// Tells a patient that their vital parameters to measure were changed
+        /// </summary>
+        int SendVitalSignsChangesNotification(Customer customer, int languageId);
+
+        /// <summary>
+        /// Reminds a patient to enter today's vital parameters
+        /// </summary>
+        int SendReminderToCompleteVitalParametersNotification(Customer customer, int languageId);
     }
 }

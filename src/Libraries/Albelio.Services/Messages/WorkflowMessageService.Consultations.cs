@@ -8,6 +8,7 @@ using Albelio.Core.Domain.Doctor;
 using Albelio.Core.Domain.MedicalAssistants;
 using Albelio.Core.Domain.OnlineNutritionists;
 using Albelio.Core.Domain.Questionnaire;
+using Albelio.Core.Domain.VitalParameters;
 
 namespace Albelio.Services.Messages
 {
@@ -56,10 +57,19 @@ namespace Albelio.Services.Messages
 
         public virtual int SendDoctorTodayConsultations(OnlineNutritionist onlineNutritionist, string pendingConsultationsInfo, int languageId, MedicalAssistant medicalAssistant)
         {
-            var tokens = new[] { Tuple.Create("%OnlineNutritionist.FullName%", onlineNutritionist.FullName), Tuple.Create("%Consultations%", pendingConsultationsInfo) };
+            return SendToSpecialistAndAssistant("OnlineNutritionist.TodayConsultations", onlineNutritionist, medicalAssistant, languageId,
+                Tuple.Create("%OnlineNutritionist.FullName%", onlineNutritionist.FullName), Tuple.Create("%Consultations%", pendingConsultationsInfo));
+        }
+
+        /// <summary>
+        /// Sends a message to a specialist and, when they have one, to their medical assistant
+        /// </summary>
+        protected virtual int SendToSpecialistAndAssistant(string templateName, OnlineNutritionist onlineNutritionist, MedicalAssistant medicalAssistant, int languageId,
+            params Tuple<string, string>[] tokens)
+        {
             if (medicalAssistant != null && !medicalAssistant.IsDeleted && !string.IsNullOrEmpty(medicalAssistant.Email))
-                SendNotification("OnlineNutritionist.TodayConsultations", languageId, medicalAssistant.Email, medicalAssistant.FirstName + " " + medicalAssistant.LastName, tokens);
-            return SendNotification("OnlineNutritionist.TodayConsultations", languageId, onlineNutritionist.Customer.Email, onlineNutritionist.FullName, tokens);
+                SendNotification(templateName, languageId, medicalAssistant.Email, medicalAssistant.FirstName + " " + medicalAssistant.LastName, tokens);
+            return SendNotification(templateName, languageId, onlineNutritionist.Customer.Email, onlineNutritionist.FullName, tokens);
         }
 
         public virtual int SendReminderToCompleteRecurrentQuestionnaires(Customer customer, List<QuestionnaireHeader> questionnaires, int languageId)
@@ -71,6 +81,24 @@ namespace Albelio.Services.Messages
         public virtual int SendCustomerCancelledUnpaidConsultationNotification(Customer customer, OnlineNutritionist onlineNutritionist, Consultation consultation, int languageId)
         {
             return SendNotification("Customer.CancelledUnpaidConsultation", languageId, customer.Email, customer.FullName, ConsultationTokens(consultation));
+        }
+
+        public virtual int SendDoctorNewParameterEntriesNotification(OnlineNutritionist onlineNutritionist, Customer customer, List<CustomerVitalParameterEntry> entries, int languageId, MedicalAssistant medicalAssistant)
+        {
+            return SendToSpecialistAndAssistant("OnlineNutritionist.NewParameterEntries", onlineNutritionist, medicalAssistant, languageId,
+                Tuple.Create("%OnlineNutritionist.FullName%", onlineNutritionist.FullName), Tuple.Create("%Customer.FullName%", customer.FullName),
+                Tuple.Create("%VitalParameters.Entries%", string.Join("<br />", entries.Select(e =>
+                    e.VitalParametersCustomCustomerMap?.Name + ", " + e.MeasuredOnUtc.ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture)))));
+        }
+
+        public virtual int SendVitalSignsChangesNotification(Customer customer, int languageId)
+        {
+            return SendNotification("Customer.VitalSignsChanges", languageId, customer.Email, customer.FullName, Tuple.Create("%Customer.FullName%", customer.FullName));
+        }
+
+        public virtual int SendReminderToCompleteVitalParametersNotification(Customer customer, int languageId)
+        {
+            return SendNotification("Customer.ReminderToCompleteVitalParameters", languageId, customer.Email, customer.FullName, Tuple.Create("%Customer.FullName%", customer.FullName));
         }
     }
 }

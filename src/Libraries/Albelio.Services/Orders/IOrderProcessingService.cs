@@ -28,5 +28,10 @@ namespace Albelio.Services.Orders
         /// Activates or deactivates the gift cards bought with an order
         /// </summary>
         void SetActivatedValueForPurchasedGiftCards(Order order, bool activate);
+
+        /// <summary>
+        /// Cancels an order: its status, its gift cards deactivated, and the customer told when asked
+        /// </summary>
+        void CancelOrder(Order order, bool notifyCustomer);
     }
 }

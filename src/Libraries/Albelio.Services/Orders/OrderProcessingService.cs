@@ -2,11 +2,15 @@ using System;
 using System.Linq;
 using Albelio.Core;
 using Albelio.Core.Data;
+using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Localization;
 using Albelio.Core.Domain.Orders;
 using Albelio.Core.Domain.Payments;
 using Albelio.Services.Catalog;
+using Albelio.Services.Common;
 using Albelio.Services.Customers;
 using Albelio.Services.Logging;
+using Albelio.Services.Messages;
 using Albelio.Services.Payments;
 
 namespace Albelio.Services.Orders
@@ -25,10 +29,13 @@ namespace Albelio.Services.Orders
         private readonly IProductAttributeParser _productAttributeParser;
         private readonly IRepository<OrderItem> _orderItemRepository;
         private readonly ILogger _logger;
+        private readonly IWorkflowMessageService _workflowMessageService;
+        private readonly LocalizationSettings _localizationSettings;
 
         public OrderProcessingService(IOrderService orderService, ICustomerService customerService, IPaymentService paymentService,
             PaymentSettings paymentSettings, IShoppingCartService shoppingCartService, IGiftCardService giftCardService,
-            IProductAttributeParser productAttributeParser, IRepository<OrderItem> orderItemRepository, ILogger logger)
+            IProductAttributeParser productAttributeParser, IRepository<OrderItem> orderItemRepository, ILogger logger,
+            IWorkflowMessageService workflowMessageService, LocalizationSettings localizationSettings)
         {
             this._orderService = orderService;
             this._customerService = customerService;
@@ -39,6 +46,8 @@ namespace Albelio.Services.Orders
             this._productAttributeParser = productAttributeParser;
             this._orderItemRepository = orderItemRepository;
             this._logger = logger;
+            this._workflowMessageService = workflowMessageService;
+            this._localizationSettings = localizationSettings;
         }
 
         public virtual bool CanMarkOrderAsPaid(Order order)
@@ -184,6 +193,20 @@ namespace Albelio.Services.Orders
                 gc.IsGiftCardActivated = activate;
                 _giftCardService.UpdateGiftCard(gc);
             }
+        }
+
+        public virtual void CancelOrder(Order order, bool notifyCustomer)
+        {
+            if (order == null)
+                throw new ArgumentNullException(nameof(order));
+
+            order.OrderStatus = OrderStatus.Cancelled;
+            _orderService.UpdateOrder(order);
+            SetActivatedValueForPurchasedGiftCards(order, false);
+
+            if (notifyCustomer)
+                _workflowMessageService.SendOrderCancelledCustomerNotification(order,
+                    order.Customer.GetAttribute<int?>(SystemCustomerAttributeNames.LanguageId, order.StoreId) ?? _localizationSettings.DefaultAdminLanguageId);
         }
     }
 }

@@ -6,6 +6,14 @@ namespace Albelio.Core.Domain.Catalog
     public enum GiftCardType
     {
         ByValue = 0,
-        ByQuantity = 1
+        ByQuantity = 1,
+        /// <summary>
+        /// A gift card with no order to wait for (the gift card task activates it on its day): the card by quantity
+        /// </summary>
+        IntangibleGift = ByQuantity,
+        /// <summary>
+        /// A gift card the gift card task leaves alone (none of this shop's cards)
+        /// </summary>
+        Virtual = 2
     }
 }

@@ -15,6 +15,8 @@ namespace Albelio.Core.Domain.Catalog
 
         public int VendorId { get; set; }
 
+        public int StockQuantity { get; set; }
+
         public bool IsGiftCard { get; set; }
 
         public int GiftCardTypeId { get; set; }

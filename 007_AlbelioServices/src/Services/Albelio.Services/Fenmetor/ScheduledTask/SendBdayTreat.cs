@@ -71,21 +71,21 @@ namespace Albelio.Services.Fenmetor.ScheduledTask
                             }
                             if (!hasVoucher)
                             {
-                                if (string.IsNullOrWhiteSpace(customer.Firstname))
+                                if (string.IsNullOrWhiteSpace(customer.FirstName))
                                 {
                                     var firstname = customer.GetAttribute<string>(SystemCustomerAttributeNames.FirstName);
                                     if (!string.IsNullOrWhiteSpace(firstname))
                                     {
-                                        customer.Firstname = firstname;
+                                        customer.FirstName = firstname;
                                     }
                                 }
 
-                                if (string.IsNullOrWhiteSpace(customer.Lastname))
+                                if (string.IsNullOrWhiteSpace(customer.LastName))
                                 {
                                     var lastname = customer.GetAttribute<string>(SystemCustomerAttributeNames.LastName);
                                     if(!string.IsNullOrWhiteSpace(lastname))
                                     {
-                                        customer.Lastname = lastname;
+                                        customer.LastName = lastname;
                                     }
                                 }
                                 var voucher = GenerateDiscountCode(customer, amount, isPercentage);

@@ -1,0 +1,9 @@
+namespace Albelio.Services.Customers
+{
+    /// <summary>
+    /// Customer report service
+    /// </summary>
+    public partial class CustomerReportService : ICustomerReportService
+    {
+    }
+}
