@@ -6,14 +6,20 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Albelio.Core.Data;
+using Albelio.Core.Domain.Catalog;
+using Albelio.Core.Domain.CustomCampaigns;
 using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Discounts;
 using Albelio.Core.Domain.Doctor;
 using Albelio.Core.Domain.Logging;
 using Albelio.Core.Domain.MedicalAssistants;
 using Albelio.Core.Domain.Messages;
 using Albelio.Core.Domain.OnlineNutritionists;
+using Albelio.Core.Domain.Orders;
+using Albelio.Core.Domain.Payments;
 using Albelio.Core.Domain.Questionnaire;
 using Albelio.Core.Domain.Tasks;
+using Albelio.Core.Domain.VitalParameters;
 using Albelio.Core.Infrastructure;
 using Albelio.Services.Configuration;
 using Albelio.Services.Tasks;
@@ -320,6 +326,193 @@ namespace Albelio.Tests
 
             Assert.Null(Table<Log>().GetById(old.Id));
             Assert.NotNull(Table<Log>().GetById(recent.Id));
+        }
+
+        [Fact]
+        public void A_campaign_past_its_end_is_closed_and_a_running_one_is_not()
+        {
+            CustomCampaign Campaign(string name, int endsInDays) => Insert(new CustomCampaign
+            {
+                Name = name, StartDate = DateTime.Today.AddDays(-30), EndDate = DateTime.Today.AddDays(endsInDays), Status = CampaignStatus.Activated,
+                AllSpecialities = true, CreatedAt = DateTime.UtcNow, CreatedById = 1, LastEdittedAt = DateTime.UtcNow, LastEdittedById = 1
+            });
+            var ended = Campaign("Ended", -1);
+            var running = Campaign("Running", 10);
+
+            Run("CloseExpiredCustomCampaignsTask");
+
+            Assert.Equal((CampaignStatus.Closed, CampaignStatus.Activated), (ended.Status, running.Status));
+        }
+
+        [Fact]
+        public void An_unpaid_consultation_past_its_limit_is_cancelled_its_payment_expired_and_its_patient_told()
+        {
+            var settings = Resolve<ISettingService>();
+            foreach (var (key, value) in new[]
+            {
+                ("UnpaidConsultations.DeleteDoctorAppoinments.Interval", "30"), ("payment.mobilpay.sandbox.username", "albelio"),
+                ("payment.mobilpay.sandbox.password", "secret"), ("payment.mobilpay.signature", "ALB1-2345"),
+                ("payment.mobilpay.sandbox.wsdl", OutsideServersUrl + "mobilpay/api/payment2/?wsdl"), ("storeinformationsettings.paymentmethod", "Wallet")
+            })
+                settings.SetSetting(key, value);
+            var specialist = NewSpecialist("Wallet");
+            var late = NewConsultation(specialist, NewCustomer("Late"), ConsultationStatus.NotPaid, DateTime.Today.AddDays(2), paid: false);
+            late.CreatedOnUtc = DateTime.UtcNow.AddHours(-2);
+            Table<Consultation>().Update(late);
+            var recent = NewConsultation(specialist, NewCustomer("Recent"), ConsultationStatus.NotPaid, DateTime.Today.AddDays(2), paid: false, hour: 12);
+            try
+            {
+                Run("UnpaidConsultationsDeleteDoctorAppointmentsTask");
+            }
+            finally
+            {
+                settings.SetSetting("storeinformationsettings.paymentmethod", "0");
+            }
+
+            Assert.Equal(((int)ConsultationStatus.CanceledBySystem, false), (late.ConsultationStatus, late.DoctorAppointment.Active));
+            Assert.Equal(((int)ConsultationStatus.NotPaid, true), (recent.ConsultationStatus, recent.DoctorAppointment.Active));
+            Assert.Contains("\"orderId\":\"" + late.Id + "\"", new WebClient().DownloadString(OutsideServersUrl + "mobilpay/received"));
+            Assert.Contains("was not paid in time", EmailsTo(late.Customer.Email).Single().Body);
+        }
+
+        /// <summary>
+        /// A vital parameter a specialist set for a patient, measured every day from a day to another
+        /// </summary>
+        private static VitalParametersCustomCustomerMap NewVitalParameter(OnlineNutritionist specialist, Customer patient, string name, DateTime end, bool addedToEmail = true) =>
+            Insert(new VitalParametersCustomCustomerMap
+            {
+                CustomerId = patient.Id, Name = name, Days = string.Join(",", Enum.GetNames(typeof(DayOfWeek))), StartMeasurement = DateTime.Today.AddDays(-10),
+                EndMeasurement = end, State = true, AddedToEmail = addedToEmail, CreatedById = specialist.Id, LastEditedById = specialist.Id, LastEditedAt = DateTime.UtcNow
+            });
+
+        [Fact]
+        public void A_specialist_gets_yesterdays_entries_of_the_vital_parameters_they_set()
+        {
+            var specialist = NewSpecialist("Vital");
+            var patient = NewCustomer("Measured");
+            var pressure = NewVitalParameter(specialist, patient, "Blood pressure", DateTime.Today.AddDays(10));
+            var yesterday = DateTime.Today.AddDays(-1).AddHours(8);
+            Insert(new CustomerVitalParameterEntry { CustomerId = patient.Id, VitalParametersCustomCustomerMapId = pressure.Id, MeasuredOnUtc = yesterday, CreatedOnUtc = yesterday });
+
+            Run("SendVitalParameterNewValuesEmailTask");
+
+            Assert.Contains("Measured Test entered:<br />Blood pressure, " + yesterday.ToString("dd/MM/yyyy HH:mm"), EmailsTo(specialist.Customer.Email).Single().Body);
+        }
+
+        [Fact]
+        public void A_patient_is_told_once_of_changed_vital_parameters()
+        {
+            var patient = NewCustomer("Changed");
+            var changed = NewVitalParameter(NewSpecialist("Changer"), patient, "Weight", DateTime.Today.AddDays(10), addedToEmail: false);
+
+            Run("SendVitalSignsChangesTask");
+            Run("SendVitalSignsChangesTask");
+
+            Assert.True(changed.AddedToEmail);
+            Assert.Equal("Your vital parameters were changed", EmailsTo(patient.Email).Single().Subject);
+        }
+
+        [Fact]
+        public void Todays_vital_parameters_are_reminded_and_ended_ones_switched_off()
+        {
+            var specialist = NewSpecialist("Reminder");
+            var patient = NewCustomer("Today");
+            var today = NewVitalParameter(specialist, patient, "Pulse", DateTime.Today.AddDays(10));
+            var ended = NewVitalParameter(specialist, NewCustomer("Ended"), "Glucose", DateTime.Today.AddDays(-1));
+
+            Run("SendReminderToCompleteVitalParametersTask");
+
+            Assert.Equal((true, false), (today.State, ended.State));
+            Assert.Equal("Today's vital parameters", EmailsTo(patient.Email).Single().Subject);
+            Assert.Empty(EmailsTo(ended.Customer.Email));
+        }
+
+        [Fact]
+        public void A_due_gift_card_by_quantity_is_activated_and_sent_and_one_by_value_once_its_order_is_paid()
+        {
+            GiftCard Card(GiftCardType type, DateTime delivery, int? orderItemId = null) => Insert(new GiftCard
+            {
+                GiftCardType = type, Amount = 5, GiftCardCouponCode = Guid.NewGuid().ToString("N").Substring(0, 8), RecipientName = "Sari",
+                RecipientEmail = "sari" + Guid.NewGuid().ToString("N").Substring(0, 6) + "@albelio.test", SenderEmail = "customer@albelio.local",
+                DeliveryTime = delivery, PurchasedWithOrderItemId = orderItemId, CreatedOnUtc = DateTime.UtcNow
+            });
+            OrderItem Bought(PaymentStatus status)
+            {
+                var order = Insert(new Order { OrderGuid = Guid.NewGuid(), StoreId = 1, CustomerId = 2, PaymentStatus = status, CreatedOnUtc = DateTime.UtcNow });
+                return Insert(new OrderItem { OrderItemGuid = Guid.NewGuid(), OrderId = order.Id, ProductId = 2, Quantity = 1 });
+            }
+            var due = Card(GiftCardType.ByQuantity, DateTime.Today);
+            var later = Card(GiftCardType.ByQuantity, DateTime.Today.AddDays(1));
+            var paid = Card(GiftCardType.ByValue, DateTime.Today, Bought(PaymentStatus.Paid).Id);
+            var unpaid = Card(GiftCardType.ByValue, DateTime.Today, Bought(PaymentStatus.Pending).Id);
+
+            Run("SendGiftCard");
+
+            Assert.Equal((true, true), (due.IsGiftCardActivated, due.IsRecipientNotified));
+            Assert.Contains(due.GiftCardCouponCode, EmailsTo(due.RecipientEmail).Single().Body);
+            Assert.Equal(new[] { false, true, false }, new[] { later.IsGiftCardActivated, paid.IsGiftCardActivated, unpaid.IsGiftCardActivated });
+        }
+
+        [Fact]
+        public void A_customer_whose_birthday_is_today_gets_one_bday_discount()
+        {
+            Resolve<ISettingService>().SetSetting("fenmetor.voucher.amount", "50000");
+            var birthday = NewCustomer("Birthday");
+            var other = NewCustomer("Other");
+            var genericAttributes = Resolve<Albelio.Services.Common.IGenericAttributeService>();
+            genericAttributes.SaveAttribute<DateTime?>(birthday, SystemCustomerAttributeNames.DateOfBirth, new DateTime(1990, DateTime.UtcNow.Month, DateTime.UtcNow.Day));
+            genericAttributes.SaveAttribute<DateTime?>(other, SystemCustomerAttributeNames.DateOfBirth, DateTime.UtcNow.AddDays(3).AddYears(-30).Date);
+
+            Run("SendBdayTreat");
+            Run("SendBdayTreat");
+
+            var discount = Table<Discount>().Table.Single(d => d.Name.Contains(birthday.Email));
+            Assert.Equal((true, 50000m, 1), (discount.CouponCode.StartsWith("BDAY-"), discount.DiscountAmount, discount.LimitationTimes));
+            Assert.Contains(discount.CouponCode, EmailsTo(birthday.Email).Single().Body);
+            Assert.DoesNotContain(Table<Discount>().Table, d => d.Name.Contains(other.Email));
+        }
+
+        [Fact]
+        public void The_subscribers_of_a_product_back_in_stock_are_told_and_the_others_wait()
+        {
+            var patient = NewCustomer("Subscriber");
+            var inStock = Insert(new BackInStockSubscription { StoreId = 1, CustomerId = patient.Id, ProductId = Insert(new Product { Name = "Coffee mug", Published = true, StockQuantity = 5 }).Id });
+            var outOfStock = Insert(new BackInStockSubscription { StoreId = 1, CustomerId = patient.Id, ProductId = Insert(new Product { Name = "Tea cup", Published = true }).Id });
+
+            Run("NotifyMe");
+
+            Assert.Equal("Coffee mug is back in stock", EmailsTo(patient.Email).Single().Subject);
+            Assert.Null(Table<BackInStockSubscription>().GetById(inStock.Id));
+            Assert.NotNull(Table<BackInStockSubscription>().GetById(outOfStock.Id));
+        }
+
+        [Fact]
+        public void RemoveBadOrder_and_GeneralCleanUp_run_and_leave_a_pending_bank_transfer_order_as_it_is()
+        {
+            var order = Insert(new Order
+            {
+                OrderGuid = Guid.NewGuid(), StoreId = 1, CustomerId = 2, OrderStatus = OrderStatus.Pending, PaymentStatus = PaymentStatus.Pending,
+                PaymentMethodSystemName = "Payments.BankTransfer", CreatedOnUtc = DateTime.UtcNow.AddDays(-5)
+            });
+
+            Assert.True(Run("RemoveBadOrder").LastSuccessUtc >= DateTime.UtcNow.AddMinutes(-1));
+            Assert.True(Run("GeneralCleanUp").LastSuccessUtc >= DateTime.UtcNow.AddMinutes(-1));
+
+            var row = Table<Order>().GetById(order.Id);
+            Assert.Equal((OrderStatus.Pending, PaymentStatus.Pending, false), (row.OrderStatus, row.PaymentStatus, row.Deleted));
+        }
+
+        [Fact]
+        public void The_shop_tasks_that_read_sql_server_stop_at_their_data_context_and_are_logged()
+        {
+            foreach (var task in new[] { "CancelBadOrder", "PaymentReminder", "CancelInvalidVeritransPayments", "CheckMidtransSnapStatus", "UpdateCustomerRole" })
+            {
+                var row = Run(task);
+
+                Assert.True(row.LastSuccessUtc == null || row.LastSuccessUtc < row.LastStartUtc, task);
+                //no App_Data/Settings.txt: the LINQ-to-SQL data context gets no connection string
+                Assert.Contains(Table<Log>().Table, l => l.ShortMessage.StartsWith("Error while running the '" + task + "' schedule task.") && l.ShortMessage.Contains("fileOrServerOrConnection"));
+            }
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Web;
+using System.Web.Hosting;
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Tasks;
 using Albelio.Core.Infrastructure;
@@ -60,6 +63,11 @@ namespace Albelio.Services.Tasks
         /// </summary>
         public virtual void RunTask(ScheduleTask scheduleTask)
         {
+            //the tasks' code maps its files through the request (HttpContext.Current): in the web program a task runs in a
+            //request of its own, as on a platform whose tasks are run by a request
+            var ownRequest = HttpContext.Current == null && HostingEnvironment.IsHosted;
+            if (ownRequest)
+                HttpContext.Current = new HttpContext(new SimpleWorkerRequest("", "", TextWriter.Null));
             using (var scope = Container.BeginLifetimeScope())
             {
                 ContainerManager.TaskScope = scope;
@@ -82,6 +90,8 @@ namespace Albelio.Services.Tasks
                     row.LastEndUtc = DateTime.UtcNow;
                     repository.Update(row);
                     ContainerManager.TaskScope = null;
+                    if (ownRequest)
+                        HttpContext.Current = null;
                 }
             }
         }

@@ -1,12 +1,14 @@
 using System;
 using System.Linq;
 using Albelio.Core.Data;
+using Albelio.Core.Domain.Customers;
 using Albelio.Core.Domain.Localization;
 using Albelio.Core.Domain.Logging;
 using Albelio.Core.Domain.Messages;
 using Albelio.Core.Domain.Tasks;
 using Albelio.Core.Infrastructure;
 using Albelio.Services.Configuration;
+using Albelio.Services.Customers;
 using Albelio.Services.Tasks;
 
 namespace Albelio.Web.Infrastructure.Installation
@@ -75,9 +77,30 @@ namespace Albelio.Web.Infrastructure.Installation
                 ("Customer.RecurrentQuestionnairesReminder", "Today's questionnaires",
                     "<p>Hello %Customer.FullName%,</p><p>please fill in today's questionnaires: %Questionnaires%.</p>"),
                 ("Customer.CancelledUnpaidConsultation", "Your unpaid consultation was cancelled",
-                    "<p>Hello %Customer.FullName%,</p><p>your consultation %Consultation.Id% with %OnlineNutritionist.FullName% was not paid in time and was cancelled.</p>")
+                    "<p>Hello %Customer.FullName%,</p><p>your consultation %Consultation.Id% with %OnlineNutritionist.FullName% was not paid in time and was cancelled.</p>"),
+                ("OnlineNutritionist.NewParameterEntries", "New vital parameter entries of %Customer.FullName%",
+                    "<p>Hello %OnlineNutritionist.FullName%,</p><p>%Customer.FullName% entered:<br />%VitalParameters.Entries%</p>"),
+                ("Customer.VitalSignsChanges", "Your vital parameters were changed",
+                    "<p>Hello %Customer.FullName%,</p><p>your specialist changed the vital parameters you measure.</p>"),
+                ("Customer.ReminderToCompleteVitalParameters", "Today's vital parameters",
+                    "<p>Hello %Customer.FullName%,</p><p>please enter today's vital parameters.</p>"),
+                ("Order.PaymentReminder", "Your order %Order.OrderNumber% waits for its payment",
+                    "<p>Hello %Customer.FullName%,</p><p>your order %Order.OrderNumber% of %Order.CreatedOn% (%Order.OrderTotal%) is not paid yet.</p>"),
+                ("OrderCancelled.CustomerNotification", "Your order %Order.OrderNumber% was cancelled",
+                    "<p>Hello %Customer.FullName%,</p><p>your order %Order.OrderNumber% of %Order.CreatedOn% was cancelled.</p>"),
+                ("GiftCard.Notification", "A gift card from %GiftCard.SenderName%",
+                    "<p>Hello %GiftCard.RecipientName%,</p><p>%GiftCard.SenderName% sends you a gift card of %GiftCard.Amount%: %GiftCard.CouponCode%</p><p>%GiftCard.Message%</p>"),
+                ("Customer.NewCustomerRole", "You are now a %CustomerRole.Name% member",
+                    "<p>Hello %Customer.FullName%,</p><p>you are now a %CustomerRole.Name% member of %Store.Name%.</p>"),
+                ("Customer.BdayTreat", "Happy birthday, %Customer.FullName%",
+                    "<p>Happy birthday, %Customer.FullName%!</p><p>Your treat: %Discount.Amount% off with the code %Discount.CouponCode%, until %Discount.EndDate%.</p>"),
+                ("Customer.BackInStock", "%Product.Name% is back in stock",
+                    "<p>Hello %Customer.FullName%,</p><p>%Product.Name% is back in stock.</p>")
             })
                 templates.Insert(new MessageTemplate { Name = name, Subject = subject, Body = body, IsActive = true, EmailAccountId = emailAccount.Id });
+
+            //the role the customer role task gives the customers whose purchases reach member.Privilege
+            Resolve<ICustomerService>().InsertCustomerRole(new CustomerRole { Name = "Privilege", SystemName = "privilegeMember", Active = true });
 
             var activityLogTypes = Resolve<IRepository<ActivityLogType>>();
             foreach (var keyword in new[] { "LockedAccount.Unlocked", "Consultation.CanceledBySystem" })
