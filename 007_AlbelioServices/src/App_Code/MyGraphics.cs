@@ -23,7 +23,7 @@ public class RoundRectangle : iTextSharp.text.pdf.IPdfPCellEvent
             rect.Width,
             rect.Height, 5);
         cb.SetLineWidth(1f);
-        cb.SetCMYKColorStrokeF(0f, 0f, 0f, 1f);
+        cb.SetCmykColorStrokeF(0f, 0f, 0f, 1f);
         cb.Stroke();
     }
 }

@@ -1,5 +1,6 @@
 using Albelio.Core.Caching;
-using Albelio.Web.Models.Fenmetor.RajaOngkir;
+using Albelio.Core.Domain.Fenmetor;
+using results = Albelio.Web.Models.RajaOngkir.City.results;
 using System;
 using System.Collections.Generic;
 using System.Net;

@@ -1,4 +1,3 @@
-using Albelio.Services.Fenmetor.Campaign;
 using System;
 using System.Web;
 using System.Xml.Serialization;

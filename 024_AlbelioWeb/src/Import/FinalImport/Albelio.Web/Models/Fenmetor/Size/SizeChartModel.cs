@@ -1,4 +1,3 @@
-using Albelio.Core.Domain.Fenmetor.Size;
 using Albelio.Web.Framework.Mvc;
 using System;
 using System.Collections.Generic;
