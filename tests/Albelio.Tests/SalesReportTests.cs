@@ -5,6 +5,8 @@ using System.Text;
 using System.Web.Mvc;
 using Albelio.Admin.Controllers;
 using Albelio.Core.Data;
+using Albelio.Admin.Models.Fenmetor.Orders;
+using Albelio.Core.Domain.Catalog;
 using Albelio.Core.Domain.Fenmetor;
 using Albelio.Core.Domain.Orders;
 using Albelio.Core.Domain.Payments;
@@ -78,6 +80,40 @@ namespace Albelio.Tests
 
             var sizes = Lines<SizeDistributionReportLine>(ShopAdminTests.Post<ReportController>("SizeDistributionReportChart", "StartDate=2020-02-01&EndDate=2020-03-31"));
             Assert.Equal(new[] { "L 4 240", "M 3 110" }, sizes.Select(s => $"{s.Size} {s.TotalQuantity} {s.TotalAmount:0}"));
+        }
+
+        [Fact]
+        public void Best_sellers_rank_the_products_of_paid_orders_by_quantity_with_their_revenue()
+        {
+            string dress, scarf;
+            using (var scope = Program.BeginRequest())
+            {
+                var products = scope.Resolve<IRepository<Product>>();
+                var orders = scope.Resolve<IRepository<Order>>();
+                var items = scope.Resolve<IRepository<OrderItem>>();
+                dress = "Dress " + Guid.NewGuid();
+                scarf = "Scarf " + Guid.NewGuid();
+                var dressProduct = new Product { Name = dress, Sku = "D-1", StockQuantity = 7, ProductCost = 10, Published = true, CreatedOnUtc = DateTime.UtcNow.AddDays(-30) };
+                var scarfProduct = new Product { Name = scarf, Sku = "S-1", StockQuantity = 3, ProductCost = 5, Published = true, CreatedOnUtc = DateTime.UtcNow };
+                products.Insert(dressProduct);
+                products.Insert(scarfProduct);
+                void Sell(PaymentStatus paid, Product product, int quantity, decimal priceExclTax)
+                {
+                    var order = new Order { StoreId = 1, CustomerId = 2, OrderStatus = OrderStatus.Complete, PaymentStatusId = (int)paid, CreatedOnUtc = DateTime.UtcNow };
+                    orders.Insert(order);
+                    items.Insert(new OrderItem { OrderId = order.Id, ProductId = product.Id, Quantity = quantity, PriceExclTax = priceExclTax, PriceInclTax = priceExclTax });
+                }
+                Sell(PaymentStatus.Paid, scarfProduct, 2, 30);
+                Sell(PaymentStatus.Paid, dressProduct, 2, 100);
+                Sell(PaymentStatus.Paid, dressProduct, 1, 50);
+                Sell(PaymentStatus.Pending, scarfProduct, 5, 75);
+            }
+
+            //the dress sold more than the scarf (whose unpaid order is not counted); revenue: amount less cost
+            var lines = ((IEnumerable<BestsellersReportLineModel>)((DataSourceResult)((JsonResult)ShopAdminTests.Post<PelbenexReportController>(
+                "BestsellersReportList", "Page=1&PageSize=1000")).Data).Data).Where(l => l.ProductName == dress || l.ProductName == scarf);
+            Assert.Equal(new[] { "D-1 3 sold, 7 in stock, 30 days, $120.00", "S-1 2 sold, 3 in stock, 0 days, $20.00" },
+                lines.Select(l => $"{l.SKU} {l.QtySold} sold, {l.Stock} in stock, {l.Age} days, {l.Revenue}"));
         }
     }
 }

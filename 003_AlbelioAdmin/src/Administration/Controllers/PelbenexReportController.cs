@@ -28,14 +28,10 @@ using Albelio.Services.Common;
 using Albelio.Core.Domain.Customers;
 using Albelio.Admin.Models.Fenmetor.Orders;
 using Albelio.Web.Framework.Security;
-using Albelio.Admin.Models.Fenmetor.CustomReport;
 using System.IO;
-using EntityFramework.Extensions;
 using System.Data;
 using System.Data.SqlClient;
-using Albelio.Web.Framework.UI.Paging.Extensions;
 using System.Data.SqlTypes;
-using Albelio.Admin.Models.Vendors;
 
 namespace Albelio.Admin.Controllers
 {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Web.Mvc;
 using Albelio.Web.Framework.Mvc;
@@ -99,5 +100,29 @@ namespace Albelio.Admin.Models.Fenmetor.Orders
         public decimal ItemProfit { get; set; }
 
         public string PaymentMethod { get; set; }
+
+        public decimal ShippingCost { get; set; }
+    }
+
+    /// <summary>
+    /// A line of the best sellers report (PelbenexReport/BestsellersReportList)
+    /// </summary>
+    public partial class BestsellersReportLineModel : BaseAlbelioModel
+    {
+        public int ProductId { get; set; }
+
+        public string ProductName { get; set; }
+
+        public string SKU { get; set; }
+
+        public DateTime CreatedDate { get; set; }
+
+        public int Age { get; set; }
+
+        public int Stock { get; set; }
+
+        public int QtySold { get; set; }
+
+        public string Revenue { get; set; }
     }
 }

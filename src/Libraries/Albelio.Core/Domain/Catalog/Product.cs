@@ -1,3 +1,5 @@
+using System;
+
 namespace Albelio.Core.Domain.Catalog
 {
     /// <summary>
@@ -6,6 +8,14 @@ namespace Albelio.Core.Domain.Catalog
     public partial class Product : BaseEntity
     {
         public string Name { get; set; }
+
+        public string Sku { get; set; }
+
+        public int StockQuantity { get; set; }
+
+        public decimal ProductCost { get; set; }
+
+        public DateTime CreatedOnUtc { get; set; }
 
         public bool Published { get; set; }
 

@@ -20,6 +20,8 @@ namespace Albelio.Core.Domain.Orders
 
         public decimal PriceInclTax { get; set; }
 
+        public decimal PriceExclTax { get; set; }
+
         public string AttributesXml { get; set; }
 
         /// <summary>

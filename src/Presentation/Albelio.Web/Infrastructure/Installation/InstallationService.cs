@@ -89,8 +89,8 @@ namespace Albelio.Web.Infrastructure.Installation
             _permissionService.InstallPermissions(new StandardPermissionProvider());
 
             //the e-gift card products the gift card pages buy (ids 2 and 3)
-            _productRepository.Insert(new Product { Id = 2, Name = "E-gift card by value", IsGiftCard = true, GiftCardType = GiftCardType.ByValue, Published = true });
-            _productRepository.Insert(new Product { Id = 3, Name = "E-gift card by quantity", IsGiftCard = true, GiftCardType = GiftCardType.ByQuantity, Published = true });
+            _productRepository.Insert(new Product { Id = 2, Name = "E-gift card by value", IsGiftCard = true, GiftCardType = GiftCardType.ByValue, Published = true, CreatedOnUtc = DateTime.UtcNow });
+            _productRepository.Insert(new Product { Id = 3, Name = "E-gift card by quantity", IsGiftCard = true, GiftCardType = GiftCardType.ByQuantity, Published = true, CreatedOnUtc = DateTime.UtcNow });
         }
 
         /// <summary>
