@@ -1,3 +1,5 @@
+using System;
+
 namespace Albelio.Core.Domain.Catalog
 {
     /// <summary>
@@ -7,6 +9,14 @@ namespace Albelio.Core.Domain.Catalog
     {
         public string Name { get; set; }
 
+        public string Sku { get; set; }
+
+        public int StockQuantity { get; set; }
+
+        public decimal ProductCost { get; set; }
+
+        public DateTime CreatedOnUtc { get; set; }
+
         public bool Published { get; set; }
 
         public bool Deleted { get; set; }
@@ -14,8 +24,6 @@ namespace Albelio.Core.Domain.Catalog
         public decimal Price { get; set; }
 
         public int VendorId { get; set; }
-
-        public int StockQuantity { get; set; }
 
         public bool IsGiftCard { get; set; }
 
