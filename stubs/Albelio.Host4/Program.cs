@@ -21,6 +21,8 @@ using Albelio.Services.Stores;
 using Albelio.Web.Framework.Mvc.Routing;
 
 var contentRoot = typeof(InMemoryStore).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ContentRoot").Value;
+//the web root exists before the host starts, so that its path is set on the first start too
+Directory.CreateDirectory(Path.Combine(contentRoot, "wwwroot"));
 var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = contentRoot });
 
 var plugins = PluginLoader.Load(Path.Combine(contentRoot, "Plugins"));
@@ -65,7 +67,6 @@ foreach (var pluginType in PluginLoader.Types<IPlugin>(plugins))
 
 var app = builder.Build();
 EngineContext.Current = new AlbelioEngine(app.Services);
-Directory.CreateDirectory(app.Environment.WebRootPath ?? Path.Combine(contentRoot, "wwwroot"));
 app.UseStaticFiles();
 app.UseSession();
 foreach (var startup in startups)
