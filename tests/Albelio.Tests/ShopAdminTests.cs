@@ -138,6 +138,8 @@ namespace Albelio.Tests
             Assert.Equal(new[] { "dbo.Collection", "dbo.CollectionItem", "dbo.Size", "dbo.Size_Category_Mapping" }, tables.Select(t => t.TableName).OrderBy(n => n));
             Assert.All(tables, t => Assert.NotEmpty(t.RowType.IdentityMembers));
             Assert.Equal("Size", tables.Single(t => t.TableName == "dbo.Size").RowType.GetDataMember(typeof(Size).GetProperty("Size1")).MappedName);
+            //the size form, posted with the fields its page renders, reaches the service, which stops at SQL Server
+            Assert.Contains("fileOrServerOrConnection", Assert.ThrowsAny<Exception>(() => Post<SizeController>("Create", "Id=0&Size1=M&Bust=90&Waist=70&Hip=95&save=save")).Message);
         }
     }
 }
