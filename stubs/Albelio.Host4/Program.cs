@@ -3,7 +3,6 @@
 // IRouteProvider, installs each plug-in on first start, serves plug-in controllers (Razor views compiled
 // at run time) and renders a widget zone at /widget-zone/{zone} (?productId= for product zones, ?categoryId= for category zones).
 using System.ComponentModel;
-using System.Reflection;
 using Albelio.Core;
 using Albelio.Core.Caching;
 using Albelio.Core.ComponentModel;
@@ -20,7 +19,7 @@ using Albelio.Services.Security;
 using Albelio.Services.Stores;
 using Albelio.Web.Framework.Mvc.Routing;
 
-var contentRoot = typeof(InMemoryStore).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ContentRoot").Value;
+var contentRoot = Platform.ContentRoot;
 //the web root exists before the host starts, so that its path is set on the first start too
 Directory.CreateDirectory(Path.Combine(contentRoot, "wwwroot"));
 var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = contentRoot });

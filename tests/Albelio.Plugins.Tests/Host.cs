@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Albelio.Host4;
 using Microsoft.AspNetCore.Mvc.Testing;
@@ -17,8 +16,7 @@ public class Host : WebApplicationFactory<Program>
     public Host(string signedInCustomerEmail = "admin@albelio.local")
     {
         _signedInCustomerEmail = signedInCustomerEmail;
-        var contentRoot = typeof(InMemoryStore).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ContentRoot").Value;
-        Environment.SetEnvironmentVariable("ASPNETCORE_TEST_CONTENTROOT_ALBELIO_HOST4", contentRoot);
+        Environment.SetEnvironmentVariable("ASPNETCORE_TEST_CONTENTROOT_ALBELIO_HOST4", Platform.ContentRoot);
     }
 
     protected override void ConfigureWebHost(Microsoft.AspNetCore.Hosting.IWebHostBuilder builder)

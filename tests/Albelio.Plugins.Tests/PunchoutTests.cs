@@ -12,6 +12,7 @@ public class PunchoutTests
     {
         using var host = new Host();
         var client = host.CreateClient();
+        Assert.Equal(HttpStatusCode.BadRequest, (await client.PostAsync("/Admin/Punchout/Configure", new FormUrlEncodedContent(new Dictionary<string, string> { ["ApiKey"] = "erp-key" }))).StatusCode);
         await Host.PostAsync(client, "/Admin/Punchout/Configure", "/Admin/Punchout/Configure", null, ("ApiKey", "erp-key"));
         var refused = await client.PostAsJsonAsync("/plugins/punchout/setuprequest", new { ApiKey = "wrong", Username = "customer@albelio.local" });
         Assert.Equal(HttpStatusCode.Unauthorized, refused.StatusCode);

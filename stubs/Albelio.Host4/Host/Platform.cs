@@ -26,6 +26,20 @@ namespace Albelio.Host4;
 
 public static class Platform
 {
+    /// <summary>
+    /// The host's folder (Plugins/, App_Data/, wwwroot/): stubs/Albelio.Host4 of the checkout that the running program sits in
+    /// </summary>
+    public static string ContentRoot
+    {
+        get
+        {
+            var folder = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(folder.FullName, "stubs", "Albelio.Host4")))
+                folder = folder.Parent;
+            return Path.Combine(folder.FullName, "stubs", "Albelio.Host4");
+        }
+    }
+
     public static void AddPlatformServices(this IServiceCollection services, IList<Assembly> plugins)
     {
         services.AddDistributedMemoryCache();
@@ -62,8 +76,7 @@ public static class Platform
         services.AddScoped(s => s.GetRequiredService<IUrlHelperFactory>().GetUrlHelper(s.GetRequiredService<IActionContextAccessor>().ActionContext));
 
         //the later-version views of part 024: its web root as the platform's (two of its folders hold one), and the Pacific theme
-        var repository = Path.GetFullPath(Path.Combine(typeof(Platform).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
-            .First(a => a.Key == "ContentRoot").Value, "..", "..", "024_AlbelioWeb", "src"));
+        var repository = Path.GetFullPath(Path.Combine(ContentRoot, "..", "..", "024_AlbelioWeb", "src"));
         services.Configure<MvcRazorRuntimeCompilationOptions>(options =>
         {
             options.FileProviders.Add(new PhysicalFileProvider(repository));

@@ -20,6 +20,7 @@ using Microsoft.AspNetCore.Mvc;
 
 namespace Albelio.Plugin.Misc.Punchout.Controllers
 {
+    [AutoValidateAntiforgeryToken]
     public class PunchoutController : BasePluginController
     {
         private readonly IPunchoutService _punchoutService;
