@@ -128,7 +128,7 @@ namespace Albelio.Tests
 
             var topics = Get(s => s.Resolve<ICustomCampaignOnlineNutritionistTopicService>().GetAllCustomCampaignOnlineNutritionistTopic(id));
             Assert.Equal(new[] { (world.NutritionTopic, 10m), (world.CardiologyTopic, 20m) }, topics.Select(t => (t.OnlineNutritionistTopicId, t.Discount)));
-            var listed = Rows(Post<CustomCampaignController>("CustomCampaignList", "Page=1&PageSize=10&Name=" + name)).Single();
+            var listed = Rows(Post<CustomCampaignController>("CustomCampaignList", "Page=1&PageSize=10&Name=" + name.ToLower())).Single();
             Assert.Equal((id, CampaignStatus.Upcoming, true), ((int)Field(listed, "Id"), (CampaignStatus)Field(listed, "IsActive"), (bool)Field(listed, "IsWithinValidityPeriod")));
             Get(s =>
             {

@@ -115,7 +115,7 @@ namespace Albelio.Tests
         }
 
         [Fact]
-        public void A_medical_document_is_named_once_made_active_with_an_active_section_and_previewed()
+        public void A_medical_document_is_named_once_made_active_with_an_active_section_previewed_and_made_inactive_with_its_question()
         {
             var id = Questionnaire("Discharge letter", QuestionnaireTypes.MedicalDocument);
             var again = (ViewResult)Post("CreateQuestionnaire", $"Id=0&QuestionnaireName=discharge letter&QuestionnaireTypeId={(int)QuestionnaireTypes.MedicalDocument}&save=save");
@@ -124,13 +124,18 @@ namespace Albelio.Tests
 
             Post("MarkQuestionnaireAsActive", "", id);
             Assert.False(Get(s => s.GetQuestionnaireById(id).IsActive));
-            AddSection(id, ActiveSection("Findings"));
+            var section = ActiveSection("Findings");
+            AddSection(id, section);
             Post("MarkQuestionnaireAsActive", "", id);
             Assert.True(Get(s => s.GetQuestionnaireById(id).IsActive));
 
             var preview = (Albelio.Services.Questionnaire.Questionnaire)((ViewResult)Post("PreviewQuestionnaire", "questionnaireHeaderId=" + id)).Model;
             Assert.Equal("Findings", preview.QuestionnaireSections.Single().SectionName);
             Assert.Equal("Yes", preview.QuestionnaireSections.Single().SectionQuestions.Single().QuestionAnswers.Single().AnswerText);
+
+            var question = Grid<QuestionGridModel>("QuestionListSearch", "SearchTerm=Q of Findings").Single().Id;
+            Assert.IsType<RedirectToRouteResult>(Post("EditQuestion", $"Id={question}&QuestionText=Q of Findings&QuestionTypeId=4&IsActive=false&save=save", question));
+            Assert.Equal((false, false), Get(s => (s.GetQuestionnaireSectionById(section).IsActive, s.GetQuestionnaireById(id).IsActive)));
         }
 
         [Fact]

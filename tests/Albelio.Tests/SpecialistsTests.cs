@@ -107,10 +107,11 @@ namespace Albelio.Tests
         public void Specialists_are_searched_and_exported_to_excel_all_or_the_selected()
         {
             var first = CreateSpecialist("Xenia");
-            CreateSpecialist("Yorick");
+            var second = CreateSpecialist("Yorick", "Stan-Popa");
 
             var found = Grid("NutritionistsList", "Page=1&PageSize=10&CustomerFirstName=Xenia").Data.Cast<OnlineNutritionistModel>();
             Assert.Equal(new[] { first }, found.Select(s => s.Id));
+            Assert.Equal(new[] { second }, Grid("NutritionistsList", "Page=1&PageSize=10&CustomerLastName=stan").Data.Cast<OnlineNutritionistModel>().Select(s => s.Id));
 
             string[] Names(ActionResult result)
             {

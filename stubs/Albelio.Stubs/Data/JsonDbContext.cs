@@ -2,7 +2,7 @@
 // (App_Data/Data/<Entity>.json), read on first use and written on SaveChanges. It does what the database
 // and EF do for the program's queries: ids on insert, navigation properties resolved from their foreign
 // keys (and the children added to or taken out of a collection), many-to-many collections kept as id lists,
-// DbFunctions evaluated in memory.
+// DbFunctions evaluated in memory, text compared case-insensitively as by SQL Server's default collation.
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

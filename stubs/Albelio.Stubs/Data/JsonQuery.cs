@@ -1,5 +1,5 @@
 // Stand-in for SQL Server: LINQ over the JSON tables, with the EF functions (DbFunctions) the queries
-// call evaluated in memory.
+// call evaluated in memory and text compared as SQL Server's default collation does (case-insensitive).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -86,10 +86,61 @@ namespace Albelio.Stubs.Data
 
         internal static Expression Rewrite(Expression expression) => new Rewriter().Visit(expression);
 
+        //as SQL Server's default collation: text is compared case-insensitively
+        private static readonly Expression Collation = Expression.Constant(StringComparison.InvariantCultureIgnoreCase);
+        private static readonly Expression Comparer = Expression.Constant(StringComparer.InvariantCultureIgnoreCase, typeof(IEqualityComparer<string>));
+        private static readonly Expression OrderComparer = Expression.Constant(StringComparer.InvariantCultureIgnoreCase, typeof(IComparer<string>));
+
+        private static Expression Order(string name, Expression source, LambdaExpression key)
+        {
+            var types = new[] { key.Parameters[0].Type, key.ReturnType };
+            return key.ReturnType == typeof(string)
+                ? Expression.Call(typeof(Queryable), name, types, source, Expression.Quote(key), OrderComparer)
+                : Expression.Call(typeof(Queryable), name, types, source, Expression.Quote(key));
+        }
+
         private class Rewriter : ExpressionVisitor
         {
+            protected override Expression VisitBinary(BinaryExpression node)
+            {
+                if ((node.NodeType == ExpressionType.Equal || node.NodeType == ExpressionType.NotEqual) && node.Left.Type == typeof(string) && node.Right.Type == typeof(string))
+                {
+                    var equals = Expression.Call(typeof(string).GetMethod("Equals", new[] { typeof(string), typeof(string), typeof(StringComparison) }),
+                        Visit(node.Left), Visit(node.Right), Collation);
+                    return node.NodeType == ExpressionType.Equal ? (Expression)equals : Expression.Not(equals);
+                }
+                return base.VisitBinary(node);
+            }
+
             protected override Expression VisitMethodCall(MethodCallExpression node)
             {
+                if (node.Method.DeclaringType == typeof(string) && node.Method.GetParameters().All(p => p.ParameterType == typeof(string)))
+                {
+                    var arguments = (node.Object == null ? node.Arguments : new[] { node.Object }.Concat(node.Arguments)).Select(Visit).ToArray();
+                    switch (node.Method.Name)
+                    {
+                        case "Equals":
+                        case "Compare":
+                        case "CompareTo":
+                            var name = node.Method.Name == "Equals" ? "Equals" : "Compare";
+                            return Expression.Call(typeof(string).GetMethod(name, new[] { typeof(string), typeof(string), typeof(StringComparison) }),
+                                arguments[0], arguments[1], Collation);
+                        case "Contains":
+                        case "StartsWith":
+                        case "EndsWith":
+                            var contains = node.Method.Name == "Contains";
+                            var match = Expression.Call(arguments[0], typeof(string).GetMethod(contains ? "IndexOf" : node.Method.Name, new[] { typeof(string), typeof(StringComparison) }),
+                                arguments[1], Collation);
+                            //as SQL's LIKE: a null text matches nothing
+                            return Expression.AndAlso(Expression.NotEqual(arguments[0], Expression.Constant(null, typeof(string))),
+                                contains ? Expression.GreaterThanOrEqual(match, Expression.Constant(0)) : (Expression)match);
+                    }
+                }
+                //a list of texts' Contains is SQL's IN: its values compared as the collation does
+                var list = node.Object ?? node.Arguments.FirstOrDefault();
+                if (node.Method.Name == "Contains" && list != null && typeof(IEnumerable<string>).IsAssignableFrom(list.Type) && node.Arguments.Last().Type == typeof(string))
+                    return Expression.Call(node.Method.DeclaringType == typeof(Queryable) ? typeof(Queryable) : typeof(Enumerable), "Contains", new[] { typeof(string) },
+                        Visit(list), Visit(node.Arguments.Last()), Comparer);
                 if (node.Method.DeclaringType == typeof(DbFunctions))
                 {
                     var types = node.Method.GetParameters().Select(p => p.ParameterType).ToArray();
@@ -109,11 +160,13 @@ namespace Albelio.Stubs.Data
                         {
                             var value = Expression.Lambda(Expression.Property(key.Body, property), key.Parameters);
                             var name = (then ? "ThenBy" : "OrderBy") + (node.Method.Name.EndsWith("Descending") ? "Descending" : "");
-                            source = Expression.Call(typeof(Queryable), name, new[] { key.Parameters[0].Type, property.PropertyType }, source, Expression.Quote(value));
+                            source = Order(name, source, (LambdaExpression)Visit(value));
                             then = true;
                         }
                         return source;
                     }
+                    if (key.ReturnType == typeof(string) && node.Arguments.Count == 2)
+                        return Order(node.Method.Name, Visit(node.Arguments[0]), (LambdaExpression)Visit(key));
                 }
                 return base.VisitMethodCall(node);
             }

@@ -71,7 +71,8 @@ namespace Albelio.Stubs.Data
 
         /// <summary>
         /// As EF's lazy loading would: every navigation reachable from the entities is resolved, each entity once.
-        /// A child collection the program changed since it was loaded keeps its changes (SaveChanges saves them).
+        /// A child collection the program changed since it was loaded keeps its changes (SaveChanges saves them); one
+        /// that holds its children already is not touched.
         /// </summary>
         public static void Resolve(IEnumerable<BaseEntity> entities, JsonDbContext context)
         {
@@ -107,11 +108,16 @@ namespace Albelio.Stubs.Data
                 if (Changed(entity, navigation, collection))
                     continue;
                 var backKey = BackKey(ElementType(navigation), type);
-                collection.Clear();
-                foreach (var child in context.Table(ElementType(navigation)).Rows.Where(c => Convert.ToInt32(backKey.GetValue(c) ?? 0) == entity.Id).ToList())
-                    collection.Add(child);
-                Loaded(entity)[navigation.Name] = collection.Cast<BaseEntity>().ToList();
-                foreach (BaseEntity child in collection)
+                var children = context.Table(ElementType(navigation)).Rows.Where(c => Convert.ToInt32(backKey.GetValue(c) ?? 0) == entity.Id).ToList();
+                //as EF: a collection that holds its children already is left as it is (it may be being enumerated)
+                if (!children.SequenceEqual(collection.Cast<BaseEntity>()))
+                {
+                    collection.Clear();
+                    foreach (var child in children)
+                        collection.Add(child);
+                }
+                Loaded(entity)[navigation.Name] = children;
+                foreach (var child in children)
                     Resolve(child, context, visited);
             }
         }
