@@ -1,9 +1,12 @@
-// Stand-in for the Drasatra appointments API (outside server): authenticate (x-api-key) hands out a bearer token;
+// Stand-in for the Drasatra appointments API (outside server): authenticate hands out a bearer token, valid a day, for
+// the API key given at the start (x-api-key; --Drasatra:ApiKey, drasatra-key by default) and refuses others; the token is
+// its expiry signed with that key, so it stays valid until it expires, also across a restart of the stand-in;
 // appointments/get_locations, get_specialities and get_specialists answer the catalogue of drasatra.json (or the
 // file --Drasatra:Data names); the free slots are computed from each specialist's working day (Monday to Friday)
 // less the appointments added and not cancelled; add books a slot that is free, cancel cancels an appointment.
-using System.Collections.Concurrent;
 using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.Json.Nodes;
 
 namespace Albelio.Stubs.Telemedicine;
@@ -31,7 +34,6 @@ public static class Drasatra
         var dayStart = TimeSpan.Parse((string)data["workingDay"]["start"]);
         var dayEnd = TimeSpan.Parse((string)data["workingDay"]["end"]);
         var specialists = data["specialists"].AsArray();
-        var tokens = new ConcurrentDictionary<string, DateTime>();
         var appointments = new List<Appointment>();
         var nextEventId = 5000;
 
@@ -58,6 +60,7 @@ public static class Drasatra
         }
 
         async Task<JsonNode> Body(HttpRequest request) => request.ContentLength > 0 ? JsonNode.Parse(await new StreamReader(request.Body).ReadToEndAsync()) : new JsonObject();
+        string Token(long expires) => expires + "." + Convert.ToHexString(HMACSHA256.HashData(Encoding.UTF8.GetBytes(apiKey), BitConverter.GetBytes(expires)));
         IResult Data(JsonNode node) => Results.Text(new JsonObject { ["data"] = node }.ToJsonString(), "application/json");
         var group = app.MapGroup("/drasatra");
 
@@ -65,14 +68,17 @@ public static class Drasatra
         {
             if (request.Headers["x-api-key"] != apiKey)
                 return Results.Unauthorized();
-            var token = Guid.NewGuid().ToString("N");
             var expires = DateTime.UtcNow.AddDays(1);
-            tokens[token] = expires;
-            return Results.Json(new { token, expires_at = expires.ToLocalTime().ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture) });
+            return Results.Json(new { token = Token(expires.Ticks), expires_at = expires.ToLocalTime().ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture) });
         });
 
         var api = group.MapGroup("/appointments").AddEndpointFilter(async (context, next) =>
-            TelemedicineServices.Authorized(context.HttpContext.Request, tokens) ? await next(context) : Results.Unauthorized());
+        {
+            var header = context.HttpContext.Request.Headers.Authorization.ToString();
+            var token = header.StartsWith("Bearer ") ? header.Substring(7) : "";
+            return long.TryParse(token.Split('.')[0], out var expires) && expires > DateTime.UtcNow.Ticks && token == Token(expires)
+                ? await next(context) : Results.Unauthorized();
+        });
 
         api.MapPost("/get_locations", () => Data(data["locations"].DeepClone()));
         api.MapPost("/get_specialities", () => Data(data["specialities"].DeepClone()));

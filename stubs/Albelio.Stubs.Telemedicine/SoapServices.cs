@@ -1,7 +1,10 @@
 // Stand-ins for two SOAP services (outside servers): mobilPay's payment service (its WSDL at
-// /mobilpay/api/payment2/?wsdl, with the address it is served at; logIn opens a session, expire expires the payment of
-// an order in an open session) and web2sms's SMS service (/web2sms/api: sendSmsAuthKey takes a message to send,
-// checkStatus answers whether a message id was taken, showIp the caller's address).
+// /mobilpay/api/payment2/?wsdl, with the address it is served at; logIn opens a session for the user and password it is
+// given, expire expires the payment of an order in an open session with the signature it is given) and web2sms's SMS
+// service (/web2sms/api: sendSmsAuthKey takes a message to send with the user and key it is given, checkStatus answers
+// whether a message id was taken, showIp the caller's address). Others are refused with a SOAP fault. The accepted values:
+// --MobilPay:Username (albelio), --MobilPay:Password (mobilpay-secret), --MobilPay:Signature (ALB1-2345),
+// --Web2sms:User (albelio), --Web2sms:Key (web2sms-key).
 using System.Collections.Concurrent;
 using System.Xml.Linq;
 
@@ -30,12 +33,15 @@ public static class SoapServices
             new XElement(Soap + "Body", new XElement(ns + wrapper, content)))).ToString(), "text/xml; charset=utf-8");
 
     private static IResult Fault(string message) =>
-        Results.Text(new XDocument(new XElement(Soap + "Envelope", new XElement(Soap + "Body", new XElement(Soap + "Fault",
+        Results.Text(new XDocument(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "s", Soap.NamespaceName), new XElement(Soap + "Body", new XElement(Soap + "Fault",
             new XElement("faultcode", "s:Client"), new XElement("faultstring", message))))).ToString(), "text/xml; charset=utf-8", statusCode: 500);
 
     public static void Map(WebApplication app)
     {
         XNamespace payment = PaymentNamespace, sms = SmsNamespace;
+        var config = app.Configuration;
+        var (user, password, signature) = (config["MobilPay:Username"] ?? "albelio", config["MobilPay:Password"] ?? "mobilpay-secret", config["MobilPay:Signature"] ?? "ALB1-2345");
+        var (smsUser, smsKey) = (config["Web2sms:User"] ?? "albelio", config["Web2sms:Key"] ?? "web2sms-key");
         var sessions = new ConcurrentDictionary<string, string>();
         var paymentCalls = new ConcurrentQueue<object>();
         var messages = new ConcurrentQueue<Dictionary<string, string>>();
@@ -51,12 +57,14 @@ public static class SoapServices
             switch (operation)
             {
                 case "logIn":
-                    if (string.IsNullOrEmpty(username))
+                    if (username != user || values.GetValueOrDefault("password") != password)
                         return Fault("login failed");
                     var id = Guid.NewGuid().ToString("N");
                     sessions[id] = username;
                     return Answer(payment, "logInResult", new XElement(payment + "logInReturn", new XElement(payment + "id", id)));
                 case "expire":
+                    if (values.GetValueOrDefault("signature") != signature)
+                        return Fault("invalid signature");
                     var known = values.TryGetValue("sessionId", out var sessionId) && sessions.ContainsKey(sessionId);
                     return Answer(payment, "expireResult", new XElement(payment + "expireReturn",
                         new XElement(payment + "code", known ? 0 : 1), new XElement(payment + "message", known ? "gwApproved" : "invalid session")));
@@ -74,6 +82,8 @@ public static class SoapServices
                 case "sendSmsAuthKey":
                     if (string.IsNullOrEmpty(values.GetValueOrDefault("authKey")) || string.IsNullOrEmpty(values.GetValueOrDefault("recipient")))
                         return Fault("authentication key and recipient required");
+                    if (values.GetValueOrDefault("username") != smsUser || values["authKey"] != smsKey)
+                        return Fault("authentication failed");
                     values["id"] = Guid.NewGuid().ToString("N");
                     values.Remove("authKey");
                     messages.Enqueue(values);

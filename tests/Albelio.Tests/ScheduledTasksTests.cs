@@ -156,15 +156,27 @@ namespace Albelio.Tests
         }
 
         [Fact]
-        public void A_ready_sms_is_sent_to_web2sms_and_marked_sent_and_one_out_of_tries_is_left()
+        public void A_ready_sms_refused_by_web2sms_is_tried_again_then_sent_and_marked_sent_and_one_out_of_tries_is_left()
         {
-            Resolve<ISettingService>().SetSetting("smsmaxtries", 3);
+            var settings = Resolve<ISettingService>();
+            settings.SetSetting("smsmaxtries", 3);
             var ready = Insert(new Sms { PhoneNo = "0721000111", Text = "See you tomorrow " + Guid.NewGuid() });
             var outOfTries = Insert(new Sms { PhoneNo = "0721000222", Text = "Never sent", SentTries = 3 });
+            settings.SetSetting("mobilpaysmskey", "wrong-key");
+            try
+            {
+                WithAppConfig(() => Run("QueuedSmsSendTask"));
+            }
+            finally
+            {
+                settings.SetSetting("mobilpaysmskey", "web2sms-key");
+            }
+            Assert.Equal((1, false), (ready.SentTries, ready.SentOnUtc.HasValue));
+            Assert.Contains(Table<Log>().Table, l => l.ShortMessage == "Error sending sms. authentication failed");
 
             WithAppConfig(() => Run("QueuedSmsSendTask"));
 
-            Assert.Equal((1, true), (ready.SentTries, ready.SentOnUtc.HasValue));
+            Assert.Equal((2, true), (ready.SentTries, ready.SentOnUtc.HasValue));
             Assert.Contains(ready.Text, new WebClient().DownloadString(OutsideServersUrl + "web2sms/received"));
             Assert.Equal((3, (DateTime?)null), (outOfTries.SentTries, outOfTries.SentOnUtc));
         }
@@ -351,7 +363,7 @@ namespace Albelio.Tests
             foreach (var (key, value) in new[]
             {
                 ("UnpaidConsultations.DeleteDoctorAppoinments.Interval", "30"), ("payment.mobilpay.sandbox.username", "albelio"),
-                ("payment.mobilpay.sandbox.password", "secret"), ("payment.mobilpay.signature", "ALB1-2345"),
+                ("payment.mobilpay.sandbox.password", "mobilpay-secret"), ("payment.mobilpay.signature", "ALB1-2345"),
                 ("payment.mobilpay.sandbox.wsdl", OutsideServersUrl + "mobilpay/api/payment2/?wsdl"), ("storeinformationsettings.paymentmethod", "Wallet")
             })
                 settings.SetSetting(key, value);
