@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Reflection;
 
 namespace Albelio.Stubs.Data
 {
@@ -87,6 +88,7 @@ namespace Albelio.Stubs.Data
         internal static Expression Rewrite(Expression expression) => new Rewriter().Visit(expression);
 
         //as SQL Server's default collation: text is compared case-insensitively
+        private static readonly MethodInfo StringEquals = typeof(string).GetMethod("Equals", new[] { typeof(string), typeof(string), typeof(StringComparison) });
         private static readonly Expression Collation = Expression.Constant(StringComparison.InvariantCultureIgnoreCase);
         private static readonly Expression Comparer = Expression.Constant(StringComparer.InvariantCultureIgnoreCase, typeof(IEqualityComparer<string>));
         private static readonly Expression OrderComparer = Expression.Constant(StringComparer.InvariantCultureIgnoreCase, typeof(IComparer<string>));
@@ -105,7 +107,7 @@ namespace Albelio.Stubs.Data
             {
                 if ((node.NodeType == ExpressionType.Equal || node.NodeType == ExpressionType.NotEqual) && node.Left.Type == typeof(string) && node.Right.Type == typeof(string))
                 {
-                    var equals = Expression.Call(typeof(string).GetMethod("Equals", new[] { typeof(string), typeof(string), typeof(StringComparison) }),
+                    var equals = Expression.Call(StringEquals,
                         Visit(node.Left), Visit(node.Right), Collation);
                     return node.NodeType == ExpressionType.Equal ? (Expression)equals : Expression.Not(equals);
                 }
@@ -120,10 +122,7 @@ namespace Albelio.Stubs.Data
                     switch (node.Method.Name)
                     {
                         case "Equals":
-                        case "Compare":
-                        case "CompareTo":
-                            var name = node.Method.Name == "Equals" ? "Equals" : "Compare";
-                            return Expression.Call(typeof(string).GetMethod(name, new[] { typeof(string), typeof(string), typeof(StringComparison) }),
+                            return Expression.Call(StringEquals,
                                 arguments[0], arguments[1], Collation);
                         case "Contains":
                         case "StartsWith":
