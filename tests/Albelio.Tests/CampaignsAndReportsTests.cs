@@ -201,12 +201,8 @@ namespace Albelio.Tests
             var users = Rows(Post<CustomCampaignController>("GetCustomCampaignsUsersReport", criteria + "&Page=1&PageSize=10")).Cast<CustomCampaignUsersReportModel>();
             Assert.Equal(new[] { (world.IonEmail, "Finished", 10m), (world.MariaEmail, "ManuallyCancelledByAdmin", 0m) }, users.Select(u => (u.UserEmail, u.ConsultationStatus, u.DiscountPercentage)));
 
-            var workbook = Get(s =>
-            {
-                var controller = Program.Controller<CustomCampaignController>(s);
-                Program.OutsideRequest(() => controller.ExportReportForCampaigns(new GenerateCustomCampaignReportsModel { Name = name }));
-                return ((MemoryStream)controller.Response.OutputStream).ToArray();
-            });
+            var workbook = Get(s => ((FileContentResult)Program.OutsideRequest(() =>
+                Program.Controller<CustomCampaignController>(s).ExportReportForCampaigns(new GenerateCustomCampaignReportsModel { Name = name }))).FileContents);
             using (var package = new ExcelPackage(new MemoryStream(workbook)))
                 Assert.Equal(new[] { name, "1", "1" }, new[] { "A2", "E2", "F2" }.Select(cell => package.Workbook.Worksheets["Campaigns_Report"].Cells[cell].Text));
         }

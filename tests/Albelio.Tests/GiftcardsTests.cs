@@ -3,12 +3,14 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
+using Albelio.Admin.Controllers;
 using Albelio.Core;
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Catalog;
 using Albelio.Core.Domain.Common;
 using Albelio.Core.Domain.Customers;
 using Albelio.Core.Domain.Directory;
+using Albelio.Core.Domain.Fenmetor;
 using Albelio.Core.Domain.Orders;
 using Albelio.Core.Domain.Payments;
 using Albelio.Services.Orders;
@@ -71,6 +73,9 @@ namespace Albelio.Tests
             Assert.Equal("Summary", ((RedirectToRouteResult)InRequest((s, c) => c.SelectPaymentMethod("Payments.WelmeMex"))).RouteValues["action"]);
             Assert.Equal("WelmeMex", InRequest((s, c) => ((GiftcardViewModel)((ViewResult)c.Summary()).Model).paymentmethod));
 
+            decimal SalesThisMonth() => SalesReportTests.Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesMonthList", "PaymentStatusId=30"))
+                .Where(m => m.SalesDate.Year == DateTime.UtcNow.Year && m.SalesDate.Month == DateTime.UtcNow.Month).Sum(m => m.SumOrders);
+            var salesBefore = SalesThisMonth();
             //the order is placed and handed to its payment method, which posts it to the gateway
             var gateway = new StringWriter();
             Assert.Equal("Redirected", ((ContentResult)InRequest((s, c) =>
@@ -84,13 +89,16 @@ namespace Albelio.Tests
             {
                 var order = scope.Resolve<IOrderService>().SearchOrders(customerId: scope.Resolve<IWorkContext>().CurrentCustomer.Id).First();
                 Assert.Contains("<input name=\"order_id\" type=\"hidden\" value=\"" + order.Id + "\">", gateway.ToString());
-                Assert.Equal(25m, order.OrderTotal);
+                Assert.Equal(new[] { 25m, 25m }, new[] { order.OrderTotal, order.OrderItems.Single().PriceExclTax });
                 Assert.Equal(PaymentStatus.Pending, order.PaymentStatus);
                 Assert.Empty(scope.Resolve<IWorkContext>().CurrentCustomer.ShoppingCartItems);
                 var bought = Assert.Single(scope.Resolve<IGiftCardService>().GetGiftCardsByPurchasedWithOrderId(order.Id));
                 Assert.Equal(new object[] { 25m, GiftCardType.ByValue, "Budi", false }, new object[] { bought.Amount, bought.GiftCardType, bought.RecipientName, bought.IsGiftCardActivated });
                 return (order, bought.GiftCardCouponCode);
             });
+            //paid, the order (nothing to ship) is complete and counts in the sales of its month
+            InRequest((scope, c) => { scope.Resolve<IOrderProcessingService>().MarkOrderAsPaid(scope.Resolve<IOrderService>().GetOrderById(card.order.Id)); return 0; });
+            Assert.Equal(salesBefore + 25, SalesThisMonth());
 
             //the card shows its balance once it is activated (on its delivery day)
             Assert.Equal("Code does not exist", Balance(card.GiftCardCouponCode));

@@ -38,6 +38,8 @@ namespace Albelio.Tests
                 var siti = customers.GetCustomerByEmail("siti@example.test");
                 Assert.True(siti.IsRegistered());
                 Assert.Equal("Siti Rahma", siti.GetFullName());
+                //the name the campaign users report and the reviews list read
+                Assert.Equal("Siti Rahma", siti.FullName);
                 Assert.Equal("Joko", customers.GetCustomerByEmail("joko@example.test").GetFullName());
             }
         }

@@ -49,7 +49,7 @@ namespace Albelio.Tests
             }
         }
 
-        private static IList<T> Lines<T>(ActionResult result) => (IList<T>)(((JsonResult)result).Data is DataSourceResult grid ? grid.Data : ((JsonResult)result).Data);
+        internal static IList<T> Lines<T>(ActionResult result) => (IList<T>)(((JsonResult)result).Data is DataSourceResult grid ? grid.Data : ((JsonResult)result).Data);
 
         [Fact]
         public void Sales_per_day_and_per_month_sum_the_orders_and_are_exported()

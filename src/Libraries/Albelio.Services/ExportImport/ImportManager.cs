@@ -60,6 +60,9 @@ namespace Albelio.Services.ExportImport
                         customer.CustomerRoles.Add(registered);
                         _customerService.InsertCustomer(customer);
                     }
+                    customer.FirstName = Cell(row, "FirstName");
+                    customer.LastName = Cell(row, "LastName");
+                    _customerService.UpdateCustomer(customer);
                     _genericAttributeService.SaveAttribute(customer, SystemCustomerAttributeNames.FirstName, Cell(row, "FirstName"));
                     _genericAttributeService.SaveAttribute(customer, SystemCustomerAttributeNames.LastName, Cell(row, "LastName"));
                 }

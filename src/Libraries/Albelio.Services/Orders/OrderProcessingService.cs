@@ -6,6 +6,7 @@ using Albelio.Core.Domain.Customers;
 using Albelio.Core.Domain.Localization;
 using Albelio.Core.Domain.Orders;
 using Albelio.Core.Domain.Payments;
+using Albelio.Core.Domain.Shipping;
 using Albelio.Services.Catalog;
 using Albelio.Services.Common;
 using Albelio.Services.Customers;
@@ -71,9 +72,9 @@ namespace Albelio.Services.Orders
 
             order.PaymentStatusId = (int)PaymentStatus.Paid;
             order.PaidDateUtc = DateTime.UtcNow;
-            //a pending order is processed once it is paid
+            //a pending order is processed once it is paid, and complete when it has nothing to ship
             if (order.OrderStatus == OrderStatus.Pending)
-                order.OrderStatus = OrderStatus.Processing;
+                order.OrderStatus = order.ShippingStatusId == (int)ShippingStatus.ShippingNotRequired ? OrderStatus.Complete : OrderStatus.Processing;
             _orderService.UpdateOrder(order);
         }
 
@@ -122,7 +123,10 @@ namespace Albelio.Services.Orders
                     BillingAddressId = customer.BillingAddress.Id,
                     OrderStatus = OrderStatus.Pending,
                     PaymentStatus = processPaymentResult.NewPaymentStatus,
+                    //e-gift cards are sent by e-mail
+                    ShippingStatusId = (int)(cart.All(sci => sci.Product.IsGiftCard) ? ShippingStatus.ShippingNotRequired : ShippingStatus.NotYetShipped),
                     PaymentMethodSystemName = processPaymentRequest.PaymentMethodSystemName,
+                    OrderSubtotalInclTax = processPaymentRequest.OrderTotal,
                     OrderTotal = processPaymentRequest.OrderTotal,
                     CreatedOnUtc = DateTime.UtcNow
                 };
@@ -138,6 +142,7 @@ namespace Albelio.Services.Orders
                         Quantity = sci.Quantity,
                         UnitPriceInclTax = sci.Product.Price,
                         PriceInclTax = sci.Product.Price * sci.Quantity,
+                        PriceExclTax = sci.Product.Price * sci.Quantity,
                         AttributesXml = sci.AttributesXml
                     };
                     _orderItemRepository.Insert(orderItem);

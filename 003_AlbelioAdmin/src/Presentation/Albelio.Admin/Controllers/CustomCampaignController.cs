@@ -1388,13 +1388,7 @@ namespace Albelio.Admin.Controllers
                     worksheet.Cells["A:AZ"].AutoFitColumns();
 
                     
-                    Response.Clear();
-                    Response.ContentType = MimeTypes.TextXlsx;
-                    Response.AddHeader("content-disposition", "attachment; filename=CampaignsReport.xlsx");
-                    Response.BinaryWrite(xlPackage.GetAsByteArray());
-                    Response.End();
-
-                    return RedirectToAction("GenerateCustomCampaignReports", new { model });
+                    return File(xlPackage.GetAsByteArray(), MimeTypes.TextXlsx, "CampaignsReport.xlsx");
                 }
             }
             catch (Exception exc)
@@ -1460,13 +1454,7 @@ namespace Albelio.Admin.Controllers
                     worksheet.Cells["A:AZ"].AutoFitColumns();
 
 
-                    Response.Clear();
-                    Response.ContentType = MimeTypes.TextXlsx;
-                    Response.AddHeader("content-disposition", "attachment; filename=CampaignsUsersReport.xlsx");
-                    Response.BinaryWrite(xlPackage.GetAsByteArray());
-                    Response.End();
-
-                    return RedirectToAction("GenerateCustomCampaignReports", new { model });
+                    return File(xlPackage.GetAsByteArray(), MimeTypes.TextXlsx, "CampaignsUsersReport.xlsx");
                 }
             }
             catch (Exception exc)
