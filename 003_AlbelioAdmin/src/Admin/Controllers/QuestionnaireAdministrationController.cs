@@ -1831,6 +1831,7 @@ namespace Albelio.Admin.Controllers
                 return AccessDeniedView();
 
             var model = new QuestionnaireSectionAssociationModel() { QuestionnaireID = questionnaireId };
+            model.IsBlockedQuestionnaire = _questionnaireService.GetQuestionnaireById(questionnaireId)?.IsBlocked ?? false;
 
             PrepareQuestionnaireSectionAssociation(model);
 
