@@ -246,6 +246,13 @@ namespace Albelio.Admin.Controllers
                     model.CustomerEmail = customer != null ? customer.Email : "Invalid Customer";
                     model.Phone = customer != null ? customer.GetAttribute<string>(SystemCustomerAttributeNames.Phone) : "Invalid Customer";
 
+                    model.Address = customer.GetAttribute<string>(SystemCustomerAttributeNames.StreetAddress);
+                    model.City = customer.GetAttribute<string>(SystemCustomerAttributeNames.City);
+                    model.CountryID = customer.GetAttribute<int>(SystemCustomerAttributeNames.CountryId);
+                    model.CountyID = customer.GetAttribute<int>(SystemCustomerAttributeNames.StateProvinceId);
+                    model.ZipCode = customer.GetAttribute<string>(SystemCustomerAttributeNames.ZipPostalCode);
+                    model.Country = _countryService.GetCountryById(model.CountryID)?.Name;
+
                     if (_onlinePractitionerSettings.GeoLookupServiceActive)
                     {
                         var lookup = string.Format(model.Address + ", " + model.City + ", " + model.Country);
@@ -254,12 +261,6 @@ namespace Albelio.Admin.Controllers
                         model.Latitude = coords.Latitude;
                         model.Longitude = coords.Longitude;
                     }
-
-                    model.Address = customer.GetAttribute<string>(SystemCustomerAttributeNames.StreetAddress);
-                    model.City = customer.GetAttribute<string>(SystemCustomerAttributeNames.City);
-                    model.CountryID = customer.GetAttribute<int>(SystemCustomerAttributeNames.CountryId);
-                    model.CountyID = customer.GetAttribute<int>(SystemCustomerAttributeNames.StateProvinceId);
-                    model.ZipCode = customer.GetAttribute<string>(SystemCustomerAttributeNames.ZipPostalCode);
 
                     model.CompaniesList.Add(new SelectListItem { Text = _localizationService.GetResource("nutritionist.company.dropdown.default"), Value = "0" });
                     model.CompaniesList.AddRange(_companyService.GetAllCompanies().Select(c => new SelectListItem { Text = c.Name, Value = c.Id.ToString() }).ToList());
@@ -291,11 +292,12 @@ namespace Albelio.Admin.Controllers
                         });
                     }
 
-                    var defaultLanguageUniqueSeoCode = _languageService.GetLanguageById(_localizationSettings.DefaultAdminLanguageId).UniqueSeoCode;
+                    var defaultLanguageUniqueSeoCode = _languageService.GetLanguageById(_localizationSettings.DefaultAdminLanguageId)?.UniqueSeoCode;
 
                     var defaultLanguage = nomenclatorValues.FirstOrDefault(x => x.Code == defaultLanguageUniqueSeoCode);
 
-                    model.SelectedLanguagesIds.Add(defaultLanguage.Id);
+                    if (defaultLanguage != null)
+                        model.SelectedLanguagesIds.Add(defaultLanguage.Id);
                 }
                 
             }
