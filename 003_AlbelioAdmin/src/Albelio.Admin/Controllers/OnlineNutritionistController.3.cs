@@ -57,9 +57,9 @@ namespace Albelio.Admin.Controllers
             }
             if (!String.IsNullOrEmpty(model.Description) && model.Description.Length > 300 || model.Locales.Any(x => !String.IsNullOrEmpty(x.Description) && x.Description.Length > 300))
             {
-                var errorMessage = (model.Description.Length > 300) ?
+                var errorMessage = (!String.IsNullOrEmpty(model.Description) && model.Description.Length > 300) ?
                     _localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.standard") :
-                    $"{string.Format(_localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => x.Description.Length > 300).LanguageId).Name)}";
+                    $"{string.Format(_localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => !String.IsNullOrEmpty(x.Description) && x.Description.Length > 300).LanguageId).Name)}";
 
                 ErrorNotification(errorMessage, true);
                 success = false;
@@ -261,7 +261,7 @@ namespace Albelio.Admin.Controllers
                 var error = string.Format(
                  (model.Title.Length > 100) ?
                  _localizationService.GetResource("doctor.application.treatment.course.title.lengthovermax.standard") :
-                 $"{string.Format(_localizationService.GetResource("doctor.application.treatment.course.title.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => x.Title.Length > 100).LanguageId).Name)}");
+                 $"{string.Format(_localizationService.GetResource("doctor.application.treatment.course.title.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => !String.IsNullOrEmpty(x.Title) && x.Title.Length > 100).LanguageId).Name)}");
 
                 errorMessage = string.Format("{0}{1}</br>", errorMessage, error);
                 success = false;
@@ -269,9 +269,9 @@ namespace Albelio.Admin.Controllers
             if (!String.IsNullOrEmpty(model.Description) && model.Description.Length > 300 || model.Locales.Any(x => !String.IsNullOrEmpty(x.Description) && x.Description.Length > 300))
             {
                 var error = string.Format(
-                (model.Description.Length > 300) ?
+                (!String.IsNullOrEmpty(model.Description) && model.Description.Length > 300) ?
                  _localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.standard") :
-                 $"{string.Format(_localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => x.Description.Length > 300).LanguageId).Name)}");
+                 $"{string.Format(_localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => !String.IsNullOrEmpty(x.Description) && x.Description.Length > 300).LanguageId).Name)}");
 
                 errorMessage = string.Format("{0}{1}</br>", errorMessage, error);
                 success = false;
