@@ -15,8 +15,8 @@ namespace Albelio.Admin.Controllers
         {
             try
             {
-                string filePath = @"~/Themes/Velnono/Content/file/" + fileName + "" ?? "";
-                return File(Server.MapPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
+                var filePath = System.IO.Path.Combine(Server.MapPath("~/Themes/Velnono/Content/file"), System.IO.Path.GetFileName(fileName));
+                return File(filePath, "application/force-download", System.IO.Path.GetFileName(filePath));
             }
             catch (Exception)
             {
