@@ -19,7 +19,7 @@ namespace Albelio.Admin.Controllers
             try
             {
                 string filePath = @"~/Themes/Velnono/Content/file/" + fileName + "" ?? "";
-                return File(Server.MapPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
+                return File(MapContentPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
             }
             catch (Exception)
             {
@@ -31,12 +31,20 @@ namespace Albelio.Admin.Controllers
             try
             {
                 string filePath = @"~/Themes/Velnono/Content/file/" + folder + "/" + fileName + "" ?? "";
-                return File(Server.MapPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
+                return File(MapContentPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
             }
             catch (Exception)
             {
                 throw;
             }
+        }
+        private string MapContentPath(string filePath)
+        {
+            var root = Path.GetFullPath(Server.MapPath("~/Themes/Velnono/Content/file/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            var full = Path.GetFullPath(Server.MapPath(filePath));
+            if (!full.StartsWith(root, StringComparison.OrdinalIgnoreCase))
+                throw new HttpException(404, "Not found");
+            return full;
         }
         [ChildActionOnly]
         public ActionResult TTQTCT()
