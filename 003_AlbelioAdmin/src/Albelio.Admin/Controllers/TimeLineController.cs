@@ -149,6 +149,7 @@ namespace Albelio.Admin.Controllers
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
+        [HttpPost]
         public ActionResult DeleteTimeLineHistory(TimelineModel model)
         {
             if (model.Id > 0)
