@@ -28,8 +28,8 @@ namespace Albelio.Admin.Controllers
         }
         public FileResult Download(string img)
         {
-            string filePath = @"~/Themes/Velnono/Content/file/" + img;
-            return File(Server.MapPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
+            var filePath = System.IO.Path.Combine(Server.MapPath("~/Themes/Velnono/Content/file"), System.IO.Path.GetFileName(img));
+            return File(filePath, "application/force-download", System.IO.Path.GetFileName(filePath));
         }
         public ActionResult Delete(string img)
         {
