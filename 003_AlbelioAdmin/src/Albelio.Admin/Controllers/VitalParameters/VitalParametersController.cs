@@ -162,6 +162,8 @@ namespace Albelio.Admin.Controllers
                     standardParam.Name = model.Name;
                     standardParam.MeasureUnit = model.MeasureUnit;
                     standardParam.Description = model.Description;
+                    standardParam.IntervalMin = model.IntervalMin;
+                    standardParam.IntervalMax = model.IntervalMax;
                     standardParam.Status = model.Status;
 
                     _vitalParametersService.InsertStandardParam(standardParam);
@@ -187,7 +189,8 @@ namespace Albelio.Admin.Controllers
             }
 
             //If model is not valid
-            PrepareStandardParamModel(model,standardParam);
+            if (standardParam.Id > 0)
+                PrepareStandardParamModel(model,standardParam);
 
             return View(model);
         }
@@ -237,6 +240,8 @@ namespace Albelio.Admin.Controllers
                     standardParam.Name = model.Name;
                     standardParam.MeasureUnit = model.MeasureUnit;
                     standardParam.Description = model.Description;
+                    standardParam.IntervalMin = model.IntervalMin;
+                    standardParam.IntervalMax = model.IntervalMax;
                     standardParam.Status = model.Status;
 
                     _vitalParametersService.UpdateStandardParam(standardParam);
