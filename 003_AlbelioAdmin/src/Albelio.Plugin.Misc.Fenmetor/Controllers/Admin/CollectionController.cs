@@ -206,7 +206,7 @@ namespace Albelio.Admin.Controllers
                 return RedirectToAction("Index");
             }
 
-            return View();
+            return View(model);
         }
 
         //Delete
@@ -276,8 +276,8 @@ namespace Albelio.Admin.Controllers
                     Body = x.Body,
                     Description = x.Description,
                     CollectionId = x.CollectionId,
-                    Category = x.Category.Value,
-                    Published = x.Published.Value,
+                    Category = x.Category.GetValueOrDefault(),
+                    Published = x.Published.GetValueOrDefault(),
                     SubmittedDate = Convert.ToDateTime(x.SubmittedDate)
                 };
 
@@ -322,15 +322,13 @@ namespace Albelio.Admin.Controllers
             _collectionService.InsertCollectionItem(item);
 
             var picture = _pictureService.GetPictureById(pictureId);
-            if (picture == null)
-                throw new ArgumentException("No picture found with the specified id");
-
-            _pictureService.UpdatePicture(picture.Id,
-                    _pictureService.LoadPictureBinary(picture),
-                                                 picture.MimeType,
-                                                 sn,
-                                                 model.Name,
-                                                 model.Title, true, true);
+            if (picture != null)
+                _pictureService.UpdatePicture(picture.Id,
+                        _pictureService.LoadPictureBinary(picture),
+                                                     picture.MimeType,
+                                                     sn,
+                                                     model.Name,
+                                                     model.Title, true, true);
 
             SuccessNotification("Saved! A new record has been added", true);
 
