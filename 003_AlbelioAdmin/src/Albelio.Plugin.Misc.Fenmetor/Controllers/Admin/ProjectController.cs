@@ -109,6 +109,7 @@ namespace Albelio.Admin.Controllers
                         MetaDescription = model.MetaDescription,
                         MetaKeywords = model.MetaKeywords,
                         Published = model.Published,
+                        PictureId = model.PictureId > 0 ? model.PictureId : (int?)null,
                         SubmittedDate = DateTime.Now
                     };
 
