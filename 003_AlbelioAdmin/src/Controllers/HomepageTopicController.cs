@@ -89,7 +89,7 @@ namespace Albelio.Admin.Controllers
         [HttpPost]
         public ActionResult Read(DataSourceRequest command, int homepageid, int viewport)
         {
-            if (!_permissionService.Authorize(StandardPermissionProvider.ManageCategories))
+            if (!_permissionService.Authorize(StandardPermissionProvider.ManageTopics))
                 return AccessDeniedView();
 
             var items = _homepageService.GetHomepageItems(homepageid: homepageid, viewport: viewport);
