@@ -615,6 +615,7 @@ namespace Albelio.Admin.Controllers
                 }
             }
 
+            model.OnlineNutritionistTopics = new List<OnlineNutritionistTopicModel>();
             PrepareCustomCampaign(model, customCampaign, null);
             return View(model);
         }
@@ -957,6 +958,7 @@ namespace Albelio.Admin.Controllers
                 IEnumerable<CustomCampaign> campaignsSameBaseDifferentRange;
                 do
                 {
+                    start = 1;
                     var voucherCodeBaseSeparator = _settingService.GetSettingByKey<char>("customcampaign.vouchers.automatic.separator", '\0');
                     voucherCodesBase = (string.IsNullOrWhiteSpace(model.PersonalizedCode) ? RandomString(baseSize, model.CaseInsensitive) : model.PersonalizedCode) + voucherCodeBaseSeparator.ToString();
 
