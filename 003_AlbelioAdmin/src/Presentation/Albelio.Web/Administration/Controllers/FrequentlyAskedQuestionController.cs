@@ -161,7 +161,6 @@ namespace Albelio.Admin.Controllers
                 faq.Question = model.Question;
                 faq.Answer = model.Answer;
                 faq.Published = model.Published;
-                faq.CreatedOnUtc = DateTime.UtcNow;
 
                 _frequentlyaskedquestionService.UpdateFrequentlyAskedQuestion(faq);
                 UpdateLocales(faq, model);
@@ -173,6 +172,7 @@ namespace Albelio.Admin.Controllers
         }
 
 
+        [HttpPost]
         public ActionResult DeleteFAQ(int id)
         {
             if (!_permissionService.Authorize(StandardPermissionProvider.ManageFrequentlyAskedQuestions))
