@@ -179,6 +179,7 @@ namespace Albelio.Admin.Controllers
         /// <summary>
         /// Delete 
         /// </summary>
+        [HttpPost]
         public ActionResult DeleteCustomerWork(CustomerWorkModel model)
         {
             if (model.Id > 0)
