@@ -241,6 +241,8 @@ namespace Albelio.Admin.Controllers
         [HttpPost, ParameterBasedOnFormName("save-continue", "continueEditing")]
         public virtual ActionResult Create(ProjectsUnderConstructionAdModel model, bool continueEditing)
         {
+            if (!_permissionService.Authorize(StandardPermissionProvider.ManageNews))
+                return AccessDeniedView();
 
             if (ModelState.IsValid)
             {
@@ -271,9 +273,11 @@ namespace Albelio.Admin.Controllers
         #endregion Create
 
         #region Delete
+        [HttpPost]
         public ActionResult DeleteProjectsUnderConstruction(ProjectsUnderConstructionAdModel model)
         {
-
+            if (!_permissionService.Authorize(StandardPermissionProvider.ManageNews))
+                return AccessDeniedView();
 
             if (model.Id > 0)
             {
