@@ -188,6 +188,7 @@ namespace Albelio.Admin.Controllers
             PrepareLanguagesModel(model);
             return View(model);
         }
+        [HttpPost]
         public ActionResult DeleteActivities(ActivitiesModel model)
         {
             if (model.Id > 0)
