@@ -229,6 +229,7 @@ namespace Albelio.Admin.Controllers
         }
 
 
+        [HttpPost]
         public ActionResult DeleteWork(WorksModel model)
         {
             if (model.Id > 0)
