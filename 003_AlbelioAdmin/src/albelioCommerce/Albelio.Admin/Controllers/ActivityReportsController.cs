@@ -772,8 +772,6 @@ namespace Albelio.Admin.Controllers
                             if (num_s != num - 1)
                             {
                                 excelWorksheet.Cells[String.Format($"A{num_s}:A{num - 1}")].Merge = true;
-                                excelWorksheet.Cells[String.Format($"G{num_s}:G{num - 1}")].Merge = true;
-                                excelWorksheet.Cells[String.Format($"H{num_s}:H{num - 1}")].Merge = true;
                             }
                             num_s = num;
                             currentSpecialist = item.SpecialistName;
@@ -781,8 +779,6 @@ namespace Albelio.Admin.Controllers
                         else if (item.Equals(lines.Last()) && num_s != num)
                         {
                             excelWorksheet.Cells[String.Format($"A{num_s}:A{num}")].Merge = true;
-                            excelWorksheet.Cells[String.Format($"G{num_s}:G{num}")].Merge = true;
-                            excelWorksheet.Cells[String.Format($"H{num_s}:H{num}")].Merge = true;
                         }
 
                         num++;
