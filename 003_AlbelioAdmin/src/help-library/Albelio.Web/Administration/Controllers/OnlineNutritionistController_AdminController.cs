@@ -276,7 +276,7 @@ namespace Albelio.Admin.Controllers
             model.Cost = treatmentCourse.Cost;
             model.Duration = treatmentCourse.Duration;
             model.Description = treatmentCourse.Description;
-            model.MedicalServiceTypeId = treatmentCourse.MedicalServiceTypeId.Value;
+            model.MedicalServiceTypeId = treatmentCourse.MedicalServiceTypeId.HasValue ? treatmentCourse.MedicalServiceTypeId.Value : 0;
             model.IsGroupService = treatmentCourse.IsGroupService;
             model.IsSpecialistsBoardActive = _onlinePractitionerSettings.SpecialistsBoardEnabled;
             model.IsSpecialistsBoard = treatmentCourse.IsSpecialistsBoard;
