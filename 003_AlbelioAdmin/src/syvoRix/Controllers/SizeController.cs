@@ -92,6 +92,8 @@ namespace Albelio.Admin.Controllers
         private Size MapToModel(Size size)
         {
             var modelSize = new Size();
+            modelSize.Id = size.Id;
+            modelSize.Published = size.Published;
             modelSize.Type = size.Type;
             modelSize.Size1 = size.Size1;
             modelSize.Bust = size.Bust;
@@ -122,7 +124,7 @@ namespace Albelio.Admin.Controllers
 
             if (!ModelState.IsValid)
             {
-                return View();
+                return View(model);
             }
 
             if (TryUpdateModel(model))
@@ -180,6 +182,9 @@ namespace Albelio.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult SaveSizeMapping(string selectedSizes, int catid)
         {
+            if (!_permissionService.Authorize(StandardPermissionProvider.ManageTopics))
+                return AccessDeniedView();
+
             if (!string.IsNullOrWhiteSpace(selectedSizes))
             {
                 string[] sIds = selectedSizes.Split(',');
