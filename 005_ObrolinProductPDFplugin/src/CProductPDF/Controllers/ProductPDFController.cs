@@ -300,7 +300,9 @@ namespace Albelio.Plugin.Widgets.CProductPDF.Controllers
 
             // Delete pictures no longer referenced by any of the five picture-picker settings.
             var currentPictureIds = new[] { productpdfSettings.LogoId, productpdfSettings.SideImageId, productpdfSettings.PDFIconId, productpdfSettings.Picture4Id, productpdfSettings.Picture5Id };
-            foreach (var pictureId in previousPictureIds.Except(currentPictureIds))
+            var defaultSettings = storeScope > 0 ? await _settingService.LoadSettingAsync<CProductPDFSettings>(0) : productpdfSettings;
+            var defaultPictureIds = new[] { defaultSettings.LogoId, defaultSettings.SideImageId, defaultSettings.PDFIconId, defaultSettings.Picture4Id, defaultSettings.Picture5Id };
+            foreach (var pictureId in previousPictureIds.Except(currentPictureIds).Except(defaultPictureIds))
             {
                 var previousPicture = await _pictureService.GetPictureByIdAsync(pictureId);
                 if (previousPicture != null)
