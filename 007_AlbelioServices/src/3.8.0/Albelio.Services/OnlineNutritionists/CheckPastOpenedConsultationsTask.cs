@@ -68,7 +68,7 @@ namespace Albelio.Services.OnlineNutritionists
                         openedConsultation.OnlineNutritionist.Customer.Email,
                         openedConsultation.Customer.FullName,
                         openedConsultation.DoctorAppointment.AppointmentDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture),
-                        openedConsultation.DoctorAppointment.AppointmentIntervals.FirstOrDefault().StartHour.ToString(@"hh\:mm"));
+                        openedConsultation.DoctorAppointment.AppointmentIntervals.FirstOrDefault()?.StartHour.ToString(@"hh\:mm"));
 
                     openedConsultationsInfo.AppendLine(openedConsultationRow + "<br />");
                 }
