@@ -24,6 +24,7 @@ namespace Albelio.Services.Alula
         }
 
         private static readonly AlulaAuthToken _authToken = new AlulaAuthToken();
+        private static readonly object _authLock = new object();
         public AlulaAuthToken AuthToken
         {
             get
@@ -60,38 +61,41 @@ namespace Albelio.Services.Alula
         /// </summary>
         public void Authenticate()
         {
-            // Extra protection security: if credentials expired or about to expire, authenticate again
-            bool auth = true;
-            if (!string.IsNullOrWhiteSpace(_authToken.AccessToken) && _authToken.ExpiresAtUtc != null)
+            lock (_authLock)
             {
-                if (DateTime.UtcNow.AddMinutes(10) <= _authToken.ExpiresAtUtc && _httpClient.DefaultRequestHeaders.Authorization != null)
+                // Extra protection security: if credentials expired or about to expire, authenticate again
+                bool auth = true;
+                if (!string.IsNullOrWhiteSpace(_authToken.AccessToken) && _authToken.ExpiresAtUtc != null)
                 {
-                    auth = false;
+                    if (DateTime.UtcNow.AddMinutes(10) <= _authToken.ExpiresAtUtc && _httpClient.DefaultRequestHeaders.Authorization != null)
+                    {
+                        auth = false;
+                    }
                 }
-            }
 
-            if (auth)
-            {
-                var requestModel = new RequestAccessTokenModel
+                if (auth)
                 {
-                    ClientId = _settingService.GetSettingByKey<string>("Alula.Settings.ClientId"),
-                    Secret = _settingService.GetSettingByKey<string>("Alula.Settings.Secret")
-                };
-                var content = new StringContent(JsonConvert.SerializeObject(requestModel), Encoding.UTF8, "application/json");
-                var response = _httpClient.PostAsync("Token/AccessToken", content).Result;
+                    var requestModel = new RequestAccessTokenModel
+                    {
+                        ClientId = _settingService.GetSettingByKey<string>("Alula.Settings.ClientId"),
+                        Secret = _settingService.GetSettingByKey<string>("Alula.Settings.Secret")
+                    };
+                    var content = new StringContent(JsonConvert.SerializeObject(requestModel), Encoding.UTF8, "application/json");
+                    var response = _httpClient.PostAsync("Token/AccessToken", content).Result;
 
-                if (response.IsSuccessStatusCode)
-                {
-                    var authToken = JsonConvert.DeserializeObject<AlulaAuthToken>(response.Content.ReadAsStringAsync().Result);
-                    _authToken.AccessToken = authToken.AccessToken.ToString();
-                    _authToken.TokenType = authToken.TokenType.ToString();
-                    _authToken.ExpiresAtUtc = authToken.ExpiresAtUtc;
+                    if (response.IsSuccessStatusCode)
+                    {
+                        var authToken = JsonConvert.DeserializeObject<AlulaAuthToken>(response.Content.ReadAsStringAsync().Result);
+                        _authToken.AccessToken = authToken.AccessToken.ToString();
+                        _authToken.TokenType = authToken.TokenType.ToString();
+                        _authToken.ExpiresAtUtc = authToken.ExpiresAtUtc;
 
-                    _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(_authToken.TokenType, _authToken.AccessToken);
-                }
-                else
-                {
-                    throw new Exception(response.ReasonPhrase);
+                        _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(_authToken.TokenType, _authToken.AccessToken);
+                    }
+                    else
+                    {
+                        throw new Exception(response.ReasonPhrase);
+                    }
                 }
             }
         }
