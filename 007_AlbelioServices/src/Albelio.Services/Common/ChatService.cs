@@ -366,7 +366,7 @@ namespace Albelio.Services.Common
                 chatUser = new ChatUser()
                 {
                     CustomerId = customer?.Id ?? null,
-                    Name = (customer != null && string.IsNullOrEmpty(customerName)) ? customer.Username : "Client",
+                    Name = customer == null ? "Client" : (!string.IsNullOrWhiteSpace(customerName) ? customerName.Trim() : customer.Username),
                     CustomerGuid = userGuid
                 };
 
