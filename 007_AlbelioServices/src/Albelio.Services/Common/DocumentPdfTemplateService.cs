@@ -31,7 +31,7 @@ namespace Albelio.Services.Common
             if (string.IsNullOrWhiteSpace(documentPdfTemplateName))
                 return null;
 
-            return _documentPdfTemplateRepository.Table.FirstOrDefault(c => c.Name.Contains(documentPdfTemplateName));
+            return _documentPdfTemplateRepository.Table.FirstOrDefault(c => c.Name == documentPdfTemplateName);
         }
 
         public IList<DocumentPdfTemplate> GetDocumentPdfTemplates()
