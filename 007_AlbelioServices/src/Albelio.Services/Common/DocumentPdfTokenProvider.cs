@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using System.Text;
 using Albelio.Core;
 using Albelio.Core.Domain.Common;
@@ -247,14 +248,14 @@ namespace Albelio.Services.Common
                         if (answers.Count() == 1 && answers.FirstOrDefault().IsText)
                         {
                             questionnareBodyBuilder.Append(
-                                $@"<p>{answers.FirstOrDefault().UserInput?.Trim().Replace("\r\n", "<br />").Replace("\n", "<br />")}</p>");
+                                $@"<p>{WebUtility.HtmlEncode(answers.FirstOrDefault().UserInput?.Trim())?.Replace("\r\n", "<br />").Replace("\n", "<br />")}</p>");
                             continue;
                         }
 
                         foreach (var answer in answers)
                         {
                             questionnareBodyBuilder.Append(
-                                $@"<p>• {answer.QuestionAnswer.GetLocalized(a => a.AnswerText)}{(!string.IsNullOrEmpty(answer.UserInput) ? $": {answer.UserInput?.Trim().Replace("\r\n", "<br />").Replace("\n", "<br />")}" : "</p>")}");
+                                $@"<p>• {answer.QuestionAnswer.GetLocalized(a => a.AnswerText)}{(!string.IsNullOrEmpty(answer.UserInput) ? $": {WebUtility.HtmlEncode(answer.UserInput?.Trim())?.Replace("\r\n", "<br />").Replace("\n", "<br />")}" : "</p>")}");
                         }
                     }
                 }
