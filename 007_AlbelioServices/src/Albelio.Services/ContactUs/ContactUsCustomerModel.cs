@@ -15,7 +15,7 @@ namespace Albelio.Services.ContactUs
         {
             get
             {
-                return message.Replace(Environment.NewLine, "<br />");
+                return message == null ? null : message.Replace(Environment.NewLine, "<br />");
             }
             set
             {
