@@ -99,8 +99,13 @@ namespace Albelio.Services.Doctors
             if (customerId == default(int))
                 return new List<OnlineNutritionistTopic>();
 
-            var specialities = _consultationRepository.Table
-                .Where(x => x.CustomerId == customerId && consultationStatuses.Contains((ConsultationStatus)x.ConsultationStatus))
+            var query = _consultationRepository.Table
+                .Where(x => x.CustomerId == customerId);
+
+            if (consultationStatuses != null)
+                query = query.Where(x => consultationStatuses.Contains((ConsultationStatus)x.ConsultationStatus));
+
+            var specialities = query
                 .Select(x => x.ChosenDoctorConsultationType.OnlineNutritionistTopicMapping.OnlineNutritionistTopic)
                 .Distinct()
                 .ToList();
@@ -113,8 +118,13 @@ namespace Albelio.Services.Doctors
             if (customerId == default(int))
                 return new List<Tuple<int, string>>();
 
-            var specialities = _consultationRepository.Table
-                .Where(x => x.CustomerId == customerId && consultationStatuses.Contains((ConsultationStatus)x.ConsultationStatus))
+            var query = _consultationRepository.Table
+                .Where(x => x.CustomerId == customerId);
+
+            if (consultationStatuses != null)
+                query = query.Where(x => consultationStatuses.Contains((ConsultationStatus)x.ConsultationStatus));
+
+            var specialities = query
                 .ToList()
                 .Select(x => new Tuple<int, string>(x.OnlineNutritionistId, x.OnlineNutritionist.Customer.FullName))
                 .Distinct()
@@ -128,8 +138,13 @@ namespace Albelio.Services.Doctors
             if (customerId == default(int))
                 return new List<OnlineNutritionistTreatmentCourse>();
 
-            var specialities = _consultationRepository.Table
-                .Where(x => x.CustomerId == customerId && consultationStatuses.Contains((ConsultationStatus)x.ConsultationStatus))
+            var query = _consultationRepository.Table
+                .Where(x => x.CustomerId == customerId);
+
+            if (consultationStatuses != null)
+                query = query.Where(x => consultationStatuses.Contains((ConsultationStatus)x.ConsultationStatus));
+
+            var specialities = query
                 .Select(x => x.ChosenDoctorConsultationType)
                 .Distinct()
                 .ToList();
