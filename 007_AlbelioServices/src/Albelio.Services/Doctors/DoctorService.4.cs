@@ -38,13 +38,15 @@ namespace Albelio.Services.Doctors
 
             if (openedWithinDuration)
             {
-                query = query.Where(x => (x.DoctorAppointment.AppointmentDate >= today &&
-                                          DbFunctions.AddMinutes(x.DoctorAppointment.AppointmentIntervals.FirstOrDefault().StartHour, x.ChosenDoctorConsultationType.Duration) >= now));
+                query = query.Where(x => (x.DoctorAppointment.AppointmentDate > today ||
+                                          (x.DoctorAppointment.AppointmentDate == today &&
+                                          DbFunctions.AddMinutes(x.DoctorAppointment.AppointmentIntervals.FirstOrDefault().StartHour, x.ChosenDoctorConsultationType.Duration) >= now)));
             }
             else
             {
                 query = query.Where(x => (x.DoctorAppointment.AppointmentDate < today || 
-                                          DbFunctions.AddMinutes(x.DoctorAppointment.AppointmentIntervals.FirstOrDefault().StartHour, x.ChosenDoctorConsultationType.Duration) < now));
+                                          (x.DoctorAppointment.AppointmentDate == today &&
+                                          DbFunctions.AddMinutes(x.DoctorAppointment.AppointmentIntervals.FirstOrDefault().StartHour, x.ChosenDoctorConsultationType.Duration) < now)));
 
             }
 
