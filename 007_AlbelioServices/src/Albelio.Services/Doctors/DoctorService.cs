@@ -46,17 +46,12 @@ namespace Albelio.Services.Doctors
 
             if (selectedHourIntervals != null && selectedHourIntervals.Any())
             {
-                if (selectedHourIntervals.Contains(12))
+                if (selectedHourIntervals.Contains(12) || selectedHourIntervals.Contains(17) || selectedHourIntervals.Contains(24))
                 {
-                    availableSlots = availableSlots.Where(x => x.StartHour.Hours < 12).ToList();
-                }
-                else if (selectedHourIntervals.Contains(17))
-                {
-                    availableSlots = availableSlots.Where(x => x.StartHour.Hours >= 12 && x.StartHour.Hours < 17).ToList();
-                }
-                else if (selectedHourIntervals.Contains(24))
-                {
-                    availableSlots = availableSlots.Where(x => x.StartHour.Hours >= 17).ToList();
+                    availableSlots = availableSlots.Where(x =>
+                        (selectedHourIntervals.Contains(12) && x.StartHour.Hours < 12)
+                        || (selectedHourIntervals.Contains(17) && x.StartHour.Hours >= 12 && x.StartHour.Hours < 17)
+                        || (selectedHourIntervals.Contains(24) && x.StartHour.Hours >= 17)).ToList();
                 }
             }
 
