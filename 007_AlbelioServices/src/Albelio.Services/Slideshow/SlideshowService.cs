@@ -106,7 +106,7 @@ namespace Albelio.Services.Slideshow
             var query = _slideshowRepository.Table.Where(x=>x.IsActive && x.Published);
             if (positionpicture == 2)
             {
-                query = query.Where(x => x.PositionPicture == positionpicture).Take(2);
+                query = query.Where(x => x.PositionPicture == positionpicture).OrderBy(x => x.Number).Take(2);
             }
             // filter localisze
             if (positionpicture != 1 && positionpicture != 2 && positionpicture != 3)
