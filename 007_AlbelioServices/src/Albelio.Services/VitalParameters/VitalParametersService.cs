@@ -55,9 +55,11 @@ namespace Albelio.Services.VitalParameters
 
                     var minutes = double.Parse(time.Split(':')[1]);
 
-                    var currentUserTime = _dateTimeHelper.ConvertToUserTime(DateTime.UtcNow, DateTimeKind.Utc);
+                    var utcNow = DateTime.UtcNow;
 
-                    var difference = (serverTimeOnly ? DateTime.UtcNow - currentUserTime : currentUserTime - DateTime.UtcNow).Hours;
+                    var currentUserTime = _dateTimeHelper.ConvertToUserTime(utcNow, DateTimeKind.Utc);
+
+                    var difference = (serverTimeOnly ? utcNow - currentUserTime : currentUserTime - utcNow).TotalHours;
 
                     var convPerDayTime = DateTime.Today.AddHours(difference + hours);
 
