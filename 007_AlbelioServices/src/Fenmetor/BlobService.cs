@@ -189,7 +189,14 @@ namespace Albelio.Services.Fenmetor
                     // Copy and source blob to destination blob
                     blob.StartCopy(oldBlob);
 
-                    oldBlob.Delete();
+                    blob.FetchAttributes();
+                    while (blob.CopyState != null && blob.CopyState.Status == CopyStatus.Pending)
+                    {
+                        blob.FetchAttributes();
+                    }
+
+                    if (blob.CopyState == null || blob.CopyState.Status == CopyStatus.Success)
+                        oldBlob.Delete();
                 }
             }
             catch (Exception) { }
@@ -215,7 +222,7 @@ namespace Albelio.Services.Fenmetor
         /// <param name="filter">string keyword within blob url used for query filter</param>
         public void DeleteBlobByKeyword(string filter)
         {                        
-            string tempPath = string.Format("{0}/{1}/{2}", _uri, _containerName, filter);
+            string tempPath = filter;
             foreach (IListBlobItem item in this.container.ListBlobs(tempPath, true, BlobListingDetails.All))
             {
                 CloudBlockBlob blob = this.container.GetBlockBlobReference(((CloudBlockBlob)item).Name);
