@@ -66,7 +66,7 @@ namespace Albelio.Services.Doctors
             foreach (var representedCustomer in representedCustomers)
             {
                 var startingDate = _dateTimeHelper.ConvertToUserTime(representedCustomer.StartingFromDateUtc, DateTimeKind.Utc);
-                query = query.Concat(_consultationRepository.Table.Include(x=> x.ConsultationParticipants).Where(x=> (x.CustomerId == representedCustomer.RepresentedCustomerId || x.ConsultationParticipants.Select(c=> c.CustomerId).Contains(representedCustomer.RepresentedCustomerId)) && startingDate <= x.StartDate  ));
+                query = query.Union(_consultationRepository.Table.Include(x=> x.ConsultationParticipants).Where(x=> (x.CustomerId == representedCustomer.RepresentedCustomerId || x.ConsultationParticipants.Select(c=> c.CustomerId).Contains(representedCustomer.RepresentedCustomerId)) && startingDate <= x.StartDate  ));
             }
             query = query.Where(x => !x.Deleted 
                                      && x.IsPaidByCustomer 
@@ -112,7 +112,7 @@ namespace Albelio.Services.Doctors
             {
                 var startingDate =
                     _dateTimeHelper.ConvertToUserTime(representedCustomer.StartingFromDateUtc, DateTimeKind.Utc);
-                query = query.Concat(_consultationRepository.Table.Include(x => x.ConsultationParticipants).Where(x =>
+                query = query.Union(_consultationRepository.Table.Include(x => x.ConsultationParticipants).Where(x =>
                     (x.CustomerId == representedCustomer.RepresentedCustomerId ||
                      x.ConsultationParticipants.Select(c => c.CustomerId).Contains(
                          representedCustomer.RepresentedCustomerId)) && startingDate <= x.StartDate));
