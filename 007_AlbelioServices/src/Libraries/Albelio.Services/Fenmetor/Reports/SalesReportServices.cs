@@ -75,6 +75,8 @@ namespace Albelio.Services.Fenmetor.Reports
                    query = query.Where(o => o.OrderStatusId == orderStatusId.Value);
                if (paymentStatusId.HasValue)
                    query = query.Where(o => o.PaymentStatusId == paymentStatusId.Value);
+               if (shippingStatusId.HasValue)
+                   query = query.Where(o => o.ShippingStatusId == shippingStatusId.Value);
               
                 if (startDate.HasValue)
                     query = query.Where(o => o.PaidDateUtc >= startDate);
@@ -206,6 +208,8 @@ namespace Albelio.Services.Fenmetor.Reports
             var quantity_per_day = from orderItem in _orderItemRepository.Table
                                join o in _orderRepository.Table on orderItem.OrderId equals o.Id
                                where
+                                   (storeId <= 0 || o.StoreId == storeId) &&
+                                   (vendorId <= 0 || orderItem.Product.VendorId == vendorId) &&
                                    (!startTimeUtc.HasValue || o.CreatedOnUtc >= startTimeUtc.Value) &&
                                    (!endTimeUtc.HasValue || o.CreatedOnUtc <= endTimeUtc) &&
                                    (!orderStatusId.HasValue || orderStatusId == o.OrderStatusId) &&
@@ -235,7 +239,7 @@ namespace Albelio.Services.Fenmetor.Reports
                         SumShippingExclTax = ra.OrderShippingExclTaxSum,
                         SumTax = ra.OrderTaxSum,
                         SumOrders = ra.OrderTotalSum,
-                        PaymentStatus = ps.Value.ToString(),
+                        PaymentStatus = ps.HasValue ? ps.Value.ToString() : "",
                         SumDiscountInclTax = ra.OrderDiscountInclTax
                     }).ToList();
 
@@ -308,6 +312,8 @@ namespace Albelio.Services.Fenmetor.Reports
             var quantity_per_month = from orderItem in _orderItemRepository.Table
                                    join o in _orderRepository.Table on orderItem.OrderId equals o.Id
                                    where
+                                       (storeId <= 0 || o.StoreId == storeId) &&
+                                       (vendorId <= 0 || orderItem.Product.VendorId == vendorId) &&
                                        (!startTimeUtc.HasValue || o.CreatedOnUtc >= startTimeUtc.Value) &&
                                        (!endTimeUtc.HasValue || o.CreatedOnUtc <= endTimeUtc) &&
                                        (!orderStatusId.HasValue || orderStatusId == o.OrderStatusId) &&
@@ -336,9 +342,9 @@ namespace Albelio.Services.Fenmetor.Reports
                 SumShippingExclTax = ra.OrderShippingExclTaxSum,
                 SumTax = ra.OrderTaxSum,
                 SumOrders = ra.OrderTotalSum,
-                PaymentStatus = ps.Value.ToString(),
+                PaymentStatus = ps.HasValue ? ps.Value.ToString() : "",
                 SumDiscountInclTax = ra.OrderDiscountInclTax,
-                OrderStatus = os.Value.ToString()
+                OrderStatus = os.HasValue ? os.Value.ToString() : ""
             }).ToList();
 
             foreach (var entity_line in list)
