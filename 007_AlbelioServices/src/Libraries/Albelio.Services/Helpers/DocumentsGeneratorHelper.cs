@@ -133,12 +133,14 @@ namespace Albelio.Services.Helpers
                     return returnValue;
                 case MedicalDocumentTypeName.Treatment:
                     readyReceipt = this.GenerateMedicalTreatment(logopath, signature, medicalDocumentModel, out error);
+                    if (!string.IsNullOrWhiteSpace(error))
+                        return null;
                     break;
                 case MedicalDocumentTypeName.MedicalDocument:
                     var body = this.GeneratePdfByDocumentType(logopath, signature, profilePicture, medicalDocumentModel, PdfTemplateType.Report);
                     return body;
                 case MedicalDocumentTypeName.ProformaInvoice:
-                    var proformaInvoice = this.GeneratePdfByDocumentType(logopath, signature, profilePicture, medicalDocumentModel, PdfTemplateType.GeneralDocument);
+                    var proformaInvoice = this.GeneratePdfByDocumentType(logopath, signature, profilePicture, medicalDocumentModel, PdfTemplateType.Proforma);
                     return proformaInvoice;
             }
             return this.ConvertStringToBytePdf(readyReceipt);
@@ -400,10 +402,11 @@ namespace Albelio.Services.Helpers
             var customer = _customerService.GetCustomerById(medicalDocumentModel.PatientId);
             var practitioner = _onlineNutritionistService.GetOnlineNutritionistByCustomerId(_workContext.CurrentCustomer.Id);
             string document_header = GenerateDocumentHeader();
-            List<TreatmentModel> medicaments = JsonConvert.DeserializeObject<List<TreatmentModel>>(medicalDocumentModel.MedicalTreatment);
+            List<TreatmentModel> medicaments = JsonConvert.DeserializeObject<List<TreatmentModel>>(medicalDocumentModel.MedicalTreatment ?? string.Empty);
             if (medicaments == null || medicaments.Count == 0)
             {
                 error = _localizationService.GetResource("doctorarea.medical.treatment.no.medicine");
+                return string.Empty;
             }
             if (medicaments.Any(x => string.IsNullOrWhiteSpace(x.Pill))
             || medicaments.Any(x => string.IsNullOrWhiteSpace(x.Morning))
@@ -412,6 +415,7 @@ namespace Albelio.Services.Helpers
             || medicaments.Any(x => string.IsNullOrWhiteSpace(x.Body)))
             {
                 error = _localizationService.GetResource("RequiredFields.Error");
+                return string.Empty;
             }
             if (medicaments.Any(x => x.Pill.Length > 100)
             || medicaments.Any(x => x.Morning.Length > 100)
