@@ -269,7 +269,7 @@ namespace Albelio.Services.Doctors
             if (nutritionistId == 0)
                 return new List<FollowUpReminder>();
 
-            var currentDate = DateTime.Now;
+            var currentDate = DateTime.UtcNow;
             return _followUpReminderRepository.Table.Where(x => DbFunctions.DiffDays(x.ReminderDateUtc, currentDate) == 0 && x.OnlineNutritionistId == nutritionistId).ToList();
         }
 
