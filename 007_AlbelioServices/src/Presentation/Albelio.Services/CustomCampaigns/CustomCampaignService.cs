@@ -194,7 +194,7 @@ namespace Albelio.Services.CustomCampaigns
         {
             var query = _customCampaignRepository.Table.Where(c => c.Status == CampaignStatus.Activated && c.StartDate <= DateTime.Today && DateTime.Today <= c.EndDate && !c.Deleted);
 
-            if (caseInsensitive)
+            if (!caseInsensitive)
             {
                 query = query.Where(x => voucherCode.Contains(x.VouchersCodeBase));
             }
