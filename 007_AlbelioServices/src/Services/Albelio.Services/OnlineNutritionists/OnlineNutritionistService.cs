@@ -1000,7 +1000,7 @@ namespace Albelio.Services.OnlineNutritionists
             if (string.IsNullOrEmpty(nutritionistEmail))
                 return null;
 
-            return _onlineNutritionistRepository.Table.Where(c => c.Customer.Email.Contains(nutritionistEmail)).FirstOrDefault();
+            return _onlineNutritionistRepository.Table.Where(c => c.Customer.Email == nutritionistEmail).FirstOrDefault();
         }
 
         public List<Tuple<string, string>> GetOnlineNutritionistNamesAndEmails(string name = null)
