@@ -372,7 +372,7 @@ namespace Albelio.Services.Fenmetor.Collection
         {
             using (var db = new CollectionDataContext(this.connString))
             {
-                return db.Collections.FirstOrDefault(e => e.SystemName.Equals(systemname, StringComparison.OrdinalIgnoreCase));
+                return db.Collections.FirstOrDefault(e => e.SystemName.ToLower() == systemname.ToLower());
             }
         }
 
@@ -455,7 +455,7 @@ namespace Albelio.Services.Fenmetor.Collection
         {
             using (var db = new CollectionDataContext(this.connString))
             {
-                return db.CollectionItems.FirstOrDefault(e => e.SystemName.Equals(systemname, StringComparison.OrdinalIgnoreCase));
+                return db.CollectionItems.FirstOrDefault(e => e.SystemName.ToLower() == systemname.ToLower());
             }
         }
 
