@@ -31,6 +31,12 @@ namespace Albelio.Services.DoctorAvailabilities
         public HttpClientHelper(ISettingService settingService)
         {
             this._settingService = settingService;
+            _dateTimeHelper = EngineContext.Current.Resolve<IDateTimeHelper>();
+
+            if (_httpClient.BaseAddress == null)
+            {
+                ConfigureHttpClient();
+            }
         }
 
         private HttpClientHelper()
