@@ -237,7 +237,7 @@ namespace Albelio.Services.Doctors
 
             DateTime localTime = _dateTimeHelper.ConvertToUserTime(DateTime.UtcNow, DateTimeKind.Utc);
 
-            DateTime olderThanTime = localTime.Date.Add(TimeSpan.FromMinutes(olderThanMinutes));
+            DateTime olderThanTime = localTime.AddMinutes(-olderThanMinutes);
 
             var specificRecommendationDate = new DateTime(year: 2019, month: 03, day: 28);
             var isBackwardCompatible = localTime <= specificRecommendationDate;
