@@ -62,6 +62,7 @@ namespace obrovex.Albelio.Plugin.Widgets.CategoriesSiteMap.Controllers
             if (storeId > 0)
             {
                 model.CustomWidgetZone_OverrideForStore = _settingService.SettingExists(settings, x => x.CustomWidgetZone, storeId);
+                model.WidgetZone_OverrideForStore = _settingService.SettingExists(settings, x => x.WidgetZone, storeId);
             }
 
             return View("~/Plugins/obrovex.Widgets.CategoriesSiteMap/Views/CategoriesSiteMap/Configure.cshtml", model);
