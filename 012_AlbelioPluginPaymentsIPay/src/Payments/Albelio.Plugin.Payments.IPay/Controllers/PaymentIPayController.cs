@@ -138,6 +138,7 @@ namespace Albelio.Plugin.Payments.IPay.Controllers
             }
         }
 
+        [IgnoreAntiforgeryToken]
         public IActionResult NotificationResultHandler(IPayPaymentResult paymentResult)
         {
             ProcessNotification(paymentResult, "Ozow Notification Result");
