@@ -124,6 +124,7 @@ namespace Albelio.Core.Domain.Orders
 {
     using Albelio.Core.Configuration;
     using Albelio.Core.Domain.Payments;
+    using Albelio.Core.Domain.Shipping;
 
     public enum OrderStatus
     {
@@ -160,6 +161,8 @@ namespace Albelio.Core.Domain.Orders
         public OrderStatus OrderStatus { get; set; }
 
         public PaymentStatus PaymentStatus { get; set; }
+
+        public ShippingStatus ShippingStatus { get; set; }
 
         public string PaymentMethodSystemName { get; set; }
 
@@ -217,6 +220,18 @@ namespace Albelio.Core.Domain.Orders
 
     public partial class ShoppingCartSettings : ISettings
     {
+    }
+}
+
+namespace Albelio.Core.Domain.Shipping
+{
+    public enum ShippingStatus
+    {
+        ShippingNotRequired = 10,
+        NotYetShipped = 20,
+        PartiallyShipped = 25,
+        Shipped = 30,
+        Delivered = 40
     }
 }
 

@@ -11,6 +11,7 @@ using Albelio.Core.Domain.Localization;
 using Albelio.Core.Domain.Messages;
 using Albelio.Core.Domain.Orders;
 using Albelio.Core.Domain.Payments;
+using Albelio.Core.Domain.Shipping;
 using Albelio.Services.Authentication;
 using Albelio.Services.Catalog;
 using Albelio.Services.Common;
@@ -309,6 +310,7 @@ public class OrderProcessingService(IOrderService orderService, IShoppingCartSer
             ShippingAddressId = customer.BillingAddressId,
             OrderStatus = OrderStatus.Pending,
             PaymentStatus = paymentResult.NewPaymentStatus,
+            ShippingStatus = ShippingStatus.NotYetShipped,
             PaymentMethodSystemName = processPaymentRequest.PaymentMethodSystemName,
             CustomerCurrencyCode = currency.CurrencyCode,
             CurrencyRate = currency.Rate,

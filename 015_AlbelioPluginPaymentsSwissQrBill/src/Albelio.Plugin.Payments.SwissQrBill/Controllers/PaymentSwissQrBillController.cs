@@ -262,6 +262,13 @@ namespace Albelio.Plugin.Payments.SwissQrBill.Controllers
             if (order == null || order.Deleted || (await _workContext.GetCurrentCustomerAsync()).Id != order.CustomerId)
                 return Challenge();
 
+            if (!string.Equals(order.PaymentMethodSystemName, "Payments.SwissQrBill", StringComparison.OrdinalIgnoreCase)
+                || order.PaymentStatus != Albelio.Core.Domain.Payments.PaymentStatus.Pending
+                || order.ShippingStatus == Albelio.Core.Domain.Shipping.ShippingStatus.Shipped
+                || order.ShippingStatus == Albelio.Core.Domain.Shipping.ShippingStatus.PartiallyShipped
+                || order.ShippingStatus == Albelio.Core.Domain.Shipping.ShippingStatus.Delivered)
+                return Challenge();
+
             // Storno + löschen + direkt neu bestellen
             await _orderProcessingService.CancelOrderAsync(order, true);
             await _orderProcessingService.DeleteOrderAsync(order);
