@@ -409,7 +409,14 @@ namespace Albelio.Plugin.Payments.SwissQrBill
                 queuedEmails.Add(qe);
             }
 
-            if (queuedEmails.Count == 0) return;
+            if (queuedEmails.Count == 0)
+            {
+                // Bestätigung bereits gesendet -> erneut mit QR-Rechnung als Anhang versenden
+                var order = await _orderService.GetOrderByIdAsync(orderId);
+                if (order != null)
+                    await _workflowMessageService.SendOrderPlacedCustomerNotificationAsync(order, order.CustomerLanguageId, filePath, fileName);
+                return;
+            }
 
             // 5) Keep neuesten (höchste Id), sonst alle löschen
             var keep = queuedEmails.OrderByDescending(q => q.Id).First();

@@ -168,6 +168,8 @@ namespace Albelio.Core.Domain.Orders
 
         public string CustomerCurrencyCode { get; set; }
 
+        public int CustomerLanguageId { get; set; }
+
         public decimal CurrencyRate { get; set; }
 
         public decimal OrderTotal { get; set; }

@@ -313,6 +313,7 @@ public class OrderProcessingService(IOrderService orderService, IShoppingCartSer
             ShippingStatus = ShippingStatus.NotYetShipped,
             PaymentMethodSystemName = processPaymentRequest.PaymentMethodSystemName,
             CustomerCurrencyCode = currency.CurrencyCode,
+            CustomerLanguageId = (await workContext.GetWorkingLanguageAsync()).Id,
             CurrencyRate = currency.Rate,
             OrderTotal = processPaymentRequest.OrderTotal,
             CreatedOnUtc = DateTime.UtcNow
@@ -403,7 +404,8 @@ public class QueuedEmailService(InMemoryStore data, ICustomerService customerSer
             return Task.FromResult<IList<QueuedEmail>>(data.QueuedEmails.OrderByDescending(e => e.Id).ToList());
     }
 
-    public async Task<IList<int>> SendOrderPlacedCustomerNotificationAsync(Order order, int languageId)
+    public async Task<IList<int>> SendOrderPlacedCustomerNotificationAsync(Order order, int languageId,
+        string attachmentFilePath = null, string attachmentFileName = null)
     {
         var customer = await customerService.GetCustomerByIdAsync(order.CustomerId);
         var store = await storeContext.GetCurrentStoreAsync();
@@ -415,6 +417,8 @@ public class QueuedEmailService(InMemoryStore data, ICustomerService customerSer
             To = customer.Email,
             Subject = $"{store.Name}. Order receipt #{order.CustomOrderNumber}",
             Body = $"<p>Thanks for your order #{order.CustomOrderNumber}.</p><ul>{string.Concat(lines)}</ul><p>Total: {order.OrderTotal:0.00} {order.CustomerCurrencyCode}</p>",
+            AttachmentFilePath = attachmentFilePath,
+            AttachmentFileName = attachmentFileName,
             CreatedOnUtc = DateTime.UtcNow
         };
         await InsertQueuedEmailAsync(email);

@@ -350,7 +350,7 @@ namespace Albelio.Services.Messages
         /// <summary>
         /// Queues the "order placed" e-mail to the customer; returns the queued e-mail ids
         /// </summary>
-        Task<IList<int>> SendOrderPlacedCustomerNotificationAsync(Order order, int languageId);
+        Task<IList<int>> SendOrderPlacedCustomerNotificationAsync(Order order, int languageId, string attachmentFilePath = null, string attachmentFileName = null);
     }
 
     public interface IMessageTemplateService
