@@ -360,7 +360,7 @@ public class WidgetsContentPackController : BasePluginController
             var overrideForStore = storeScope > 0 &&
                                    await _settingService.SettingExistsAsync(s, x => x.PacksJson, storeScope);
             await _settingService.SaveSettingOverridablePerStoreAsync(
-                s, x => x.PacksJson, overrideForStore, storeScope, false);
+                s, x => x.PacksJson, overrideForStore, overrideForStore ? storeScope : 0, false);
             await _settingService.ClearCacheAsync();
             _notificationService.SuccessNotification("Content pack removed.");
         }
@@ -396,7 +396,7 @@ public class WidgetsContentPackController : BasePluginController
             var overrideForStore = storeScope > 0 &&
                                    await _settingService.SettingExistsAsync(s, x => x.PacksJson, storeScope);
             await _settingService.SaveSettingOverridablePerStoreAsync(
-                s, x => x.PacksJson, overrideForStore, storeScope, false);
+                s, x => x.PacksJson, overrideForStore, overrideForStore ? storeScope : 0, false);
             await _settingService.ClearCacheAsync();
             _notificationService.SuccessNotification("Content pack updated.");
         }
@@ -434,7 +434,7 @@ public class WidgetsContentPackController : BasePluginController
         var overrideForStore = storeScope > 0 &&
                                await _settingService.SettingExistsAsync(s, x => x.PacksJson, storeScope);
         await _settingService.SaveSettingOverridablePerStoreAsync(
-            s, x => x.PacksJson, overrideForStore, storeScope, false);
+            s, x => x.PacksJson, overrideForStore, overrideForStore ? storeScope : 0, false);
 
         await _settingService.ClearCacheAsync();
 
