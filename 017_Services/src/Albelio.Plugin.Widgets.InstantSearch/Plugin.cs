@@ -74,7 +74,7 @@ public class InstantSearchPlugin : BasePlugin, IWidgetPlugin
 
             var activeWidgets = widgetSettings.ActiveWidgetSystemNames;
             activeWidgets.Add("Widgets.InstantSearch");
-            await _settingService.SaveSettingAsync(widgetSettings);
+            await _settingService.SaveSettingAsync(widgetSettings, storeId);
         }
 
         await _localizationService.AddOrUpdateLocaleResourceAsync(new Dictionary<string, string>
@@ -150,8 +150,8 @@ public class InstantSearchPlugin : BasePlugin, IWidgetPlugin
         foreach (var storeId in storeIds)
         {
             var widgetSettings = await _settingService.LoadSettingAsync<WidgetSettings>(storeId);
-            widgetSettings.ActiveWidgetSystemNames.Remove("Widgets.InstantSearch");
-            await _settingService.SaveSettingAsync(widgetSettings);
+            if (widgetSettings.ActiveWidgetSystemNames.Remove("Widgets.InstantSearch"))
+                await _settingService.SaveSettingAsync(widgetSettings, storeId);
         }
 
         await _localizationService.DeleteLocaleResourcesAsync("Plugins.Widgets.InstantSearch");
