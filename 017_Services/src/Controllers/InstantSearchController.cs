@@ -204,7 +204,8 @@ public class InstantSearchController : BasePluginController
         await _settingService.SaveSettingOverridablePerStoreAsync(settings, s => s.MarginBottom, model.MarginBottom_OverrideForStore, storeId, false);
         await _settingService.SaveSettingOverridablePerStoreAsync(settings, s => s.MarginLeft, model.MarginLeft_OverrideForStore, storeId, false);
 
-        await _settingService.SaveSettingAsync(settings, storeId);
+        if (storeId == 0)
+            await _settingService.SaveSettingAsync(settings, storeId);
         await _settingService.ClearCacheAsync();
 
         _notificationService.SuccessNotification(await _localizationService.GetResourceAsync("Admin.Plugins.Saved"));
