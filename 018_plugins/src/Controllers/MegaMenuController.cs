@@ -249,7 +249,7 @@ namespace Albelio.Plugin.Widgets.MegaMenu.Controllers
             await _settingService.SaveSettingOverridablePerStoreAsync(settings, s => s.ManufacturersPlacement, model.ManufacturersPlacement_OverrideForStore, storeId, false);
             await _settingService.SaveSettingOverridablePerStoreAsync(settings, s => s.TopicsPlacement, model.TopicsPlacement_OverrideForStore, storeId, false);
             await _settingService.SaveSettingOverridablePerStoreAsync(settings, s => s.TopicsSectionTitle, model.TopicsSectionTitle_OverrideForStore, storeId, false);
-            await _settingService.SaveSettingOverridablePerStoreAsync(settings, s => s.TopicsSelectedIds, false, storeId, false);
+            await _settingService.SaveSettingOverridablePerStoreAsync(settings, s => s.TopicsSelectedIds, true, storeId, false);
             await _settingService.SaveSettingOverridablePerStoreAsync(settings, s => s.BannerPlacement, model.BannerPlacement_OverrideForStore, storeId, false);
             await _settingService.SaveSettingOverridablePerStoreAsync(settings, s => s.FeaturedProductsPlacement, model.FeaturedProductsPlacement_OverrideForStore, storeId, false);
 
