@@ -693,12 +693,12 @@ public class FlipbookConverter : IFlipbookConverter
         var runs = new List<TextRun>();
         if (characters.Count == 0) return runs;
 
-        // Filter out control characters and sort by Y ascending, then X ascending
-        var validChars = characters
+        // Filter out control characters, group them into lines by Y, then order each line by X ascending
+        var validChars = SortIntoReadingOrder(characters
             .Where(c => c.Char != '\0' && c.Char != '\r' && c.Char != '\n')
             .OrderBy(c => c.Box.Top)
             .ThenBy(c => c.Box.Left)
-            .ToList();
+            .ToList());
 
         TextRun? currentRun = null;
 
@@ -779,6 +779,27 @@ public class FlipbookConverter : IFlipbookConverter
         }
 
         return runs;
+    }
+
+    private static List<Character> SortIntoReadingOrder(List<Character> sortedByTop)
+    {
+        var ordered = new List<Character>();
+        var line = new List<Character>();
+        int lineBottom = 0;
+        foreach (var c in sortedByTop)
+        {
+            double upperQuarter = (3 * c.Box.Top + c.Box.Bottom) / 4.0;
+            if (line.Count > 0 && upperQuarter > lineBottom)
+            {
+                ordered.AddRange(line.OrderBy(x => x.Box.Left));
+                line.Clear();
+            }
+            int bottom = Math.Max(c.Box.Top, c.Box.Bottom);
+            lineBottom = line.Count == 0 ? bottom : Math.Max(lineBottom, bottom);
+            line.Add(c);
+        }
+        ordered.AddRange(line.OrderBy(x => x.Box.Left));
+        return ordered;
     }
 
     private static string NormalizeLigature(char c)
