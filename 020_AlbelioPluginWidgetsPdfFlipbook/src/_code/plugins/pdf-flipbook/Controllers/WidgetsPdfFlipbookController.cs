@@ -227,7 +227,11 @@ public class WidgetsPdfFlipbookController : BasePluginController
             settings.TotalPages   = result.TotalPages;
             settings.PdfFileName  = pdfFile.FileName;
 
-            await _settingService.SaveSettingAsync(settings, 0);
+            await _settingService.SaveSettingAsync(settings, x => x.ClientId, 0, false);
+            await _settingService.SaveSettingAsync(settings, x => x.BookVersion, 0, false);
+            await _settingService.SaveSettingAsync(settings, x => x.TotalPages, 0, false);
+            await _settingService.SaveSettingAsync(settings, x => x.PdfFileName, 0, false);
+            await _settingService.ClearCacheAsync();
 
             _notificationService.SuccessNotification(
                 string.Format(await _localizationService.GetResourceAsync(
@@ -325,7 +329,20 @@ public class WidgetsPdfFlipbookController : BasePluginController
         settings.TotalPages = 0;
         settings.PdfFileName = null;
         settings.BookNumber = 1;
-        await _settingService.SaveSettingAsync(settings, 0);
+        await _settingService.SaveSettingAsync(settings, x => x.ClientId, 0, false);
+        await _settingService.SaveSettingAsync(settings, x => x.BookVersion, 0, false);
+        await _settingService.SaveSettingAsync(settings, x => x.TotalPages, 0, false);
+        await _settingService.SaveSettingAsync(settings, x => x.PdfFileName, 0, false);
+        await _settingService.SaveSettingAsync(settings, x => x.BookNumber, 0, false);
+        if (storeScope > 0)
+        {
+            await _settingService.SaveSettingOverridablePerStoreAsync(settings, x => x.ClientId, false, storeScope, false);
+            await _settingService.SaveSettingOverridablePerStoreAsync(settings, x => x.BookVersion, false, storeScope, false);
+            await _settingService.SaveSettingOverridablePerStoreAsync(settings, x => x.TotalPages, false, storeScope, false);
+            await _settingService.SaveSettingOverridablePerStoreAsync(settings, x => x.PdfFileName, false, storeScope, false);
+            await _settingService.SaveSettingOverridablePerStoreAsync(settings, x => x.BookNumber, false, storeScope, false);
+        }
+        await _settingService.ClearCacheAsync();
 
         _notificationService.SuccessNotification("Legacy flipbook deleted.");
         return Json(new { success = true });
@@ -445,8 +462,9 @@ public class WidgetsPdfFlipbookController : BasePluginController
             }
             flipbooks.RemoveAt(index);
             settings.FlipbooksJson = SerializeFlipbooks(flipbooks);
+            var hasOwnList = storeScope > 0 && await _settingService.SettingExistsAsync(settings, x => x.FlipbooksJson, storeScope);
             await _settingService.SaveSettingOverridablePerStoreAsync<PdfFlipbookSettings, string>(
-                settings, x => x.FlipbooksJson, storeScope > 0 && await _settingService.SettingExistsAsync(settings, x => x.FlipbooksJson, storeScope), storeScope, false);
+                settings, x => x.FlipbooksJson, hasOwnList, hasOwnList ? storeScope : 0, false);
             await _settingService.ClearCacheAsync();
             _notificationService.SuccessNotification("Flipbook removed.");
         }
@@ -478,8 +496,9 @@ public class WidgetsPdfFlipbookController : BasePluginController
             flipbooks[index].MarginLeft   = marginLeft;
 
             settings.FlipbooksJson = SerializeFlipbooks(flipbooks);
+            var hasOwnList = storeScope > 0 && await _settingService.SettingExistsAsync(settings, x => x.FlipbooksJson, storeScope);
             await _settingService.SaveSettingOverridablePerStoreAsync<PdfFlipbookSettings, string>(
-                settings, x => x.FlipbooksJson, storeScope > 0 && await _settingService.SettingExistsAsync(settings, x => x.FlipbooksJson, storeScope), storeScope, false);
+                settings, x => x.FlipbooksJson, hasOwnList, hasOwnList ? storeScope : 0, false);
             await _settingService.ClearCacheAsync();
             _notificationService.SuccessNotification("Flipbook updated.");
         }
