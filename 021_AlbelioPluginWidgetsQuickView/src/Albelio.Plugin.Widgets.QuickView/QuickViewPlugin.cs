@@ -98,7 +98,7 @@ public class QuickViewPlugin : BasePlugin, IWidgetPlugin
             if (!widgetSettings.ActiveWidgetSystemNames.Contains("Widgets.QuickView"))
             {
                 widgetSettings.ActiveWidgetSystemNames.Add("Widgets.QuickView");
-                await _settingService.SaveSettingAsync(widgetSettings, 0);
+                await _settingService.SaveSettingAsync(widgetSettings, storeId);
             }
         }
 
@@ -146,8 +146,8 @@ public class QuickViewPlugin : BasePlugin, IWidgetPlugin
         foreach (var storeId in storeIds)
         {
             var widgetSettings = await _settingService.LoadSettingAsync<WidgetSettings>(storeId);
-            widgetSettings.ActiveWidgetSystemNames.Remove("Widgets.QuickView");
-            await _settingService.SaveSettingAsync(widgetSettings, 0);
+            if (widgetSettings.ActiveWidgetSystemNames.Remove("Widgets.QuickView"))
+                await _settingService.SaveSettingAsync(widgetSettings, storeId);
         }
 
         //locale resources
