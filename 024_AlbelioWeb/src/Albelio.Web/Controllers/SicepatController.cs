@@ -212,7 +212,7 @@ namespace Albelio.Web.Controllers
                 
                 ShipmentService shipment = new ShipmentService(_shippingService, _settingService, _logger, _cacheManager);
                 var districts = shipment.GetDistrictsByCity(cityId);
-                var districtSelect = districts.Select(s => new { id = s.destination_code, name = s.subdistrict }).ToList();
+                var districtSelect = (districts ?? new List<SiCepatDestination>()).Select(s => new { id = s.destination_code, name = s.subdistrict }).ToList();
 
                 if (districts == null)
                 {
