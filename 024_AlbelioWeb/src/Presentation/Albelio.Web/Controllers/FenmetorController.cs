@@ -18,6 +18,7 @@ namespace Albelio.Web.Controllers
             return View();
         }
         [HttpPost]
+        [Authorize]
         public ActionResult ImportUser(FormCollection frm)
         {
             try
