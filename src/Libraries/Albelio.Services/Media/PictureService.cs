@@ -55,21 +55,46 @@ namespace Albelio.Services.Media
                 if (maxSize <= 0 || (image.Width <= maxSize && image.Height <= maxSize))
                     return pictureBinary;
 
-                var ratio = (double)maxSize / Math.Max(image.Width, image.Height);
-                var width = Math.Max(1, (int)Math.Round(image.Width * ratio));
-                var height = Math.Max(1, (int)Math.Round(image.Height * ratio));
-                var format = image.RawFormat.Equals(ImageFormat.Jpeg) || image.RawFormat.Equals(ImageFormat.Png) ||
-                    image.RawFormat.Equals(ImageFormat.Gif) || image.RawFormat.Equals(ImageFormat.Bmp) ||
-                    image.RawFormat.Equals(ImageFormat.Tiff) ? image.RawFormat : ImageFormat.Png;
-                using (var resized = new Bitmap(width, height))
-                using (var graphics = Graphics.FromImage(resized))
-                using (var output = new MemoryStream())
-                {
-                    graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                    graphics.DrawImage(image, 0, 0, width, height);
-                    resized.Save(output, format);
-                    return output.ToArray();
-                }
+                return ResizePicture(image, maxSize);
+            }
+        }
+
+        /// <summary>
+        /// Scales a picture so that its larger side is the target size, kept in its own format
+        /// </summary>
+        protected virtual byte[] ResizePicture(Image image, int targetSize)
+        {
+            var ratio = (double)targetSize / Math.Max(image.Width, image.Height);
+            var width = Math.Max(1, (int)Math.Round(image.Width * ratio));
+            var height = Math.Max(1, (int)Math.Round(image.Height * ratio));
+            var format = image.RawFormat.Equals(ImageFormat.Jpeg) || image.RawFormat.Equals(ImageFormat.Png) ||
+                image.RawFormat.Equals(ImageFormat.Gif) || image.RawFormat.Equals(ImageFormat.Bmp) ||
+                image.RawFormat.Equals(ImageFormat.Tiff) ? image.RawFormat : ImageFormat.Png;
+            using (var resized = new Bitmap(width, height))
+            using (var graphics = Graphics.FromImage(resized))
+            using (var output = new MemoryStream())
+            {
+                graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                graphics.DrawImage(image, 0, 0, width, height);
+                resized.Save(output, format);
+                return output.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// The thumb of a picture at a target size: one larger is scaled down to it; a smaller one, or a binary that
+        /// is no picture, is kept as it is
+        /// </summary>
+        protected virtual byte[] ResizePicture(byte[] pictureBinary, int targetSize)
+        {
+            try
+            {
+                using (var image = Image.FromStream(new MemoryStream(pictureBinary)))
+                    return image.Width <= targetSize && image.Height <= targetSize ? pictureBinary : ResizePicture(image, targetSize);
+            }
+            catch (Exception exc) when (exc is ArgumentException || exc is ExternalException || exc is OutOfMemoryException)
+            {
+                return pictureBinary;
             }
         }
 
@@ -116,7 +141,7 @@ namespace Albelio.Services.Media
             if (!File.Exists(thumbFilePath))
             {
                 System.IO.Directory.CreateDirectory(Path.GetDirectoryName(thumbFilePath));
-                File.WriteAllBytes(thumbFilePath, picture.PictureBinary);
+                File.WriteAllBytes(thumbFilePath, targetSize == 0 ? picture.PictureBinary : ResizePicture(picture.PictureBinary, targetSize));
             }
 
             var path = ThumbsPath + thumbFileName;
