@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 using Albelio.Core;
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Customers;
@@ -52,8 +53,10 @@ namespace Albelio.Services.Messages
             if (emailAccount == null)
                 return 0;
 
-            string Replace(string text) => tokens.Concat(new[] { Tuple.Create("%Store.Name%", _storeContext.CurrentStore?.Name) })
-                .Aggregate(text ?? "", (current, token) => current.Replace(token.Item1, token.Item2));
+            //the body is HTML: a token's text is encoded, but for the list of consultations that its task writes as HTML
+            string Replace(string text, bool html = false) => tokens.Concat(new[] { Tuple.Create("%Store.Name%", _storeContext.CurrentStore?.Name) })
+                .Aggregate(text ?? "", (current, token) => current.Replace(token.Item1,
+                    html && token.Item1 != "%Consultations%" ? WebUtility.HtmlEncode(token.Item2) : token.Item2));
 
             var email = new QueuedEmail
             {
@@ -62,7 +65,7 @@ namespace Albelio.Services.Messages
                 To = toEmail ?? emailAccount.Email,
                 ToName = toName ?? emailAccount.DisplayName,
                 Subject = Replace(template.GetLocalized(t => t.Subject, languageId)),
-                Body = Replace(template.GetLocalized(t => t.Body, languageId)),
+                Body = Replace(template.GetLocalized(t => t.Body, languageId), true),
                 EmailAccountId = emailAccount.Id,
                 CreatedOnUtc = DateTime.UtcNow
             };
