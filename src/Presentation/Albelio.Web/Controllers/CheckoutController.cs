@@ -46,7 +46,7 @@ namespace Albelio.Web.Controllers
         public virtual ActionResult Completed(int? orderId)
         {
             var order = _orderService.GetOrderById(orderId ?? 0);
-            if (order == null || order.Deleted || order.CustomerId != _workContext.CurrentCustomer.Id)
+            if (order == null || order.Deleted || _workContext.CurrentCustomer == null || order.CustomerId != _workContext.CurrentCustomer.Id)
                 return new HttpUnauthorizedResult();
 
             return View(new CheckoutCompletedModel { OrderId = order.Id });
