@@ -17,6 +17,7 @@ namespace Albelio.Services.DoctorAvailabilities
         private static readonly AuthToken _authToken = new AuthToken();
         private static readonly HttpClient _httpClient = new HttpClient();
         private static HttpClientHelper httpClientHelper;
+        private static readonly object _authLock = new object();
 
         public HttpClient HttpClient
         {
@@ -66,43 +67,46 @@ namespace Albelio.Services.DoctorAvailabilities
 
         public void Authenticate()
         {
-            if (_authToken.Value != null && _authToken.ExpiresAt != null && DateTime.UtcNow.AddMinutes(60) <= _authToken.ExpiresAt.Value)
+            lock (_authLock)
             {
-                if (_httpClient.DefaultRequestHeaders.Authorization != null)
+                if (_authToken.Value != null && _authToken.ExpiresAt != null && DateTime.UtcNow.AddMinutes(60) <= _authToken.ExpiresAt.Value)
                 {
-                    return ;
+                    if (_httpClient.DefaultRequestHeaders.Authorization != null)
+                    {
+                        return ;
+                    }
                 }
-            }
 
-            // add key
-            if (!_httpClient.DefaultRequestHeaders.Contains("x-api-key"))
-            {
-                _httpClient.DefaultRequestHeaders.Add("x-api-key", _settingService.GetSettingByKey<string>("drasatrasettings.DrasatraAuthKey"));
-            }
-
-            // get token
-            Task<HttpResponseMessage> response = System.Threading.Tasks.Task.Run(() => _httpClient.PostAsync("authenticate", null));
-            response.Wait();
-            HttpResponseMessage httpResponseMessage = response.Result;
-
-            // parse response
-            if (httpResponseMessage.IsSuccessStatusCode)
-            {
-                JObject j = JObject.Parse(httpResponseMessage.Content.ReadAsStringAsync().Result);
-                _authToken.Value = j["token"].ToString();
-                DateTime apiDate;
-
-                if (!DateTime.TryParseExact(j["expires_at"].ToString(), "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out apiDate))
+                // add key
+                if (!_httpClient.DefaultRequestHeaders.Contains("x-api-key"))
                 {
-                    DateTime.TryParseExact(j["expires_at"].ToString().Replace(".", "/"), "dd/MM/yyyy H:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out apiDate);
+                    _httpClient.DefaultRequestHeaders.Add("x-api-key", _settingService.GetSettingByKey<string>("drasatrasettings.DrasatraAuthKey"));
                 }
-                // convert local to utc
-                _authToken.ExpiresAt = _dateTimeHelper.ConvertToUtcTime(apiDate, _dateTimeHelper.CurrentTimeZone);
-                _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", _authToken.Value);
-            }
-            else
-            {
-                throw new Exception(httpResponseMessage.ReasonPhrase);
+
+                // get token
+                Task<HttpResponseMessage> response = System.Threading.Tasks.Task.Run(() => _httpClient.PostAsync("authenticate", null));
+                response.Wait();
+                HttpResponseMessage httpResponseMessage = response.Result;
+
+                // parse response
+                if (httpResponseMessage.IsSuccessStatusCode)
+                {
+                    JObject j = JObject.Parse(httpResponseMessage.Content.ReadAsStringAsync().Result);
+                    _authToken.Value = j["token"].ToString();
+                    DateTime apiDate;
+
+                    if (!DateTime.TryParseExact(j["expires_at"].ToString(), "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out apiDate))
+                    {
+                        DateTime.TryParseExact(j["expires_at"].ToString().Replace(".", "/"), "dd/MM/yyyy H:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out apiDate);
+                    }
+                    // convert local to utc
+                    _authToken.ExpiresAt = _dateTimeHelper.ConvertToUtcTime(apiDate, _dateTimeHelper.CurrentTimeZone);
+                    _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", _authToken.Value);
+                }
+                else
+                {
+                    throw new Exception(httpResponseMessage.ReasonPhrase);
+                }
             }
         }
 
