@@ -334,10 +334,11 @@ namespace Albelio.Admin.Controllers
                     {
                         /* Default language based on default Admin language */
                         List<LanguageNomenclator> allLanguages = _doctorService.GetAllLanguages();
-                        string defaultLanguageUniqueSeoCode = _languageService.GetLanguageById(_localizationSettings.DefaultAdminLanguageId).UniqueSeoCode;
+                        string defaultLanguageUniqueSeoCode = _languageService.GetLanguageById(_localizationSettings.DefaultAdminLanguageId)?.UniqueSeoCode;
                         var defaultLanguage = allLanguages.FirstOrDefault(x => x.Code == defaultLanguageUniqueSeoCode);
-                        model.SelectedLanguagesIds.Add(defaultLanguage.Id);
-                        LanguageNomenclator language = _doctorService.GetLanguageById(defaultLanguage.Id);
+                        if (defaultLanguage != null)
+                            model.SelectedLanguagesIds.Add(defaultLanguage.Id);
+                        LanguageNomenclator language = defaultLanguage != null ? _doctorService.GetLanguageById(defaultLanguage.Id) : null;
                         if (language != null)
                         {
                             onlineNutritionist.OnlineNutritionistLanguageMapping.Add(new OnlineNutritionistLanguage()
