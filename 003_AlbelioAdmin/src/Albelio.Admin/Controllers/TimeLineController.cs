@@ -180,6 +180,7 @@ namespace Albelio.Admin.Controllers
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
+        [HttpPost]
         public ActionResult DeleteTimeLineItem(int id)
         {
             var model = _timelineService.GetTimelineItemById(id);
