@@ -31,6 +31,7 @@ namespace Albelio.Admin.Controllers
             var filePath = System.IO.Path.Combine(Server.MapPath("~/Themes/Velnono/Content/file"), System.IO.Path.GetFileName(img));
             return File(filePath, "application/force-download", System.IO.Path.GetFileName(filePath));
         }
+        [HttpPost]
         public ActionResult Delete(string img)
         {
             var filePath = System.IO.Path.Combine(Server.MapPath("~/Themes/Velnono/Content/file"), System.IO.Path.GetFileName(img));
