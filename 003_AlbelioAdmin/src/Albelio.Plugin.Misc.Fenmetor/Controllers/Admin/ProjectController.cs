@@ -183,7 +183,8 @@ namespace Albelio.Admin.Controllers
                     DisplayOrder = model.DisplayOrder,
                     MetaTitle = model.MetaTitle,
                     MetaDescription = model.MetaDescription,
-                    MetaKeywords = model.MetaKeywords
+                    MetaKeywords = model.MetaKeywords,
+                    PictureId = model.PictureId > 0 ? model.PictureId : (int?)null
                 };
 
                 var result = _projectService.Update(project);
@@ -195,7 +196,7 @@ namespace Albelio.Admin.Controllers
                 return RedirectToAction("Index");
             }
 
-            return View();
+            return View(model);
         }
 
         //Delete
