@@ -302,8 +302,10 @@ namespace Albelio.Plugin.Widgets.CategoryPDF.Controllers
                 categorypdfSettings.Picture4Id,
                 categorypdfSettings.Picture5Id
             }.ToArray();
+            var defaultSettings = storeScope > 0 ? await _settingService.LoadSettingAsync<CategoryPDFSettings>(0) : categorypdfSettings;
+            var defaultPictureIds = new[] { defaultSettings.LogoId, defaultSettings.SideImageId, defaultSettings.PDFIconId, defaultSettings.Picture4Id, defaultSettings.Picture5Id };
 
-            foreach (var pictureId in previousPictureIds.Except(currentPictureIds))
+            foreach (var pictureId in previousPictureIds.Except(currentPictureIds).Except(defaultPictureIds))
             {
                 var previousPicture = await _pictureService.GetPictureByIdAsync(pictureId);
                 if (previousPicture != null)

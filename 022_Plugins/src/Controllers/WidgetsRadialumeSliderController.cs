@@ -405,8 +405,10 @@ namespace Albelio.Plugin.Widgets.RadialumeSlider.Controllers
                 radialumeSliderSettings.Picture3Id,
                 radialumeSliderSettings.Picture4Id
             };
+            var defaultSettings = storeScope > 0 ? await _settingService.LoadSettingAsync<RadialumeSliderSettings>(0) : radialumeSliderSettings;
+            var defaultPictureIds = new[] { defaultSettings.Picture1Id, defaultSettings.Picture2Id, defaultSettings.Picture3Id, defaultSettings.Picture4Id };
 
-            foreach (var pictureId in previousPictureIds.Except(currentPictureIds))
+            foreach (var pictureId in previousPictureIds.Except(currentPictureIds).Except(defaultPictureIds))
             {
                 var previousPicture = await _pictureService.GetPictureByIdAsync(pictureId);
                 if (previousPicture != null)
