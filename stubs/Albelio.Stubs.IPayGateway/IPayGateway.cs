@@ -1,8 +1,8 @@
 // Stand-in for the IPay (Ozow) payment gateway and its API, outside servers that can't be had here. It knows one
 // merchant site (--SiteCode, --PrivateKey, --ApiKey). The payment page takes the shop's posted form, checks its site
-// code and SHA-512 hash, and lets the payer pay or cancel; the result (with its own hash) goes to the shop's notify
-// URL and the browser goes back to the shop's success or cancel URL, both by GET with the fields in the query (the
-// shop's handlers refuse a POST without its anti-forgery token). GET /GetTransaction answers the API's look-up
+// code and SHA-512 hash, and lets the payer pay or cancel; the result (with its own hash) is posted as a form to the
+// shop's notify URL, and the browser goes back to the shop's success or cancel URL by GET with the fields in the query
+// (the shop's return handler refuses a POST without its anti-forgery token). GET /GetTransaction answers the API's look-up
 // (header ApiKey); GET /transactions lists what the gateway received.
 using System.Collections.Concurrent;
 using System.Globalization;
@@ -91,7 +91,7 @@ public static class IPayGateway
 
             try
             {
-                var notification = await http.GetAsync(Field("NotifyUrl") + "?" + query);
+                var notification = await http.PostAsync(Field("NotifyUrl"), new FormUrlEncodedContent(result.Select(r => KeyValuePair.Create(r.Name, r.Value))));
                 transaction.Notification = ((int)notification.StatusCode).ToString(CultureInfo.InvariantCulture);
             }
             catch (HttpRequestException exception)
