@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using Albelio.Stubs.IPayGateway;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.WebUtilities;
 using Xunit;
 
 namespace Albelio.Plugins.Tests;
@@ -57,6 +58,12 @@ public class PaymentTests
         Assert.DoesNotContain("<dd class=\"payment-status\">Paid</dd>", first);
         Assert.Contains("Ozow consistent invalid.", first);
         Assert.Contains("<dd class=\"payment-status\">Paid</dd>", await client.GetStringAsync("/orderdetails/2"));
+
+        //the gateway posts its notification as a form, with no anti-forgery token
+        var posted = await client.PostAsync("/Plugins/PaymentIPay/NotificationResultHandler", new FormUrlEncodedContent(
+            QueryHelpers.ParseQuery(await PayAsync(1)).ToDictionary(f => f.Key, f => f.Value.ToString())));
+        Assert.Equal(HttpStatusCode.OK, posted.StatusCode);
+        Assert.Contains("<dd class=\"payment-status\">Paid</dd>", await client.GetStringAsync("/orderdetails/3"));
     }
 
     [Fact]
@@ -80,5 +87,12 @@ public class PaymentTests
         Assert.StartsWith("%PDF", pdf);
         Assert.Contains("(120.50)", pdf);
         Assert.Contains("(Anna Muster)", pdf);
+
+        //cancelling puts an unpaid QR-bill order back into the cart; an order paid another way stays
+        await client.GetAsync("/Plugins/PaymentSwissQrBill/CancelOrder");
+        Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/orderdetails/1")).StatusCode);
+        await CheckoutAsync(client, "Payments.IPay", 2);
+        await client.GetAsync("/Plugins/PaymentSwissQrBill/CancelOrder");
+        Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/orderdetails/2")).StatusCode);
     }
 }

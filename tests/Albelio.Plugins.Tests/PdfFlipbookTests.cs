@@ -32,6 +32,7 @@ public class PdfFlipbookTests
         foreach (var image in new[] { "1.png", "2.png" })
             Assert.Equal("image/png", (await client.GetAsync(pages + image)).Content.Headers.ContentType.MediaType);
         Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync(pages + "3.png")).StatusCode);
+        Assert.Contains("\"two\"", await client.GetStringAsync(pages + "jsonfile.js"));
 
         Assert.DoesNotContain(pages, await client.GetStringAsync("/widget-zone/home_page_top"));
 

@@ -98,6 +98,15 @@ namespace Albelio.Tests
             var edited = Get(s => s.Resolve<IVitalParametersService>().GetStandardParamById(pulse.Id));
             Assert.Equal(("At rest", false), (edited.Description, edited.Status));
             Assert.DoesNotContain(pulse.Id, Get(s => s.Resolve<IVitalParametersService>().GetActiveStandardParams().Select(p => p.Id)));
+
+            //the normal interval is kept on create and on edit
+            Post<VitalParametersController>("CreateStandardParameter", "Id=0&Name=Oxygen&MeasureUnit=pct&IntervalMin=94&IntervalMax=100&Status=true&save=save");
+            var oxygen = Grid<VitalParametersController, StandardParamGridModel>("VitalParametersStandardListSearch", "SearchTerm=Oxygen").Single();
+            var created = Get(s => s.Resolve<IVitalParametersService>().GetStandardParamById(oxygen.Id));
+            Assert.Equal(((decimal?)94, (decimal?)100), (created.IntervalMin, created.IntervalMax));
+            Post<VitalParametersController>("EditStandardParam", $"Id={oxygen.Id}&Name=Oxygen&MeasureUnit=pct&IntervalMin=92&IntervalMax=99&Status=true&save=save", oxygen.Id);
+            var stored = Get(s => s.Resolve<IVitalParametersService>().GetStandardParamById(oxygen.Id));
+            Assert.Equal(((decimal?)92, (decimal?)99), (stored.IntervalMin, stored.IntervalMax));
         }
     }
 }

@@ -58,6 +58,9 @@ namespace Albelio.Tests
             var days = Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesList", "StartDate=2020-03-01&EndDate=2020-03-31&PaymentStatusId=30"));
             Assert.Equal(new[] { "2020-03-02 2 orders 4 items 140 sales 15 tax 10 shipping 10 discounts", "2020-03-05 1 orders 4 items 80 sales 8 tax 5 shipping 0 discounts" },
                 days.Select(d => $"{d.SalesDate:yyyy-MM-dd} {d.CountOrders} orders {d.ProductItemsSold} items {d.SumOrders:0} sales {d.SumTax:0} tax {d.SumShippingExclTax:0} shipping {d.SumDiscountInclTax:0} discounts"));
+            //with no payment status the days hold the orders of every status
+            var everyStatus = Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesList", "StartDate=2020-03-01&EndDate=2020-03-31"));
+            Assert.Equal(new[] { 2, 5, 6 }, everyStatus.Select(d => d.SalesDate.Day).OrderBy(d => d));
 
             //the complete orders of each month
             var months = Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesMonthList", "PaymentStatusId=30")).Where(m => m.SalesDate.Year == 2020);

@@ -271,12 +271,20 @@ namespace Albelio.Tests
             var answered = NewConsultation(specialist, NewCustomer("Answered"), ConsultationStatus.AnswerGiven, DateTime.Today.AddDays(-2));
             answered.StartDate = DateTime.Today.AddDays(-2);
             Table<Consultation>().Update(open);
+            //an appointment with no hour booked
+            var unbooked = NewConsultation(NewSpecialist("Unbooked"), NewCustomer("Unbooked"), ConsultationStatus.WaitingAnswer, DateTime.Today.AddDays(-2));
+            unbooked.StartDate = DateTime.Today.AddDays(-2);
+            Table<Consultation>().Update(unbooked);
+            var appointment = Table<DoctorAppointment>().GetById(unbooked.DoctorAppointmentId);
+            appointment.AppointmentIntervals.Clear();
+            Table<DoctorAppointment>().Update(appointment);
 
             Run("CheckPastOpenedConsultationsTask");
 
             Assert.Contains("consultation " + open.Id + " ", EmailsTo(specialist.Customer.Email).Single().Body);
             var clinic = EmailsTo(Clinic).Last(e => e.Subject == "Consultations waiting for an answer").Body;
             Assert.Contains("Open Test", clinic);
+            Assert.Contains("Unbooked Test", clinic);
             Assert.DoesNotContain("Answered Test", clinic);
         }
 

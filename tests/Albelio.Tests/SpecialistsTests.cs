@@ -214,6 +214,9 @@ namespace Albelio.Tests
             AddCourse(id, mapping, "First", 1, 1);
             AddCourse(id, mapping, "Second", 2, 2);
             Assert.Equal("Admin.OnlineNutritionist.TreatmentCourse.DisplayOrder.NotUnique", new RouteValueDictionary(AddCourse(id, mapping, "Third", 2, 2).Data)["message"]);
+            var longDescription = (JsonResult)Post("DoctorApplicationTreatmentCourseAdd", $"OnlineNutritionistId={id}&Title=Long&Description=&OnlineNutritionistTopicMappingId={mapping}" +
+                $"&MedicalServiceTypeId=2&Duration=30&Cost=100&DisplayOrder=5&SelectedMedicalServiceSessionTypeIds=3&Active=true&Locales[0].LanguageId=1&Locales[0].Description={new string('x', 301)}");
+            Assert.Contains("description.lengthovermax.locales", (string)new RouteValueDictionary(longDescription.Data)["message"]);
             int[] Courses() => Grid("DoctorApplicationTreatmentCourseList", $"onlineNutritionistId={id}").Data.Cast<DoctorApplicationTreatmentCourseModel>().Select(c => c.Id).ToArray();
             var ids = Courses();
 
@@ -230,6 +233,12 @@ namespace Albelio.Tests
             Post("DoctorApplicationTreatmentCourseDelete", $"id={ids[1]}");
             Assert.Equal(new[] { ids[0] }, Courses());
             Assert.Empty(Get(s => s.Resolve<IOnlineNutritionistService>().GetTreatmentCourseSessionTypeMaps(ids[1])));
+
+            //a course of no service type opens for editing
+            var untyped = new OnlineNutritionistTreatmentCourse { OnlineNutritionistTopicMappingId = mapping, Title = "Untyped", Duration = 30, Cost = 100, DisplayOrder = 9 };
+            Get(s => { s.Resolve<IRepository<OnlineNutritionistTreatmentCourse>>().Insert(untyped); return 0; });
+            var page = (ViewResult)Get(s => Program.Controller<OnlineNutritionistController>(s).DoctorApplicationTreatmentCourseUpdate(untyped.Id, id));
+            Assert.Equal(0, ((DoctorApplicationTreatmentCourseModel)page.Model).MedicalServiceTypeId);
         }
 
         [Fact]
