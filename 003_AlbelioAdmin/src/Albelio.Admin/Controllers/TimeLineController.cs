@@ -149,6 +149,7 @@ namespace Albelio.Admin.Controllers
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
+        [HttpPost]
         public ActionResult DeleteTimeLineHistory(TimelineModel model)
         {
             if (model.Id > 0)
@@ -179,6 +180,7 @@ namespace Albelio.Admin.Controllers
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
+        [HttpPost]
         public ActionResult DeleteTimeLineItem(int id)
         {
             var model = _timelineService.GetTimelineItemById(id);

@@ -109,6 +109,7 @@ namespace Albelio.Admin.Controllers
                         MetaDescription = model.MetaDescription,
                         MetaKeywords = model.MetaKeywords,
                         Published = model.Published,
+                        PictureId = model.PictureId > 0 ? model.PictureId : (int?)null,
                         SubmittedDate = DateTime.Now
                     };
 
@@ -182,7 +183,8 @@ namespace Albelio.Admin.Controllers
                     DisplayOrder = model.DisplayOrder,
                     MetaTitle = model.MetaTitle,
                     MetaDescription = model.MetaDescription,
-                    MetaKeywords = model.MetaKeywords
+                    MetaKeywords = model.MetaKeywords,
+                    PictureId = model.PictureId > 0 ? model.PictureId : (int?)null
                 };
 
                 var result = _projectService.Update(project);
@@ -194,7 +196,7 @@ namespace Albelio.Admin.Controllers
                 return RedirectToAction("Index");
             }
 
-            return View();
+            return View(model);
         }
 
         //Delete
