@@ -1,215 +1,468 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
 using System.Linq;
-using Albelio.Core.Caching;
+using System.Threading.Tasks;
+using Albelio.Core;
 using Albelio.Core.Data;
 using Albelio.Core.Domain;
+using Albelio.Core.Domain.Common;
 using Albelio.Core.Domain.Doctor;
+using Albelio.Core.Domain.Customers;
+using Albelio.Core.Domain.Doctors;
+using Albelio.Core.Domain.OnlineNutritionists;
 using Albelio.Services.Configuration;
+using Albelio.Services.Customers;
+using Albelio.Services.DoctorAvailabilities;
 using Albelio.Services.Events;
 using Albelio.Services.Helpers;
-using Albelio.Services.Localization;
 using Albelio.Services.OnlineNutritionists;
 
 namespace Albelio.Services.Doctors
 {
     public partial class DoctorService : IDoctorService
     {
+        #region Fields
+
+        private readonly IRepository<OnlineNutritionistTreatmentCourse> _onlineNutritionistTreatmentCourseRepository;
+        private readonly IRepository<DoctorAppointment> _doctorAppointmentRepository;
+        private readonly IRepository<Consultation> _consultationRepository;
+        private readonly IRepository<ConsultationParticipant> _consultationParticipantRepository;
+        private readonly IRepository<Customer> _customerRepository;
+        private readonly IRepository<ConsultationRecommendation> _consultationRecommendationRepository;
+        private readonly IRepository<ConsultationNote> _consultationNoteRepository;
+        private readonly IRepository<ConsultationUploadedFile> _consultationUploadedFileRepository;
+        private readonly IRepository<GenericAttribute> _gaRepository;
+        private readonly IEventPublisher _eventPublisher;
+        private readonly IRepository<CustomerReview> _customerReviewRepository;
+        private readonly IRepository<DoctorScheduledAppointmentInterval> _doctorScheduledAppointmentIntervalRepository;
+        private readonly IRepository<FollowUpReminder> _followUpReminderRepository;
+        private readonly IRepository<ConsultationCancelReason> _consultationCancelReasonRepository;
+        private readonly IRepository<SharedPatient> _sharedPatientRepository;
+        private readonly IRepository<ChatConnection> _chatConnectionRepository;
+        private readonly IRepository<OnlineNutritionistSessionType> _onlineNutritionistSessionType;
+        private readonly ISettingService _settingService;
+        private readonly OnlinePractitionerSettings _onlinePractitionerSettings;
+        private readonly IDateTimeHelper _dateTimeHelper;
+        private readonly StoreInformationSettings _storeInformationSettings;
+        private readonly IWorkContext _workContext;
+        private readonly IOnlineNutritionistService _onlineNutritionistService;
+        private readonly ICustomerService _customerService;
+        private readonly IRepository<LanguageNomenclator> _languageNomenclatorRepository;
+
+        #endregion
+
+        #region Ctor
+
+        public DoctorService(IRepository<OnlineNutritionistTreatmentCourse> onlineNutritionistTreatmentCourseRepository, 
+            IRepository<DoctorAppointment> doctorAppointmentRepository,
+            IRepository<Consultation> consultationRepository,
+            IRepository<ConsultationRecommendation> consultationRecommendationRepository,
+            IRepository<ConsultationNote> consultationNoteRepository, 
+            IRepository<ConsultationUploadedFile> consultationUploadedFileRepository,
+            IRepository<Customer> customerRepository, 
+            IRepository<ConsultationParticipant> consultationParticipantRepository,
+            IEventPublisher eventPublisher, IRepository<CustomerReview> customerReviewRepository, IRepository<GenericAttribute> gaRepository,
+            IRepository<DoctorScheduledAppointmentInterval> doctorScheduledAppointmentIntervalRepository,
+            IRepository<FollowUpReminder> followUpReminderRepository,
+            IRepository<ConsultationCancelReason> consultationCancelReasonRepository,
+            IRepository<SharedPatient> sharedPatientRepository,
+            IRepository<ChatConnection> chatConnectionRepository,
+            IRepository<OnlineNutritionistSessionType> onlineNutritionistSessionType,
+            ISettingService settingService,
+            OnlinePractitionerSettings onlinePractitionerSettings,
+            IDateTimeHelper dateTimeHelper,
+            StoreInformationSettings storeInformationSettings,
+            IWorkContext workContext,
+            IOnlineNutritionistService onlineNutritionistService,
+            ICustomerService customerService,
+            IRepository<LanguageNomenclator> languageNomenclatorRepository
+            )
+        {
+            _onlineNutritionistTreatmentCourseRepository = onlineNutritionistTreatmentCourseRepository;
+            _doctorAppointmentRepository = doctorAppointmentRepository;
+            _consultationRepository = consultationRepository;
+            _consultationParticipantRepository = consultationParticipantRepository;
+            _customerRepository = customerRepository;
+            _consultationRecommendationRepository = consultationRecommendationRepository;
+            _consultationNoteRepository = consultationNoteRepository;
+            _consultationUploadedFileRepository = consultationUploadedFileRepository;
+            _eventPublisher = eventPublisher;
+            _customerReviewRepository = customerReviewRepository;
+            _customerRepository = customerRepository;
+            _gaRepository = gaRepository;
+            _doctorScheduledAppointmentIntervalRepository = doctorScheduledAppointmentIntervalRepository;
+            _followUpReminderRepository = followUpReminderRepository;
+            _consultationCancelReasonRepository = consultationCancelReasonRepository;
+            _sharedPatientRepository = sharedPatientRepository;
+            _chatConnectionRepository = chatConnectionRepository;
+            _onlineNutritionistSessionType = onlineNutritionistSessionType;
+            _settingService = settingService;
+            _onlinePractitionerSettings = onlinePractitionerSettings;
+            _dateTimeHelper = dateTimeHelper;
+            _storeInformationSettings = storeInformationSettings;
+            _workContext = workContext;
+            _onlineNutritionistService = onlineNutritionistService;
+            _customerService = customerService;
+            _languageNomenclatorRepository = languageNomenclatorRepository;
+        }
+
+        #endregion
+
         #region Methods
 
-        public DateTime? GetFirstDateWhenLongEnoughTimeSlotIsAvailableAfterDateBySpecialistId(int nutritionistId, int duration, DateTime startDate, List<int> selectedHourIntervals = null, int locationId = 0, bool? isInClinic = null)
+        public List<Customer> GetConsultationPatients(int? consultationId)
         {
-            var scheduledAppointmentIntervalsForDoctor = _doctorAppointmentRepository.Table
-                .Include(x => x.AppointmentIntervals)
-                .Where(x => x.Active && (x.NutritionistId == nutritionistId || x.AppointmentIntervals.Any(y => y.NutritionistId == nutritionistId)))
-                .SelectMany(x => x.AppointmentIntervals).Select(x => x.Id).ToList();
+            if (consultationId == 0)
+                return new List<Customer>();
 
-            var availableSlots = _doctorScheduledAppointmentIntervalRepository.Table.Where(x => x.NutritionistId == nutritionistId
-                && !scheduledAppointmentIntervalsForDoctor.Any(y => x.Id == y)
-                && (x.ForDate == startDate.Date && x.StartHour >= startDate.TimeOfDay || x.ForDate > startDate.Date)
-                && !x.Busy
-                && !x.DefaultGenerated
-                && (x.LocationId == null || (x.LocationId != null && x.Location.Enabled)))
-                .OrderBy(x => x.ForDate)
-                .ThenBy(x => x.StartHour)
-                .ToList();
-
-            if (locationId == 0 && isInClinic.GetValueOrDefault())
-            {
-                availableSlots = availableSlots.Where(x => x.Location != null).ToList();
-            }
-            else if (locationId > 0)
-            {
-                availableSlots = availableSlots.Where(x => x.LocationId == locationId).ToList();
-            }
-
-            if (selectedHourIntervals != null && selectedHourIntervals.Any())
-            {
-                if (selectedHourIntervals.Contains(12) || selectedHourIntervals.Contains(17) || selectedHourIntervals.Contains(24))
-                {
-                    availableSlots = availableSlots.Where(x =>
-                        (selectedHourIntervals.Contains(12) && x.StartHour.Hours < 12)
-                        || (selectedHourIntervals.Contains(17) && x.StartHour.Hours >= 12 && x.StartHour.Hours < 17)
-                        || (selectedHourIntervals.Contains(24) && x.StartHour.Hours >= 17)).ToList();
-                }
-            }
-
-            var minDuration = _onlineNutritionistService.GetAllOnlineNutritionistTreatmentCoursesByOnlineNutritionistId(nutritionistId, true).Min(x => x.Duration);
-            for (var i = 0; i < availableSlots.Count; i++)
-            {
-                if (CheckTimeSlotCoversServiceDuration(i, duration, availableSlots, minDuration))
-                {
-                    var d = availableSlots[i].ForDate;
-                    if (d != null)
-                        return d.Value.Add(availableSlots[i].StartHour);
-                    return d;
-                }
-            }
-
-            return null;
+            return _consultationParticipantRepository.Table.Where(x => x.ConsultationId == consultationId && x.OnlineNutritionistId == null)
+                .Select(x => x.Customer).OrderBy(x => x.FirstName).ToList();
         }
 
-        public IList<DateTime> GetAllDaysServiceIsNotAvailableByMonthAndYear(int nutritionistId, int month, int year, int duration)
+        public string GetConsultationPatientsNames(Consultation consultation, bool includeMainCustomer = true, string separator = ", ")
         {
-            var scheduledAppointmentIntervalsForDoctor = _doctorAppointmentRepository.Table
-                .Include(x => x.AppointmentIntervals)
-                .Where(x => x.Active && (x.NutritionistId == nutritionistId || x.AppointmentIntervals.Any(y => y.NutritionistId == nutritionistId)))
-                .SelectMany(x => x.AppointmentIntervals).Select(x => x.Id).ToList();
-
-            var scheduledAppointmentIntervals = _doctorScheduledAppointmentIntervalRepository.Table
-                .Where(x => x.NutritionistId == nutritionistId
-                    && !scheduledAppointmentIntervalsForDoctor.Any(y => x.Id == y)
-                    && x.ForDate.Value.Year == year && x.ForDate.Value.Month == month
-                    && x.ForDate >= DateTime.Today
-                    && !x.Busy
-                    && !x.DefaultGenerated)
-                .OrderBy(x => x.ForDate)
-                .ThenBy(x => x.StartHour)
-                .ToList();
-            var list = new List<DateTime>();
-            var minDuration = _onlineNutritionistService.GetAllOnlineNutritionistTreatmentCoursesByOnlineNutritionistId(nutritionistId, true).Min(x => x.Duration);
-            var pos = 0;
-            for (var day = 1; day <= DateTime.DaysInMonth(year, month); day++)
+            if(consultation.IsGroupConsultation)
             {
-                var daySlotsExists = false;
-                while (pos < scheduledAppointmentIntervals.Count && scheduledAppointmentIntervals[pos].ForDate.Value.Day <= day)
-                {
-                    if (scheduledAppointmentIntervals[pos].ForDate.Value.Day == day)
-                    {
-                        if (CheckTimeSlotCoversServiceDuration(pos, duration, scheduledAppointmentIntervals, minDuration))
-                        {
-                            daySlotsExists = true;
-                            break;
-                        }
-                    }
-                    pos++;
-                }
-                if (!daySlotsExists)
-                    list.Add(new DateTime(year, month, day));
+                var patientsNames = consultation.ConsultationParticipants.Where(x => x.OnlineNutritionistId == null)
+                    .Select(x => x.Customer.FullName).ToList();
+
+                if (includeMainCustomer)
+                    patientsNames.Add(consultation.Customer.FullName);
+                patientsNames.Sort();
+
+                return string.Join(separator, patientsNames);
             }
-            return list;
+            return string.Empty;
         }
 
-        public IList<DoctorScheduledAppointmentInterval> GetAllLongEnoughTimeSlotsByNutritionistIdAndDate(int nutritionistId, DateTime date, int duration, TimeSpan startHour)
+        public string GetConsultationOtherSpecialistsNames(Consultation consultation, bool includeMainSpecialist = false, string separator = ", ")
         {
-            var diffInHours = _onlineNutritionistService.GetAllOnlineNutritionistTreatmentCoursesByOnlineNutritionistId(nutritionistId, true).Min(x => x.Duration);
-            var currentTime = _dateTimeHelper.ConvertToUserTime(DateTime.Now, DateTimeKind.Local).TimeOfDay;
-            var currentDate = _dateTimeHelper.ConvertToUserTime(DateTime.Now, DateTimeKind.Local).Date;
-
-            var scheduledAppointmentIntervalsForDoctorOnDate = _doctorAppointmentRepository.Table
-                .Where(x => (x.NutritionistId == nutritionistId || x.AppointmentIntervals.Any(y => y.NutritionistId == nutritionistId))
-                    && x.AppointmentDate == date.Date && x.Active)
-                .SelectMany(x => x.AppointmentIntervals).Select(x => x.Id).ToList();
-
-            var scheduledAppointmentIntervals = _doctorScheduledAppointmentIntervalRepository.Table
-                .Where(x =>
-                    x.NutritionistId == nutritionistId
-                    && !scheduledAppointmentIntervalsForDoctorOnDate.Contains(x.Id)
-                    && x.ForDate == date.Date
-                    && x.StartHour >= startHour
-                    && !x.Busy
-                    && !x.DefaultGenerated
-                    && (x.Location == null || x.Location.Enabled))
-                .OrderBy(x => x.ForDate)
-                .ThenBy(x => x.StartHour)
-                .ToList();
-
-            if (scheduledAppointmentIntervals.Count == 0)
-                return new List<DoctorScheduledAppointmentInterval>();
-
-            var numberOfAppointmentIntervalsCoverDuration = Math.Ceiling(
-                (double)diffInHours / scheduledAppointmentIntervals[0].SlotDuration);
-
-            var latestTimeForMakingAppointment = TimeSpan.FromHours(_settingService.GetSettingByKey<int?>("Availability.MaxEndHour") ?? 23);
-
-            var availableAppointmentIntervals = new List<DoctorScheduledAppointmentInterval>();
-            for (var i = 0; i < scheduledAppointmentIntervals.Count; i++)
+            if(consultation.IsSpecialistsBoard)
             {
-                if (CheckTimeSlotCoversServiceDuration(i, duration, scheduledAppointmentIntervals, diffInHours))
+                var specialistsNames = consultation.ConsultationParticipants.Where(x => x.OnlineNutritionistId != null)
+                    .Select(x => x.Customer.FullName).ToList();
+
+                if (includeMainSpecialist)
+                    specialistsNames.Add(consultation.OnlineNutritionist.FullName);
+                specialistsNames.Sort();
+
+                return string.Join(separator, specialistsNames);
+            }
+            return string.Empty;
+        }
+
+        public IList<DoctorAppointment> GetAppointmentsForDoctorAndDate(DateTime appointmentDate, int nutritionistId)
+        {
+            return _doctorAppointmentRepository.Table.Where(q => q.NutritionistId == nutritionistId && q.AppointmentDate == appointmentDate.Date && q.Active == true).ToList();
+        }
+
+        public bool CustomerHasDoctorAppointmentForInterval(int customerId, DoctorScheduledAppointmentInterval appInterval, int consDuration)
+        {
+            //end hour of the interval (use duration instead of the interval length, because the interval may be longer than the duration of the consultation)
+            TimeSpan consEndHour = appInterval.StartHour.Add(TimeSpan.FromMinutes(consDuration));
+
+            //customer that schedules the appointment is allowed to schedule another appointment for same interval for his represented customers (parent represents its children, nanny represents its child)
+            var representedCustomersIds = _customerService.GetSupervisedCustomersBySupervisorCustomerId(customerId).Select(x => x.Id);
+
+            return
+                _consultationRepository.Table.Where(c =>
+                (c.CustomerId == customerId || representedCustomersIds.Contains(c.CustomerId)) && c.IsPaidByCustomer &&
+                c.DoctorAppointment.AppointmentDate == appInterval.ForDate).
+                Any(c => c.DoctorAppointment.Active && c.DoctorAppointment.Confirmed &&
+                c.DoctorAppointment.AppointmentIntervals.Any(i =>
+                i.StartHour == appInterval.StartHour ||
+                (appInterval.StartHour > i.StartHour && consEndHour < i.EndHour) ||
+                (appInterval.StartHour < i.EndHour && consEndHour > i.EndHour) ||
+                (appInterval.StartHour < i.StartHour && consEndHour > i.StartHour) ||
+                consEndHour == i.EndHour));
+        }
+
+        public DoctorAppointment GetDoctorAppointmentById(int appointmentId)
+        {
+            if (appointmentId == 0)
+                return null;
+
+            return _doctorAppointmentRepository.GetById(appointmentId);
+        }
+
+        public void InsertDoctorAppointment(DoctorAppointment doctorAppointment)
+        {
+            if (doctorAppointment == null)
+                throw new ArgumentNullException("DoctorAppointment");
+
+            _doctorAppointmentRepository.Insert(doctorAppointment);
+        }
+
+        /// <summary>
+        /// Updates the doctor appointment
+        /// </summary>
+        /// <param name="doctorAppointment">Doctor Appointment</param>
+        public void UpdateDoctorAppointment(DoctorAppointment doctorAppointment)
+        {
+            if (doctorAppointment == null)
+                throw new ArgumentNullException("DoctorAppointment");
+
+            _doctorAppointmentRepository.Update(doctorAppointment);
+        }
+
+        public async Task DeleteDoctorAppointment(DoctorAppointment doctorAppointment)
+        {
+            if (doctorAppointment == null)
+                throw new ArgumentNullException(nameof(doctorAppointment));
+
+            var specialistAvailabilitiesSystem = _storeInformationSettings.SpecialistAvailabilitiesSystem;
+            var availabilitiesProvider = AvailabilitiesProviderFactory.GetAvailabilitiesProvider(specialistAvailabilitiesSystem);
+
+            var executionSucceeded = Executor.Execute(() => availabilitiesProvider.CancelConsultationFreeIntervals(doctorAppointment.Id, ""));
+
+            if (executionSucceeded)
+            {
+                //remove scheduled intervals from the appointment
+                if (doctorAppointment.AppointmentIntervals.Count > 0)
                 {
-                    if (scheduledAppointmentIntervals[i].StartHour.Add(TimeSpan.FromMinutes((double)duration)) <= latestTimeForMakingAppointment)
+                    foreach (var item in doctorAppointment.AppointmentIntervals.ToList())
                     {
-                        availableAppointmentIntervals.Add(scheduledAppointmentIntervals[i]);
-                        i += (int)numberOfAppointmentIntervalsCoverDuration - 1;
+                        doctorAppointment.AppointmentIntervals.Remove(item);
                     }
                 }
+
+                _doctorAppointmentRepository.Update(doctorAppointment);
+                _doctorAppointmentRepository.Delete(doctorAppointment);
+            }
+        }
+
+        public async Task DeleteDoctorAppointmentWithoutConsultation(int olderThanMinutes)
+        {
+            #region Datele Doctor Appointments care nu au asociate consultatii de mai mult de 30 de minute
+
+            DateTime localTime = _dateTimeHelper.ConvertToUserTime(DateTime.UtcNow, DateTimeKind.Utc);
+
+            DateTime olderThanTime = localTime.AddMinutes(-olderThanMinutes);
+
+            var specificRecommendationDate = new DateTime(year: 2019, month: 03, day: 28);
+            var isBackwardCompatible = localTime <= specificRecommendationDate;
+      
+            if (isBackwardCompatible)
+            {
+                var appointmentsWithouOnlymConsultation = _doctorAppointmentRepository.Table.Where(x => x.Active && x.Consultation == null && x.CreateDate <= olderThanTime).ToList();
+
+                foreach (var item in appointmentsWithouOnlymConsultation)
+                {
+                    try
+                    {
+                        await DeleteDoctorAppointment(item);
+                    }
+                    catch (Exception ex)
+                    {
+                        if (ex is InvalidOperationException)
+                            throw ex;
+                    }
+                }
+            }
+            else
+            {
+                var appointmentsWithoutConsultation = _doctorAppointmentRepository.Table.
+                    Where(x => x.Active && x.Consultation == null && x.CreateDate <= olderThanTime && x.DebitCard == null 
+                    && x.NationalcardUniqueTransactionId == null && x.CancardCardNumber == null).ToList();
+
+                foreach (var item in appointmentsWithoutConsultation)
+                {
+                    try
+                    {
+                        await DeleteDoctorAppointment(item);
+                    }
+                    catch (Exception ex)
+                    {
+                        if (ex is InvalidOperationException)
+                            throw ex;
+                    }
+                }
             }
 
-            return availableAppointmentIntervals;
+            #endregion
         }
 
-        public IList<DoctorScheduledAppointmentInterval> GetDoctorScheduledAppointmentIntervalsForDateInterval(DateTime weekStartDate, DateTime weekEndDate, int nutritionistId)
+        public void MarkDoctorAppointmentConfirmed(DoctorAppointment doctorAppointment, bool confirmed)
         {
-            return _doctorScheduledAppointmentIntervalRepository.Table
-                   .Where(q => weekStartDate <= q.ForDate && q.ForDate <= weekEndDate && q.NutritionistId == nutritionistId)
-                   .OrderBy(q => q.DisplayOrder)
-                   .ToList();
+            if (doctorAppointment == null)
+                throw new ArgumentNullException("DoctorAppointment");
+
+            doctorAppointment.Confirmed = confirmed;
+
+            UpdateDoctorAppointment(doctorAppointment);
         }
 
-        public IList<DoctorScheduledAppointmentInterval> GetDoctorScheduledAppointmentIntervalsDefault()
+        public DateTime GetAppointmentsMinimumDefaultDate(int endProgramHour)
         {
-            return _doctorScheduledAppointmentIntervalRepository.Table
-                   .Where(q => q.DefaultGenerated == true && q.NutritionistId == null).ToList();
+            //local time
+            DateTime utcDate = DateTime.UtcNow;
+
+            DateTime localTime = _dateTimeHelper.ConvertToUserTime(utcDate, DateTimeKind.Utc);
+
+            TimeSpan hour;
+
+            if (localTime.Minute < 30)
+            {
+                hour = TimeSpan.FromMinutes(localTime.Hour * 60 + 30);
+            }
+            else
+            {
+                hour = TimeSpan.FromHours(localTime.Hour + 1);
+            }
+
+            //next 2 hours (by default) aren't allowed for making appointments
+            var additionalHourses = TimeSpan.FromHours(_onlinePractitionerSettings.DoNotAllowAppointmentsForTheNextNoOfHours);
+
+            hour = hour.Add(additionalHourses);
+
+            DateTime minDate = localTime.Date.Add(hour);
+
+            if (minDate.Hour >= endProgramHour)
+            {
+                minDate = minDate.Date.AddDays(1);
+            }
+
+            return minDate;
         }
 
-        public virtual void InsertConsultation(Consultation consultation)
+        /// <summary>
+        /// Adds the doctor scheduled appointment interval
+        /// </summary>
+        /// <param name="doctorScheduledAppointmentInterval">Doctor Scheduled Appointment</param>
+        public void InsertDoctorScheduledAppointmentInterval(DoctorScheduledAppointmentInterval doctorScheduledAppointmentInterval)
         {
-            if (consultation == null)
-                throw new ArgumentNullException("consultation");
+            if (doctorScheduledAppointmentInterval == null)
+                throw new ArgumentNullException("doctorScheduledAppointmentInterval");
 
-            _consultationRepository.Insert(consultation);
+            _doctorScheduledAppointmentIntervalRepository.Insert(doctorScheduledAppointmentInterval);
 
-            _eventPublisher.EntityInserted(consultation);
+            _eventPublisher.EntityInserted(doctorScheduledAppointmentInterval);
         }
 
-        public virtual void UpdateConsultation(Consultation consultation)
+        /// <summary>
+        /// Updates the doctor scheduled appointment
+        /// </summary>
+        /// <param name="doctorScheduledAppointmentInterval">Doctor Scheduled Appointment</param>
+        public void UpdateDoctorScheduledAppointmentInterval(DoctorScheduledAppointmentInterval doctorScheduledAppointmentInterval)
         {
-            if (consultation == null)
-                throw new ArgumentNullException("consultation");
+            if (doctorScheduledAppointmentInterval == null)
+                throw new ArgumentNullException("doctorScheduledAppointmentInterval");
 
-            _consultationRepository.Update(consultation);
+            _doctorScheduledAppointmentIntervalRepository.Update(doctorScheduledAppointmentInterval);
 
-            _eventPublisher.EntityUpdated(consultation);
+            _eventPublisher.EntityUpdated(doctorScheduledAppointmentInterval);
         }
 
-        public virtual void DeleteConsultation(Consultation consultation)
+        /// <summary>
+        /// Deletes the doctor scheduled appointment interval
+        /// </summary>
+        /// <param name="doctorScheduledAppointmentInterval">Doctor Scheduled Appointment</param>
+        public void DeleteDoctorScheduledAppointmentInterval(DoctorScheduledAppointmentInterval doctorScheduledAppointmentInterval)
         {
-            if (consultation == null)
-                throw new ArgumentNullException("consultation");
+            if (doctorScheduledAppointmentInterval == null)
+                throw new ArgumentNullException("doctorScheduledAppointmentInterval");
 
-            consultation.Deleted = true;
+            _doctorScheduledAppointmentIntervalRepository.Delete(doctorScheduledAppointmentInterval);
 
-            _consultationRepository.Update(consultation);
+            _eventPublisher.EntityDeleted(doctorScheduledAppointmentInterval);
         }
 
-        public void DeleteConsultationParticipant(ConsultationParticipant consultationParticipant)
+        public void DeleteDoctorScheduledAppointmentIntervalsForDate(DateTime date, int nutritionistId)
         {
-            if (consultationParticipant == null)
-                throw new ArgumentNullException("consultationParticipant");
+            var entite = _doctorScheduledAppointmentIntervalRepository.Table
+                .Where(x => x.ForDate == date && x.NutritionistId == nutritionistId).ToList();
 
-            _consultationParticipantRepository.Delete(consultationParticipant);
+            _doctorScheduledAppointmentIntervalRepository.Delete(entite);
         }
+
+        public void DeleteDoctorScheduledAppointmentIntervalsFromDate(DateTime fromDate, int nutritionistId, bool? deleteOnlyDefaultGenerated = null)
+        {
+            var entities = _doctorScheduledAppointmentIntervalRepository.Table
+                .Where(x => x.NutritionistId == nutritionistId && x.ForDate >= fromDate);
+
+            if (deleteOnlyDefaultGenerated.HasValue && deleteOnlyDefaultGenerated.Value)
+                entities = entities.Where(x => x.DefaultGenerated);
+
+            _doctorScheduledAppointmentIntervalRepository.Delete(entities);
+        }
+
+        public IList<DoctorScheduledAppointmentInterval> GetDoctorScheduledAppointmentIntervalsForIds(int[] ids)
+        {
+            return _doctorScheduledAppointmentIntervalRepository.Table.Where(q => ids.Contains(q.Id) && q.Enabled == true).ToList();
+        }
+
+        /// <summary>
+        /// Gets a doctor scheduled appointment interval
+        /// </summary>
+        /// <param name="Id">Interval Id</param>
+        /// <returns>Doctor Scheduled Appointment Interval</returns>
+        public DoctorScheduledAppointmentInterval GetDoctorScheduledAppointmentIntervalsById(int id)
+        {
+            if (id == 0)
+                return null;
+
+            return _doctorScheduledAppointmentIntervalRepository.GetById(id);
+        }
+
+        public DoctorScheduledAppointmentInterval GetDoctorScheduledAppointmentIntervalForDateAndTime(int nutritionistId, DateTime date, TimeSpan hourAndMinute)
+        {
+            return _doctorScheduledAppointmentIntervalRepository.Table.
+                FirstOrDefault(q => date == q.ForDate && q.NutritionistId == nutritionistId && q.StartHour <= hourAndMinute && q.EndHour > hourAndMinute);
+        }
+
+        public IList<DoctorScheduledAppointmentInterval> GetDoctorScheduledAppointmentIntervalsForDate(
+            DateTime date,
+            int nutritionistId)
+        {
+            return _doctorScheduledAppointmentIntervalRepository.Table.
+                    Where(q => date == q.ForDate && q.NutritionistId == nutritionistId).ToList();
+        }
+
+        /// <summary>
+        /// Gets the first time when intervals are available for each specialist id displayed as result
+        /// </summary>
+        /// <param name="onlineNutritionistIds">The specialists identifiers</param>
+        /// <param name="date">The selected date</param>
+        /// <param name="selectedHourIntervals">The selected hour intervals</param>
+        /// <param name="locationId">The location identifier (0 for All locations)</param>
+        /// <param name="isInClinic">Indicates if the consultation should be in clinic</param>
+        /// <returns>The first datetime when specialist is available for each result specialist; The value will be null if an available interval wasn't found (for the specialist)</returns>
+        public IDictionary<int, DateTime?> GetFirstAvailabilityForSpecialistIdsBySelectedAvailabilityFilters(
+            List<int> onlineNutritionistIds,
+            DateTime date,
+            List<int> selectedHourIntervals,
+            bool displayUnavailableDoctors,
+            int locationId = 0,
+            bool? isInClinic = null)
+        {
+            //The result dictionary is required to have an entry (OnlineNutritionistId, first available datetime) for each specialist from the OnlineNutritionistIds
+            var firstAvailabilityForSpecialistIds = new Dictionary<int, DateTime?>();
+
+            foreach (var nutritionistId in onlineNutritionistIds)
+            {
+                bool isAdmin = _workContext.OriginalCustomerIfImpersonated != null;
+
+                var treatmentCourses = _onlineNutritionistTreatmentCourseRepository.Table
+                    .Where(x => x.OnlineNutritionistTopicMapping.OnlineNutritionistId == nutritionistId && !x.OnlineNutritionistTopicMapping.OnlineNutritionistTopic.Deleted && x.OnlineNutritionistTopicMapping.Enabled && x.Active);
+
+                if (!isAdmin)
+                    treatmentCourses = treatmentCourses.Where(x => !x.IsSpecialistsBoard);
+
+                var treatmentCourse = treatmentCourses.OrderBy(x => x.Duration).FirstOrDefault();
+
+                DateTime? firstDateTimeAvailable = treatmentCourse == null ? null
+                    : GetFirstDateWhenLongEnoughTimeSlotIsAvailableAfterDateBySpecialistId(
+                        nutritionistId, treatmentCourse.Duration, date, selectedHourIntervals, locationId, isInClinic);
+
+                if(displayUnavailableDoctors || firstDateTimeAvailable != null)
+                {
+                    firstAvailabilityForSpecialistIds.Add(nutritionistId, firstDateTimeAvailable);
+                }
+            }
+
+            return firstAvailabilityForSpecialistIds;
+        }
+
         #endregion
     }
 }

@@ -1,9 +1,0 @@
-namespace Albelio.Services.Doctors
-{
-    /// <summary>
-    /// Doctor service
-    /// </summary>
-    public partial class DoctorService : IDoctorService
-    {
-    }
-}
