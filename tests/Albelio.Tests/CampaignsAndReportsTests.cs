@@ -26,7 +26,7 @@ using Xunit;
 namespace Albelio.Tests
 {
     /// <summary>
-    /// Campaigns and vouchers, activity reports, the dashboard's appointment charts and the PDF templates (issue 10),
+    /// Campaigns and vouchers, activity reports, the dashboard's appointment charts and the PDF templates,
     /// over a specialist with two topics, two patients and their consultations prepared as rows
     /// </summary>
     public class CampaignsAndReportsTests

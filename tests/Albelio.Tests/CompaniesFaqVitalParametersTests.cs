@@ -18,7 +18,7 @@ using Xunit;
 namespace Albelio.Tests
 {
     /// <summary>
-    /// The companies', FAQ and vital parameters' admin pages (issue 9)
+    /// The companies', FAQ and vital parameters' admin pages
     /// </summary>
     public class CompaniesFaqVitalParametersTests
     {

@@ -19,7 +19,7 @@ using PublicSupplier = Albelio.Web.Controllers.SupplierController;
 namespace Albelio.Tests
 {
     /// <summary>
-    /// Company content (issue 4, jobs 1-3): what the administrator saves, the public page shows
+    /// Company content: what the administrator saves, the public page shows
     /// </summary>
     public class CompanyContentTests
     {

@@ -14,7 +14,7 @@ using Xunit;
 namespace Albelio.Tests
 {
     /// <summary>
-    /// The questionnaires' admin pages (issue 9): questions and answers, sections, questionnaires, their sections, specialties and specialists
+    /// The questionnaires' admin pages: questions and answers, sections, questionnaires, their sections, specialties and specialists
     /// </summary>
     public class QuestionnairesTests
     {

@@ -17,7 +17,7 @@ using Xunit;
 namespace Albelio.Tests
 {
     /// <summary>
-    /// The sales reports (issue 14) over orders prepared in the data
+    /// The sales reports over orders prepared in the data
     /// </summary>
     public class SalesReportTests
     {

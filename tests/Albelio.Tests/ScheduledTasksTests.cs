@@ -29,7 +29,7 @@ using Xunit;
 namespace Albelio.Tests
 {
     /// <summary>
-    /// The scheduled tasks (issue 11), each run by the task manager from its ScheduleTask row, as the program runs it;
+    /// The scheduled tasks, each run by the task manager from its ScheduleTask row, as the program runs it;
     /// the outside servers are the stand-ins of stubs/Albelio.Stubs.Telemedicine on 127.0.0.1:5119 (App.config)
     /// </summary>
     public class ScheduledTasksTests : IClassFixture<ScheduledTasksTests.OutsideServers>

@@ -21,7 +21,7 @@ using Xunit;
 namespace Albelio.Tests
 {
     /// <summary>
-    /// The shop's admin pages (issue 14): press clippings, projects, home page banners; collections and sizes (SQL Server)
+    /// The shop's admin pages: press clippings, projects, home page banners; collections and sizes (SQL Server)
     /// </summary>
     public class ShopAdminTests
     {

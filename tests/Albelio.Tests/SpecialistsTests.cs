@@ -25,7 +25,7 @@ using Xunit;
 namespace Albelio.Tests
 {
     /// <summary>
-    /// The specialists' admin pages (issue 8): each form posted as MVC posts it (model binding and validation included)
+    /// The specialists' admin pages: each form posted as MVC posts it (model binding and validation included)
     /// </summary>
     public class SpecialistsTests
     {
