@@ -73,7 +73,7 @@ namespace Albelio.Tests
             Assert.Equal("Summary", ((RedirectToRouteResult)InRequest((s, c) => c.SelectPaymentMethod("Payments.WelmeMex"))).RouteValues["action"]);
             Assert.Equal("WelmeMex", InRequest((s, c) => ((GiftcardViewModel)((ViewResult)c.Summary()).Model).paymentmethod));
 
-            decimal SalesThisMonth() => SalesReportTests.Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesMonthList", "PaymentStatusId=30"))
+            decimal SalesThisMonth() => SalesReportTests.Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesMonthList", $"PaymentStatusId={(int)PaymentStatus.Paid}"))
                 .Where(m => m.SalesDate.Year == DateTime.UtcNow.Year && m.SalesDate.Month == DateTime.UtcNow.Month).Sum(m => m.SumOrders);
             var salesBefore = SalesThisMonth();
             //the order is placed and handed to its payment method, which posts it to the gateway
@@ -133,13 +133,12 @@ namespace Albelio.Tests
             GiveBillingAddress();
             var order = InRequest((scope, c) =>
             {
-                var customerId = scope.Resolve<IWorkContext>().CurrentCustomer.Id;
                 var customer = scope.Resolve<IWorkContext>().CurrentCustomer;
                 Order Insert(PaymentStatus status, string method)
                 {
                     var o = new Order
                     {
-                        OrderGuid = Guid.NewGuid(), CustomerId = customerId, BillingAddressId = customer.BillingAddressId.Value, OrderStatus = OrderStatus.Pending,
+                        OrderGuid = Guid.NewGuid(), CustomerId = customer.Id, BillingAddressId = customer.BillingAddressId.Value, OrderStatus = OrderStatus.Pending,
                         PaymentStatus = status, PaymentMethodSystemName = method, OrderTotal = 12.5m, CreatedOnUtc = DateTime.UtcNow
                     };
                     scope.Resolve<IRepository<Order>>().Insert(o);

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Web.Mvc;
+using Albelio.Core;
 using Albelio.Core.Domain.Customers;
 using Albelio.Services.Common;
 using Albelio.Services.Customers;
@@ -28,7 +29,7 @@ namespace Albelio.Tests
             using (var scope = Program.BeginRequest())
             {
                 var import = Program.Controller<FenmetorController>(scope, null,
-                    Program.File("users.xlsx", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", xlsx, "importexcelfile"));
+                    Program.File("users.xlsx", MimeTypes.TextXlsx, xlsx, "importexcelfile"));
                 Assert.Equal("Done", ((ContentResult)Program.OutsideRequest(() => import.ImportUser(new FormCollection()))).Content);
                 Assert.Equal("Excel is empty", ((ContentResult)Program.Controller<FenmetorController>(scope).ImportUser(new FormCollection())).Content);
             }

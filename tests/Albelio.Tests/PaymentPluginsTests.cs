@@ -109,7 +109,7 @@ namespace Albelio.Tests
             using (var scope = Program.BeginRequest())
             {
                 var configured = (ViewResult)Program.Controller<WelmeMex.Controllers.PaymentWelmeMexController>(scope)
-                    .Configure(new WelmeMex.Models.ConfigurationModel { Api_Key = "welme-key", Salt = "welme-salt", TransactModeId = 1 });
+                    .Configure(new WelmeMex.Models.ConfigurationModel { Api_Key = "welme-key", Salt = "welme-salt", TransactModeId = (int)WelmeMex.TransactMode.LIVE });
                 Assert.Equal("welme-salt", ((WelmeMex.Models.ConfigurationModel)configured.Model).Salt);
             }
             var orderId = PlaceOrder("Payments.WelmeMex", 25.5m);
@@ -136,7 +136,7 @@ namespace Albelio.Tests
         {
             using (var scope = Program.BeginRequest())
                 Program.Controller<IxtaVel.Controllers.PaymentIxtaVelController>(scope)
-                    .Configure(new IxtaVel.Models.ConfigurationModel { Api_Key = "ixta-key", Salt = "ixta-salt", TransactModeId = 0 });
+                    .Configure(new IxtaVel.Models.ConfigurationModel { Api_Key = "ixta-key", Salt = "ixta-salt", TransactModeId = (int)IxtaVel.TransactMode.TEST });
             var orderId = PlaceOrder("Payments.IxtaVel", 12.25m);
 
             var (action, fields) = PostProcess(orderId);

@@ -43,7 +43,7 @@ namespace Albelio.Tests
             Post("AddAnswerToQuestion", $"Id=0&QuestionId={questionId}&QuestionType=MultiChoice&AnswerText={text}&DisplayOrder=1&IsActive={active}&save=save");
 
         private static void Activate(int questionId, string text) =>
-            Post("EditQuestion", $"Id={questionId}&QuestionText={text}&QuestionTypeId=4&IsActive=true&save=save", questionId);
+            Post("EditQuestion", $"Id={questionId}&QuestionText={text}&QuestionTypeId={(int)QuestionTypes.MultiChoice}&IsActive=true&save=save", questionId);
 
         /// <summary>An active section holding an active question with an answer; the section's id</summary>
         private static int ActiveSection(string name)
@@ -60,7 +60,7 @@ namespace Albelio.Tests
 
         private static int Questionnaire(string name, QuestionnaireTypes type)
         {
-            Post("CreateQuestionnaire", $"Id=0&QuestionnaireName={name}&QuestionnaireTypeId={(int)type}&IssueObligationTypeId=1&save=save");
+            Post("CreateQuestionnaire", $"Id=0&QuestionnaireName={name}&QuestionnaireTypeId={(int)type}&IssueObligationTypeId={(int)IssueObligationTypes.Required}&save=save");
             return Grid<QuestionnaireGridModel>("QuestionnaireListSearch", "SearchTerm=" + name).Single().Id;
         }
 
@@ -134,7 +134,7 @@ namespace Albelio.Tests
             Assert.Equal("Yes", preview.QuestionnaireSections.Single().SectionQuestions.Single().QuestionAnswers.Single().AnswerText);
 
             var question = Grid<QuestionGridModel>("QuestionListSearch", "SearchTerm=Q of Findings").Single().Id;
-            Assert.IsType<RedirectToRouteResult>(Post("EditQuestion", $"Id={question}&QuestionText=Q of Findings&QuestionTypeId=4&IsActive=false&save=save", question));
+            Assert.IsType<RedirectToRouteResult>(Post("EditQuestion", $"Id={question}&QuestionText=Q of Findings&QuestionTypeId={(int)QuestionTypes.MultiChoice}&IsActive=false&save=save", question));
             Assert.Equal((false, false), Get(s => (s.GetQuestionnaireSectionById(section).IsActive, s.GetQuestionnaireById(id).IsActive)));
         }
 

@@ -29,11 +29,11 @@ namespace Albelio.Tests
                 if (orders.Table.Any(o => o.PaymentMethodSystemName == "Payments.PayPalStandard" && o.CreatedOnUtc.Year == 2020))
                     return;
                 var items = scope.Resolve<IRepository<OrderItem>>();
-                void Add(string created, decimal subtotal, decimal discount, OrderStatus status, PaymentStatus paid, string method, params (int quantity, int price, string size)[] lines)
+                void Add(string created, decimal subtotal, decimal discount, OrderStatus status, PaymentStatus paymentStatus, string method, params (int quantity, int price, string size)[] lines)
                 {
                     var order = new Order
                     {
-                        StoreId = 1, CustomerId = 2, OrderStatus = status, PaymentStatusId = (int)paid, PaymentMethodSystemName = method,
+                        StoreId = 1, CustomerId = 2, OrderStatus = status, PaymentStatus = paymentStatus, PaymentMethodSystemName = method,
                         OrderSubtotalInclTax = subtotal, OrderSubTotalDiscountInclTax = discount, OrderTax = subtotal / 10, OrderShippingExclTax = 5,
                         OrderTotal = subtotal - discount + subtotal / 10 + 5, CreatedOnUtc = DateTime.Parse(created), PaidDateUtc = DateTime.Parse(created)
                     };
@@ -55,7 +55,7 @@ namespace Albelio.Tests
         public void Sales_per_day_and_per_month_sum_the_orders_and_are_exported()
         {
             Prepare();
-            var days = Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesList", "StartDate=2020-03-01&EndDate=2020-03-31&PaymentStatusId=30"));
+            var days = Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesList", $"StartDate=2020-03-01&EndDate=2020-03-31&PaymentStatusId={(int)PaymentStatus.Paid}"));
             Assert.Equal(new[] { "2020-03-02 2 orders 4 items 140 sales 15 tax 10 shipping 10 discounts", "2020-03-05 1 orders 4 items 80 sales 8 tax 5 shipping 0 discounts" },
                 days.Select(d => $"{d.SalesDate:yyyy-MM-dd} {d.CountOrders} orders {d.ProductItemsSold} items {d.SumOrders:0} sales {d.SumTax:0} tax {d.SumShippingExclTax:0} shipping {d.SumDiscountInclTax:0} discounts"));
             //with no payment status the days hold the orders of every status
@@ -63,7 +63,7 @@ namespace Albelio.Tests
             Assert.Equal(new[] { 2, 5, 6 }, everyStatus.Select(d => d.SalesDate.Day).OrderBy(d => d));
 
             //the complete orders of each month
-            var months = Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesMonthList", "PaymentStatusId=30")).Where(m => m.SalesDate.Year == 2020);
+            var months = Lines<SalesReportLine>(ShopAdminTests.Post<ReportController>("SalesMonthList", $"PaymentStatusId={(int)PaymentStatus.Paid}")).Where(m => m.SalesDate.Year == 2020);
             Assert.Equal(new[] { "2020-02 1 orders 3 items 180", "2020-03 2 orders 4 items 140" },
                 months.OrderBy(m => m.SalesDate).Select(m => $"{m.SalesDate:yyyy-MM} {m.CountOrders} orders {m.ProductItemsSold} items {m.SumOrders:0}"));
 
@@ -100,9 +100,9 @@ namespace Albelio.Tests
                 var scarfProduct = new Product { Name = scarf, Sku = "S-1", StockQuantity = 3, ProductCost = 5, Published = true, CreatedOnUtc = DateTime.UtcNow };
                 products.Insert(dressProduct);
                 products.Insert(scarfProduct);
-                void Sell(PaymentStatus paid, Product product, int quantity, decimal priceExclTax)
+                void Sell(PaymentStatus paymentStatus, Product product, int quantity, decimal priceExclTax)
                 {
-                    var order = new Order { StoreId = 1, CustomerId = 2, OrderStatus = OrderStatus.Complete, PaymentStatusId = (int)paid, CreatedOnUtc = DateTime.UtcNow };
+                    var order = new Order { StoreId = 1, CustomerId = 2, OrderStatus = OrderStatus.Complete, PaymentStatus = paymentStatus, CreatedOnUtc = DateTime.UtcNow };
                     orders.Insert(order);
                     items.Insert(new OrderItem { OrderId = order.Id, ProductId = product.Id, Quantity = quantity, PriceExclTax = priceExclTax, PriceInclTax = priceExclTax });
                 }

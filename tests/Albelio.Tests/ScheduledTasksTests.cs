@@ -495,13 +495,13 @@ namespace Albelio.Tests
         [Fact]
         public void The_subscribers_of_a_product_back_in_stock_are_told_and_the_others_wait()
         {
-            var patient = NewCustomer("Subscriber");
-            var inStock = Insert(new BackInStockSubscription { StoreId = 1, CustomerId = patient.Id, ProductId = Insert(new Product { Name = "Coffee mug", Published = true, StockQuantity = 5 }).Id });
-            var outOfStock = Insert(new BackInStockSubscription { StoreId = 1, CustomerId = patient.Id, ProductId = Insert(new Product { Name = "Tea cup", Published = true }).Id });
+            var subscriber = NewCustomer("Subscriber");
+            var inStock = Insert(new BackInStockSubscription { StoreId = 1, CustomerId = subscriber.Id, ProductId = Insert(new Product { Name = "Coffee mug", Published = true, StockQuantity = 5 }).Id });
+            var outOfStock = Insert(new BackInStockSubscription { StoreId = 1, CustomerId = subscriber.Id, ProductId = Insert(new Product { Name = "Tea cup", Published = true }).Id });
 
             Run("NotifyMe");
 
-            Assert.Equal("Coffee mug is back in stock", EmailsTo(patient.Email).Single().Subject);
+            Assert.Equal("Coffee mug is back in stock", EmailsTo(subscriber.Email).Single().Subject);
             Assert.Null(Table<BackInStockSubscription>().GetById(inStock.Id));
             Assert.NotNull(Table<BackInStockSubscription>().GetById(outOfStock.Id));
         }

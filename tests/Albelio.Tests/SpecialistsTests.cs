@@ -176,7 +176,7 @@ namespace Albelio.Tests
 
             Assert.Equal("EditOnlineNutritionist", ((RedirectToRouteResult)Post("EditOnlineNutritionist", "impersonate=impersonate", id)).RouteValues["action"]);
             //an active specialist is impersonated: the redirect to the specialists' area and the cookie of its session
-            Get(s => { var repository = s.Resolve<IRepository<OnlineNutritionist>>(); var on = repository.GetById(id); on.Active = true; repository.Update(on); return 0; });
+            Get(s => { var repository = s.Resolve<IRepository<OnlineNutritionist>>(); var specialist = repository.GetById(id); specialist.Active = true; repository.Update(specialist); return 0; });
             using (var scope = Program.BeginRequest())
             {
                 var controller = Program.Controller<OnlineNutritionistController>(scope, Form("impersonate=impersonate"));
