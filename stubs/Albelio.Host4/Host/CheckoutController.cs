@@ -152,7 +152,7 @@ public class QueuedEmailController(IQueuedEmailService queuedEmailService) : Con
         var email = await queuedEmailService.GetQueuedEmailByIdAsync(id);
         if (email == null || string.IsNullOrEmpty(email.AttachmentFilePath) || !System.IO.File.Exists(email.AttachmentFilePath))
             return NotFound();
-        return PhysicalFile(email.AttachmentFilePath, "application/pdf", email.AttachmentFileName);
+        return PhysicalFile(email.AttachmentFilePath, MimeTypes.ApplicationPdf, email.AttachmentFileName);
     }
 }
 

@@ -80,12 +80,12 @@ public class GenericAttributeService(InMemoryStore data) : IGenericAttributeServ
 
     public Task SaveAttributeAsync<TPropType>(BaseEntity entity, string key, TPropType value, int storeId = 0)
     {
-        var id = (entity.GetType().Name, entity.Id, key, storeId);
+        var attributeKey = (entity.GetType().Name, entity.Id, key, storeId);
         var text = value == null ? null : TypeDescriptor.GetConverter(typeof(TPropType)).ConvertToInvariantString(value);
         if (string.IsNullOrEmpty(text))
-            data.GenericAttributes.TryRemove(id, out _);
+            data.GenericAttributes.TryRemove(attributeKey, out _);
         else
-            data.GenericAttributes[id] = text;
+            data.GenericAttributes[attributeKey] = text;
         return Task.CompletedTask;
     }
 }

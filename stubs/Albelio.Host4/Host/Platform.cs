@@ -76,11 +76,11 @@ public static class Platform
         services.AddScoped(s => s.GetRequiredService<IUrlHelperFactory>().GetUrlHelper(s.GetRequiredService<IActionContextAccessor>().ActionContext));
 
         //the later-version views of part 024: its web root as the platform's (two of its folders hold one), and the Pacific theme
-        var repository = Path.GetFullPath(Path.Combine(ContentRoot, "..", "..", "024_AlbelioWeb", "src"));
+        var part024Sources = Path.GetFullPath(Path.Combine(ContentRoot, "..", "..", "024_AlbelioWeb", "src"));
         services.Configure<MvcRazorRuntimeCompilationOptions>(options =>
         {
-            options.FileProviders.Add(new PhysicalFileProvider(repository));
-            options.FileProviders.Add(new PhysicalFileProvider(Path.Combine(repository, "Presentation", "Albelio.Web")));
+            options.FileProviders.Add(new PhysicalFileProvider(part024Sources));
+            options.FileProviders.Add(new PhysicalFileProvider(Path.Combine(part024Sources, "Presentation", "Albelio.Web")));
         });
         services.Configure<RazorViewEngineOptions>(options => options.ViewLocationFormats.Add("/Themes/Pacific/Views/Shared/{0}.cshtml"));
 

@@ -1,5 +1,6 @@
 // Stand-in for the later platform version: the page that renders a widget zone.
 using Albelio.Services.Cms;
+using Albelio.Web.Framework.Infrastructure;
 using Microsoft.AspNetCore.Mvc;
 
 namespace Albelio.Host4.Controllers;
@@ -14,7 +15,7 @@ public class WidgetZoneController(IServiceProvider services, InMemoryStore data)
     /// </summary>
     public async Task<IActionResult> Index(string zone, int? productId, int? categoryId)
     {
-        zone ??= "home_page_top";
+        zone ??= PublicWidgetZones.HomepageTop;
         var components = new List<Type>();
         foreach (var type in data.InstalledPlugins)
         {
