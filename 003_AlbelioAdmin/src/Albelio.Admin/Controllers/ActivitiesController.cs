@@ -94,10 +94,10 @@ namespace Albelio.Admin.Controllers
         }
         public ActionResult Create()
         {
-            var acticitiesModel = new ActivitiesModel();
-            PrepareLanguagesModel(acticitiesModel);
-            acticitiesModel.IsActive = true;
-            return View(acticitiesModel);
+            var activitiesModel = new ActivitiesModel();
+            PrepareLanguagesModel(activitiesModel);
+            activitiesModel.IsActive = true;
+            return View(activitiesModel);
         }
         [HttpPost]
         [ParameterBasedOnFormName("save-continue", "continueEditing")]
@@ -169,9 +169,9 @@ namespace Albelio.Admin.Controllers
                     {
                         if (item > 0)
                         {
-                            var picOfWorks = _activitiesService.GetActivitiesPictureMappingBuyPictureId(item);
+                            var pictureMapping = _activitiesService.GetActivitiesPictureMappingBuyPictureId(item);
                             var picture = _pictureService.GetPictureById(item);
-                            if (picOfWorks != null) _activitiesService.DeleteActivitiesPictureMapping(picOfWorks);
+                            if (pictureMapping != null) _activitiesService.DeleteActivitiesPictureMapping(pictureMapping);
                             if (picture != null) _pictureService.DeletePicture(picture);
                         }
                     }

@@ -514,20 +514,20 @@ namespace Albelio.Admin.Controllers
                         {
                             if (num_s != num - 1)
                             {
-                                excelWorksheet.Cells[String.Format($"A{num_s}:A{num - 1}")].Merge = true;
-                                excelWorksheet.Cells[String.Format($"F{num_s}:F{num - 1}")].Merge = true;
-                                excelWorksheet.Cells[String.Format($"G{num_s}:G{num - 1}")].Merge = true;
-                                excelWorksheet.Cells[String.Format($"H{num_s}:H{num - 1}")].Merge = true;
+                                excelWorksheet.Cells[$"A{num_s}:A{num - 1}"].Merge = true;
+                                excelWorksheet.Cells[$"F{num_s}:F{num - 1}"].Merge = true;
+                                excelWorksheet.Cells[$"G{num_s}:G{num - 1}"].Merge = true;
+                                excelWorksheet.Cells[$"H{num_s}:H{num - 1}"].Merge = true;
                             }
                             num_s = num;
                             currentTopic = item.OnlineNutritionistTopicName;
                         }
                         else if (item.Equals(lines.Last()) && num_s != num)
                         {                            
-                            excelWorksheet.Cells[String.Format($"A{num_s}:A{num}")].Merge = true;
-                            excelWorksheet.Cells[String.Format($"F{num_s}:F{num}")].Merge = true;
-                            excelWorksheet.Cells[String.Format($"G{num_s}:G{num}")].Merge = true;
-                            excelWorksheet.Cells[String.Format($"H{num_s}:H{num}")].Merge = true;
+                            excelWorksheet.Cells[$"A{num_s}:A{num}"].Merge = true;
+                            excelWorksheet.Cells[$"F{num_s}:F{num}"].Merge = true;
+                            excelWorksheet.Cells[$"G{num_s}:G{num}"].Merge = true;
+                            excelWorksheet.Cells[$"H{num_s}:H{num}"].Merge = true;
                         }
 
                         num++;
@@ -692,10 +692,10 @@ namespace Albelio.Admin.Controllers
             {
                 var specialistNamesArray = specialistNames.Split(',');
                 
-                foreach (var specFullnameEemail in specialistNamesArray)
+                foreach (var specialistNameAndEmail in specialistNamesArray)
                 {
                     OnlineNutritionist specialist = null;
-                    var specInfo = specFullnameEemail.Split('/');
+                    var specInfo = specialistNameAndEmail.Split('/');
 
                     if(specInfo.Length == 2)
                         specialist = _onlineNutritionistService.GetOnlineNutritionistByEmail(specInfo[1].Trim());
@@ -771,14 +771,14 @@ namespace Albelio.Admin.Controllers
                         {
                             if (num_s != num - 1)
                             {
-                                excelWorksheet.Cells[String.Format($"A{num_s}:A{num - 1}")].Merge = true;
+                                excelWorksheet.Cells[$"A{num_s}:A{num - 1}"].Merge = true;
                             }
                             num_s = num;
                             currentSpecialist = item.SpecialistName;
                         }
                         else if (item.Equals(lines.Last()) && num_s != num)
                         {
-                            excelWorksheet.Cells[String.Format($"A{num_s}:A{num}")].Merge = true;
+                            excelWorksheet.Cells[$"A{num_s}:A{num}"].Merge = true;
                         }
 
                         num++;

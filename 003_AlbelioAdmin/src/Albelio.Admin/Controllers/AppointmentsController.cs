@@ -96,10 +96,10 @@ namespace Albelio.Admin.Controllers
                         //ensure it's started from the first day of year
                         for (int i = 1; i <= DateTime.Now.Month; i++)
                         {
-                            var tmp1 = GetConsultationCountAndValueForPeriod(date, date.AddMonths(1));
+                            var countAndValue = GetConsultationCountAndValueForPeriod(date, date.AddMonths(1));
                             string data = type == "quantity"
-                                ? tmp1.Key.ToString()
-                                : tmp1.Value.ToString("0.##");
+                                ? countAndValue.Key.ToString()
+                                : countAndValue.Value.ToString("0.##");
 
                             result.Add(new
                             {
@@ -122,10 +122,10 @@ namespace Albelio.Admin.Controllers
                         //ensure it's started from the first day of month
                         for (int i = 1; i <= weeksCount; i++)
                         {
-                            var tmp = GetConsultationCountAndValueForPeriod(date, date.AddDays(7));
+                            var countAndValue = GetConsultationCountAndValueForPeriod(date, date.AddDays(7));
                             string data = type == "quantity"
-                                ? tmp.Key.ToString()
-                                : tmp.Value.ToString("0.##");
+                                ? countAndValue.Key.ToString()
+                                : countAndValue.Value.ToString("0.##");
 
                             result.Add(new
                             {
@@ -144,10 +144,10 @@ namespace Albelio.Admin.Controllers
                     {
                         for (int i = 0; i <= DateTime.Now.Hour; i++)
                         {
-                            var tmp = GetConsultationCountAndValueForPeriod(date, date.AddHours(1));
+                            var countAndValue = GetConsultationCountAndValueForPeriod(date, date.AddHours(1));
                             string data = type == "quantity"
-                                ? tmp.Key.ToString()
-                                : tmp.Value.ToString("0.##");
+                                ? countAndValue.Key.ToString()
+                                : countAndValue.Value.ToString("0.##");
 
                             result.Add(new
                             {
@@ -169,10 +169,10 @@ namespace Albelio.Admin.Controllers
                     {
                         for (int i = 0; i <= thisWeekLimit; i++)
                         {
-                            var tmp = GetConsultationCountAndValueForPeriod(date, date.AddDays(1));
+                            var countAndValue = GetConsultationCountAndValueForPeriod(date, date.AddDays(1));
                             string data = type == "quantity"
-                                ? tmp.Key.ToString()
-                                : tmp.Value.ToString("0.##");
+                                ? countAndValue.Key.ToString()
+                                : countAndValue.Value.ToString("0.##");
 
                             result.Add(new
                             {
@@ -226,10 +226,10 @@ namespace Albelio.Admin.Controllers
                         //ensure it's started from the first day of year
                         for (int i = 1; i <= DateTime.Now.Month; i++)
                         {
-                            var tmp1 = _doctorService.GetConsultationCountAndValueForStatusAndPeriod(date, date.AddMonths(1), listOfStatuses);
+                            var countAndValue = _doctorService.GetConsultationCountAndValueForStatusAndPeriod(date, date.AddMonths(1), listOfStatuses);
                             string data = type == "quantity"
-                                ? tmp1.Item1.ToString()
-                                : tmp1.Item2.ToString("0.##");
+                                ? countAndValue.Item1.ToString()
+                                : countAndValue.Item2.ToString("0.##");
 
                             result.Add(new
                             {
@@ -252,10 +252,10 @@ namespace Albelio.Admin.Controllers
                         //ensure it's started from the first day of month
                         for (int i = 1; i <= weeksCount; i++)
                         {
-                            var tmp = _doctorService.GetConsultationCountAndValueForStatusAndPeriod(date, date.AddDays(7), listOfStatuses);
+                            var countAndValue = _doctorService.GetConsultationCountAndValueForStatusAndPeriod(date, date.AddDays(7), listOfStatuses);
                             string data = type == "quantity"
-                                ? tmp.Item1.ToString()
-                                : tmp.Item2.ToString("0.##");
+                                ? countAndValue.Item1.ToString()
+                                : countAndValue.Item2.ToString("0.##");
 
                             result.Add(new
                             {
@@ -274,10 +274,10 @@ namespace Albelio.Admin.Controllers
                     {
                         for (int i = 7; i <= DateTime.Now.Hour; i++)
                         {
-                            var tmp = _doctorService.GetTodayConsultationCountAndValueForStatus(date, date.AddHours(1), listOfStatuses);
+                            var countAndValue = _doctorService.GetTodayConsultationCountAndValueForStatus(date, date.AddHours(1), listOfStatuses);
                             string data = type == "quantity"
-                                ? tmp.Item1.ToString()
-                                : tmp.Item2.ToString("0.##");
+                                ? countAndValue.Item1.ToString()
+                                : countAndValue.Item2.ToString("0.##");
 
                             result.Add(new
                             {
@@ -299,10 +299,10 @@ namespace Albelio.Admin.Controllers
                     {
                         for (int i = 0; i <= thisWeekLimit; i++)
                         {
-                            var tmp = _doctorService.GetConsultationCountAndValueForStatusAndPeriod(date, date.AddDays(1), listOfStatuses);
+                            var countAndValue = _doctorService.GetConsultationCountAndValueForStatusAndPeriod(date, date.AddDays(1), listOfStatuses);
                             string data = type == "quantity"
-                                ? tmp.Item1.ToString()
-                                : tmp.Item2.ToString("0.##");
+                                ? countAndValue.Item1.ToString()
+                                : countAndValue.Item2.ToString("0.##");
 
                             result.Add(new
                             {
@@ -352,10 +352,10 @@ namespace Albelio.Admin.Controllers
                         for (int i = 1; i <= 5; i++)
                         {
                             var endDate = i < 5 ? date.AddDays(7) : date.AddDays(2);
-                            var tmp = _doctorService.GetConsultationCountAndValueForStatusAndPeriod(date, endDate, listOfStatuses);
+                            var countAndValue = _doctorService.GetConsultationCountAndValueForStatusAndPeriod(date, endDate, listOfStatuses);
                             string data = type == "quantity"
-                                ? tmp.Item1.ToString()
-                                : tmp.Item2.ToString("0.##");
+                                ? countAndValue.Item1.ToString()
+                                : countAndValue.Item2.ToString("0.##");
 
                             date = endDate; //must be here 
                             result.Add(new
@@ -377,10 +377,10 @@ namespace Albelio.Admin.Controllers
                         CultureInfo ci = CultureInfo.CreateSpecificCulture(defaultCultureCode);
                         for (int i = 1; i <= 7; i++)
                         {
-                            var tmp = _doctorService.GetConsultationCountAndValueForStatusAndPeriod(date, date.AddDays(1), listOfStatuses);
+                            var countAndValue = _doctorService.GetConsultationCountAndValueForStatusAndPeriod(date, date.AddDays(1), listOfStatuses);
                             string data = type == "quantity"
-                                ? tmp.Item1.ToString()
-                                : tmp.Item2.ToString("0.##");
+                                ? countAndValue.Item1.ToString()
+                                : countAndValue.Item2.ToString("0.##");
 
                             result.Add(new
                             {

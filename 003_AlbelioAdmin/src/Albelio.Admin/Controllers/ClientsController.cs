@@ -62,10 +62,10 @@ namespace Albelio.Admin.Controllers
         [HttpPost]
         public virtual ActionResult List(DataSourceRequest command, CustomerWorkModel model)
         {
-            var produktskategoriesList = _customerWorkService.GetAllCustomerWork(model.KeyWork, languageId: model.LanguageId, pageIndex: command.Page - 1, pageSize: command.PageSize);
+            var customerWorks = _customerWorkService.GetAllCustomerWork(model.KeyWork, languageId: model.LanguageId, pageIndex: command.Page - 1, pageSize: command.PageSize);
             var gridModel = new DataSourceResult
             {
-                Data = produktskategoriesList.Select(x =>
+                Data = customerWorks.Select(x =>
                 {
                     var customerViewModel = x;
                     var picture = _pictureService.GetPictureById(x.PictureId);
@@ -74,7 +74,7 @@ namespace Albelio.Admin.Controllers
                     customerViewModel.Language = null;
                     return customerViewModel;
                 }),
-                Total = produktskategoriesList.TotalCount
+                Total = customerWorks.TotalCount
             };
 
             return Json(gridModel);

@@ -278,7 +278,7 @@ namespace Albelio.Admin.Controllers
                     CollectionId = x.CollectionId,
                     Category = x.Category.GetValueOrDefault(),
                     Published = x.Published.GetValueOrDefault(),
-                    SubmittedDate = Convert.ToDateTime(x.SubmittedDate)
+                    SubmittedDate = x.SubmittedDate
                 };
 
                 gridModel.Add(itemModel);
@@ -346,7 +346,7 @@ namespace Albelio.Admin.Controllers
             {
                 Id = model.Id,
                 Title = model.Title,
-                DisplayOrder = (int)model.DisplayOrder
+                DisplayOrder = model.DisplayOrder
             };
 
             if (!string.IsNullOrWhiteSpace(model.Title))

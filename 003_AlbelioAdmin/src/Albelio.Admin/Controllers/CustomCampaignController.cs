@@ -85,8 +85,7 @@ namespace Albelio.Admin.Controllers
 
             for (int i = 0; i < size; i++)
             {
-                var i2 = _random.Next(offset, offset + lettersOffset);
-                char c = (char) i2;
+                char c = (char)_random.Next(offset, offset + lettersOffset);
 
                 if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z'))
                 {
@@ -450,7 +449,7 @@ namespace Albelio.Admin.Controllers
                     else
                     {
                         if(model.OnlineNutritionistTopics == null 
-                            || model.OnlineNutritionistTopics.Count(o => o.Checked == true) == 0)
+                            || model.OnlineNutritionistTopics.Count(o => o.Checked) == 0)
                         {
                             ErrorNotification(_localizationService.GetResource("admin.customcampaign.notopicsselected"), true);
                             return View("EditCustomCampaign", model);
@@ -475,7 +474,7 @@ namespace Albelio.Admin.Controllers
                     }
                     else
                     {
-                        var selectedTopics = model.OnlineNutritionistTopics.Where(o => o.Checked == true);
+                        var selectedTopics = model.OnlineNutritionistTopics.Where(o => o.Checked);
 
                         if (selectedTopics.Any(c => c.Discount == null || c.Discount < 1))
                         {
@@ -658,7 +657,7 @@ namespace Albelio.Admin.Controllers
                     campaign.AllSpecialities = !model.AllSpecialities.HasValue ? true : model.AllSpecialities.Value;
 
                     
-                    if (campaign.AllSpecialities == true)
+                    if (campaign.AllSpecialities)
                     {
                         if (model.ProcentualDiscount == null && model.ValoricDiscount == null)
                         {
@@ -698,7 +697,7 @@ namespace Albelio.Admin.Controllers
                     else
                     {
                         if (model.OnlineNutritionistTopics == null
-                            || model.OnlineNutritionistTopics.Count(o => o.Checked == true) == 0)
+                            || model.OnlineNutritionistTopics.Count(o => o.Checked) == 0)
                         {
                             ErrorNotification(_localizationService.GetResource("admin.customcampaign.notopicsselected"), true);
                             return View("CreateCustomCampaign", model);
@@ -721,7 +720,7 @@ namespace Albelio.Admin.Controllers
                     }
                     else
                     {
-                        var selectedTopics = model.OnlineNutritionistTopics.Where(o => o.Checked == true);
+                        var selectedTopics = model.OnlineNutritionistTopics.Where(o => o.Checked);
 
                         if (selectedTopics.Any(c => c.Discount == null || c.Discount < 1))
                         {

@@ -93,7 +93,7 @@ namespace Albelio.Admin.Controllers
                 {
                     var onlineNutritionistTreatmentCourses = _onlineNutritionistService.GetAllOnlineNutritionistTreatmentCoursesByOnlineNutritionistId(nutritionistId);
 
-                    if (!onlineNutritionistTreatmentCourses.Where(x => x.Active == true && x.MedicalServiceTypeId.GetValueOrDefault() == (int)MedicalServiceTypeEnum.Consultation).All(
+                    if (!onlineNutritionistTreatmentCourses.Where(x => x.Active && x.MedicalServiceTypeId.GetValueOrDefault() == (int)MedicalServiceTypeEnum.Consultation).All(
                     x =>
                     {
                         return !(((x.DefaultLocationId == 0 || x.DefaultLocationId == null) ||

@@ -50,7 +50,7 @@ namespace Albelio.Admin.Controllers
             {
                 var errorMessage = (model.Title.Length > 100) ?
                     _localizationService.GetResource("doctor.application.treatment.course.title.lengthovermax.standard") :
-                    $"{string.Format(_localizationService.GetResource("doctor.application.treatment.course.title.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => !String.IsNullOrEmpty(x.Title) && x.Title.Length > 100).LanguageId).Name)}";
+                    string.Format(_localizationService.GetResource("doctor.application.treatment.course.title.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => !String.IsNullOrEmpty(x.Title) && x.Title.Length > 100).LanguageId).Name);
 
                 ErrorNotification(errorMessage, true);
                 success = false;
@@ -59,7 +59,7 @@ namespace Albelio.Admin.Controllers
             {
                 var errorMessage = (!String.IsNullOrEmpty(model.Description) && model.Description.Length > 300) ?
                     _localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.standard") :
-                    $"{string.Format(_localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => !String.IsNullOrEmpty(x.Description) && x.Description.Length > 300).LanguageId).Name)}";
+                    string.Format(_localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => !String.IsNullOrEmpty(x.Description) && x.Description.Length > 300).LanguageId).Name);
 
                 ErrorNotification(errorMessage, true);
                 success = false;
@@ -137,7 +137,7 @@ namespace Albelio.Admin.Controllers
                 treatmentCourse.Cost = model.Cost;
                 treatmentCourse.Duration = model.Duration;
                 treatmentCourse.Description = String.IsNullOrEmpty(model.Description) ? "" : model.Description;
-                treatmentCourse.MedicalServiceTypeId = (int)model.MedicalServiceTypeId;
+                treatmentCourse.MedicalServiceTypeId = model.MedicalServiceTypeId;
                 treatmentCourse.IsGroupService = model.IsGroupService;
                 if (_onlinePractitionerSettings.SpecialistsBoardEnabled)
                 {
@@ -198,7 +198,7 @@ namespace Albelio.Admin.Controllers
             {
                 foreach (var item in topicMapping.OnlineNutritionistTopicMappings.Where(c => !c.OnlineNutritionistTopic.Deleted))
                 {
-                    if (item.Enabled == true)
+                    if (item.Enabled)
                         item.OnlineNutritionistTopic.Name = item.OnlineNutritionistTopic.GetLocalized(x => x.Name);
 
                     model.AvailableTopicMappingsForTreatmentCourse.Add(new SelectListItem { Value = item.Id.ToString(), Text = item.OnlineNutritionistTopic.GetLocalized(x => x.Name) });
@@ -254,14 +254,14 @@ namespace Albelio.Admin.Controllers
                 return AccessDeniedView();
 
             bool success = true;
-            string errorMessage = string.Format("");
+            string errorMessage = "";
 
             if (model.Title.Length > 100 || model.Locales.Any(x => !String.IsNullOrEmpty(x.Title) && x.Title.Length > 100))
             {
                 var error = string.Format(
                  (model.Title.Length > 100) ?
                  _localizationService.GetResource("doctor.application.treatment.course.title.lengthovermax.standard") :
-                 $"{string.Format(_localizationService.GetResource("doctor.application.treatment.course.title.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => !String.IsNullOrEmpty(x.Title) && x.Title.Length > 100).LanguageId).Name)}");
+                 string.Format(_localizationService.GetResource("doctor.application.treatment.course.title.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => !String.IsNullOrEmpty(x.Title) && x.Title.Length > 100).LanguageId).Name));
 
                 errorMessage = string.Format("{0}{1}</br>", errorMessage, error);
                 success = false;
@@ -271,7 +271,7 @@ namespace Albelio.Admin.Controllers
                 var error = string.Format(
                 (!String.IsNullOrEmpty(model.Description) && model.Description.Length > 300) ?
                  _localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.standard") :
-                 $"{string.Format(_localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => !String.IsNullOrEmpty(x.Description) && x.Description.Length > 300).LanguageId).Name)}");
+                 string.Format(_localizationService.GetResource("doctor.application.treatment.course.description.lengthovermax.locales"), _languageService.GetLanguageById(model.Locales.FirstOrDefault(x => !String.IsNullOrEmpty(x.Description) && x.Description.Length > 300).LanguageId).Name));
 
                 errorMessage = string.Format("{0}{1}</br>", errorMessage, error);
                 success = false;
@@ -326,7 +326,7 @@ namespace Albelio.Admin.Controllers
                     Cost = model.Cost,
                     Description = String.IsNullOrEmpty(model.Description) ? "" : model.Description,
                     Duration = model.Duration,
-                    MedicalServiceTypeId = (int)model.MedicalServiceTypeId,
+                    MedicalServiceTypeId = model.MedicalServiceTypeId,
                     IsGroupService = model.IsGroupService,
                     IsSpecialistsBoard = model.IsSpecialistsBoard,
                     Active = model.Active,

@@ -109,8 +109,8 @@ namespace Albelio.Admin.Controllers
         {
             var _dateDefaultStart = new DateTime(2017, 1, 1);
             DateTime begindatum; DateTime einddatum;
-            var utcNow = _dateTimeHelper.ConvertToUserTime(DateTime.Now);
-            var toDay = _dateTimeHelper.CurrentTimeZone;
+            var userNow = _dateTimeHelper.ConvertToUserTime(DateTime.Now);
+            var currentTimeZone = _dateTimeHelper.CurrentTimeZone;
             if (StartDate.HasValue)
                 begindatum = StartDate.Value;
             else
@@ -122,7 +122,7 @@ namespace Albelio.Admin.Controllers
             if (EndDate.HasValue)
                 einddatum = EndDate.Value;
             else
-                einddatum = new DateTime(utcNow.Year, utcNow.Month, utcNow.Day);
+                einddatum = new DateTime(userNow.Year, userNow.Month, userNow.Day);
 
             //paymentstatus
             var paymentStatusId = PaymentStatusId > 0 ? PaymentStatusId : (int)PaymentStatus.Paid;
@@ -138,8 +138,8 @@ namespace Albelio.Admin.Controllers
                     .ToList();
 
                 //********MembersName
-                var customerId = orderitems.Select(c => c.CustomerId).ToArray();
-                var customers = _customerService.GetCustomersByIds(customerId);
+                var customerIds = orderitems.Select(c => c.CustomerId).ToArray();
+                var customers = _customerService.GetCustomersByIds(customerIds);
 
                 var Records = orderitems.Select(x =>
                 {
@@ -196,22 +196,22 @@ namespace Albelio.Admin.Controllers
                     return model;
                 });
 
-                var for1 = Records.ToList();
-                for (int i = 0; i < for1.Count(); i++)
+                var reportLines = Records.ToList();
+                for (int i = 0; i < reportLines.Count(); i++)
                 {
                     if (i > 0)
                     {
-                        if (for1[i].OrderId == for1[i - 1].OrderId)
+                        if (reportLines[i].OrderId == reportLines[i - 1].OrderId)
                         {
-                            for1[i].ShippingCost = 0;
-                            for1[i].Subtotal = 0;
+                            reportLines[i].ShippingCost = 0;
+                            reportLines[i].Subtotal = 0;
                         }
                     }
                 }
 
                 var gridModel = new DataSourceResult
                 {
-                    Data = for1,
+                    Data = reportLines,
                 };
 
 

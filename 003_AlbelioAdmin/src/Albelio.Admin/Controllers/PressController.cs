@@ -142,7 +142,7 @@ namespace Albelio.Admin.Controllers
                     PictureUrl = _pictureService.GetPictureUrl(picture, 0),
                     DisplayOrder = p.DisplayOrder,
                     Title = p.Title,
-                    PressDate = Convert.ToDateTime(p.PressDate)
+                    PressDate = p.PressDate.GetValueOrDefault()
                 };
 
                 gridModel.Add(model);

@@ -150,13 +150,13 @@ namespace Albelio.Admin.Controllers
             if (!_permissionService.Authorize(StandardPermissionProvider.ManageTopics))
                 return AccessDeniedView();
 
-            var bo = _projectService.GetById(id);
+            var project = _projectService.GetById(id);
 
             //No project found with the specified id
-            if (bo == null)
+            if (project == null)
                 return RedirectToAction("Index");
 
-            ProjectViewModel model = MapToModel(bo);
+            ProjectViewModel model = MapToModel(project);
 
             return View(model);
         }

@@ -347,12 +347,12 @@ namespace Albelio.Admin.Controllers
                     var pictureid = PictureAddNew(fileItem);
                     if (pictureid > 0)
                     {
-                        var maping = new ProjectsUnderConstructionPicturesMapping()
+                        var mapping = new ProjectsUnderConstructionPicturesMapping()
                         {
                             PictureId = pictureid,
                             ProjectsUnderConstructionId = activitiesId
                         };
-                        _projectsUnderConstructionService.InsertProjectsUnderConstructionsPictureMapping(maping);
+                        _projectsUnderConstructionService.InsertProjectsUnderConstructionsPictureMapping(mapping);
 
                     }
                 }

@@ -278,7 +278,7 @@ namespace Albelio.Admin.Controllers
             }
 
 
-            var utcNow = _dateTimeHelper.ConvertToUserTime(DateTime.Now);
+            var userNow = _dateTimeHelper.ConvertToUserTime(DateTime.Now);
             var currentTimeZone = _dateTimeHelper.CurrentTimeZone;
             DateTime begindatum;
             DateTime einddatum;
@@ -287,8 +287,7 @@ namespace Albelio.Admin.Controllers
                 begindatum = StartDate.Value;
             } else
             {
-                var dt = new DateTime(utcNow.Year, utcNow.Month, utcNow.Day);
-                begindatum = dt.AddDays(-14);
+                begindatum = new DateTime(userNow.Year, userNow.Month, userNow.Day).AddDays(-14);
             }
             if (EndDate != null)
             {
@@ -296,7 +295,7 @@ namespace Albelio.Admin.Controllers
             }
             else
             {
-                einddatum = new DateTime(utcNow.Year, utcNow.Month, utcNow.Day);
+                einddatum = new DateTime(userNow.Year, userNow.Month, userNow.Day);
             }
 
             
@@ -368,20 +367,20 @@ namespace Albelio.Admin.Controllers
                 //Vendors cannot see stats for other vendors
                 return Content("");
             }
-            var utcNow = _dateTimeHelper.ConvertToUserTime(DateTime.Now);
+            var userNow = _dateTimeHelper.ConvertToUserTime(DateTime.Now);
             var currentTimeZone = _dateTimeHelper.CurrentTimeZone;
             var begindatum = new DateTime(2016, 6, 1);
             DateTime einddatum;
-            if (utcNow.Month == 12)
+            if (userNow.Month == 12)
             {
-                int year = utcNow.Year + 1;
+                int year = userNow.Year + 1;
                 einddatum = new DateTime(year, 1, 1);
 
             }
             else
             {
-                int year = utcNow.Year;
-                einddatum = new DateTime(year, utcNow.Month + 1, 1);
+                int year = userNow.Year;
+                einddatum = new DateTime(year, userNow.Month + 1, 1);
             }
 
 
@@ -448,7 +447,7 @@ namespace Albelio.Admin.Controllers
                 return Content("");
             }
 
-            var utcNow = _dateTimeHelper.ConvertToUserTime(DateTime.Now);
+            var userNow = _dateTimeHelper.ConvertToUserTime(DateTime.Now);
             var currentTimeZone = _dateTimeHelper.CurrentTimeZone;
             DateTime begindatum;
             DateTime einddatum;
@@ -458,8 +457,7 @@ namespace Albelio.Admin.Controllers
             }
             else
             {
-                var dt = new DateTime(utcNow.Year, utcNow.Month, utcNow.Day);
-                begindatum = dt.AddDays(-7);
+                begindatum = new DateTime(userNow.Year, userNow.Month, userNow.Day).AddDays(-7);
             }
             if (EndDate != null)
             {
@@ -467,10 +465,10 @@ namespace Albelio.Admin.Controllers
             }
             else
             {
-                einddatum = new DateTime(utcNow.Year, utcNow.Month, utcNow.Day);
+                einddatum = new DateTime(userNow.Year, userNow.Month, userNow.Day);
             }
 
-            PaymentStatusId = PaymentStatusId > 0 ? PaymentStatusId : 30;
+            PaymentStatusId = PaymentStatusId > 0 ? PaymentStatusId : (int)PaymentStatus.Paid;
 
             var dataSettingsManager = new DataSettingsManager();
             DataSettings settings = dataSettingsManager.LoadSettings();
@@ -551,7 +549,7 @@ namespace Albelio.Admin.Controllers
         {
 
 
-            var utcNow = _dateTimeHelper.ConvertToUserTime(DateTime.Now);
+            var userNow = _dateTimeHelper.ConvertToUserTime(DateTime.Now);
             var currentTimeZone = _dateTimeHelper.CurrentTimeZone;
             DateTime begindatum;
             DateTime einddatum;
@@ -561,8 +559,7 @@ namespace Albelio.Admin.Controllers
             }
             else
             {
-                var dt = new DateTime(utcNow.Year, utcNow.Month, utcNow.Day);
-                begindatum = dt.AddDays(-7);
+                begindatum = new DateTime(userNow.Year, userNow.Month, userNow.Day).AddDays(-7);
             }
             if (EndDate != null)
             {
@@ -570,10 +567,10 @@ namespace Albelio.Admin.Controllers
             }
             else
             {
-                einddatum = new DateTime(utcNow.Year, utcNow.Month, utcNow.Day);
+                einddatum = new DateTime(userNow.Year, userNow.Month, userNow.Day);
             }
 
-            PaymentStatusId = PaymentStatusId > 0 ? PaymentStatusId : 30;
+            PaymentStatusId = PaymentStatusId > 0 ? PaymentStatusId : (int)PaymentStatus.Paid;
 
             var dataSettingsManager = new DataSettingsManager();
             DataSettings settings = dataSettingsManager.LoadSettings();

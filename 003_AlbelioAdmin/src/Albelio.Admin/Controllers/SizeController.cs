@@ -170,13 +170,11 @@ namespace Albelio.Admin.Controllers
 
                 }
             }
-            var SizeMappingModel = sizeList;
-            return SizeMappingModel;
+            return sizeList;
         }
         public ActionResult SizesPerCategory(int id)
         {
-            var SizeList = GetMapping(id);
-            return PartialView(SizeList);
+            return PartialView(GetMapping(id));
         }
         [HttpPost]
         [ValidateAntiForgeryToken]

@@ -18,7 +18,7 @@ namespace Albelio.Admin.Controllers
         {
             try
             {
-                string filePath = @"~/Themes/Velnono/Content/file/" + fileName + "" ?? "";
+                string filePath = @"~/Themes/Velnono/Content/file/" + fileName;
                 return File(MapContentPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
             }
             catch (Exception)
@@ -30,7 +30,7 @@ namespace Albelio.Admin.Controllers
         {
             try
             {
-                string filePath = @"~/Themes/Velnono/Content/file/" + folder + "/" + fileName + "" ?? "";
+                string filePath = @"~/Themes/Velnono/Content/file/" + folder + "/" + fileName;
                 return File(MapContentPath(filePath), "application/force-download", System.IO.Path.GetFileName(filePath));
             }
             catch (Exception)
@@ -53,10 +53,10 @@ namespace Albelio.Admin.Controllers
             var list = Directory.GetFiles(Server.MapPath("~/Themes/Velnono/Content/file/TTQTCT"));
             foreach (var item in list)
             {
-                var f1 = new FileInfo(item);
+                var fileInfo = new FileInfo(item);
                 var model = new UploadFileModel();
                 model.Name = Path.GetFileName(item);
-                model.Size = f1.Length;
+                model.Size = fileInfo.Length;
                 model.Path = "~/Themes/Velnono/Content/file/TTQTCT/" + System.IO.Path.GetFileName(item);
                 lstModel.Add(model);
             }

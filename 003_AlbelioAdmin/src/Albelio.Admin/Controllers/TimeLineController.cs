@@ -110,33 +110,33 @@ namespace Albelio.Admin.Controllers
         }
         public ActionResult Edit(int? id = 0)
         {
-            var model_ = _timelineService.GetTimelineHistoryById(id.Value);
-            if (model_ == null)
+            var timelineHistory = _timelineService.GetTimelineHistoryById(id.Value);
+            if (timelineHistory == null)
                 return RedirectToAction("Index");
-            var model = model_.ToModel();
-            model.UpdateDate = model_.UpdateDate;
-            model.CreateDate = model_.CreateDate;
+            var model = timelineHistory.ToModel();
+            model.UpdateDate = timelineHistory.UpdateDate;
+            model.CreateDate = timelineHistory.CreateDate;
             PrepareLanguagesModel(model);
             return View(model);
         }
         [HttpPost, ParameterBasedOnFormName("save-continue", "continueEditing")]
         public virtual ActionResult Edit(TimelineModel model, bool continueEditing)
         {
-            var model_ = _timelineService.GetTimelineHistoryById(model.Id);
-            if (model_ == null)
+            var timelineHistory = _timelineService.GetTimelineHistoryById(model.Id);
+            if (timelineHistory == null)
                 return RedirectToAction("Index");
             if (ModelState.IsValid)
             {
-                var createDate = model_.CreateDate;
-                model_ = model.ToEntity(model_);
-                model_.UpdateDate = DateTime.Now;
-                model_.CreateDate = createDate;
-                _timelineService.Update(model_);
+                var createDate = timelineHistory.CreateDate;
+                timelineHistory = model.ToEntity(timelineHistory);
+                timelineHistory.UpdateDate = DateTime.Now;
+                timelineHistory.CreateDate = createDate;
+                _timelineService.Update(timelineHistory);
                 SuccessNotification(_localizationService.GetResource("Admin.ContentManagement.Timeline.Updated"));
                 if (continueEditing)
                 {
                     SaveSelectedTabName();
-                    return RedirectToAction("Edit", new { id = model_.Id });
+                    return RedirectToAction("Edit", new { id = timelineHistory.Id });
                 }
                 return RedirectToAction("Index");
             }
@@ -199,9 +199,9 @@ namespace Albelio.Admin.Controllers
             #region mặc định trả về kiển int
             int pictureId = 0;
             #endregion
-            string jsonVlues = Request.Form["model"];
-            var newModel = JsonConvert.DeserializeObject<TimelineItem>(jsonVlues);
-            var model__ = _timelineService.GetTimelineItemById(newModel.Id);
+            string jsonValues = Request.Form["model"];
+            var newModel = JsonConvert.DeserializeObject<TimelineItem>(jsonValues);
+            var timelineItem = _timelineService.GetTimelineItemById(newModel.Id);
             newModel.UpdateDate = DateTime.Now;
             //xoá bản ghi ảnh cũ nếu có ảnh mới
             if (Request.Files.Count > 0)
@@ -214,17 +214,17 @@ namespace Albelio.Admin.Controllers
                     newModel.PictureId = pictureId;
                 }
             }
-            if (model__ != null)
+            if (timelineItem != null)
             {
                 if (newModel.PictureId < 1)
-                    DeletePicture(model__.PictureId);
-                model__.UpdateDate = newModel.UpdateDate;
-                model__.PictureId = newModel.PictureId;
-                model__.Year = newModel.Year;
-                model__.Description = newModel.Description;
-                model__.OrderBy = newModel.OrderBy;
-                model__.IsActive = newModel.IsActive;
-                _timelineService.UpdateTimeLineItem(model__);
+                    DeletePicture(timelineItem.PictureId);
+                timelineItem.UpdateDate = newModel.UpdateDate;
+                timelineItem.PictureId = newModel.PictureId;
+                timelineItem.Year = newModel.Year;
+                timelineItem.Description = newModel.Description;
+                timelineItem.OrderBy = newModel.OrderBy;
+                timelineItem.IsActive = newModel.IsActive;
+                _timelineService.UpdateTimeLineItem(timelineItem);
             }
             else
             {
@@ -275,10 +275,10 @@ namespace Albelio.Admin.Controllers
         }
         protected virtual IEnumerable<TimeLineItemModel> GetListTimeLine(int id)
         {
-            var model_ = _timelineService.GetAllTimelineItem(null, id);
-            if (model_ != null)
+            var timelineItems = _timelineService.GetAllTimelineItem(null, id);
+            if (timelineItems != null)
             {
-                var model = model_.Select(x =>
+                var model = timelineItems.Select(x =>
                 {
                     var timelineModel = new TimeLineItemModel
                     {

@@ -17,10 +17,10 @@ namespace Albelio.Admin.Controllers
             var list = Directory.GetFiles(Server.MapPath("~/Themes/Velnono/Content/file"));
             foreach (var item in list)
             {
-                var f1 = new FileInfo(item);
+                var fileInfo = new FileInfo(item);
                 var model = new UploadFileModel();
                 model.Name = Path.GetFileName(item);
-                model.Size = f1.Length;
+                model.Size = fileInfo.Length;
                 model.Path = "~/Themes/Velnono/Content/file/" + System.IO.Path.GetFileName(item);
                 lstModel.Add(model);
             }
@@ -55,7 +55,7 @@ namespace Albelio.Admin.Controllers
                 }
                 catch (Exception ex)
                 {
-                    Response.Write("<script>ERROR: " + ex.Message.ToString() + " </script>");
+                    Response.Write("<script>ERROR: " + ex.Message + " </script>");
                 }
             }
             else

@@ -143,9 +143,9 @@ namespace Albelio.Admin.Controllers
             if (!_permissionService.Authorize(StandardPermissionProvider.ManageVitalParameters))
                 return AccessDeniedView();
 
-            var getstd = _vitalParametersService.GetStandardParams();
+            var standardParams = _vitalParametersService.GetStandardParams();
 
-            foreach(var t in getstd)
+            foreach(var t in standardParams)
             {
                 if(t.Name == model.Name)
                 {

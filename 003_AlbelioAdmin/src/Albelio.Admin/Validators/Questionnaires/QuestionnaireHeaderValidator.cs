@@ -1,5 +1,6 @@
 using FluentValidation;
 using Albelio.Admin.Models.Questionnaire;
+using Albelio.Core.Domain.Questionnaire;
 using Albelio.Services.Localization;
 using Albelio.Web.Framework.Validators;
 
@@ -21,7 +22,7 @@ namespace Albelio.Admin.Validators.Questionnaires
                 .Length(0, 500).WithMessage(localizationService.GetResource("Admin.Questionnaire.Description.TooLong"));
 
             // IssueObligationTypeId resource rule
-            When(x => x.QuestionnaireTypeId == 1, () =>
+            When(x => x.QuestionnaireTypeId == (int)QuestionnaireTypes.Consultation, () =>
             {
                 RuleFor(x => x.IssueObligationTypeId)
                     .NotNull().WithMessage(localizationService.GetResource("Admin.Questionnaire.IssueObligationType.Required"));
