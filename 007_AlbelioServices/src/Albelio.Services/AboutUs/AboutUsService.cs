@@ -100,8 +100,7 @@ namespace Albelio.Services.AboutUs
             // Order by
             query = query.OrderByDescending(n => n.StartDateUtc);
 
-            var newss = new PagedList<AboutUsItem>(query, pageIndex, pageSize);
-            return newss;
+            return new PagedList<AboutUsItem>(query, pageIndex, pageSize);
         }
 
         /// <summary>

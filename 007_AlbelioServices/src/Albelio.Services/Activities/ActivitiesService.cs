@@ -40,8 +40,7 @@ namespace Albelio.Services.Activities
             if (pictureid == 0)
                 return null;
 
-            var item = _activitiesPicturesMappingRepository.Table.Where(m => m.PictureId == pictureid).FirstOrDefault();
-            return item;
+            return _activitiesPicturesMappingRepository.Table.Where(m => m.PictureId == pictureid).FirstOrDefault();
         }
 
         public virtual IList<ActivitiesPicturesMapping> GetListActivitiesPictureMappingBuyActivitiesId(int activitiesId)

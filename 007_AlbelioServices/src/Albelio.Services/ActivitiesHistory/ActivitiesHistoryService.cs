@@ -102,9 +102,7 @@ namespace Albelio.Services.ActivitiesHistory
 
             query = query.OrderByDescending(n => n.StartDateUtc);
 
-            var comments = new PagedList<ActivitiesHistoryItem>(query, pageIndex,
-                pageSize);
-            return comments;
+            return new PagedList<ActivitiesHistoryItem>(query, pageIndex, pageSize);
         }
 
         /// <summary>

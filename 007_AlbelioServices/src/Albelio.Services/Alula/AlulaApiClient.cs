@@ -37,8 +37,7 @@ namespace Albelio.Services.Alula
 
                 if (response.IsSuccessStatusCode)
                 {
-                    var responseModel = JsonConvert.DeserializeObject<RequestScanSessionResponse>(response.Content.ReadAsStringAsync().Result);
-                    return responseModel;
+                    return JsonConvert.DeserializeObject<RequestScanSessionResponse>(response.Content.ReadAsStringAsync().Result);
                 }
                 else
                 {
@@ -61,8 +60,7 @@ namespace Albelio.Services.Alula
             var response = _client.GetAsync($"Scan/SessionResult/{sessionId}").Result;
             if (response.IsSuccessStatusCode)
             {
-                var ssResultsResponse = JsonConvert.DeserializeObject<ScanSessionResultsResponse>(response.Content.ReadAsStringAsync().Result);
-                return ssResultsResponse;
+                return JsonConvert.DeserializeObject<ScanSessionResultsResponse>(response.Content.ReadAsStringAsync().Result);
             }
             else
                 return null;

@@ -84,8 +84,7 @@ namespace Albelio.Services.Certification
 
             query = query.OrderByDescending(n => n.StartDateUtc);
 
-            var news = new PagedList<CertificationItem>(query, pageIndex, pageSize);
-            return news;
+            return new PagedList<CertificationItem>(query, pageIndex, pageSize);
         }
         /// <summary>
         /// Inserts a certification

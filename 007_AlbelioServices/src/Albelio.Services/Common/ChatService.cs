@@ -122,8 +122,7 @@ namespace Albelio.Services.Common
         /// <returns>Chat user</returns>
         public virtual ChatUser GetChatUserById(int id)
         {
-            var operators = _chatUserRepository.Table.Where(x => x.Id == id).FirstOrDefault();
-            return operators;
+            return _chatUserRepository.Table.Where(x => x.Id == id).FirstOrDefault();
         }
 
         /// <summary>
@@ -133,8 +132,7 @@ namespace Albelio.Services.Common
         /// <returns></returns>
         public virtual ChatUser GetChatUserByCustomerId(int id)
         {
-            var operators = _chatUserRepository.Table.Where(x => x.CustomerId.Value == id).FirstOrDefault();
-            return operators;
+            return _chatUserRepository.Table.Where(x => x.CustomerId.Value == id).FirstOrDefault();
         }
 
         /// <summary>
@@ -162,8 +160,7 @@ namespace Albelio.Services.Common
         /// <returns></returns>
         public virtual ChatUser GetChatUserByGuid(string guid)
         {
-            var chatUser = _chatUserRepository.Table.Where(x => x.CustomerGuid.ToString() == guid).FirstOrDefault();
-            return chatUser;
+            return _chatUserRepository.Table.Where(x => x.CustomerGuid.ToString() == guid).FirstOrDefault();
         }
 
         /// <summary>
@@ -334,8 +331,7 @@ namespace Albelio.Services.Common
         /// <returns></returns>
         public virtual ChatConnection GetChatConnectionByGuid(string guid)
         {
-            var chatConnection = _chatConnectionRepository.Table.Where(x => x.ConnectionGuid.ToString() == guid).Include(x => x.Customer).FirstOrDefault();
-            return chatConnection;
+            return _chatConnectionRepository.Table.Where(x => x.ConnectionGuid.ToString() == guid).Include(x => x.Customer).FirstOrDefault();
         }
 
         /// <summary>
@@ -362,10 +358,10 @@ namespace Albelio.Services.Common
 
             if(chatUser == null && insertIfMissing)
             {
-                var customerName = customer?.FullName ?? null;
+                var customerName = customer?.FullName;
                 chatUser = new ChatUser()
                 {
-                    CustomerId = customer?.Id ?? null,
+                    CustomerId = customer?.Id,
                     Name = customer == null ? "Client" : (!string.IsNullOrWhiteSpace(customerName) ? customerName.Trim() : customer.Username),
                     CustomerGuid = userGuid
                 };
@@ -472,8 +468,7 @@ namespace Albelio.Services.Common
                 clientChat = nextClient.Customer;
             }
 
-            var recordExists = _chatConnectionRepository.Table.Where(x => x.OperatorId == null && x.ConnectionState == ConnectionState.Pending && x.ConnectionType == "support").Count() > 0;
-            return recordExists;
+            return _chatConnectionRepository.Table.Where(x => x.OperatorId == null && x.ConnectionState == ConnectionState.Pending && x.ConnectionType == "support").Count() > 0;
         }
 
         /// <summary>
@@ -518,8 +513,7 @@ namespace Albelio.Services.Common
                 clientChat = nextClient.Customer;
             }
 
-            var recordExists = _chatConnectionRepository.Table.Where(x => x.OperatorId == null && x.ConnectionState == ConnectionState.Pending && x.ConnectionType == "medical").Count() > 0;
-            return recordExists;
+            return _chatConnectionRepository.Table.Where(x => x.OperatorId == null && x.ConnectionState == ConnectionState.Pending && x.ConnectionType == "medical").Count() > 0;
         }
 
         public List<ChatConnection> GetAllWaitingConnections()

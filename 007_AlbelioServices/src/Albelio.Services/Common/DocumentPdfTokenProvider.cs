@@ -186,7 +186,7 @@ namespace Albelio.Services.Common
             var createdOn = _dateTimeHelper.ConvertToUserTime(DateTime.UtcNow, DateTimeKind.Utc);
 
             QuestionnaireHeader questionnaireHeader = null;
-            var questionnareBodyBuilder = new StringBuilder();
+            var questionnaireBodyBuilder = new StringBuilder();
 
             if (medicalDocumentModel != null)
             {
@@ -200,7 +200,7 @@ namespace Albelio.Services.Common
                         {
                             if (_onlinePractitionerSettings.ShowTitleAndDescriptionInPDF)
                             {
-                                questionnareBodyBuilder.Append($@"<br/><p><b>{section.SectionName}</b></p>");
+                                questionnaireBodyBuilder.Append($@"<br/><p><b>{section.SectionName}</b></p>");
                             }
                         }
 
@@ -208,7 +208,7 @@ namespace Albelio.Services.Common
                         {
                             if (_onlinePractitionerSettings.MedicalDocumentsShowSectionNameAndDescriptionInPDF)
                             {
-                                questionnareBodyBuilder.Append($@"<br/><p><b>{section.SectionName}</b></p>");
+                                questionnaireBodyBuilder.Append($@"<br/><p><b>{section.SectionName}</b></p>");
                             }
                         }
                     }
@@ -219,7 +219,7 @@ namespace Albelio.Services.Common
                         {
                             if (_onlinePractitionerSettings.ShowTitleAndDescriptionInPDF)
                             {
-                                questionnareBodyBuilder.Append($@"<p><b>{section.Description}</b></p>");
+                                questionnaireBodyBuilder.Append($@"<p><b>{section.Description}</b></p>");
                             }
                         }
 
@@ -227,34 +227,34 @@ namespace Albelio.Services.Common
                         {
                             if (_onlinePractitionerSettings.MedicalDocumentsShowSectionNameAndDescriptionInPDF)
                             {
-                                questionnareBodyBuilder.Append($@"<p><b>{section.Description}</b></p>");
+                                questionnaireBodyBuilder.Append($@"<p><b>{section.Description}</b></p>");
                             }
                         }
                     }
 
                     foreach (var question in _questionnaireService.GetQuestionsBySectionId(section.Id))
                     {
-                        questionnareBodyBuilder.Append($@"<br/>{question.GetLocalized(q => q.QuestionText)}");
+                        questionnaireBodyBuilder.Append($@"<br/>{question.GetLocalized(q => q.QuestionText)}");
                         var answers =
                         medicalDocumentModel?.MedicalReportAnswers?.Where(
                             a => a.QuestionId == question.Id && a.SectionId == section.Id);
 
                         if (answers == null || !answers.Any())
                         {
-                            questionnareBodyBuilder.Append("<p>-</p>");
+                            questionnaireBodyBuilder.Append("<p>-</p>");
                             continue;
                         }
 
                         if (answers.Count() == 1 && answers.FirstOrDefault().IsText)
                         {
-                            questionnareBodyBuilder.Append(
+                            questionnaireBodyBuilder.Append(
                                 $@"<p>{WebUtility.HtmlEncode(answers.FirstOrDefault().UserInput?.Trim())?.Replace("\r\n", "<br />").Replace("\n", "<br />")}</p>");
                             continue;
                         }
 
                         foreach (var answer in answers)
                         {
-                            questionnareBodyBuilder.Append(
+                            questionnaireBodyBuilder.Append(
                                 $@"<p>• {answer.QuestionAnswer.GetLocalized(a => a.AnswerText)}{(!string.IsNullOrEmpty(answer.UserInput) ? $": {WebUtility.HtmlEncode(answer.UserInput?.Trim())?.Replace("\r\n", "<br />").Replace("\n", "<br />")}" : "</p>")}");
                         }
                     }
@@ -268,7 +268,7 @@ namespace Albelio.Services.Common
                         tokens.Add(new Token("MedicalReport.QuestionnaireDescription", questionnaireHeader?.GetLocalized(q => q.Description)));
                         tokens.Add(new Token("MedicalReport.Date", createdOn.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture)));
                         tokens.Add(new Token("MedicalReport.DateAndTime", createdOn.ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture)));
-                        tokens.Add(new Token("MedicalReport.Body", questionnareBodyBuilder.ToString()));
+                        tokens.Add(new Token("MedicalReport.Body", questionnaireBodyBuilder.ToString()));
                         break;
                     }
 
@@ -278,7 +278,7 @@ namespace Albelio.Services.Common
                         tokens.Add(new Token("MedicalDocument.QuestionnaireDescription", questionnaireHeader?.GetLocalized(q => q.Description)));
                         tokens.Add(new Token("MedicalDocument.Date", createdOn.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture)));
                         tokens.Add(new Token("MedicalDocument.DateAndTime", createdOn.ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture)));
-                        tokens.Add(new Token("MedicalDocument.Body", questionnareBodyBuilder.ToString()));
+                        tokens.Add(new Token("MedicalDocument.Body", questionnaireBodyBuilder.ToString()));
                         break;
                     }
             }

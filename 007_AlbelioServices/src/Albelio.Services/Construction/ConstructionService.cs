@@ -88,8 +88,7 @@ namespace Albelio.Services.Construction
                         orderby pp.DisplayOrder, pp.Id
                         select pp;
 
-            var projectUCPictures = query.ToList();
-            return projectUCPictures;
+            return query.ToList();
         }
 
         /// <summary>
@@ -148,8 +147,7 @@ namespace Albelio.Services.Construction
             var query = from m in _constructionsPictureRepository.Table
                         where m.PictureId == pictureid
                         select m;
-            var st = query.FirstOrDefault();
-            return st;
+            return query.FirstOrDefault();
         }
         public virtual void DeleteConstructionsPictureMapping(ConstructionsPicturesMapping item)
         {
@@ -175,9 +173,7 @@ namespace Albelio.Services.Construction
 
             query = query.OrderByDescending(n => n.UpdateDate);
 
-            var comments = new PagedList<Constructions>(query, pageIndex,
-                pageSize);
-            return comments;
+            return new PagedList<Constructions>(query, pageIndex, pageSize);
         }
         public virtual void InsertConstructions(Constructions pUC)
         {

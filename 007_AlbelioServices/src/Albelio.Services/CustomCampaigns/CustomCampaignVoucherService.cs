@@ -61,8 +61,7 @@ namespace Albelio.Services.CustomCampaigns
         /// <returns>"Exists Custom Campaign Voucher"</returns>
         public bool ExistsVoucherWithVoucherCodeFilterStringByCampaignId(string voucherCodeFilterString, int campaignId)
         {
-            var query = _customCampaignVoucherRepository.Table.Any(v => v.CustomCampaignId == campaignId && v.VoucherGeneratedCode.Contains(voucherCodeFilterString.Trim()));
-            return query;
+            return _customCampaignVoucherRepository.Table.Any(v => v.CustomCampaignId == campaignId && v.VoucherGeneratedCode.Contains(voucherCodeFilterString.Trim()));
         }
 
         /// <summary>

@@ -82,8 +82,7 @@ namespace Albelio.Services.CustomerWork
                 Language = t.Language,
             });
 
-            var results = new PagedList<CustomerWorkViewModel>(model, pageIndex, pageSize);
-            return results;
+            return new PagedList<CustomerWorkViewModel>(model, pageIndex, pageSize);
         }
 
         public virtual IList<CustomerWorkViewModel> GetAllCustomerWorkPublish(int languageId = 0)

@@ -351,7 +351,7 @@ namespace Albelio.Services.DoctorAvailabilities
                         internalActivity.Duration = (int)((TimeSpan)item["standardDuration"]).TotalMinutes;
                         internalActivity.Cost = Convert.ToDecimal(item["totalValue"]);
                         internalActivity.Title = item["name"].ToString();
-                        internalActivity.MedicalServiceTypeId = 1;
+                        internalActivity.MedicalServiceTypeId = (int)MedicalServiceTypeEnum.Consultation;
                         internalActivity.ExternalId = activityExternalId;
                         internalActivity.OnlineNutritionistTopicMappingId = markedTopicMappingId;
 

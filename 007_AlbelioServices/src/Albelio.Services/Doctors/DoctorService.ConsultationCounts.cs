@@ -131,14 +131,11 @@ namespace Albelio.Services.Doctors
 
         public int GetFinishedConsultationsCount(int customerId)
         {
-            var query = _consultationRepository.Table.Include(x => x.ConsultationParticipants).Where(c => c.ConsultationParticipants.Select(cp => cp.CustomerId).Contains(customerId) || c.CustomerId == customerId)
+            return _consultationRepository.Table.Include(x => x.ConsultationParticipants).Where(c => c.ConsultationParticipants.Select(cp => cp.CustomerId).Contains(customerId) || c.CustomerId == customerId)
                 .Count(x => !x.Deleted && x.IsPaidByCustomer &&
                             (x.ConsultationStatus == (int)ConsultationStatus.Finished ||
                              x.ConsultationStatus == (int)ConsultationStatus.Rescheduled) &&
                             x.DoctorAppointment != null);
-
-
-            return query;
         }
     }
 }

@@ -224,8 +224,7 @@ namespace Albelio.Services.Doctors
             if (consultation == null)
                 return new List<ConsultationNote>();
 
-            var query = _consultationNoteRepository.Table.Where(x => x.ConsultationId == consultationId && x.IsDeleted == false && onlineNutritionistsIds.Contains(x.OnlineNutritionistId.Value)).ToList();
-            return query;
+            return _consultationNoteRepository.Table.Where(x => x.ConsultationId == consultationId && x.IsDeleted == false && onlineNutritionistsIds.Contains(x.OnlineNutritionistId.Value)).ToList();
         }
 
         public IList<ConsultationNote> FilterConsultationNotes(int consultationId, string keyWord)

@@ -34,7 +34,7 @@ namespace Albelio.Services.Doctors
             var query =
                 from c in _consultationRepository.Table.Include(x => x.ConsultationParticipants)
                 where (c.OnlineNutritionistId == nutritionistId || c.ConsultationParticipants.Any(cp => cp.OnlineNutritionistId == nutritionistId)) &&
-                    c.IsPaidByCustomer && consultationStatuses.Contains((ConsultationStatus)((int)c.ConsultationStatus))
+                    c.IsPaidByCustomer && consultationStatuses.Contains((ConsultationStatus)c.ConsultationStatus)
                     && (c.DoctorAppointment != null && c.DoctorAppointment.AppointmentDate >= maxIntervalForDisplayingPatientDaysAgo)
                 select c;
 
@@ -79,7 +79,7 @@ namespace Albelio.Services.Doctors
                                 (c.OnlineNutritionistId == nutritionistId ||
                                 c.ConsultationParticipants.Any(y=>y.OnlineNutritionistId == nutritionistId)
                                 ) &&
-                                c.ConsultationStatus == 1 &&
+                                c.ConsultationStatus == (int)ConsultationStatus.Pending &&
                                 c.IsPaidByCustomer &&
                                 c.DoctorAppointment != null &&
                                 c.DoctorAppointment.AppointmentIntervals.Any()

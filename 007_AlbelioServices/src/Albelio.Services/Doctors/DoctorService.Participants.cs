@@ -145,16 +145,16 @@ namespace Albelio.Services.Doctors
             {
                 return null;
             }
-            var cc = (_consultationRepository.Table.Include(x => x.ConsultationParticipants))
+            var consultations = (_consultationRepository.Table.Include(x => x.ConsultationParticipants))
                 .Where(c => (c.CustomerId == customerId || c.ConsultationParticipants.Any(cp => cp.CustomerId == customerId))
                  && (c.OnlineNutritionistId == nutritionistId || c.ConsultationParticipants.Any(cp => cp.OnlineNutritionistId == nutritionistId))
                  && (c.ConsultationStatus == (int)ConsultationStatus.Ended || c.ConsultationStatus == (int)ConsultationStatus.Missed));
             if (daysInterval.HasValue)
             {
                 var maxIntervalForDisplayingConsDaysAgo = System.DateTime.Today.AddDays(-daysInterval.Value);
-                cc = cc.Where(c => c.DoctorAppointment.AppointmentDate >= maxIntervalForDisplayingConsDaysAgo);
+                consultations = consultations.Where(c => c.DoctorAppointment.AppointmentDate >= maxIntervalForDisplayingConsDaysAgo);
             }
-            return cc.OrderByDescending(c => c.StartDate).FirstOrDefault();
+            return consultations.OrderByDescending(c => c.StartDate).FirstOrDefault();
         }
 
         public virtual Consultation GetLastConsultationForCustomer(int customerId, int? daysInterval = null, int? nutritionistId = default(int?))
@@ -163,7 +163,7 @@ namespace Albelio.Services.Doctors
             {
                 return null;
             }
-            var cc = (_consultationRepository.Table.Include(x => x.ConsultationParticipants))
+            var consultations = (_consultationRepository.Table.Include(x => x.ConsultationParticipants))
                 .Where(c => (c.CustomerId == customerId || c.ConsultationParticipants.Any(cp => cp.CustomerId == customerId))
                  && (c.ConsultationStatus == (int)ConsultationStatus.Ended || c.ConsultationStatus == (int)ConsultationStatus.Missed)
                  && c.DoctorAppointment != null
@@ -171,9 +171,9 @@ namespace Albelio.Services.Doctors
             if (daysInterval.HasValue)
             {
                 var maxIntervalForDisplayingConsDaysAgo = System.DateTime.Today.AddDays(-daysInterval.Value);
-                cc = cc.Where(c => c.DoctorAppointment.AppointmentDate >= maxIntervalForDisplayingConsDaysAgo);
+                consultations = consultations.Where(c => c.DoctorAppointment.AppointmentDate >= maxIntervalForDisplayingConsDaysAgo);
             }
-            return cc.OrderByDescending(c => c.StartDate).FirstOrDefault();
+            return consultations.OrderByDescending(c => c.StartDate).FirstOrDefault();
         }
 
         public virtual IList<Consultation> GetConsultationsForCustomer(int customerId)

@@ -157,7 +157,7 @@ namespace Albelio.Services.Doctors
 
             return _consultationRepository.Table.Any(c =>
                 c.CustomerId == customerId &&
-                c.ConsultationStatus == 1 &&
+                c.ConsultationStatus == (int)ConsultationStatus.Pending &&
                 c.DoctorAppointment != null &&
                 c.IsPaidByCustomer);
         }

@@ -282,13 +282,11 @@ namespace Albelio.Services.Doctors
         /// </summary>
         public List<Core.Domain.Doctors.LanguageNomenclator> GetAllLanguages()
         {
-            var query = _languageNomenclatorRepository.Table
+            return _languageNomenclatorRepository.Table
                 .ToList()
                 .OrderBy(q => q.DisplayOrder)
                 .ThenBy(q => q.GetLocalized(x => x.Name))
                 .ToList();
-
-             return query;
         }
 
         /// <summary>

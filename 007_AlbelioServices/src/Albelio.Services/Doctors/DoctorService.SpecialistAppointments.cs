@@ -33,7 +33,7 @@ namespace Albelio.Services.Doctors
                                 && y.StartingFromDateUtc <= x.CreatedOnUtc
                                 && (!y.UntilDateUtc.HasValue || x.CreatedOnUtc <= y.UntilDateUtc.Value))
                     )
-                .Where(x => x.IsPaidByCustomer && !x.Deleted && x.ConsultationStatus == 2 &&
+                .Where(x => x.IsPaidByCustomer && !x.Deleted && x.ConsultationStatus == (int)ConsultationStatus.New &&
                             x.DoctorAppointment != null && x.DoctorAppointment.AppointmentIntervals.Any());
 
             if (openedWithinDuration)
@@ -64,15 +64,15 @@ namespace Albelio.Services.Doctors
         public List<Consultation> GetFutureAppointmentsByOnlineNutritionistId(int nutritionistId, int? daysInterval = null, 
             bool? isPaid = null, bool? customerNotAnonymyzed = null)
         {
-            var tommorow = DateTime.Now.Date.AddDays(1);
+            var tomorrow = DateTime.Now.Date.AddDays(1);
             
             var query = _consultationRepository.Table
                 .Include(x => x.DoctorAppointment)
                 .Where(x =>
                     (x.OnlineNutritionistId == nutritionistId || x.ConsultationParticipants.Any(y => y.OnlineNutritionistId == nutritionistId))
                     && x.DoctorAppointmentId != null
-                    && x.DoctorAppointment.AppointmentDate >= tommorow
-                    && x.ConsultationStatus == 1
+                    && x.DoctorAppointment.AppointmentDate >= tomorrow
+                    && x.ConsultationStatus == (int)ConsultationStatus.Pending
                 );
             
             if (daysInterval.HasValue)
@@ -100,7 +100,7 @@ namespace Albelio.Services.Doctors
                 .Any(x => x.OnlineNutritionistId == onlineNutritionistId
                           && x.DoctorAppointment != null
                           && x.IsPaidByCustomer
-                          && x.ConsultationStatus == 1);
+                          && x.ConsultationStatus == (int)ConsultationStatus.Pending);
         }
 
         public List<Consultation> GetFutureAppointmentsIncludingCurrentDayByOnlineNutritionistId(int onlineNutritionistId)
@@ -109,7 +109,7 @@ namespace Albelio.Services.Doctors
                 .Where(x => x.OnlineNutritionistId == onlineNutritionistId
                             && x.DoctorAppointment != null
                             && x.IsPaidByCustomer
-                            && x.ConsultationStatus == 1)
+                            && x.ConsultationStatus == (int)ConsultationStatus.Pending)
                 .ToList();
         }
 
@@ -121,7 +121,7 @@ namespace Albelio.Services.Doctors
                     (x.OnlineNutritionistId == nutritionistId || x.ConsultationParticipants.Any(y => y.OnlineNutritionistId == nutritionistId))
                     && x.DoctorAppointmentId != null
                     && x.DoctorAppointment.AppointmentDate == DateTime.Today
-                    && x.ConsultationStatus == 1
+                    && x.ConsultationStatus == (int)ConsultationStatus.Pending
                     && x.IsPaidByCustomer
                     && !x.Customer.IsAnonymized
                 )
@@ -130,15 +130,15 @@ namespace Albelio.Services.Doctors
 
         public List<Consultation> GetNextDayAppointmentsByOnlineNutritionistID(int nutritionistId)
         {
-            var tommorow = DateTime.Today.AddDays(1);
+            var tomorrow = DateTime.Today.AddDays(1);
             
             return _consultationRepository.Table
                 .Include(x => x.DoctorAppointment)
                 .Where(x =>
                     x.OnlineNutritionistId == nutritionistId
                     && x.DoctorAppointmentId != null
-                    && x.DoctorAppointment.AppointmentDate == tommorow
-                    && x.ConsultationStatus == 1
+                    && x.DoctorAppointment.AppointmentDate == tomorrow
+                    && x.ConsultationStatus == (int)ConsultationStatus.Pending
                 )
                 .ToList();
         }

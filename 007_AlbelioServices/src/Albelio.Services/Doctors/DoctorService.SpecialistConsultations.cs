@@ -238,10 +238,10 @@ namespace Albelio.Services.Doctors
 
         public IList<Consultation> GetPaidConsultationsCountForCurrentMonth()
         {
-            var now = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
-            var firtsDayOfCurrentMonthUtcTime = _dateTimeHelper.ConvertToUtcTime(now, DateTimeKind.Local);
+            var firstDayOfCurrentMonth = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+            var firstDayOfCurrentMonthUtcTime = _dateTimeHelper.ConvertToUtcTime(firstDayOfCurrentMonth, DateTimeKind.Local);
 
-            var query = _consultationRepository.Table.Where(x => x.CreatedOnUtc >= firtsDayOfCurrentMonthUtcTime &&
+            var query = _consultationRepository.Table.Where(x => x.CreatedOnUtc >= firstDayOfCurrentMonthUtcTime &&
                 !x.Deleted && x.CreatedOnUtc <= DateTime.UtcNow && x.IsPaidByCustomer);
 
             return query.ToList();

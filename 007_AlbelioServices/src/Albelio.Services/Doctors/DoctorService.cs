@@ -244,9 +244,9 @@ namespace Albelio.Services.Doctors
       
             if (isBackwardCompatible)
             {
-                var appointmentsWithouOnlymConsultation = _doctorAppointmentRepository.Table.Where(x => x.Active && x.Consultation == null && x.CreateDate <= olderThanTime).ToList();
+                var appointmentsWithoutConsultation = _doctorAppointmentRepository.Table.Where(x => x.Active && x.Consultation == null && x.CreateDate <= olderThanTime).ToList();
 
-                foreach (var item in appointmentsWithouOnlymConsultation)
+                foreach (var item in appointmentsWithoutConsultation)
                 {
                     try
                     {
@@ -311,9 +311,9 @@ namespace Albelio.Services.Doctors
             }
 
             //next 2 hours (by default) aren't allowed for making appointments
-            var additionalHourses = TimeSpan.FromHours(_onlinePractitionerSettings.DoNotAllowAppointmentsForTheNextNoOfHours);
+            var additionalHours = TimeSpan.FromHours(_onlinePractitionerSettings.DoNotAllowAppointmentsForTheNextNoOfHours);
 
-            hour = hour.Add(additionalHourses);
+            hour = hour.Add(additionalHours);
 
             DateTime minDate = localTime.Date.Add(hour);
 
@@ -369,10 +369,10 @@ namespace Albelio.Services.Doctors
 
         public void DeleteDoctorScheduledAppointmentIntervalsForDate(DateTime date, int nutritionistId)
         {
-            var entite = _doctorScheduledAppointmentIntervalRepository.Table
+            var intervals = _doctorScheduledAppointmentIntervalRepository.Table
                 .Where(x => x.ForDate == date && x.NutritionistId == nutritionistId).ToList();
 
-            _doctorScheduledAppointmentIntervalRepository.Delete(entite);
+            _doctorScheduledAppointmentIntervalRepository.Delete(intervals);
         }
 
         public void DeleteDoctorScheduledAppointmentIntervalsFromDate(DateTime fromDate, int nutritionistId, bool? deleteOnlyDefaultGenerated = null)

@@ -89,11 +89,11 @@ namespace Albelio.Services.Fenmetor
 			}
 			set
 			{
-                decimal? valueSum = this._Total;
-                decimal? valueSum1 = value;
-                bool valid1 = (valueSum.GetValueOrDefault() == valueSum1.GetValueOrDefault()) && valueSum.HasValue == valueSum1.HasValue;
+                decimal? oldValue = this._Total;
+                decimal? newValue = value;
+                bool unchanged = (oldValue.GetValueOrDefault() == newValue.GetValueOrDefault()) && oldValue.HasValue == newValue.HasValue;
 
-                if (!valid1)
+                if (!unchanged)
 				{
 					this._Total = value;
 				}
@@ -155,11 +155,11 @@ namespace Albelio.Services.Fenmetor
             }
             set
             {
-                decimal? valueSum = this._Total;
-                decimal? valueSum1 = value;
-                bool valid1 = (valueSum.GetValueOrDefault() == valueSum1.GetValueOrDefault()) && valueSum.HasValue == valueSum1.HasValue;
+                decimal? oldValue = this._Total;
+                decimal? newValue = value;
+                bool unchanged = (oldValue.GetValueOrDefault() == newValue.GetValueOrDefault()) && oldValue.HasValue == newValue.HasValue;
 
-                if (!valid1)
+                if (!unchanged)
                 {
                     this._Total = value;
                 }

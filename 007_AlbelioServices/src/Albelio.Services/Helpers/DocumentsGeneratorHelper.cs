@@ -114,34 +114,26 @@ namespace Albelio.Services.Helpers
             switch (documentType)
             {
                 case MedicalDocumentTypeName.Letter:
-                    var letterBytes = this.GenerateInternalMedicalLetter(logopath, signature, medicalDocumentModel);
-                    return letterBytes;
+                    return this.GenerateInternalMedicalLetter(logopath, signature, medicalDocumentModel);
                 case MedicalDocumentTypeName.PersonalMedicalDocument:
-                    var medicalLetter = this.GenerateMedicalLetter(logopath, signature, medicalDocumentModel);
-                    return medicalLetter;
+                    return this.GenerateMedicalLetter(logopath, signature, medicalDocumentModel);
                 case MedicalDocumentTypeName.MedicalPrescription:
-                    var medicalRecipe = this.GenerateMedicalRecipe(logopath, signature, medicalDocumentModel);
-                    return medicalRecipe;
+                    return this.GenerateMedicalRecipe(logopath, signature, medicalDocumentModel);
                 case MedicalDocumentTypeName.MedicalReport:
-                    var medicalConclusions = this.GenerateMedicalConclusions(logopath, signature, medicalDocumentModel);
-                    return medicalConclusions;
+                    return this.GenerateMedicalConclusions(logopath, signature, medicalDocumentModel);
                 case MedicalDocumentTypeName.MedicalRecommendationsConclusions:
-                    var conclusions = this.GenerateMedicalRecommendationsConclusions(logopath, signature, medicalDocumentModel);
-                    return conclusions;
+                    return this.GenerateMedicalRecommendationsConclusions(logopath, signature, medicalDocumentModel);
                 case MedicalDocumentTypeName.MedicalRecommendations:
-                    var returnValue = this.GenerateMedicalRecommendations(logopath, signature, medicalDocumentModel);
-                    return returnValue;
+                    return this.GenerateMedicalRecommendations(logopath, signature, medicalDocumentModel);
                 case MedicalDocumentTypeName.Treatment:
                     readyReceipt = this.GenerateMedicalTreatment(logopath, signature, medicalDocumentModel, out error);
                     if (!string.IsNullOrWhiteSpace(error))
                         return null;
                     break;
                 case MedicalDocumentTypeName.MedicalDocument:
-                    var body = this.GeneratePdfByDocumentType(logopath, signature, profilePicture, medicalDocumentModel, PdfTemplateType.Report);
-                    return body;
+                    return this.GeneratePdfByDocumentType(logopath, signature, profilePicture, medicalDocumentModel, PdfTemplateType.Report);
                 case MedicalDocumentTypeName.ProformaInvoice:
-                    var proformaInvoice = this.GeneratePdfByDocumentType(logopath, signature, profilePicture, medicalDocumentModel, PdfTemplateType.Proforma);
-                    return proformaInvoice;
+                    return this.GeneratePdfByDocumentType(logopath, signature, profilePicture, medicalDocumentModel, PdfTemplateType.Proforma);
             }
             return this.ConvertStringToBytePdf(readyReceipt);
         }
@@ -212,7 +204,7 @@ namespace Albelio.Services.Helpers
                 ConsultationDate = medicalDocumentModel.ConsultationId == null ? _dateTimeHelper.ConvertToUserTime(DateTime.UtcNow, DateTimeKind.Utc).ToString("dd.MM.yyyy", CultureInfo.InvariantCulture) : _doctorService.GetConsultationById(medicalDocumentModel.ConsultationId.Value)?.DoctorAppointment?.AppointmentDate.ToString("dd.MM.yyyy")
             };
 
-            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalLetterInternal.pdf", $"{PlatformFile}"));
+            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalLetterInternal.pdf", PlatformFile));
             if (!File.Exists(templatePath))
             {
                 templatePath = HttpContext.Current.Server.MapPath($"/Themes/GrandNodeTheme/Content/templates/Standard/MedicalInternalLetter.pdf");
@@ -262,7 +254,7 @@ namespace Albelio.Services.Helpers
                 ConsultationDate = medicalDocumentModel.ConsultationId == null ? _dateTimeHelper.ConvertToUserTime(DateTime.UtcNow, DateTimeKind.Utc).ToString("dd.MM.yyyy", CultureInfo.InvariantCulture) : _doctorService.GetConsultationById(medicalDocumentModel.ConsultationId.Value)?.DoctorAppointment?.AppointmentDate.ToString("dd.MM.yyyy")
             };
 
-            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalLetter.pdf", $"{PlatformFile}"));
+            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalLetter.pdf", PlatformFile));
             if (!File.Exists(templatePath))
             {
                 templatePath = HttpContext.Current.Server.MapPath($"/Themes/GrandNodeTheme/Content/templates/Standard/MedicalLetter.pdf");
@@ -317,7 +309,7 @@ namespace Albelio.Services.Helpers
 
             };
 
-            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalRecipe.pdf", $"{PlatformFile}"));
+            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalRecipe.pdf", PlatformFile));
             if (!File.Exists(templatePath))
             {
                 templatePath = HttpContext.Current.Server.MapPath($"/Themes/GrandNodeTheme/Content/templates/Standard/MedicalRecipe.pdf");
@@ -333,9 +325,9 @@ namespace Albelio.Services.Helpers
 
             var email = patient.Email;
             var reasonAppointment = medicalDocumentModel.ReasonMedicalHistory;
-            var personalPhatological = medicalDocumentModel.PersonalPathologicalHistory;
+            var personalPathological = medicalDocumentModel.PersonalPathologicalHistory;
             var currentTreatment = medicalDocumentModel.MedicalTreatment;
-            var alergies = medicalDocumentModel.KnownAlergies;
+            var knownAllergies = medicalDocumentModel.KnownAlergies;
             var clinicalExam = medicalDocumentModel.ClinicalExam;
             var paraclinicalInvestigations = medicalDocumentModel.ParaclinicalInvestigations;
             var stageDiagnosis = medicalDocumentModel.Diagnosis;
@@ -374,9 +366,9 @@ namespace Albelio.Services.Helpers
                 PatientId = patient.Id.ToString(),
                 PatientEmail = email,
                 ReasonMedicalHistory = reasonAppointment,
-                PersonalPathologicalHistory = personalPhatological,
+                PersonalPathologicalHistory = personalPathological,
                 CurrentTreatment = currentTreatment,
-                KnownAllergies = alergies,
+                KnownAllergies = knownAllergies,
                 ClinicalExam = clinicalExam,
                 ParaclinicalInvestigations = paraclinicalInvestigations,
                 StageDiagnosis = stageDiagnosis,
@@ -386,7 +378,7 @@ namespace Albelio.Services.Helpers
                 ConsultationDate = appointmentDate
             };
 
-            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalEvaluationReport.pdf", $"{PlatformFile}"));
+            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalEvaluationReport.pdf", PlatformFile));
             if (!File.Exists(templatePath))
             {
                 templatePath = HttpContext.Current.Server.MapPath($"/Themes/GrandNodeTheme/Content/templates/Standard/MedicalEvaluationReport.pdf");
@@ -576,7 +568,7 @@ namespace Albelio.Services.Helpers
                 RecommendedTreatment = medicalDocumentModel.LetterContent
             };
 
-            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalRecommendations.pdf", $"{PlatformFile}"));
+            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalRecommendations.pdf", PlatformFile));
             if (!File.Exists(templatePath))
             {
                 templatePath = HttpContext.Current.Server.MapPath($"/Themes/GrandNodeTheme/Content/templates/Standard/MedicalRecommendations.pdf");
@@ -614,7 +606,7 @@ namespace Albelio.Services.Helpers
                 ConsultationDate = medicalDocumentModel.ConsultationId == null ? _dateTimeHelper.ConvertToUserTime(DateTime.UtcNow, DateTimeKind.Utc).ToString("dd.MM.yyyy", CultureInfo.InvariantCulture) : _doctorService.GetConsultationById(medicalDocumentModel.ConsultationId.Value)?.DoctorAppointment?.AppointmentDate.ToString("dd.MM.yyyy")
             };
 
-            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalRecommendationsConclusions.pdf", $"{PlatformFile}"));
+            var templatePath = HttpContext.Current.Server.MapPath(string.Format("/Themes/GrandNodeTheme/Content/templates/{0}/MedicalRecommendationsConclusions.pdf", PlatformFile));
             if (!File.Exists(templatePath))
             {
                 templatePath = HttpContext.Current.Server.MapPath($"/Themes/GrandNodeTheme/Content/templates/Standard/MedicalRecommendationsConclusions.pdf");

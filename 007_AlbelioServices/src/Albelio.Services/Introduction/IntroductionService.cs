@@ -100,8 +100,7 @@ namespace Albelio.Services.Introduction
             // Order by
             query = query.OrderByDescending(n => n.StartDateUtc);
 
-            var newss = new PagedList<IntroductionItem>(query, pageIndex, pageSize);
-            return newss;
+            return new PagedList<IntroductionItem>(query, pageIndex, pageSize);
         }
 
         /// <summary>

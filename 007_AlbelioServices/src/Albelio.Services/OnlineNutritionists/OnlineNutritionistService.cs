@@ -378,15 +378,15 @@ namespace Albelio.Services.OnlineNutritionists
             if (sessionTypeId == 0)
                 throw new ArgumentException("onlineNutritionistSessionTypeId");
 
-            var oNSExpected = _onlineNutritionistSessionTypeRepository.GetById(sessionTypeId);
-            if (oNSExpected == null)
+            var onlineNutritionistSessionType = _onlineNutritionistSessionTypeRepository.GetById(sessionTypeId);
+            if (onlineNutritionistSessionType == null)
                 throw new ArgumentNullException("onlineNutritionistSessionType");
 
-            oNSExpected.Enabled = false;
-            _onlineNutritionistSessionTypeRepository.Update(oNSExpected);
+            onlineNutritionistSessionType.Enabled = false;
+            _onlineNutritionistSessionTypeRepository.Update(onlineNutritionistSessionType);
 
             //event notification
-            _eventPublisher.EntityUpdated(oNSExpected);
+            _eventPublisher.EntityUpdated(onlineNutritionistSessionType);
         }
 
         public void EnableOnlineNutritionistSessionType(int sessionTypeId)
@@ -394,15 +394,15 @@ namespace Albelio.Services.OnlineNutritionists
             if (sessionTypeId == 0)
                 throw new ArgumentException("onlineNutritionistSessionTypeId");
 
-            var oNSExpected = _onlineNutritionistSessionTypeRepository.GetById(sessionTypeId);
-            if (oNSExpected == null)
+            var onlineNutritionistSessionType = _onlineNutritionistSessionTypeRepository.GetById(sessionTypeId);
+            if (onlineNutritionistSessionType == null)
                 throw new ArgumentNullException("onlineNutritionistSessionType");
 
-            oNSExpected.Enabled = true;
-            _onlineNutritionistSessionTypeRepository.Update(oNSExpected);
+            onlineNutritionistSessionType.Enabled = true;
+            _onlineNutritionistSessionTypeRepository.Update(onlineNutritionistSessionType);
 
             //event notification
-            _eventPublisher.EntityUpdated(oNSExpected);
+            _eventPublisher.EntityUpdated(onlineNutritionistSessionType);
         }
 
         /// <summary>
@@ -564,15 +564,15 @@ namespace Albelio.Services.OnlineNutritionists
             if (showById == 0)
                 throw new ArgumentException("onlineNutritionistShowById");
 
-            var ashbyExpected = _onlineNutritionistShowByRepository.GetById(showById);
-            if (ashbyExpected == null)
+            var onlineNutritionistShowBy = _onlineNutritionistShowByRepository.GetById(showById);
+            if (onlineNutritionistShowBy == null)
                 throw new ArgumentNullException("onlineNutritionistShowBy");
 
-            ashbyExpected.Enabled = false;
-            _onlineNutritionistShowByRepository.Update(ashbyExpected);
+            onlineNutritionistShowBy.Enabled = false;
+            _onlineNutritionistShowByRepository.Update(onlineNutritionistShowBy);
 
             //event notification
-            _eventPublisher.EntityUpdated(ashbyExpected);
+            _eventPublisher.EntityUpdated(onlineNutritionistShowBy);
         }
 
         public void EnableOnlineNutritionistShowBy(int showById)
@@ -580,15 +580,15 @@ namespace Albelio.Services.OnlineNutritionists
             if (showById == 0)
                 throw new ArgumentException("onlineNutritionistShowById");
 
-            var ashbyExpected = _onlineNutritionistShowByRepository.GetById(showById);
-            if (ashbyExpected == null)
+            var onlineNutritionistShowBy = _onlineNutritionistShowByRepository.GetById(showById);
+            if (onlineNutritionistShowBy == null)
                 throw new ArgumentNullException("onlineNutritionistShowBy");
 
-            ashbyExpected.Enabled = true;
-            _onlineNutritionistShowByRepository.Update(ashbyExpected);
+            onlineNutritionistShowBy.Enabled = true;
+            _onlineNutritionistShowByRepository.Update(onlineNutritionistShowBy);
 
             //event notification
-            _eventPublisher.EntityUpdated(ashbyExpected);
+            _eventPublisher.EntityUpdated(onlineNutritionistShowBy);
         }
 
         /// <summary>
@@ -710,15 +710,15 @@ namespace Albelio.Services.OnlineNutritionists
             if (onlineNutritionistTopicMappingId == 0)
                 throw new ArgumentException("onlineNutritionistTopicMappingId");
 
-            var oNSExpected = _onlineNutritionistTopicMappingRepository.GetById(onlineNutritionistTopicMappingId);
-            if (oNSExpected == null)
+            var onlineNutritionistTopicMapping = _onlineNutritionistTopicMappingRepository.GetById(onlineNutritionistTopicMappingId);
+            if (onlineNutritionistTopicMapping == null)
                 throw new ArgumentNullException("onlineNutritionistTopicMapping");
 
-            oNSExpected.Enabled = false;
-            _onlineNutritionistTopicMappingRepository.Update(oNSExpected);
+            onlineNutritionistTopicMapping.Enabled = false;
+            _onlineNutritionistTopicMappingRepository.Update(onlineNutritionistTopicMapping);
 
             //event notification
-            _eventPublisher.EntityUpdated(oNSExpected);
+            _eventPublisher.EntityUpdated(onlineNutritionistTopicMapping);
         }
 
         public void EnableOnlineNutritionistTopicMapping(int onlineNutritionistTopicMappingId)
@@ -726,15 +726,15 @@ namespace Albelio.Services.OnlineNutritionists
             if (onlineNutritionistTopicMappingId == 0)
                 throw new ArgumentException("onlineNutritionistTopicMappingId");
 
-            var oNSExpected = _onlineNutritionistTopicMappingRepository.GetById(onlineNutritionistTopicMappingId);
-            if (oNSExpected == null)
+            var onlineNutritionistTopicMapping = _onlineNutritionistTopicMappingRepository.GetById(onlineNutritionistTopicMappingId);
+            if (onlineNutritionistTopicMapping == null)
                 throw new ArgumentNullException("onlineNutritionistTopicMapping");
 
-            oNSExpected.Enabled = true;
-            _onlineNutritionistTopicMappingRepository.Update(oNSExpected);
+            onlineNutritionistTopicMapping.Enabled = true;
+            _onlineNutritionistTopicMappingRepository.Update(onlineNutritionistTopicMapping);
 
             //event notification
-            _eventPublisher.EntityUpdated(oNSExpected);
+            _eventPublisher.EntityUpdated(onlineNutritionistTopicMapping);
         }
 
         public OnlineNutritionistTopicMapping GetOnlineNutritionistTopicMappingById(int onlineNutritionistTopicMappingId)
@@ -782,10 +782,8 @@ namespace Albelio.Services.OnlineNutritionists
             if (nutritionistTopicId == 0)
                 return false;
 
-            var query = _onlineNutritionistTopicMappingRepository.Table.Any(c =>
+            return _onlineNutritionistTopicMappingRepository.Table.Any(c =>
                 c.OnlineNutritionistTopicId == nutritionistTopicId);
-
-            return query;
         }
 
         public IList<OnlineNutritionistTopicMapping> GetOnlineNutritionistTopicMappings(int onlineNutritionistId = 0, int nutritionistTopicId = 0,

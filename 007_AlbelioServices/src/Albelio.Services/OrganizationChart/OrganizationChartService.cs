@@ -102,9 +102,7 @@ namespace Albelio.Services.OrganizationChart
 
             query = query.OrderByDescending(n => n.StartDateUtc);
 
-            var comments = new PagedList<OrganizationChartItem>(query, pageIndex,
-                pageSize);
-            return comments;
+            return new PagedList<OrganizationChartItem>(query, pageIndex, pageSize);
         }
 
         /// <summary>

@@ -82,8 +82,7 @@ namespace Albelio.Services.Partner
                 Language = t.Language,
             });
 
-            var results = new PagedList<PartnerViewModel>(model, pageIndex, pageSize);
-            return results;
+            return new PagedList<PartnerViewModel>(model, pageIndex, pageSize);
         }
 
         public virtual IList<PartnerViewModel> GetAllPartnerPublish(int languageId = 0)

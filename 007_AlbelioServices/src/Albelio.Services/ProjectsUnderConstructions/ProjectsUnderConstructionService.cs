@@ -44,8 +44,7 @@ namespace Albelio.Services.ProjectsUnderConstructions
                 query = query.Where(n => n.Title.ToLower().Contains(keywork.ToLower()));
             query = query.OrderBy(pt => pt.Language.Name).ThenBy(pt => pt.DisplayOrder);
             query = query.OrderByDescending(n => n.UpdateDate);
-            var pUC = new PagedList<ProjectsUnderConstruction>(query, pageIndex, pageSize);
-            return pUC;
+            return new PagedList<ProjectsUnderConstruction>(query, pageIndex, pageSize);
         }
 
         public virtual ProjectsUnderConstruction GetProjectsUnderConstructionById(int proUCId)
@@ -120,10 +119,9 @@ namespace Albelio.Services.ProjectsUnderConstructions
         {
             if (pictureid == 0)
                 return null;
-            var pP = (from m in _projectsUnderConstructionPictureRepository.Table
+            return (from m in _projectsUnderConstructionPictureRepository.Table
                       where m.PictureId == pictureid
                       select m).FirstOrDefault();
-            return pP;
         }
         public virtual void DeleteProjectsUnderConstructionsPictureMapping(ProjectsUnderConstructionPicturesMapping item)
         {
@@ -142,8 +140,7 @@ namespace Albelio.Services.ProjectsUnderConstructions
             if (languageId > 0)
                 query = query.Where(n => languageId == n.LanguageId);
             query = query.OrderByDescending(n => n.DisplayOrder);
-            var news = query.ToList();
-            return news;
+            return query.ToList();
         }
     }
 }

@@ -877,18 +877,18 @@ namespace Albelio.Services.Questionnaire
 
         public void AssignSpecialtyDoctorQuestionnaireToConsultation(Core.Domain.Doctor.Consultation consultation)
         {
-            var quesionnareHeaderIds = GetQuestionnairesByType(QuestionnaireTypes.SpecialtyDoctorQuestionnaire, true, true)
+            var questionnaireHeaderIds = GetQuestionnairesByType(QuestionnaireTypes.SpecialtyDoctorQuestionnaire, true, true)
                 .Where(x => HasSpecialtyDoctorAssociation(x, consultation.ChosenDoctorConsultationType.OnlineNutritionistTopicMapping.OnlineNutritionistTopicId, consultation.OnlineNutritionistId)).ToList().Select(x => x.Id);
 
-            foreach (var quesionnareHeaderId in quesionnareHeaderIds)
+            foreach (var questionnaireHeaderId in questionnaireHeaderIds)
             {
                 if (!_questionnaireResponseHeaderRepository.Table.Any(x =>
-                x.ConsultationId == consultation.Id && x.QuestionnaireHeaderId == quesionnareHeaderId))
+                x.ConsultationId == consultation.Id && x.QuestionnaireHeaderId == questionnaireHeaderId))
                 {
                     var newQuestionnaireResponseHeader = new QuestionnaireResponseHeader
                     {
                         ConsultationId = consultation.Id,
-                        QuestionnaireHeaderId = quesionnareHeaderId,
+                        QuestionnaireHeaderId = questionnaireHeaderId,
                         AssignedToId = consultation.CustomerId,
                         ForCustomerId = consultation.CustomerId,
                         IsEditable = true,

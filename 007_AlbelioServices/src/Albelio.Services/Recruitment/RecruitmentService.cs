@@ -100,8 +100,7 @@ namespace Albelio.Services.Recruitment
             // Order by
             query = query.OrderByDescending(n => n.StartDateUtc);
 
-            var newss = new PagedList<RecruitmentItem>(query, pageIndex, pageSize);
-            return newss;
+            return new PagedList<RecruitmentItem>(query, pageIndex, pageSize);
         }
 
         /// <summary>

@@ -80,8 +80,7 @@ namespace Albelio.Services.Service
                 news = news.Where(n => n.Title.ToLower().Contains(keywork.ToLower()));
 
             news = news.OrderByDescending(n => n.StartDateUtc);
-            var query = new PagedList<ServiceMEPContractorItem>(news, pageIndex, pageSize);
-            return query;
+            return new PagedList<ServiceMEPContractorItem>(news, pageIndex, pageSize);
         }
         public virtual void InsertService(ServiceMEPContractorItem news)
         {

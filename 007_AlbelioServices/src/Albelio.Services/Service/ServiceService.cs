@@ -64,8 +64,7 @@ namespace Albelio.Services.Service
 
             query = query.OrderByDescending(n => n.StartDateUtc);
 
-            var news = new PagedList<ServiceItem>(query, pageIndex, pageSize);
-            return news;
+            return new PagedList<ServiceItem>(query, pageIndex, pageSize);
         }
 
         public virtual void InsertService(ServiceItem news)
@@ -109,8 +108,7 @@ namespace Albelio.Services.Service
 
             });
 
-            var allpage = query.ToList();
-            return allpage;
+            return query.ToList();
         }
     }
 }

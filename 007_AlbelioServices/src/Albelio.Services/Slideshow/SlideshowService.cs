@@ -97,8 +97,7 @@ namespace Albelio.Services.Slideshow
                 Language = t.Language,
             });
 
-            var resuft = new PagedList<SlideshowViewModel>(resultModel, pageIndex, pageSize);
-            return resuft;
+            return new PagedList<SlideshowViewModel>(resultModel, pageIndex, pageSize);
         }
 
         public virtual IList<Core.Domain.Slideshow.SlideshowViewModel> GetAllSlideshowPublish(int languageId = 0,int positionpicture =0)

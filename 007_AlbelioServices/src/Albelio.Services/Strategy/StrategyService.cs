@@ -13,15 +13,15 @@ namespace Albelio.Services.Strategy
 {
     public class StrategyService : IStrategyService
     {
-        private readonly IRepository<StrategyItem> _strateryItemRepository;
+        private readonly IRepository<StrategyItem> _strategyItemRepository;
         private readonly IRepository<StoreMapping> _storeMappingRepository;
         private readonly CatalogSettings _catalogSettings;
         private readonly IEventPublisher _eventPublisher;
 
-        public StrategyService(IRepository<StrategyItem> strateryItemRepository, IRepository<StoreMapping> storeMappingRepository,
+        public StrategyService(IRepository<StrategyItem> strategyItemRepository, IRepository<StoreMapping> storeMappingRepository,
             CatalogSettings catalogSettings, IEventPublisher eventPublisher)
         {
-            this._strateryItemRepository = strateryItemRepository;
+            this._strategyItemRepository = strategyItemRepository;
             this._storeMappingRepository = storeMappingRepository;
             this._catalogSettings = catalogSettings;
             this._eventPublisher = eventPublisher;
@@ -32,7 +32,7 @@ namespace Albelio.Services.Strategy
             if (newsItem == null)
                 throw new ArgumentNullException("newsItem");
 
-            _strateryItemRepository.Delete(newsItem);
+            _strategyItemRepository.Delete(newsItem);
 
             //event notification
             _eventPublisher.EntityDeleted(newsItem);
@@ -43,12 +43,12 @@ namespace Albelio.Services.Strategy
             if (newsId == 0)
                 return null;
 
-            return _strateryItemRepository.GetById(newsId);
+            return _strategyItemRepository.GetById(newsId);
         }
 
         public virtual IList<StrategyItem> GetStrategyByIds(int[] newsIds)
         {
-            var query = _strateryItemRepository.Table;
+            var query = _strategyItemRepository.Table;
             return query.Where(p => newsIds.Contains(p.Id)).ToList();
         }
 
@@ -56,7 +56,7 @@ namespace Albelio.Services.Strategy
             int pageIndex = 0, int pageSize = int.MaxValue, bool showHidden = false)
         {
             string keywork = "";
-            var query = _strateryItemRepository.Table;
+            var query = _strategyItemRepository.Table;
             if (languageId > 0)
                 query = query.Where(n => languageId == n.LanguageId);
 
@@ -65,8 +65,7 @@ namespace Albelio.Services.Strategy
 
             query = query.OrderByDescending(n => n.CreatedOnUtc);
 
-            var news = new PagedList<StrategyItem>(query, pageIndex, pageSize);
-            return news;
+            return new PagedList<StrategyItem>(query, pageIndex, pageSize);
         }
 
         public virtual void InsertStrategy(StrategyItem news)
@@ -74,7 +73,7 @@ namespace Albelio.Services.Strategy
             if (news == null)
                 throw new ArgumentNullException("news");
 
-            _strateryItemRepository.Insert(news);
+            _strategyItemRepository.Insert(news);
 
             //event notification
             _eventPublisher.EntityInserted(news);
@@ -85,7 +84,7 @@ namespace Albelio.Services.Strategy
             if (news == null)
                 throw new ArgumentNullException("news");
 
-            _strateryItemRepository.Update(news);
+            _strategyItemRepository.Update(news);
 
             //event notification
             _eventPublisher.EntityUpdated(news);
@@ -93,8 +92,7 @@ namespace Albelio.Services.Strategy
 
         public virtual IList<StrategyViewModel> GetAllStrategyPublic(int languageId = 0)
         {
-            var query1 = _strateryItemRepository.Table;
-            query1 = _strateryItemRepository.Table.Where(c => c.LanguageId == languageId && c.Published);
+            var query1 = _strategyItemRepository.Table.Where(c => c.LanguageId == languageId && c.Published);
 
             var query = query1.Select(t => new StrategyViewModel()
             {
@@ -106,8 +104,7 @@ namespace Albelio.Services.Strategy
                 CreatedOnUtc = t.CreatedOnUtc
             });
 
-            var allpage = query.ToList();
-            return allpage;
+            return query.ToList();
         }
     }
 }

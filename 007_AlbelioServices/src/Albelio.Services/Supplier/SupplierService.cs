@@ -82,8 +82,7 @@ namespace Albelio.Services.Supplier
                 Language = t.Language,
             });
 
-            var results = new PagedList<SupplierViewModel>(model, pageIndex, pageSize);
-            return results;
+            return new PagedList<SupplierViewModel>(model, pageIndex, pageSize);
         }
 
         public virtual IList<SupplierViewModel> GetAllSupplierPublish(int languageId = 0)

@@ -81,8 +81,7 @@ namespace Albelio.Services.Timeline
             if (id == 0)
                 return null;
 
-            var item = _timelineHistoryRepository.GetById(id);
-            return item;
+            return _timelineHistoryRepository.GetById(id);
         }
 
         public virtual TimelineItem GetTimelineItemById(int id)
@@ -90,8 +89,7 @@ namespace Albelio.Services.Timeline
             if (id == 0)
                 return null;
 
-            var item = _timelineItemRepository.GetById(id);
-            return item;
+            return _timelineItemRepository.GetById(id);
         }
 
         public virtual IPagedList<TimelineItem> GetAllTimelineItem(string keywork, int timeLineId = 0, int pageIndex = 0, int pageSize = 2147483647)

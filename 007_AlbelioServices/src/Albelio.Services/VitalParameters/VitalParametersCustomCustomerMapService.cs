@@ -116,8 +116,7 @@ namespace Albelio.Services.VitalParameters
 
         public List<VitalParametersCustomCustomerMap> GetAllCustomParametersByAddedToEmail()
         {
-            var result = _vitalParameterCustomCustomerMapRepository.Table.Where(x => x.AddedToEmail == false).OrderBy(x => x.CustomerId).ToList();
-            return result;
+            return _vitalParameterCustomCustomerMapRepository.Table.Where(x => x.AddedToEmail == false).OrderBy(x => x.CustomerId).ToList();
         }
 
         public List<VitalParametersCustomCustomerMap> GetAllCustomParameters()

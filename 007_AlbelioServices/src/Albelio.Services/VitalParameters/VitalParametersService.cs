@@ -97,8 +97,7 @@ namespace Albelio.Services.VitalParameters
 
             query = query.OrderBy(c => c.Id);
 
-            var output = new PagedList<VitalParametersStandardNomenclator>(query, pageIndex, pageSize);
-            return output;
+            return new PagedList<VitalParametersStandardNomenclator>(query, pageIndex, pageSize);
         }
 
         public void InsertStandardParam(VitalParametersStandardNomenclator standardParam)

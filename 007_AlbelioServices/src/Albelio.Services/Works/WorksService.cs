@@ -40,8 +40,7 @@ namespace Albelio.Services.Works
             if (pictureid == 0)
                 return null;
 
-            var item = _worksPicturesMappingRepository.Table.Where(m => m.PictureId == pictureid).FirstOrDefault();
-            return item;
+            return _worksPicturesMappingRepository.Table.Where(m => m.PictureId == pictureid).FirstOrDefault();
         }
 
         public virtual IList<WorksPicturesMapping> GetListWorkPictureMappingBuyWorkId(int workId)

@@ -62,7 +62,7 @@ namespace Albelio.Services.Fenmetor.Reports
                 var query = _orderRepository.Table;
                 query = query.Where(o => !o.Deleted);
 
-            int cancelledOrderStatusId = 40;
+            int cancelledOrderStatusId = (int)OrderStatus.Cancelled;
             query = query.Where(o => o.OrderStatusId != cancelledOrderStatusId);
 
             

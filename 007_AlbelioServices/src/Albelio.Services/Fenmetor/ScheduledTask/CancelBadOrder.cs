@@ -9,6 +9,7 @@ using Albelio.Services.Orders;
 using Albelio.Services.Tasks;
 using Albelio.Core.Domain.Catalog;
 using Albelio.Core.Domain.Orders;
+using Albelio.Core.Domain.Payments;
 using Albelio.Services.Common;
 using Albelio.Services.Configuration;
 using Albelio.Core.Domain.Common;
@@ -40,8 +41,8 @@ namespace Albelio.Services.Fenmetor.ScheduledTask
         {
             var pmBankTransfer = "Payments.BankTransfer";
 
-            int dStart = (int)_settingService.GetSettingByKey<int>("fenmetor.CancelBadOrder.startday", -14, storeId: 0);
-            int dEnd = (int)_settingService.GetSettingByKey<int>("fenmetor.CancelBadOrder.endday", -2, storeId: 0);
+            int dStart = _settingService.GetSettingByKey<int>("fenmetor.CancelBadOrder.startday", -14, storeId: 0);
+            int dEnd = _settingService.GetSettingByKey<int>("fenmetor.CancelBadOrder.endday", -2, storeId: 0);
             DateTime? startDateValue = (System.DateTime.UtcNow.AddDays(dStart));
             DateTime? endDateValue = (System.DateTime.UtcNow.AddDays(dEnd));
 
@@ -54,9 +55,9 @@ namespace Albelio.Services.Fenmetor.ScheduledTask
                 var orders = eManager.Orders.Where(p => p.CreatedOnUtc >= startDateValue
                                                      && p.CreatedOnUtc <= endDateValue
                                                      && p.ConfirmPayment == 0
-                                                     && p.PaymentStatusId == 10
-                                                     && p.OrderStatusId != 30
-                                                     && p.OrderStatusId != 40
+                                                     && p.PaymentStatusId == (int)PaymentStatus.Pending
+                                                     && p.OrderStatusId != (int)OrderStatus.Complete
+                                                     && p.OrderStatusId != (int)OrderStatus.Cancelled
                                                      && p.PaymentMethodSystemName == pmBankTransfer);  
             
                 if (orders != null)

@@ -1,6 +1,7 @@
 using Albelio.Core;
 using Albelio.Core.Data;
 using Albelio.Core.Domain.Orders;
+using Albelio.Core.Domain.Payments;
 using Albelio.Services.Customers;
 using Albelio.Services.Helpers;
 using Albelio.Services.Logging;
@@ -50,7 +51,7 @@ namespace Albelio.Services.Fenmetor.ScheduledTask
 
             using (BestellingDataContext db = new BestellingDataContext(dataSettings.DataConnectionString))
             {
-                var query = from p in db.Orders where p.CreatedOnUtc.Date == startDateValue.Value.Date && p.ConfirmPayment == 0 && p.PaymentStatusId == 10 && p.OrderStatusId != 30 && p.PaymentMethodSystemName == pmsn select p;
+                var query = from p in db.Orders where p.CreatedOnUtc.Date == startDateValue.Value.Date && p.ConfirmPayment == 0 && p.PaymentStatusId == (int)PaymentStatus.Pending && p.OrderStatusId != (int)OrderStatus.Complete && p.PaymentMethodSystemName == pmsn select p;
                 if (query != null)
                 {
                     foreach(Albelio.Services.Fenmetor.Orders.Order m in query)

@@ -34,8 +34,8 @@ namespace Albelio.Services.Fenmetor.ScheduledTask
         {
             var pmsn = "Payments.BankTransfer";
             DateTime? startDateUtc = _dateTimeHelper.ConvertToUtcTime(DateTime.Today.AddDays(-14), _dateTimeHelper.CurrentTimeZone);
-            DateTime? endDateUlc = _dateTimeHelper.ConvertToUtcTime(DateTime.Today.AddDays(-3), _dateTimeHelper.CurrentTimeZone).AddDays(1);
-            IPagedList<Core.Domain.Orders.Order> puu = _orderService.SearchOrders(1, 0, 0, 0, 0, 0, 0, pmsn, startDateUtc, endDateUlc, null, Core.Domain.Payments.PaymentStatus.Pending, null, null, "", null, null, 0, int.MaxValue);
+            DateTime? endDateUtc = _dateTimeHelper.ConvertToUtcTime(DateTime.Today.AddDays(-3), _dateTimeHelper.CurrentTimeZone).AddDays(1);
+            IPagedList<Core.Domain.Orders.Order> pendingOrders = _orderService.SearchOrders(1, 0, 0, 0, 0, 0, 0, pmsn, startDateUtc, endDateUtc, null, Core.Domain.Payments.PaymentStatus.Pending, null, null, "", null, null, 0, int.MaxValue);
         }
     }
 }

@@ -123,7 +123,7 @@ namespace Albelio.Services.Fenmetor.ScheduledTask
                 RequiresCouponCode = true,
                 CouponCode = string.Format("BDAY-{0}", RandomCode()),
                 DiscountLimitation = DiscountLimitationType.NTimesOnly,
-                DiscountLimitationId = 25,
+                DiscountLimitationId = (int)DiscountLimitationType.NTimesOnly,
                 DiscountType = DiscountType.AssignedToOrderSubTotal,
                 LimitationTimes = 1
                 

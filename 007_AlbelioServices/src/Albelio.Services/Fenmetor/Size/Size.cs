@@ -192,11 +192,11 @@ namespace Albelio.Services.Fenmetor.Size
             }
             set
             {
-                System.Nullable<bool> valueSum = this._Published;
-                System.Nullable<bool> valueSum1 = value;
-                bool valid1 = (valueSum.GetValueOrDefault() == valueSum1.GetValueOrDefault()) && valueSum.HasValue == valueSum1.HasValue;
+                System.Nullable<bool> oldValue = this._Published;
+                System.Nullable<bool> newValue = value;
+                bool unchanged = (oldValue.GetValueOrDefault() == newValue.GetValueOrDefault()) && oldValue.HasValue == newValue.HasValue;
 
-                if (!valid1)
+                if (!unchanged)
                 {
                     this.SendPropertyChanging();
                     this._Published = value;

@@ -142,8 +142,7 @@ namespace Albelio.Services.Fenmetor.External.Shipping.RajaOngkir
             {
                 var JsonText = reader.ReadToEnd();
                 var jsonSerializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-                var cityResult = jsonSerializer.Deserialize<CityResult>(JsonText);
-                return cityResult;
+                return jsonSerializer.Deserialize<CityResult>(JsonText);
             }
         }
 
@@ -168,8 +167,7 @@ namespace Albelio.Services.Fenmetor.External.Shipping.RajaOngkir
             if (!int.TryParse(stateId, out provinceId))
                 throw new ArgumentNullException("countryId");
             var cityList = Cities();
-            var cityItems = cityList.rajaongkir.results.Where(c => c.province_id == provinceId).ToList();
-            return cityItems;
+            return cityList.rajaongkir.results.Where(c => c.province_id == provinceId).ToList();
         }
         public List<results> GetCities(string countryId, string stateId)
         {

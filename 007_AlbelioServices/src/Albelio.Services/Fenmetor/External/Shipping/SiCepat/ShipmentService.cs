@@ -188,20 +188,17 @@ namespace Albelio.Services.Fenmetor.External.Shipping.SiCepat
         }
         public List<SiCepatDestination> GetAllDestinations()
         {
-            string cacheKey = CACHEKEY_DESTINATION;
-            var destinations = _cacheManager.Get(cacheKey, 360, () =>
+            return _cacheManager.Get(CACHEKEY_DESTINATION, 360, () =>
             {
                 return GetDestinationJson();
             });
-            return destinations;
         }
         private List<SiCepatDestination> GetDestinationJson()
         {
             if (!System.IO.File.Exists(HttpContext.Current.Server.MapPath("~/App_Data/SiCepatDestination.json")))
                 DownloadDestinations();
             string json = System.IO.File.ReadAllText(HttpContext.Current.Server.MapPath("~/App_Data/SiCepatDestination.json"));
-            var destinations = JObject.Parse(json).SelectToken("sicepat").SelectToken("results").ToObject<List<SiCepatDestination>>();
-            return destinations;
+            return JObject.Parse(json).SelectToken("sicepat").SelectToken("results").ToObject<List<SiCepatDestination>>();
         }
         public List<SiCepatDestination> GetCities(string province)
         {
