@@ -31,11 +31,9 @@ namespace Albelio.Web.Controllers
         public ActionResult Activities(int? page)
         {
             const int pageSize = 6;
-            var news = _activitiesModelFactory.GetAllActivitiesPublish();
+            var activities = _activitiesModelFactory.GetAllActivitiesPublish();
             var pageIndex = page ?? 1;
-            var newses = news.ToList();
-
-            return View(newses.ToPagedList( pageIndex,  pageSize));
+            return View(activities.ToList().ToPagedList(pageIndex, pageSize));
         }
         public virtual ActionResult HomepageActivities()
         {

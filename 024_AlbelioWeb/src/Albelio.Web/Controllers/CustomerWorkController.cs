@@ -24,9 +24,9 @@ namespace Albelio.Web.Controllers
         public ActionResult CustomerWork(int? page)
         {
             const int pageSize = 12;
-            var news = _customerWorkModelFactory.GetAllCustomerWorkPublish();
+            var customerWorks = _customerWorkModelFactory.GetAllCustomerWorkPublish();
             var pageIndex = page ?? 1;
-            return View(news.ToPagedList(pageIndex, pageSize));
+            return View(customerWorks.ToPagedList(pageIndex, pageSize));
         }
     }
 }

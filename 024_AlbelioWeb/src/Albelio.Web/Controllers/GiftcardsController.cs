@@ -163,16 +163,16 @@ namespace Albelio.Web.Controllers
 
             var product = _productService.GetProductById(pdid);
 
-            var DeliveTm = model.DeliveryTime.Date;
-            var hm = new TimeSpan(12, 0, 0);
-            DeliveTm = DeliveTm.Date + hm;
-            model.DeliveryTime = DeliveTm;
+            var deliveryTime = model.DeliveryTime.Date;
+            var noon = new TimeSpan(12, 0, 0);
+            deliveryTime = deliveryTime + noon;
+            model.DeliveryTime = deliveryTime;
 
             string quantity = "";
             if (model.GiftCardTypeId == (int)GiftCardType.ByValue)
             {
                
-                product.Price = (decimal)model.GiftcardValue;
+                product.Price = model.GiftcardValue;
                 //get Selected Currency
                 var curr = this.GetCurrencies().FirstOrDefault(x => x.Id.Equals(model.CurrencyID));
                 model.SelectedCurrency = curr.CurrencySymbol;
@@ -180,10 +180,10 @@ namespace Albelio.Web.Controllers
             else
             {
                 quantity = Convert.ToString(model.Quantity);
-                product.Price = (decimal)model.Quantity;
+                product.Price = model.Quantity;
                 
 
-                 var  giftcardQtyt = new Albelio.Core.Domain.Orders.GiftCard()
+                 var  giftCardByQuantity = new Albelio.Core.Domain.Orders.GiftCard()
                 {
                      GiftCardTypeId=(int)GiftCardType.ByQuantity,
                     Amount = model.Quantity,
@@ -199,7 +199,7 @@ namespace Albelio.Web.Controllers
                     DeliveryTime = model.DeliveryTime
                 };
                 
-                _giftCardService.InsertGiftCard(giftcardQtyt);
+                _giftCardService.InsertGiftCard(giftCardByQuantity);
                 return RedirectToAction("Completed");
             
             }
@@ -381,10 +381,7 @@ namespace Albelio.Web.Controllers
                 var order = _orderService.GetOrderById(bestellingid);
                 if (order != null)
                 {
-                    if (order != null)
-                    {
-                        _orderProcessingService.SetActivatedValueForPurchasedGiftCards(order, true);
-                    }
+                    _orderProcessingService.SetActivatedValueForPurchasedGiftCards(order, true);
                 }
             }
         }
@@ -487,7 +484,7 @@ namespace Albelio.Web.Controllers
         [HttpPost]
         public JsonResult CheckBalance(string code)
         {
-            var mgr = "";
+            var message = "";
             var giftcard = _giftCardService.GetAllGiftCards(isGiftCardActivated: true, giftCardCouponCode: code)
                .FirstOrDefault();
             
@@ -495,15 +492,15 @@ namespace Albelio.Web.Controllers
             {
                 if (giftcard.GiftCardType == GiftCardType.ByQuantity)
                 {
-                    mgr = string.Format("Remaining qty: {0:G0}", giftcard.GetGiftCardRemainingAmount());
+                    message = string.Format("Remaining qty: {0:G0}", giftcard.GetGiftCardRemainingAmount());
                 }
                 else
                 {
-                    mgr = "Remaining balance: " + _priceFormatter.FormatPrice(giftcard.GetGiftCardRemainingAmount(), true, false);
+                    message = "Remaining balance: " + _priceFormatter.FormatPrice(giftcard.GetGiftCardRemainingAmount(), true, false);
                 }
             }
-            else mgr = "Code does not exist";
-            return Json(mgr);
+            else message = "Code does not exist";
+            return Json(message);
         }
 
         public ActionResult PendingPaymentByQty()
@@ -515,18 +512,17 @@ namespace Albelio.Web.Controllers
             var model = new List<PendingPaymentViewModel>();
 
             //search the purchased gift cards by the customer
-            var pgc = _giftCardService.GetAllGiftCards(isGiftCardActivated: true)
+            var purchasedGiftCards = _giftCardService.GetAllGiftCards(isGiftCardActivated: true)
                  .Where(x => x.PurchasedWithOrderItem != null && x.PurchasedWithOrderItem.Order.Customer.Id == customer.Id && x.GiftCardType == GiftCardType.ByQuantity);
     
             //if any get the correcponding orders
-            pgc = pgc.Where(x => x.GiftCardType == GiftCardType.ByQuantity && x.IsGiftCardActivated && x.IsRecipientNotified);
+            purchasedGiftCards = purchasedGiftCards.Where(x => x.GiftCardType == GiftCardType.ByQuantity && x.IsGiftCardActivated && x.IsRecipientNotified);
             
 
             var gcusageorders= new Dictionary<int, Order>();
-            foreach (var p in pgc) 
+            foreach (var p in purchasedGiftCards) 
                { 
-                 var tmpusage= p.GiftCardUsageHistory;
-                foreach (var q in tmpusage)
+                foreach (var q in p.GiftCardUsageHistory)
                 {
               
                     if (!gcusageorders.ContainsKey(q.GiftCardId))
@@ -536,31 +532,31 @@ namespace Albelio.Web.Controllers
             if (gcusageorders.Count > 0)
             {
                
-                if (pgc != null)
+                if (purchasedGiftCards != null)
                 {
-                    foreach (var er in gcusageorders)
+                    foreach (var usedOrder in gcusageorders)
                     {
                         var po = new PendingPaymentViewModel
                         {
-                            OrderId = er.Value.Id,
-                            OrderGuid = er.Value.OrderGuid,
-                            OrderStatus = er.Value.OrderStatus,
-                            PaymentStatus = er.Value.PaymentStatus,
-                            OrderTotal = _priceFormatter.FormatPrice(er.Value.OrderTotal, true, false),
-                            OrderDate = _dateTimeHelper.ConvertToUserTime(er.Value.CreatedOnUtc, DateTimeKind.Utc)
+                            OrderId = usedOrder.Value.Id,
+                            OrderGuid = usedOrder.Value.OrderGuid,
+                            OrderStatus = usedOrder.Value.OrderStatus,
+                            PaymentStatus = usedOrder.Value.PaymentStatus,
+                            OrderTotal = _priceFormatter.FormatPrice(usedOrder.Value.OrderTotal, true, false),
+                            OrderDate = _dateTimeHelper.ConvertToUserTime(usedOrder.Value.CreatedOnUtc, DateTimeKind.Utc)
                         };
 
-                        foreach (var l in pgc)
+                        foreach (var giftCard in purchasedGiftCards)
                         {
-                            if (l.Id == er.Key)
+                            if (giftCard.Id == usedOrder.Key)
                             {
-                                po.Id = l.Id;
-                                po.RecipientEmail = l.RecipientEmail;
+                                po.Id = giftCard.Id;
+                                po.RecipientEmail = giftCard.RecipientEmail;
                                 po.ErrorMessage = "";
-                                po.Message = l.Message;
-                                po.RecipientName = l.RecipientName;
-                                po.SenderEmail = l.SenderEmail;
-                                po.SenderName = l.SenderName;
+                                po.Message = giftCard.Message;
+                                po.RecipientName = giftCard.RecipientName;
+                                po.SenderEmail = giftCard.SenderEmail;
+                                po.SenderName = giftCard.SenderName;
 
                                 break;
                             }

@@ -42,12 +42,10 @@ namespace Albelio.Web.Controllers
 
         private IList<Albelio.Services.Fenmetor.Collection.Collection> GetCollections()
         {
-            var collections = _cacheManager.Get($"FENMETOR.LOOKBOOK_COLLECTIONS_{_workContext.WorkingLanguage.Id}_{_storeContext.CurrentStore.Id}", () =>
+            return _cacheManager.Get($"FENMETOR.LOOKBOOK_COLLECTIONS_{_workContext.WorkingLanguage.Id}_{_storeContext.CurrentStore.Id}", () =>
             {
                 return _collectionService.GetCollections(1).ToList();
             });
-
-            return collections;
         }
 
         private string getImage(int id)

@@ -44,12 +44,10 @@ namespace Albelio.Web.Controllers
 
         private IList<Albelio.Services.Fenmetor.Project.Project> GetProjects()
         {
-            var projects = _cacheManager.Get($"FENMETOR.PROJECTS_{_workContext.WorkingLanguage.Id}_{_storeContext.CurrentStore.Id}", () =>
+            return _cacheManager.Get($"FENMETOR.PROJECTS_{_workContext.WorkingLanguage.Id}_{_storeContext.CurrentStore.Id}", () =>
             {
                 return _projectService.GetProjects(1).ToList();
             });
-
-            return projects;
         }
 
         private ProjectsViewModel GetAllProjects()
@@ -99,12 +97,10 @@ namespace Albelio.Web.Controllers
 
         private IList<Albelio.Services.Fenmetor.Project.ProjectItem> GetProjectItems(int projectId)
         {
-            var projects = _cacheManager.Get($"FENMETOR.PROJECTS.ITEMS_{projectId}_{_workContext.WorkingLanguage.Id}_{_storeContext.CurrentStore.Id}", () =>
+            return _cacheManager.Get($"FENMETOR.PROJECTS.ITEMS_{projectId}_{_workContext.WorkingLanguage.Id}_{_storeContext.CurrentStore.Id}", () =>
             {
                 return _projectService.GetItems(projectId, true).ToList();
             });
-
-            return projects;
         }
 
         [Route("ourservices")]

@@ -52,8 +52,7 @@ namespace Albelio.Web.Controllers
 
             var list = result.Select(c => new { c.city_id, c.city_name }).ToList();
 
-            var data = Json(list, JsonRequestBehavior.AllowGet);
-            return data;
+            return Json(list, JsonRequestBehavior.AllowGet);
         }
     }
 }

@@ -64,8 +64,7 @@ namespace Albelio.Web.Controllers
             List<Destination> stadCities = _cacheManager.Get(key, () =>
             {
                 ShipmentService shipment = new ShipmentService(_typeFinder, _shippingService, _settingService, _logger, _cacheManager);
-                var destinations = shipment.GetCitites(provinceId);
-                return destinations;
+                return shipment.GetCitites(provinceId);
             });
 
             List<ShippingConnectorLocation> result = new List<ShippingConnectorLocation>();

@@ -72,7 +72,7 @@ namespace Albelio.Web.Controllers
                .GroupBy(x => x.province) // group elements by their province property 
                .Select(grp => grp.First()); // select the first element of each group
 
-                var v = groupStadDest.Select(s => new
+                var provinces = groupStadDest.Select(s => new
                 {
                     id = s.city,
                     name = s.city
@@ -101,19 +101,19 @@ namespace Albelio.Web.Controllers
                     .GroupBy(x => x.city)
                     .Select(grp => grp.First());
 
-                    var z = cities.Select(s => new { id = s.city, name = s.city }).ToList();
-                    if (z.Count == 0)
+                    var cityOptions = cities.Select(s => new { id = s.city, name = s.city }).ToList();
+                    if (cityOptions.Count == 0)
                     {
-                        z.Insert(0, new { id = "nvt", name = "Please select province" });
+                        cityOptions.Insert(0, new { id = "nvt", name = "Please select province" });
                     }
                     else
                     {
                         if (addSelectStateItem)
                         {
-                            z.Insert(0, new { id = "nvt", name = "Please select province" });
+                            cityOptions.Insert(0, new { id = "nvt", name = "Please select province" });
                         }
                     }
-                    return z;  
+                    return cityOptions;  
                 }
                 return null;
                 

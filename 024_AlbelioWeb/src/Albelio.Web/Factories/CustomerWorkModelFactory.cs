@@ -13,7 +13,7 @@ namespace Albelio.Web.Factories
     {
         #region Fields
 
-        private readonly ICustomerWorkService _customerWorkervice;
+        private readonly ICustomerWorkService _customerWorkService;
         private readonly IPictureService _pictureService;
         private readonly ICacheManager _cacheManager;
         private readonly IWorkContext _workContext;
@@ -22,9 +22,9 @@ namespace Albelio.Web.Factories
 
         #region Constructors
 
-        public CustomerWorkModelFactory(ICustomerWorkService customerWorkervice, IPictureService pictureService , ICacheManager cacheManager , IWorkContext workContext)
+        public CustomerWorkModelFactory(ICustomerWorkService customerWorkService, IPictureService pictureService , ICacheManager cacheManager , IWorkContext workContext)
         {
-            _customerWorkervice = customerWorkervice;
+            _customerWorkService = customerWorkService;
             _pictureService = pictureService;
             _cacheManager = cacheManager;
             this._workContext = workContext;
@@ -41,7 +41,7 @@ namespace Albelio.Web.Factories
         /// <returns>Customer work list model</returns>
         public virtual IList<CustomerWorkModel> GetAllCustomerWorkPublish()
         {
-            var customerWork= _customerWorkervice.GetAllCustomerWorkPublish(_workContext.WorkingLanguage.Id);
+            var customerWork= _customerWorkService.GetAllCustomerWorkPublish(_workContext.WorkingLanguage.Id);
             if (customerWork != null)
             {
                 var models = customerWork.Select(x => new CustomerWorkModel

@@ -112,8 +112,7 @@ namespace Albelio.Web.Factories
                 };
             });
 
-            var model = (HomePagePUCItemsModel)cachedModel.Clone();
-            return model;
+            return (HomePagePUCItemsModel)cachedModel.Clone();
         }
         public virtual ProjectsUnderConstructionViewModel GetProjectsUnderConstructionsPulishById(int id)
         {

@@ -43,7 +43,7 @@ namespace Albelio.Web.Factories
 
             if (items != null)
             {
-                var res = items.Select(x => new SlideshowModel
+                return items.Select(x => new SlideshowModel
                 {
                     Title = x.Title,
                     Short = x.Short,
@@ -52,7 +52,6 @@ namespace Albelio.Web.Factories
                     UrlImage = _pictureService.GetPictureUrl(_pictureService.GetPictureById(x.PictureId)),
 
                 }).ToList();
-                return res;
             }
             return new List<SlideshowModel>();
         }

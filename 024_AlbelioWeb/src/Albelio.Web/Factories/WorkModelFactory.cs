@@ -14,17 +14,17 @@ namespace Albelio.Web.Factories
     {
         #region Const
 
-        private readonly IWorksService _worskervice;
+        private readonly IWorksService _worksService;
         private readonly IPictureService _pictureService;
         private readonly ICacheManager _cacheManager;
         private readonly IWorkContext _workContext;
 
-        public WorkModelFactory(IWorksService worskervice,
+        public WorkModelFactory(IWorksService worksService,
             IPictureService pictureService,
             ICacheManager cacheManager,
             IWorkContext workContext)
         {
-            _worskervice = worskervice;
+            _worksService = worksService;
             _pictureService = pictureService;
             _cacheManager = cacheManager;
             _workContext = workContext;
@@ -37,7 +37,7 @@ namespace Albelio.Web.Factories
 
         public virtual IList<WorksModel> GetAllWorksPublish()
         {
-            var works = _worskervice.GetAllWorksPublish(_workContext.WorkingLanguage.Id);
+            var works = _worksService.GetAllWorksPublish(_workContext.WorkingLanguage.Id);
             if (works != null)
             {
                 var productModels = works.Select(x => new WorksModel()
@@ -67,10 +67,10 @@ namespace Albelio.Web.Factories
         {
             if (id < 1) return null;
 
-            var works = _worskervice.GetWorkById(id);
+            var works = _worksService.GetWorkById(id);
             if (works != null && works.IsActive)
             {
-                var productModels = new WorksModel()
+                return new WorksModel()
                 {
 
                     Client = works.Client,
@@ -85,7 +85,6 @@ namespace Albelio.Web.Factories
                     SeName= works.GetSeName(works.LanguageId),
                     UpdateDate = works.UpdateDate,
                 };
-                return productModels;
             }
 
             return null;

@@ -46,8 +46,8 @@ namespace Albelio.Web.Fenmetor
 
             var _cacheKeys = string.Format("RAJAONGKIR_CITIES__{0}", stateId);
             CityResult cities;
-            var getCache = _cacheManager.Get<CityResult>(_cacheKeys);
-            if (getCache == null)
+            var cachedCities = _cacheManager.Get<CityResult>(_cacheKeys);
+            if (cachedCities == null)
             {
                 cities = GetCities(_stateId);
                 if (cities != null && cities.rajaongkir.status.code == 200)
