@@ -482,8 +482,7 @@ namespace Albelio.Plugin.Payments.SwissQrBill
 
         public Task<decimal> GetAdditionalHandlingFeeAsync(IList<ShoppingCartItem> cart)
         {
-            var result = decimal.Zero;
-            return Task.FromResult(result);
+            return Task.FromResult(decimal.Zero);
         }
 
         public Task<CapturePaymentResult> CaptureAsync(CapturePaymentRequest capturePaymentRequest)

@@ -320,8 +320,7 @@ namespace Albelio.Plugin.Widgets.CProductPDF.Controllers
             var cacheKey = _staticCacheManager.PrepareKeyForDefaultCache(ModelCacheEventConsumer.PICTURE_URL_MODEL_KEY, pictureId, _webHelper.IsCurrentConnectionSecured() ? Uri.UriSchemeHttps : Uri.UriSchemeHttp);
             return await _staticCacheManager.GetAsync(cacheKey, async () =>
             {
-                var url = await _pictureService.GetPictureUrlAsync(pictureId, 0, false) ?? "";
-                return url;
+                return await _pictureService.GetPictureUrlAsync(pictureId, 0, false) ?? "";
             });
         }
 

@@ -129,8 +129,7 @@ namespace Albelio.Plugin.Widgets.RadialumeSlider.Components
                 _webHelper.IsCurrentConnectionSecured() ? Uri.UriSchemeHttps : Uri.UriSchemeHttp);
             return await _staticCacheManager.GetAsync(cacheKey, async () =>
             {
-                var url = await _pictureService.GetPictureUrlAsync(pictureId, showDefaultPicture: false) ?? "";
-                return url;
+                return await _pictureService.GetPictureUrlAsync(pictureId, showDefaultPicture: false) ?? "";
             });
         }
     }

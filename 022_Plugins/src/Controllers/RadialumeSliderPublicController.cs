@@ -409,8 +409,7 @@ namespace Albelio.Plugin.Widgets.RadialumeSlider.Controllers
 
             return await _staticCacheManager.GetAsync(cacheKey, async () =>
             {
-                var url = await _pictureService.GetPictureUrlAsync(pictureId, showDefaultPicture: false) ?? "";
-                return url;
+                return await _pictureService.GetPictureUrlAsync(pictureId, showDefaultPicture: false) ?? "";
             });
         }
 
