@@ -221,6 +221,10 @@ namespace Albelio.Tests
             Assert.Equal(new object[] { 3, 290m, 2 }, new[] { "AppointmentsNo", "AppointmentsTotalCost", "UniquePatients" }.Select(f => Field(topic, f)));
             var specialist = Rows(Post<ActivityReportsController>("GetSpecialistsReport", $"Page=1&PageSize=10&OnlineNutritionist={world.Specialist}&TopicForOnlineNutritionist={world.Nutrition}")).Single();
             Assert.Equal(new object[] { 1, 100m, 3 }, new[] { "FutureAppointmentsNo", "FutureAppointmentsFinalCost", "TotalAppointmentsNo" }.Select(f => Field(specialist, f)));
+            //a topic alone narrows the specialists' report, a specialist alone the topics' report
+            var cardiology = Rows(Post<ActivityReportsController>("GetSpecialistsReport", "Page=1&PageSize=10&TopicForOnlineNutritionist=" + world.Cardiology));
+            Assert.Equal(new[] { world.Cardiology }, cardiology.Select(r => (string)Field(r, "SpecialistTopicName")));
+            Assert.Empty(Rows(Post<ActivityReportsController>("GetTopicsReport", "Page=1&PageSize=10&Doctors=nobody@albelio.test")));
 
             var workbook = Get(s =>
             {

@@ -39,6 +39,10 @@ namespace Albelio.Tests
 
                 admin.Delete("price-list.txt");
                 Assert.DoesNotContain(List(admin), f => f.Name == "price-list.txt");
+
+                //a page the server would run is not stored
+                admin.Upload(new PostedFile("price-list.aspx", Encoding.UTF8.GetBytes("<%= 6 * 7 %>")));
+                Assert.DoesNotContain(List(admin), f => f.Name == "price-list.aspx");
             }
         }
 

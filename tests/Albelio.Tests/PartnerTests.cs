@@ -7,6 +7,7 @@ using Albelio.Web.Framework.Controllers;
 using Albelio.Web.Framework.Kendoui;
 using Albelio.Web.Infrastructure.Installation;
 using Albelio.Web.Models.Partner;
+using Autofac;
 using Xunit;
 using AdminPartnerController = Albelio.Admin.Controllers.PartnerController;
 using PublicPartnerController = Albelio.Web.Controllers.PartnerController;
@@ -70,6 +71,25 @@ namespace Albelio.Tests
             Assert.Null(Authorize(InstallationService.AdminEmail).Result);
             Assert.IsType<HttpUnauthorizedResult>(Authorize("nobody@albelio.local").Result);
             Program.SignIn(InstallationService.AdminEmail);
+
+            //saving and deleting a partner needs the content permission as well
+            var kept = Save("Kept", false);
+            Program.SignIn(InstallationService.CustomerEmail);
+            try
+            {
+                using (var scope = Program.BeginRequest())
+                {
+                    var form = new NameValueCollection { ["model"] = "{\"Id\":" + kept + ",\"Title\":\"Changed\",\"LanguageId\":1}" };
+                    Assert.IsType<HttpUnauthorizedResult>(Program.Controller<AdminPartnerController>(scope, form).SavePartner());
+                    Assert.IsType<HttpUnauthorizedResult>(Program.Controller<AdminPartnerController>(scope).DeletePartner(new Albelio.Admin.Models.Partner.PartnerModel { Id = kept }));
+                }
+            }
+            finally
+            {
+                Program.SignIn(InstallationService.AdminEmail);
+            }
+            using (var scope = Program.BeginRequest())
+                Assert.Equal("Kept", scope.Resolve<Albelio.Services.Partner.IPartnerService>().GetPartnerById(kept).Title);
         }
     }
 }

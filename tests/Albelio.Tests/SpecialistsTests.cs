@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
@@ -125,6 +126,15 @@ namespace Albelio.Tests
             }
             Assert.Subset(Names(PostOutsideRequest("List", "CountryId=0&Active=0&exportspecialistsexcel-all=all")).ToHashSet(), new[] { "Xenia", "Yorick" }.ToHashSet());
             Assert.Equal(new[] { "Xenia" }, Names(PostOutsideRequest("ExportSpecialistsExcelSelected", "selectedIds=" + first)));
+
+            //the list opened with the first session type and topic has them selected
+            Topic("Endocrinology", 0);
+            OnlineNutritionistListModel Opened(List<string> topicIds, List<string> sessionIds) =>
+                (OnlineNutritionistListModel)((ViewResult)Get(s => Program.Controller<OnlineNutritionistController>(s).List(topicIds, sessionIds))).Model;
+            var all = Opened(null, null);
+            var selected = Opened(new List<string> { all.AvailableTopics[1].Value }, new List<string> { all.AvailableSessions[1].Value });
+            Assert.Equal(new[] { false, true }, new[] { selected.AvailableTopics[0].Selected, selected.AvailableTopics[1].Selected });
+            Assert.Equal(new[] { false, true }, new[] { selected.AvailableSessions[0].Selected, selected.AvailableSessions[1].Selected });
         }
 
         [Fact]
@@ -157,6 +167,10 @@ namespace Albelio.Tests
                 DoctorAppointment = new DoctorAppointment { NutritionistId = id, AppointmentDate = DateTime.Today.AddDays(7), Active = true }
             };
             Get(s => { s.Resolve<IRepository<DoctorAppointment>>().Insert(consultation.DoctorAppointment); s.Resolve<IRepository<Consultation>>().Insert(consultation); return 0; });
+
+            //a deactivation the form refuses (a session type its course uses taken away) cancels nothing
+            Post("EditOnlineNutritionist", edit.Replace("SessionTypeIds=3", "SessionTypeIds=1") + "&Active=false", id);
+            Assert.Equal((int)ConsultationStatus.Pending, Get(s => s.Resolve<IDoctorService>().GetConsultationById(consultation.Id).ConsultationStatus));
 
             Post("EditOnlineNutritionist", edit + "&Active=false", id);
 

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Albelio.Core.Domain.Common;
 using Albelio.Core.Domain.Orders;
 using Albelio.Services.Common;
+using Albelio.Services.Orders;
 
 namespace Albelio.Plugin.Payments.Saferpay.Services
 {
@@ -20,13 +21,16 @@ namespace Albelio.Plugin.Payments.Saferpay.Services
 
         private readonly IGenericAttributeService _genericAttributeService;
         private readonly Albelio.Data.IRepository<GenericAttribute> _gaRepository;
+        private readonly IOrderService _orderService;
 
         public SaferpayTokenStore(
             IGenericAttributeService genericAttributeService,
-            Albelio.Data.IRepository<GenericAttribute> gaRepository)
+            Albelio.Data.IRepository<GenericAttribute> gaRepository,
+            IOrderService orderService)
         {
             _genericAttributeService = genericAttributeService;
             _gaRepository = gaRepository;
+            _orderService = orderService;
         }
 
         public async Task SaveTokenAsync(Order order, string token)
@@ -51,7 +55,7 @@ namespace Albelio.Plugin.Payments.Saferpay.Services
 
             var match = ga.FirstOrDefault();
             if (match == null) return null;
-            return null;
+            return await _orderService.GetOrderByIdAsync(match.EntityId);
         }
 
 

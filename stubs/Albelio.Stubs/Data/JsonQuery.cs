@@ -147,23 +147,12 @@ namespace Albelio.Stubs.Data
                         ?? throw new NotSupportedException("DbFunctions." + node.Method.Name + " has no in-memory equivalent.");
                     return Expression.Call(method, node.Arguments.Select(Visit));
                 }
-                //as SQL: ordering by a row of several values (an anonymous type) orders by each value in turn
+                //as EF: a row of several values (an anonymous type) is not order comparable; texts are ordered as the collation does
                 if (node.Method.DeclaringType == typeof(Queryable) && (node.Method.Name.StartsWith("OrderBy") || node.Method.Name.StartsWith("ThenBy")))
                 {
                     var key = (LambdaExpression)((UnaryExpression)node.Arguments[1]).Operand;
                     if (key.ReturnType.IsClass && key.ReturnType.Name.Contains("AnonymousType"))
-                    {
-                        var source = Visit(node.Arguments[0]);
-                        var then = node.Method.Name.StartsWith("ThenBy");
-                        foreach (var property in key.ReturnType.GetProperties())
-                        {
-                            var value = Expression.Lambda(Expression.Property(key.Body, property), key.Parameters);
-                            var name = (then ? "ThenBy" : "OrderBy") + (node.Method.Name.EndsWith("Descending") ? "Descending" : "");
-                            source = Order(name, source, (LambdaExpression)Visit(value));
-                            then = true;
-                        }
-                        return source;
-                    }
+                        throw new ArgumentException("DbSortClause expressions must have a type that is order comparable.", "key");
                     if (key.ReturnType == typeof(string) && node.Arguments.Count == 2)
                         return Order(node.Method.Name, Visit(node.Arguments[0]), (LambdaExpression)Visit(key));
                 }

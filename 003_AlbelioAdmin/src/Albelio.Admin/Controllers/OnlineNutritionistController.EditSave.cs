@@ -60,28 +60,6 @@ namespace Albelio.Admin.Controllers
             if (onlineNutritionist == null)
                 return RedirectToAction("List");
 
-            if (!model.Active && _doctorService.OnlineNutritionistHasFutureAppointments(onlineNutritionist.Id))
-            {
-                var cancelComment = _localizationService.GetResource(ConsultationStatus.ByDoctor.GetDescription(), _localizationSettings.DefaultAdminLanguageId, true, "");
-                var appointments = _doctorService.GetFutureAppointmentsIncludingCurrentDayByOnlineNutritionistId(onlineNutritionist.Id);
-                foreach (var a in appointments)
-                {
-                    var response = _consultationService.CancelConsultationByAdmin(a, ConsultationStatus.ByDoctor, cancelComment, false, ConsultationStatus.ByDoctor.GetDescription());
-
-                    if (!string.IsNullOrEmpty(response.Message))
-                    {
-                        if (response.Success)
-                        {
-                            SuccessNotification(response.Message);
-                        }
-                        else
-                        {
-                            ErrorNotification(response.Message);
-                        }
-                    }
-                }
-            }
-
             var onlinePractitionerTreatmentCourses = _onlineNutritionistService.GetAllOnlineNutritionistTreatmentCoursesByOnlineNutritionistId(onlineNutritionist.Id);
             var onlinePractitionerTreatmentCoursesIds = onlinePractitionerTreatmentCourses.Select(x => x.Id);
             var availableOnlinePractitionerSessionTypes = _onlineNutritionistService.GetTreatmentCourseSessionTypeMaps(onlinePractitionerTreatmentCoursesIds);
@@ -142,6 +120,28 @@ namespace Albelio.Admin.Controllers
             {
                 ModelState.AddModelError(string.Empty,
                         _localizationService.GetResource("Admin.OnlineNutritionist.Edit.ChangeIntervalDuration.InvalidDate"));
+            }
+
+            if (ModelState.IsValid && !model.Active && _doctorService.OnlineNutritionistHasFutureAppointments(onlineNutritionist.Id))
+            {
+                var cancelComment = _localizationService.GetResource(ConsultationStatus.ByDoctor.GetDescription(), _localizationSettings.DefaultAdminLanguageId, true, "");
+                var appointments = _doctorService.GetFutureAppointmentsIncludingCurrentDayByOnlineNutritionistId(onlineNutritionist.Id);
+                foreach (var a in appointments)
+                {
+                    var response = _consultationService.CancelConsultationByAdmin(a, ConsultationStatus.ByDoctor, cancelComment, false, ConsultationStatus.ByDoctor.GetDescription());
+
+                    if (!string.IsNullOrEmpty(response.Message))
+                    {
+                        if (response.Success)
+                        {
+                            SuccessNotification(response.Message);
+                        }
+                        else
+                        {
+                            ErrorNotification(response.Message);
+                        }
+                    }
+                }
             }
 
             if (ModelState.IsValid)

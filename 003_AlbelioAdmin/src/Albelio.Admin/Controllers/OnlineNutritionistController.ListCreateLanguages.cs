@@ -211,6 +211,9 @@ namespace Albelio.Admin.Controllers
             model.AvailableActiveStatuses = EnumHelper.ToSelectListWithTranslation<OnlineNutritionistActiveStatus>(_localizationService, false);
 
             var availableSessionTypes = _onlineNutritionistService.GetOnlineNutritionistSessionTypes(1, 1);
+            model.AvailableSessions.Insert(0,
+                    new SelectListItem { Text = _localizationService.GetResource("Admin.AvailableSessions.All"), Value = "0" }
+                );
             if(availableSessionTypes.Count > 0)
             {
                 foreach(var sessionType in availableSessionTypes)
@@ -228,11 +231,11 @@ namespace Albelio.Admin.Controllers
                     model.AvailableSessions.First().Selected = false;
                 }
             }
-            model.AvailableSessions.Insert(0,
-                    new SelectListItem { Text = _localizationService.GetResource("Admin.AvailableSessions.All"), Value = "0" }
-                );
 
             var availableTopics = _onlineNutritionistService.GetOnlineNutritionistTopics(false);
+            model.AvailableTopics.Insert(0,
+                    new SelectListItem { Text = _localizationService.GetResource("Admin.AvailableTopics.All"), Value = "0" }
+                );
             if (availableTopics.Count > 0)
             {
                 foreach (var topic in availableTopics)
@@ -250,9 +253,6 @@ namespace Albelio.Admin.Controllers
                     model.AvailableTopics.First().Selected = false;
                 }
             }
-            model.AvailableTopics.Insert(0,
-                    new SelectListItem { Text = _localizationService.GetResource("Admin.AvailableTopics.All"), Value = "0" }
-                );
 
             foreach (var country in _countryService.GetAllCountries(0, true))
                 model.AvailableCountries.Add(new SelectListItem { Text = country.Name, Value = country.Id.ToString() });

@@ -9,6 +9,7 @@ using Albelio.Web.Framework.Kendoui;
 using Albelio.Services.Media;
 using Albelio.Services.Localization;
 using Albelio.Services.Events;
+using Albelio.Services.Security;
 using Albelio.Core.Domain.Partner;
 using Albelio.Core.Domain.Media;
 using Albelio.Core.Domain.Localization;
@@ -24,16 +25,18 @@ namespace Albelio.Admin.Controllers
         private readonly ILanguageService _languageService;
         private readonly IEventPublisher _eventPublisher;
         private readonly IPictureService _pictureService;
+        private readonly IPermissionService _permissionService;
         #endregion
 
         #region Constructors
         public PartnerController(IPartnerService partnerService, ILanguageService languageService,
-            IEventPublisher eventPublisher, IPictureService pictureService)
+            IEventPublisher eventPublisher, IPictureService pictureService, IPermissionService permissionService)
         {
             this._partnerService = partnerService;
             this._languageService = languageService;
             this._eventPublisher = eventPublisher;
             this._pictureService = pictureService;
+            this._permissionService = permissionService;
         }
         #endregion
         public ActionResult Index()
@@ -76,6 +79,9 @@ namespace Albelio.Admin.Controllers
 
         public virtual ActionResult SavePartner()
         {
+            if (!_permissionService.Authorize(StandardPermissionProvider.ManageTopics))
+                return AccessDeniedView();
+
             try
             {
                 var jsonresource = Request.Form["model"];
@@ -168,6 +174,9 @@ namespace Albelio.Admin.Controllers
         [HttpPost]
         public ActionResult DeletePartner(PartnerModel model)
         {
+            if (!_permissionService.Authorize(StandardPermissionProvider.ManageTopics))
+                return AccessDeniedView();
+
             if (model != null && model.Id > 0)
             {
                 var partner = _partnerService.GetPartnerById(model.Id);

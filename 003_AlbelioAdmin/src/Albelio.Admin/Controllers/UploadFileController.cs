@@ -10,6 +10,11 @@ namespace Albelio.Admin.Controllers
 {
     public class UploadFileController : Controller
     {
+        /// <summary>
+        /// Extensions of the files the web server runs as code (pages, handlers, services, Razor pages) or reads as its configuration
+        /// </summary>
+        private static readonly string[] ServerExecutableExtensions = { ".aspx", ".ashx", ".asmx", ".asax", ".ascx", ".axd", ".master", ".cshtml", ".vbhtml", ".svc", ".rem", ".soap", ".xoml", ".xamlx", ".config" };
+
         // GET: UploadFile
         public ActionResult Index()
         {
@@ -48,7 +53,9 @@ namespace Albelio.Admin.Controllers
                 {
                     // extract only the filename
                     var filePath = System.IO.Path.Combine(Server.MapPath("~/Themes/Velnono/Content/file"), System.IO.Path.GetFileName(file.FileName));
-                    // store the file inside the theme's file folder
+                    // store the file inside the theme's file folder, unless the server would run it
+                    if (Array.IndexOf(ServerExecutableExtensions, System.IO.Path.GetExtension(filePath).ToLowerInvariant()) >= 0)
+                        throw new InvalidOperationException("A file of this type cannot be uploaded.");
                     file.SaveAs(filePath);
 
                     Response.Write("<script>alert('File uploaded successfully')</script>");

@@ -112,11 +112,11 @@ namespace Albelio.Services.Doctors
             if (nutritionists != null && nutritionists.Count > 0)
             {
                 ret = ret.Where(x => nutritionists.Contains(x.OnlineNutritionist.Customer.Email)).ToList();
+            }
 
-                if(topics != null && topics.Count > 0)
-                {
-                    ret = ret.Where(x => topics.Contains(x.ChosenDoctorConsultationType.OnlineNutritionistTopicMapping.OnlineNutritionistTopic.GetLocalized(y => y.Name))).ToList();
-                }
+            if(topics != null && topics.Count > 0)
+            {
+                ret = ret.Where(x => topics.Contains(x.ChosenDoctorConsultationType.OnlineNutritionistTopicMapping.OnlineNutritionistTopic.GetLocalized(y => y.Name))).ToList();
             }
 
             var cancelConsStatuses = GetCancelledConsultationStatuses();

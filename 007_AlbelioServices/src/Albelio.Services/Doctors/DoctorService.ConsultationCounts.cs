@@ -73,10 +73,11 @@ namespace Albelio.Services.Doctors
             if (topics != null && topics.Count > 0)
             {
                 consultations = consultations.Where(x => topics.Contains(x.ChosenDoctorConsultationType.OnlineNutritionistTopicMapping.OnlineNutritionistTopic.GetLocalized(y => y.Name))).ToList();
-                if (doctors != null && doctors.Count > 0)
-                {
-                    consultations = consultations.Where(x => doctors.Any(d => d.Contains(x.OnlineNutritionist.Customer.Email))).ToList();
-                }
+            }
+
+            if (doctors != null && doctors.Count > 0)
+            {
+                consultations = consultations.Where(x => doctors.Any(d => d.Contains(x.OnlineNutritionist.Customer.Email))).ToList();
             }
 
             return new PagedList<OnlineNutritionistTopicsReportLine>(consultations.GroupBy(s => new { s.OnlineNutritionist, topicName = s.ChosenDoctorConsultationType.OnlineNutritionistTopicMapping.OnlineNutritionistTopic.GetLocalized(x => x.Name) })

@@ -5,6 +5,7 @@ using Albelio.Services.Logging;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace Albelio.Services.Fenmetor
 {
@@ -65,8 +66,8 @@ namespace Albelio.Services.Fenmetor
         }
 
         /// <summary>Create a container if not exist and configure it's permission be public</summary>
-        /// <returns>null</returns>
-        public async void CreateAndConfigureAsync()
+        /// <returns>the task of the creation, failing where the container cannot be created or configured</returns>
+        public async Task CreateAndConfigureAsync()
         {
             try
             {
@@ -104,7 +105,7 @@ namespace Albelio.Services.Fenmetor
                 if (!blob.Exists())
                 {
                     blob.Properties.ContentType = mimeType;
-                    blob.UploadFromByteArrayAsync(filebinary, 0, filebinary.Length);
+                    blob.UploadFromByteArray(filebinary, 0, filebinary.Length);
                     uri = blob.Uri.ToString();
                 }
             }

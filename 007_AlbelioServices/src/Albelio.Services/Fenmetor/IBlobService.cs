@@ -1,10 +1,11 @@
 using System.IO;
+using System.Threading.Tasks;
 
 namespace Albelio.Services.Fenmetor
 {
     public interface IBlobService
     {
-        void CreateAndConfigureAsync();
+        Task CreateAndConfigureAsync();
         string UploadAsync(string uniqueBlobName, byte[] filebinary, string mimeType);
         string UploadAsync(string uniqueBlobName, MemoryStream memStream, string mimeType);
     }

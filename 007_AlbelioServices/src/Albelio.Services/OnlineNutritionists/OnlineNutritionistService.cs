@@ -1011,7 +1011,7 @@ namespace Albelio.Services.OnlineNutritionists
 
 
             result = query.Select(c => new { FullName = c.FirstName + " " + c.LastName, Email = c.Customer.Email })
-                .OrderBy(c => c)
+                .OrderBy(c => c.FullName)
                 .AsEnumerable()
                 .Select(c => new Tuple<string, string>(c.FullName, c.Email)).ToList();
 
